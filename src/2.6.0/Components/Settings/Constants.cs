@@ -1,0 +1,7 @@
+namespace GalvaRio.ContentManager.Components.Settings
+{
+    public enum AvailableLinkType
+    {
+        LinkUrl, LinkFlag, LinkArchive
+    }
+}

@@ -1,0 +1,7 @@
+namespace GalvaRio.ContentManager
+{
+    public enum RssViews
+    {
+        None, ArchivEntries, BlogEntries, RecentEntries, SingleEntry,
+    }
+}

@@ -1,0 +1,223 @@
+#pragma warning disable
+using DotNetNuke.Entities.Portals;
+using DotNetNuke.Entities.Tabs;
+using DotNetNuke.Security;
+using GalvaRio.ContentManager.Components.Business;
+using GalvaRio.ContentManager.Components.Security;
+
+namespace GalvaRio.ContentManager
+{
+    internal partial class CategoryAccess
+    {
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static bool CanManageCategory2(int userId, CategoryInfo category, int portalId)
+        {
+            if (PortalSecurity.IsInRole(string.Intern(global::Lookup.StringDecoder.rGmboZA89FE("mT9vSZ8J", 17543258))))
+            {
+                return true;
+            }
+
+            if (category == null)
+            {
+                return false;
+            }
+
+            ContentTypeInfo contentType = global::ContentServices.ContentTypeController.AXLZecPVqw(category.ContentTypeId, portalId, PortalController.GetActivePortalLanguage(portalId), false);
+            if (CategoryPermissionController.sM7VltDpwr(category))
+            {
+                return ContentTypePermissionController.V1gZtB0ccL(contentType);
+            }
+
+            return false;
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static bool CanViewCategory2(int userId, CategoryInfo category, int portalId)
+        {
+            if (PortalSecurity.IsInRole(string.Intern(global::Lookup.StringDecoder.rGmboZA89FE("", 1266060679))))
+                return true;
+            ContentTypeInfo contentType;
+            if (category != null)
+            {
+                contentType = global::ContentServices.ContentTypeController.AXLZecPVqw(category.ContentTypeId, portalId, PortalController.GetActivePortalLanguage(portalId), false);
+            }
+            else
+            {
+                return false;
+            }
+
+            if (CategoryPermissionController.aALVF0xD1T(category))
+            {
+                return ContentTypePermissionController.Cs8ZMSykrQ(contentType);
+            }
+
+            return false;
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static bool CanAddCategoryContent(int userId, CategoryInfo category, int portalId)
+        {
+            if (PortalSecurity.IsInRole(string.Intern(global::Lookup.StringDecoder.rGmboZA89FE("", 1230602541))))
+            {
+                return true;
+            }
+
+            if (category == null)
+            {
+                return false;
+            }
+
+            ContentTypeInfo contentType = global::ContentServices.ContentTypeController.AXLZecPVqw(category.ContentTypeId, portalId, PortalController.GetActivePortalLanguage(portalId), false);
+            if (CategoryPermissionController.HCaVbLBJA8(category))
+            {
+                return ContentTypePermissionController.y0nZIm7KGZ(contentType);
+            }
+
+            return false;
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static bool CanDeleteCategory(int userId, CategoryInfo category, int portalId)
+        {
+            if (PortalSecurity.IsInRole(string.Intern(global::Lookup.StringDecoder.rGmboZA89FE("", 1381992058))))
+            {
+                return true;
+            }
+
+            if (category == null)
+            {
+                return false;
+            }
+
+            ContentTypeInfo contentType = global::ContentServices.ContentTypeController.AXLZecPVqw(category.ContentTypeId, portalId, PortalController.GetActivePortalLanguage(portalId), false);
+            if (CategoryPermissionController.gYo74FnmdH(category))
+            {
+                return ContentTypePermissionController.AL0ZL6dE43(contentType);
+            }
+
+            return false;
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static bool CanEditCategory2(int userId, CategoryInfo category, int portalId)
+        {
+            if (PortalSecurity.IsInRole(string.Intern(global::Lookup.StringDecoder.rGmboZA89FE("", 861106584))))
+            {
+                return true;
+            }
+
+            if (category == null)
+            {
+                return false;
+            }
+
+            ContentTypeInfo contentType = global::ContentServices.ContentTypeController.AXLZecPVqw(category.ContentTypeId, portalId, PortalController.GetActivePortalLanguage(portalId), false);
+            if (CategoryPermissionController.sgY7zn3kCB(category))
+            {
+                return ContentTypePermissionController.S4cZyyNHTP(contentType);
+            }
+
+            return false;
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static bool CanPublishCategory(int userId, CategoryInfo category, int portalId)
+        {
+            if (PortalSecurity.IsInRole(string.Intern(global::Lookup.StringDecoder.rGmboZA89FE("", 439804290))))
+            {
+                return true;
+            }
+
+            if (category == null)
+            {
+                return false;
+            }
+
+            ContentTypeInfo contentType = global::ContentServices.ContentTypeController.AXLZecPVqw(category.ContentTypeId, portalId, PortalController.GetActivePortalLanguage(portalId), false);
+            if (!CategoryPermissionController.fYrVjl4AFk(category))
+            {
+                return false;
+            }
+
+            return ContentTypePermissionController.pUTZmNbyWt(contentType);
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static bool CanApproveCategory(int userId, CategoryInfo category, int portalId)
+        {
+            if (PortalSecurity.IsInRole(string.Intern(global::Lookup.StringDecoder.rGmboZA89FE("", 1912426185))))
+            {
+                return true;
+            }
+
+            if (category == null)
+            {
+                return false;
+            }
+
+            ContentTypeInfo contentType = global::ContentServices.ContentTypeController.AXLZecPVqw(category.ContentTypeId, portalId, PortalController.GetActivePortalLanguage(portalId), false);
+            if (CategoryPermissionController.EZWVvuJvEl(category))
+            {
+                return ContentTypePermissionController.BQRZJJRD3j(contentType);
+            }
+
+            return false;
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static bool CanSubmitCategory(int userId, CategoryInfo category, int portalId)
+        {
+            if (PortalSecurity.IsInRole(string.Intern(global::Lookup.StringDecoder.rGmboZA89FE("", 270176548))))
+            {
+                return true;
+            }
+
+            if (category == null)
+            {
+                return false;
+            }
+
+            ContentTypeInfo contentType = global::ContentServices.ContentTypeController.AXLZecPVqw(category.ContentTypeId, portalId, PortalController.GetActivePortalLanguage(portalId), false);
+            if (CategoryPermissionController.vHJ70A2LZu(category))
+            {
+                return ContentTypePermissionController.j8lZKq6rAF(contentType);
+            }
+
+            return false;
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static string GetCategoryIdPath(CategoryInfo category)
+        {
+            return category.CateIDPath;
+        }
+
+        private sealed class CategoryFilter
+        {
+            public string ParentIdPath;
+
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+            public bool IsUnderParentPath(CategoryInfo item)
+            {
+                return item.CateIDPath.StartsWith(ParentIdPath);
+            }
+        }
+
+        private sealed class TabFilter
+        {
+            public PortalSettings PortalSettings;
+
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+            public bool IsActiveParentTab(TabInfo tab)
+            {
+                return ((DotNetNuke.Entities.Content.ContentItem)tab).TabID == PortalSettings.ActiveTab.ParentId;
+            }
+
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+            public bool IsOutsideActiveTabPath(TabInfo tab)
+            {
+                return !tab.TabPath.StartsWith(PortalSettings.ActiveTab.TabPath) && !tab.TabPath.Equals(PortalSettings.ActiveTab.TabPath);
+            }
+        }
+    }
+}

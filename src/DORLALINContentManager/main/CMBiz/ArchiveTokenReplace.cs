@@ -1,0 +1,29 @@
+using uKooQLpVIsmeTulUC2;
+using DotNetNuke.Services.Tokens;
+using GalvaRio.ContentManager.Components;
+using GalvaRio.ContentManager.BLL;
+using System.Web.UI;
+using DotNetNuke.Common;
+using DotNetNuke.Entities.Modules;
+using System.Web;
+
+using GalvaRio.ContentManager;
+
+namespace ContentManager.Tokens
+{
+	class ArchiveTokenReplace : GalvaRio.ContentManager.Components.Business.CMSBaseTokenReplace
+    {
+		
+		public ArchiveTokenReplace(ArchiveInfo objArchive) : base(Scope.DefaultSettings)
+        {
+            this.UseObjectLessExpression = true;
+			base.PropertySource["archive"] = objArchive;
+        }
+
+		public new string ReplaceTokens(string strSourceText)
+		{
+			strSourceText = base.ReplaceTokens(strSourceText);
+			return strSourceText;
+		}
+	}
+}

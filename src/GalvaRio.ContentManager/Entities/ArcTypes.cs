@@ -1,0 +1,6 @@
+namespace GalvaRio.ContentManager.Entities
+{
+    public class ArcTypes
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Licensing
+{
+    internal class LicenseKeyException : System.Exception
+    {
+        private const string InvalidFormatMessage = "License key format is invalid.";
+    }
+}

@@ -1,0 +1,8 @@
+namespace ModeKinds
+{
+	internal enum ModeKind
+    {
+        Primary = 0,
+        Secondary = 1
+    }
+}

@@ -1,0 +1,8 @@
+namespace ToggleStates
+{
+	internal enum ToggleState
+    {
+        Disabled = 0,
+        Enabled = 1
+    }
+}

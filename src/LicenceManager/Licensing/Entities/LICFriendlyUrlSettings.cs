@@ -1,0 +1,250 @@
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using System.Text;
+using Lookup;
+
+namespace GalvaRio.LicenceManager.Licensing.Entities
+{
+    public partial class LICFriendlyUrlSettings
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal string BuildCultureUrlPattern(string pattern)
+        {
+            StringBuilder builder = new StringBuilder();
+            builder.AppendFormat(
+                pattern,
+                string.Intern(StringDecoder.rGmboZA89FE("", 966363354)),
+                InstanceGuid
+            );
+
+            foreach (string key in Ll6objR8Nv)
+            {
+                if (key == null)
+                    continue;
+
+                if (PrimaryIndexes.PrimaryIndex == null)
+                {
+                    Dictionary<string, int> index = new Dictionary<string, int>(47);
+                    index.Add(string.Intern(StringDecoder.rGmboZA89FE("", 1812943615)), 0);
+                    index.Add(string.Intern(StringDecoder.rGmboZA89FE("", 306901342)), 1);
+                    index.Add(string.Intern(StringDecoder.rGmboZA89FE("", 1375328135)), 2);
+                    index.Add(string.Intern(StringDecoder.rGmboZA89FE("", 1709692297)), 3);
+                    index.Add(string.Intern(StringDecoder.rGmboZA89FE("", 909568169)), 4);
+                    index.Add(string.Intern(StringDecoder.rGmboZA89FE("", 1453224247)), 5);
+                    index.Add(string.Intern(StringDecoder.rGmboZA89FE("", 180402461)), 6);
+                    index.Add(string.Intern(StringDecoder.rGmboZA89FE("", 800159548)), 7);
+                    index.Add(string.Intern(StringDecoder.rGmboZA89FE("", 1587623544)), 8);
+                    index.Add(string.Intern(StringDecoder.rGmboZA89FE("", 1179200307)), 9);
+                    index.Add(string.Intern(StringDecoder.rGmboZA89FE("", 1390302464)), 10);
+                    index.Add(string.Intern(StringDecoder.rGmboZA89FE("", 1631018334)), 11);
+                    index.Add(string.Intern(StringDecoder.rGmboZA89FE("", 858852512)), 12);
+                    index.Add(string.Intern(StringDecoder.rGmboZA89FE("", 1105805888)), 13);
+                    index.Add(string.Intern(StringDecoder.rGmboZA89FE("", 787455405)), 14);
+                    index.Add(string.Intern(StringDecoder.rGmboZA89FE("", 467336483)), 15);
+                    index.Add(string.Intern(StringDecoder.rGmboZA89FE("", 1225106428)), 16);
+                    index.Add(string.Intern(StringDecoder.rGmboZA89FE("", 2031181332)), 17);
+                    index.Add(string.Intern(StringDecoder.rGmboZA89FE("", 1404027642)), 18);
+                    index.Add(string.Intern(StringDecoder.rGmboZA89FE("", 101829685)), 19);
+                    index.Add(string.Intern(StringDecoder.rGmboZA89FE("", 1627598513)), DefaultPageSize);
+                    index.Add(string.Intern(StringDecoder.rGmboZA89FE("", 2115269149)), 21);
+                    index.Add(string.Intern(StringDecoder.rGmboZA89FE("", 1235204848)), 22);
+                    index.Add(string.Intern(StringDecoder.rGmboZA89FE("", 1159854586)), 23);
+                    index.Add(string.Intern(StringDecoder.rGmboZA89FE("", 1603601721)), 24);
+                    index.Add(string.Intern(StringDecoder.rGmboZA89FE("", 2004625094)), 25);
+                    index.Add(string.Intern(StringDecoder.rGmboZA89FE("", 1948847275)), 26);
+                    index.Add(string.Intern(StringDecoder.rGmboZA89FE("", 740483986)), 27);
+                    index.Add(string.Intern(StringDecoder.rGmboZA89FE("", 1184404786)), 28);
+                    index.Add(string.Intern(StringDecoder.rGmboZA89FE("", 2064047436)), 29);
+                    index.Add(string.Intern(StringDecoder.rGmboZA89FE("", 1265974724)), 30);
+                    index.Add(string.Intern(StringDecoder.rGmboZA89FE("", 1757064101)), 31);
+                    index.Add(string.Intern(StringDecoder.rGmboZA89FE("", 1805713596)), 32);
+                    index.Add(string.Intern(StringDecoder.rGmboZA89FE("", 711612119)), 33);
+                    index.Add(string.Intern(StringDecoder.rGmboZA89FE("", 209547952)), 34);
+                    index.Add(string.Intern(StringDecoder.rGmboZA89FE("", 265018627)), 35);
+                    index.Add(string.Intern(StringDecoder.rGmboZA89FE("", 716779370)), 36);
+                    index.Add(string.Intern(StringDecoder.rGmboZA89FE("", 1174116654)), 37);
+                    index.Add(string.Intern(StringDecoder.rGmboZA89FE("", 1856637445)), 38);
+                    index.Add(string.Intern(StringDecoder.rGmboZA89FE("", 1129861882)), 39);
+                    index.Add(string.Intern(StringDecoder.rGmboZA89FE("", 583530519)), 40);
+                    index.Add(string.Intern(StringDecoder.rGmboZA89FE("", 202973837)), 41);
+                    index.Add(string.Intern(StringDecoder.rGmboZA89FE("", 639420201)), 42);
+                    index.Add(string.Intern(StringDecoder.rGmboZA89FE("", 231844715)), 43);
+                    index.Add(string.Intern(StringDecoder.rGmboZA89FE("", 494227772)), 44);
+                    index.Add(string.Intern(StringDecoder.rGmboZA89FE("", 618058699)), 45);
+                    index.Add(string.Intern(StringDecoder.rGmboZA89FE("", 2134277146)), 46);
+                    PrimaryIndexes.PrimaryIndex = index;
+                }
+
+                int settingIndex;
+                if (!PrimaryIndexes.PrimaryIndex.TryGetValue(key, out settingIndex))
+                    continue;
+
+                switch (settingIndex)
+                {
+                    case 0:
+                        AppendBoolValue(IsSettingsLoaded, string.Intern(StringDecoder.rGmboZA89FE("", 714334174)), builder, pattern);
+                        break;
+                    case 1:
+                        AppendEmptyValue(BasePath, string.Intern(StringDecoder.rGmboZA89FE("", 2121008771)), builder, pattern);
+                        break;
+                    case 2:
+                        AppendEmptyValue(PageIdKey, string.Intern(StringDecoder.rGmboZA89FE("", 2030276870)), builder, pattern);
+                        break;
+                    case 3:
+                        AppendEmptyValue(DefaultPrefix, string.Intern(StringDecoder.rGmboZA89FE("", 1709916158)), builder, pattern);
+                        break;
+                    case 4:
+                        AppendBoolValue(IsInitialized, string.Intern(StringDecoder.rGmboZA89FE("", 932379154)), builder, pattern);
+                        break;
+                    case 5:
+                        AppendBoolValue(IsLocalized, string.Intern(StringDecoder.rGmboZA89FE("", 923119895)), builder, pattern);
+                        break;
+                    case 6:
+                        AppendEmptyValue(MasterLocale, string.Intern(StringDecoder.rGmboZA89FE("", 1609659668)), builder, pattern);
+                        break;
+                    case 7:
+                        AppendEmptyValue(MasterVersion, string.Intern(StringDecoder.rGmboZA89FE("", 1820140062)), builder, pattern);
+                        break;
+                    case 8:
+                    case 9:
+                        AppendEmptyValue(SignupPathKey, string.Intern(StringDecoder.rGmboZA89FE("", 1802498581)), builder, pattern);
+                        break;
+                    case 10:
+                        AppendEmptyValue(ProcessPathKey, string.Intern(StringDecoder.rGmboZA89FE("", 101593386)), builder, pattern);
+                        break;
+                    case 11:
+                        AppendEmptyValue(ValidateKey, string.Intern(StringDecoder.rGmboZA89FE("", 845646011)), builder, pattern);
+                        break;
+                    case 12:
+                        AppendBoolValue(IsRewriteEnabled, string.Intern(StringDecoder.rGmboZA89FE("", 1884530236)), builder, pattern);
+                        break;
+                    case 13:
+                        AppendEmptyValue(SuffixText, string.Intern(StringDecoder.rGmboZA89FE("", 79560098)), builder, pattern);
+                        break;
+                    case 14:
+                        AppendBoolValue(IsUpdating, string.Intern(StringDecoder.rGmboZA89FE("", 1411045022)), builder, pattern);
+                        break;
+                    case 15:
+                        AppendBoolValue(IsValidated, string.Intern(StringDecoder.rGmboZA89FE("", 763932980)), builder, pattern);
+                        break;
+                    case 16:
+                        AppendBoolValue(ShouldTrimSlash, string.Intern(StringDecoder.rGmboZA89FE("", 1003133385)), builder, pattern);
+                        break;
+                    case 17:
+                        AppendBoolValue(ShouldCheckExtensions, string.Intern(StringDecoder.rGmboZA89FE("", 435602482)), builder, pattern);
+                        break;
+                    case 18:
+                        AppendBoolValue(IsCached, string.Intern(StringDecoder.rGmboZA89FE("", 618721967)), builder, pattern);
+                        break;
+                    case 19:
+                        AppendBoolValue(NYBUS1WpBH, string.Intern(StringDecoder.rGmboZA89FE("", 736325304)), builder, pattern);
+                        break;
+                    case 20:
+                        AppendBoolValue(IsPrimary, string.Intern(StringDecoder.rGmboZA89FE("", 571919969)), builder, pattern);
+                        break;
+                    case 21:
+                        AppendEmptyValue(nOMUB5twjA, string.Intern(StringDecoder.rGmboZA89FE("", 2092107505)), builder, pattern);
+                        break;
+                    case 22:
+                        AppendEmptyValue(ExclusionPattern, string.Intern(StringDecoder.rGmboZA89FE("", 2022491567)), builder, pattern);
+                        break;
+                    case 23:
+                        AppendEmptyValue(ActionPath, string.Intern(StringDecoder.rGmboZA89FE("", 1688506819)), builder, pattern);
+                        break;
+                    case 24:
+                        AppendEmptyValue(AdminRewritePath, string.Intern(StringDecoder.rGmboZA89FE("", 685137243)), builder, pattern);
+                        break;
+                    case 25:
+                        AppendBoolValue(IsReady, string.Intern(StringDecoder.rGmboZA89FE("", 50870231)), builder, pattern);
+                        break;
+                    case 26:
+                        AppendEmptyValue(VirtualRoot, string.Intern(StringDecoder.rGmboZA89FE("", 1319496612)), builder, pattern);
+                        break;
+                    case 27:
+                        AppendIntValue(RequestedTabId, string.Intern(StringDecoder.rGmboZA89FE("", 1526223457)), builder, pattern);
+                        break;
+                    case 28:
+                        AppendEmptyValue(CultureName, string.Intern(StringDecoder.rGmboZA89FE("", 2107524681)), builder, pattern);
+                        break;
+                    case 29:
+                        AppendBoolValue(IsAlwaysRewrite, string.Intern(StringDecoder.rGmboZA89FE("", 1621503690)), builder, pattern);
+                        break;
+                    case 30:
+                        AppendIntValue(MaxUrlLength, string.Intern(StringDecoder.rGmboZA89FE("", 395498920)), builder, pattern);
+                        break;
+                    case 31:
+                        AppendIntValue(SelectedTabId, string.Intern(StringDecoder.rGmboZA89FE("", 896901175)), builder, pattern);
+                        break;
+                    case 32:
+                        AppendEmptyValue(LanguageCode, string.Intern(StringDecoder.rGmboZA89FE("", 1705195107)), builder, pattern);
+                        break;
+                    case 33:
+                        AppendEmptyValue(ContextTypeName, string.Intern(StringDecoder.rGmboZA89FE("", 702787458)), builder, pattern);
+                        break;
+                    case 34:
+                        AppendEmptyValue(ProviderId, string.Intern(StringDecoder.rGmboZA89FE("", 47345600)), builder, pattern);
+                        break;
+                    case 35:
+                        AppendEmptyValue(ProviderTypeName, string.Intern(StringDecoder.rGmboZA89FE("", 498766223)), builder, pattern);
+                        break;
+                    case 36:
+                        AppendEmptyValue(TabKeyName, string.Intern(StringDecoder.rGmboZA89FE("", 865762665)), builder, pattern);
+                        break;
+                    case 37:
+                        AppendEmptyValue(UserSettingsPath, string.Intern(StringDecoder.rGmboZA89FE("", 483248251)), builder, pattern);
+                        break;
+                    case 38:
+                        AppendEmptyValue(FriendlyPrefix, string.Intern(StringDecoder.rGmboZA89FE("", 1839630124)), builder, pattern);
+                        break;
+                    case 39:
+                        {
+                            string aliasList = "";
+                            if (PortalAliases != null)
+                            {
+                                int aliasCount = PortalAliases.Count;
+                                aliasList = string.Concat(
+                                    aliasList,
+                                    aliasCount.ToString(),
+                                    string.Intern(StringDecoder.rGmboZA89FE("", 1961431732))
+                                );
+                                foreach (var alias in PortalAliases)
+                                {
+                                    if (alias.CultureCode != "" && alias.CultureCode != null)
+                                    {
+                                        aliasList = string.Concat(
+                                            aliasList,
+                                            alias.CultureCode,
+                                            string.Intern(StringDecoder.rGmboZA89FE("", 502419652))
+                                        );
+                                    }
+                                }
+                            }
+                            AppendPair(UrlRewriteTypeName, aliasList, string.Intern(StringDecoder.rGmboZA89FE("", 980813808)), builder, pattern);
+                        }
+                        break;
+                    case 40:
+                    case 41:
+                        AppendEmptyValue(UrlRewriteType, string.Intern(StringDecoder.rGmboZA89FE("", 1359375374)), builder, pattern);
+                        break;
+                    case 42:
+                        AppendEmptyValue(LastRedirectUrl, string.Intern(StringDecoder.rGmboZA89FE("", 411960341)), builder, pattern);
+                        break;
+                    case 43:
+                        AppendBoolValue(IsDirty2, string.Intern(StringDecoder.rGmboZA89FE("", 1172041506)), builder, pattern);
+                        break;
+                    case 44:
+                        AppendBoolValue(IsTabRewriteEnabled, string.Intern(StringDecoder.rGmboZA89FE("", 1543989755)), builder, pattern);
+                        break;
+                    case 45:
+                        AppendBoolValue(IsNotFoundHandled, string.Intern(StringDecoder.rGmboZA89FE("", 1230070538)), builder, pattern);
+                        break;
+                    case 46:
+                        AppendEmptyValue(iClxerSLfd.ToString(), string.Intern(StringDecoder.rGmboZA89FE("", 562315429)), builder, pattern);
+                        break;
+                }
+            }
+
+            return builder.ToString();
+        }
+    }
+}

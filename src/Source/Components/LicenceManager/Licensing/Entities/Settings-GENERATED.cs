@@ -1,0 +1,356 @@
+using System;
+using System.Collections.Generic;
+using DotNetNuke;
+using DotNetNuke.Entities.Portals;
+using DotNetNuke.Entities.Urls;
+using DotNetNuke.Entities.Host;
+using DotNetNuke.Entities.Modules;
+using DotNetNuke.Entities.Tabs;
+using DotNetNuke.Security.Roles;
+using System.Linq;
+using System.Web;
+using DotNetNuke.Security.Permissions;
+using DotNetNuke.Entities.Users;
+using Lookup;
+
+namespace GalvaRio.LicenceManager.Licensing.Entities
+{
+    public  partial class LICFriendlyUrlSettings
+    {
+        public System.Collections.Generic.Dictionary<int, string> AdminPageNames
+        {
+		    get{ return PortalIdNames;}
+		    set{ PortalIdNames = value;}
+        }
+
+        public bool AllowDebugCode
+        {
+		    get{ return IsInitialized;}
+		    set{ 
+                ShouldUpdateBool(value, IsInitialized, "allowdebugcode");
+                IsInitialized = value;
+                }
+        }
+
+        internal SettingDescriptor GetAllowDebugCodeInfo()
+        {
+            return GetSettingOrigin(string.Intern(StringDecoder.Decode("", 455783412)));
+        }
+
+        internal bool IsSkipSlugRewrite()
+        {
+            return IsLoaded;
+        }
+
+        internal void SetSkipSlugRewrite(bool value)
+        {
+            IsLoaded = value;
+        }
+
+        public bool AutoAsciiConvert
+        {
+		    get{ return IsDirty2;}
+		    set{ 
+                ShouldUpdateBool(value, IsDirty2, "autoasciiconvert");
+                IsDirty2 = value;
+                }
+        }
+
+        internal SettingDescriptor GetAutoAsciiConvertInfo()
+        {
+            return GetSettingOrigin(string.Intern(StringDecoder.Decode("", 1048681469)));
+        }
+
+        public bool CachePersistRestart
+        {
+		    get{ return IsCached;}
+		    set{ 
+                ShouldUpdateBool(value, IsCached, "cachepersistrestart");
+                IsCached = value;
+                }
+        }
+
+        internal SettingDescriptor GetCachePersistRestartInfo()
+        {
+            return GetSettingOrigin(string.Intern(StringDecoder.Decode("", 1928447185)));
+        }
+
+        public System.TimeSpan CacheTime
+        {
+		    get{ return CacheDuration;}
+		    set{ 
+                ShouldUpdateTimeSpan(value, CacheDuration, "cachetime");
+                CacheDuration = value;
+                }
+        }
+
+        internal SettingDescriptor GetCacheTimeInfo()
+        {
+            return GetSettingOrigin(string.Intern(StringDecoder.Decode("", 1845158113)));
+        }
+
+        internal System.Collections.Generic.List<string> GetDoNotRedirectPageList()
+        {
+            return ExcludedPaths;
+        }
+
+        internal void SetDoNotRedirectPageList(System.Collections.Generic.List<string> value)
+        {
+            ExcludedPaths = value;
+        }
+
+        public bool CheckForDupUrls
+        {
+		    get{ return IsReady;}
+		    set{ 
+                ShouldUpdateBool(value, IsReady, "checkfordupurls");
+                IsReady = value;
+                }
+        }
+
+        internal SettingDescriptor GetCheckForDupUrlsInfo()
+        {
+            return GetSettingOrigin(string.Intern(StringDecoder.Decode("", 215473549)));
+        }
+
+        public ChosenPortalAliasCol ChosenPortalAliases
+        {
+		    get{ return PortalAliases;}
+        }
+
+        private string GetRedirectModeText()
+        {
+            return ProviderTypeName;
+        }
+
+        private void SetRedirectModeText(string value)
+        {
+            ShouldUpdateString(value, ProviderTypeName, string.Intern(StringDecoder.Decode("", 106090576)));
+            ProviderTypeName = value;
+        }
+
+        internal ActivationStates.ActivationState GetRedirectMode()
+        {
+            ActivationStates.ActivationState result = ActivationStates.ActivationState.Inactive;
+            string mode = ProviderTypeName.ToLower();
+            if (mode == string.Intern(StringDecoder.Decode("", 1052426722))
+                || mode == string.Intern(StringDecoder.Decode("", 1763238409)))
+            {
+                return ActivationStates.ActivationState.Inactive;
+            }
+            if (mode == string.Intern(StringDecoder.Decode("", 1587402122))
+                || mode == string.Intern(StringDecoder.Decode("", 1651860619)))
+            {
+                return ActivationStates.ActivationState.Active;
+            }
+            return result;
+        }
+
+        internal void SetRedirectMode(ActivationStates.ActivationState value)
+        {
+		    string val = value.ToString();
+            ShouldUpdateString(val, ProviderTypeName, "friendlyurlprovider");
+		    ProviderTypeName = val;
+        }
+
+        internal SettingDescriptor GetDoNotIncludeInPathRegexInfo()
+        {
+            return GetSettingOrigin(string.Intern(StringDecoder.Decode("", 2060709230)));
+        }
+
+        public string DoNotIncludeInPathRegex
+        {
+		    get{ return UrlRewriteType;}
+		    set{ 
+                ShouldUpdateString(value, UrlRewriteType, "donotincludeinpathregex");
+                UrlRewriteType = value;
+                }
+        }
+
+        internal SettingDescriptor GetDoNotRedirectInfo()
+        {
+            return GetSettingOrigin(string.Intern(StringDecoder.Decode("", 1972788385)));
+        }
+
+        public string DoNotRedirect
+        {
+		    get{ return BasePath;}
+		    set{ 
+                ShouldUpdateString(value, BasePath, "donotredirect");
+                BasePath = value;
+                }
+        }
+
+        public System.Collections.Generic.List<string> DoNotRedirectPages
+        {
+            get
+            {
+                if (DoNotRedirect != null && DoNotRedirect != "")
+                    return new List<string>(DoNotRedirect.Split(';'));
+                else  return new List<string>();
+            }
+            set
+            {
+                string[] al = value.ToArray();
+                string s = string.Join(";", al);
+                ShouldUpdateString(s, BasePath, "donotredirect");
+                BasePath = s;
+            }
+        }
+
+        internal SettingDescriptor GetDoNotRedirectPagesInfo()
+        {
+            return GetSettingOrigin(string.Intern(StringDecoder.Decode("", 1898040760)));
+        }
+
+        public string DoNotRedirectRegex
+        {
+		    get{ return PageIdKey;}
+		    set{ 
+                ShouldUpdateString(value, PageIdKey, "donotredirectregex");
+                PageIdKey = value;
+                }
+        }
+
+        internal SettingDescriptor GetDoNotRedirectRegexInfo()
+        {
+            return GetSettingOrigin(string.Intern(StringDecoder.Decode("", 174543887)));
+        }
+
+        public string DoNotRedirectSecureRegex
+        {
+		    get{ return DefaultPrefix;}
+		    set{ 
+                ShouldUpdateString(value, DefaultPrefix, "donotredirectsecureregex");
+                DefaultPrefix = value;
+                }
+        }
+
+        internal SettingDescriptor GetDoNotRedirectSecureRegexInfo()
+        {
+            return GetSettingOrigin(string.Intern(StringDecoder.Decode("", 1665782813)));
+        }
+
+        internal SettingDescriptor GetDoNotRewriteRegexInfo()
+        {
+            return GetSettingOrigin(string.Intern(StringDecoder.Decode("", 1424624676)));
+        }
+
+        public string DoNotRewriteRegex 
+        {
+		    get{ return ProcessPathKey;}
+		    set{ 
+                ShouldUpdateString(value, ProcessPathKey, "donotrewriteregex");
+                ProcessPathKey = value;
+                }
+        }
+
+        internal SettingDescriptor GetForceLowerCaseInfo()
+        {
+            return GetSettingOrigin(string.Intern(StringDecoder.Decode("", 1003360133)));
+        }
+
+        public bool ForceLowerCase
+        {
+		    get{ return IsRewriteEnabled;}
+		    set{ 
+                ShouldUpdateBool(value, IsRewriteEnabled, "forcelowercase");
+                IsRewriteEnabled = value;
+                }
+        }
+
+        public string ForceLowerCaseRegex
+        {
+		    get{ return SuffixText;}
+		    set{ 
+                ShouldUpdateString(value, SuffixText, "forcelowercaseregex");
+                SuffixText = value;
+                }
+        }
+
+        internal SettingDescriptor GetForceLowerCaseRegexInfo()
+        {
+            return GetSettingOrigin(string.Intern(StringDecoder.Decode("", 2017831595)));
+        }
+
+        internal SettingDescriptor GetForcePortalLanguageInfo()
+        {
+            return GetSettingOrigin(string.Intern(StringDecoder.Decode("", 1234513101)));
+        }
+
+        public bool ForcePortalDefaultLanguage
+        {
+		    get{ return IsTabRewriteEnabled;}
+		    set{ 
+                ShouldUpdateBool(value, IsTabRewriteEnabled, "forceportaldefaultlanguage");
+                IsTabRewriteEnabled = value;
+                }
+        }
+
+        internal SettingDescriptor GetForcePortalDefaultLanguageInfo()
+        {
+            return GetSettingOrigin(string.Intern(StringDecoder.Decode("", 728621374)));
+        }
+
+        private string GetProviderTypeText()
+        {
+            return ContextTypeName;
+        }
+
+        private void SetProviderTypeText(string value)
+        {
+            ShouldUpdateString(value, ContextTypeName, string.Intern(StringDecoder.Decode("", 1679494196)));
+            ContextTypeName = value;
+        }
+
+        internal SettingDescriptor GetProviderTypeInfo()
+        {
+            return GetSettingOrigin(string.Intern(StringDecoder.Decode("", 217293255)));
+        }
+
+        internal ProcessingModes.ProcessingMode ResolveProviderType()
+        {
+            ProcessingModes.ProcessingMode result = ProcessingModes.ProcessingMode.Single;
+            string type = ContextTypeName.ToLower();
+            if (type == string.Intern(StringDecoder.Decode("", 218201861)))
+            {
+                return ProcessingModes.ProcessingMode.Single;
+            }
+            if (type == string.Intern(StringDecoder.Decode("", 1451175585)))
+            {
+                return ProcessingModes.ProcessingMode.Stream;
+            }
+            if (type == string.Intern(StringDecoder.Decode("", 2024750058)))
+            {
+                return ProcessingModes.ProcessingMode.Batch;
+            }
+            return result;
+        }
+
+        internal void AssignProviderType(ProcessingModes.ProcessingMode value)
+        {
+            string val = value.ToString();
+            ShouldUpdateString(val, ContextTypeName, string.Intern(StringDecoder.Decode("", 511873486)));
+            ContextTypeName = val;
+        }
+
+        public bool FriendlyAdminHostUrls
+        {
+		    get{ return IsNotFoundHandled;}
+		    set{ 
+                ShouldUpdateBool(value, IsNotFoundHandled, "friendlyadminhosturls");
+                IsNotFoundHandled = value;
+                }
+        }
+
+        internal SettingDescriptor GetFriendlyAdminHostUrlsInfo()
+        {
+            return GetSettingOrigin(string.Intern(StringDecoder.Decode("", 501305821)));
+        }
+
+        public string FriendlyUrlProviderType
+        {
+		    get{ return ReplacementPrefix;}
+        }
+    }
+}

@@ -1,0 +1,4 @@
+namespace GalvaRio.ContentManager.Components.Common
+{
+  public delegate void ReadDataComplectedEventHandler(byte[] data);
+}
