@@ -1,0 +1,126 @@
+// Stand-in for the DNN host's own database: portals, tabs, modules, desktop modules (read from the
+// module manifests under ~/DesktopModules), users, roles, host/portal/module settings. Kept in memory,
+// seeded with portal 0 on localhost, a host, an administrator, a registered user and anonymous.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Web.Hosting;
+using System.Xml.Linq;
+using DotNetNuke.Entities.Modules;
+using DotNetNuke.Entities.Modules.Definitions;
+using DotNetNuke.Entities.Portals;
+using DotNetNuke.Entities.Tabs;
+using DotNetNuke.Entities.Users;
+using DotNetNuke.Security.Roles;
+
+namespace DotNetNuke.StandIn
+{
+    public static class Store
+    {
+        public static readonly object Gate = new object();
+        public static readonly List<PortalInfo> Portals = new List<PortalInfo>();
+        public static readonly List<PortalAliasInfo> Aliases = new List<PortalAliasInfo>();
+        public static readonly List<TabInfo> Tabs = new List<TabInfo>();
+        public static readonly List<ModuleInfo> Modules = new List<ModuleInfo>();
+        public static readonly List<DesktopModuleInfo> DesktopModules = new List<DesktopModuleInfo>();
+        public static readonly List<ModuleDefinitionInfo> Definitions = new List<ModuleDefinitionInfo>();
+        public static readonly List<ModuleControlInfo> Controls = new List<ModuleControlInfo>();
+        public static readonly List<UserInfo> Users = new List<UserInfo>();
+        public static readonly List<RoleInfo> Roles = new List<RoleInfo>();
+        public static readonly Dictionary<string, string> HostSettings = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+        public static readonly Dictionary<int, Hashtable> ModuleSettings = new Dictionary<int, Hashtable>();
+        public static readonly Dictionary<int, Hashtable> TabModuleSettings = new Dictionary<int, Hashtable>();
+        public static readonly Dictionary<string, string> Passwords = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+        public static string SiteRoot;
+
+        static Store()
+        {
+            SiteRoot = HostingEnvironment.ApplicationPhysicalPath ?? Environment.GetEnvironmentVariable("DNN_SITE_ROOT") ?? AppDomain.CurrentDomain.BaseDirectory;
+            Seed();
+        }
+
+        public static int NextId<T>(IEnumerable<T> items, Func<T, int> id)
+        {
+            return items.Select(id).DefaultIfEmpty(0).Max() + 1;
+        }
+
+        static void Seed()
+        {
+            HostSettings["PackageInstallationID"] = "";
+            var portal = new PortalInfo { PortalID = 0, PortalName = "GalvaRio", HomeDirectory = "Portals/0/", AdministratorRoleId = 0, AdministratorRoleName = "Administrators", RegisteredRoleId = 1, RegisteredRoleName = "Registered Users", DefaultLanguage = "en-US", AdministratorId = 2, GUID = new Guid("5bd2d5a4-1b0f-4e0c-a5c7-6a1f4e4bd6f1") };
+            Portals.Add(portal);
+            Aliases.Add(new PortalAliasInfo { PortalAliasID = 1, PortalID = 0, HTTPAlias = "localhost", IsPrimary = true });
+            Aliases.Add(new PortalAliasInfo { PortalAliasID = 2, PortalID = 0, HTTPAlias = "127.0.0.1:8080" });
+            Roles.Add(new RoleInfo { RoleID = 0, PortalID = 0, RoleName = "Administrators" });
+            Roles.Add(new RoleInfo { RoleID = 1, PortalID = 0, RoleName = "Registered Users" });
+            Roles.Add(new RoleInfo { RoleID = 2, PortalID = 0, RoleName = "Subscribers" });
+            AddUser(1, "host", "Host Account", "dnnhost", true);
+            AddUser(2, "admin", "Administrator Account", "dnnadmin", false, "Administrators", "Registered Users", "Subscribers");
+            AddUser(3, "user", "Registered User", "dnnuser", false, "Registered Users", "Subscribers");
+            LoadManifests();
+            int tabId = 1;
+            foreach (var definition in Definitions)
+            {
+                var desktop = DesktopModules.First(d => d.DesktopModuleID == definition.DesktopModuleID);
+                var tab = new TabInfo { TabID = tabId, PortalID = 0, TabName = tabId == 1 ? "Home" : definition.FriendlyName, Title = definition.FriendlyName, ParentId = -1, TabOrder = tabId * 2, IsVisible = true, Level = 0 };
+                tab.TabPath = "//" + tab.TabName.Replace(" ", "");
+                Tabs.Add(tab);
+                Modules.Add(new ModuleInfo { ModuleID = tabId, TabModuleID = tabId, TabID = tabId, PortalID = 0, ModuleTitle = definition.FriendlyName, ModuleDefID = definition.ModuleDefID, DesktopModuleID = desktop.DesktopModuleID, PaneName = "ContentPane", ModuleOrder = 1 });
+                tabId++;
+            }
+            if (Tabs.Count == 0)
+                Tabs.Add(new TabInfo { TabID = 1, PortalID = 0, TabName = "Home", Title = "Home", TabPath = "//Home", ParentId = -1, IsVisible = true });
+            portal.HomeTabId = 1;
+        }
+
+        static void AddUser(int id, string name, string display, string password, bool superUser, params string[] roles)
+        {
+            Users.Add(new UserInfo { UserID = id, PortalID = 0, Username = name, DisplayName = display, FirstName = display.Split(' ')[0], LastName = display.Split(' ').Last(), Email = name + "@localhost", IsSuperUser = superUser, Roles = roles });
+            Passwords[name] = password;
+        }
+
+        static void LoadManifests()
+        {
+            string folder = Path.Combine(SiteRoot, "DesktopModules");
+            if (!Directory.Exists(folder)) return;
+            foreach (var file in Directory.GetFiles(folder, "*.dnn", SearchOption.AllDirectories).OrderBy(f => f))
+            {
+                foreach (var desktopElement in XDocument.Load(file).Descendants("desktopModule"))
+                {
+                    var package = desktopElement.Ancestors("package").FirstOrDefault();
+                    var desktop = new DesktopModuleInfo
+                    {
+                        DesktopModuleID = DesktopModules.Count + 1,
+                        ModuleName = (string)desktopElement.Element("moduleName"),
+                        FolderName = (string)desktopElement.Element("foldername"),
+                        FriendlyName = package != null ? (string)package.Element("friendlyName") ?? (string)package.Attribute("name") : (string)desktopElement.Element("moduleName"),
+                        BusinessControllerClass = (string)desktopElement.Element("businessControllerClass") ?? "",
+                        Version = package != null ? (string)package.Attribute("version") ?? "" : ""
+                    };
+                    desktop.PackageID = desktop.DesktopModuleID;
+                    DesktopModules.Add(desktop);
+                    foreach (var definitionElement in desktopElement.Descendants("moduleDefinition"))
+                    {
+                        var definition = new ModuleDefinitionInfo { ModuleDefID = Definitions.Count + 1, DesktopModuleID = desktop.DesktopModuleID, FriendlyName = (string)definitionElement.Element("friendlyName"), DefinitionName = (string)definitionElement.Element("definitionName") ?? (string)definitionElement.Element("friendlyName") };
+                        Definitions.Add(definition);
+                        foreach (var control in definitionElement.Descendants("moduleControl"))
+                        {
+                            Controls.Add(new ModuleControlInfo
+                            {
+                                ModuleControlID = Controls.Count + 1,
+                                ModuleDefID = definition.ModuleDefID,
+                                ControlKey = (string)control.Element("controlKey") ?? "",
+                                ControlSrc = (string)control.Element("controlSrc") ?? "",
+                                ControlTitle = (string)control.Element("controlTitle") ?? "",
+                                ControlType = (string)control.Element("controlType") ?? "View",
+                                SupportsPopUps = (string)control.Element("supportsPopUps") == "true"
+                            });
+                        }
+                    }
+                }
+            }
+        }
+    }
+}

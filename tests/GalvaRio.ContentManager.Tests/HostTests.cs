@@ -1,0 +1,16 @@
+using Xunit;
+
+namespace GalvaRio.ContentManager.Tests
+{
+    public class HostTests
+    {
+        [Fact]
+        public void DefaultPageLoadsTheModuleOfTheTab()
+        {
+            var page = new Browser().Get("/Default.aspx?tabid=1");
+            Assert.Equal(200, page.Status);
+            Assert.Contains("id=\"ctr1\"", page.Text);
+            Assert.True(new Browser().SignIn("admin", "dnnadmin").SignedIn);
+        }
+    }
+}

@@ -1,0 +1,141 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Text.RegularExpressions;
+using DnnHost;
+using Xunit;
+
+namespace GalvaRio.ContentManager.Tests
+{
+    /// <summary>site/ served in-process (as the host does) over a fresh test database made from install.sql.</summary>
+    public class Site
+    {
+        public static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../site"));
+        static readonly Lazy<AppHost> LazyHost = new Lazy<AppHost>(Start);
+        public static AppHost Host { get { return LazyHost.Value; } }
+
+        static AppHost Start()
+        {
+            Environment.SetEnvironmentVariable("DNN_DATABASE", Environment.GetEnvironmentVariable("DNN_TEST_DATABASE") ?? "galvario_test");
+            Installer.Install(Root, true);
+            foreach (var file in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "*.dll"))
+            {
+                var target = Path.Combine(Root, "bin", Path.GetFileName(file));
+                if (!File.Exists(target)) File.Copy(file, target);
+            }
+            File.Copy(typeof(Site).Assembly.Location, Path.Combine(Root, "bin", Path.GetFileName(typeof(Site).Assembly.Location)), true);
+            return AppHost.Create(Root);
+        }
+
+        /// <summary>Runs a static method of this assembly inside the site's application domain.</summary>
+        public static object Run(Type type, string method, params object[] arguments)
+        {
+            return Host.Invoke(type.AssemblyQualifiedName, method, arguments);
+        }
+    }
+
+    /// <summary>A browser session: keeps cookies, follows redirects, posts forms back with their state.</summary>
+    public class Browser
+    {
+        readonly Dictionary<string, string> _cookies = new Dictionary<string, string>();
+        public bool SignedIn { get { return _cookies.ContainsKey(".DOTNETNUKE"); } }
+        public HostResponse Last { get; private set; }
+        public string Html { get { return Last.Text; } }
+
+        public HostResponse Get(string url)
+        {
+            return Send("GET", url, null, null);
+        }
+
+        public Browser SignIn(string user, string password)
+        {
+            Get("/Default.aspx?ctl=Login");
+            Submit("cmdLogin", new Dictionary<string, string> { { "txtUsername", user }, { "txtPassword", password } });
+            return this;
+        }
+
+        /// <summary>Posts the last page's form back: its hidden and filled fields, the given values
+        /// (matched by the end of the field name), and the button or event target.</summary>
+        public HostResponse Submit(string trigger, Dictionary<string, string> values = null, string argument = "")
+        {
+            var fields = Fields(Html);
+            foreach (var pair in values ?? new Dictionary<string, string>())
+            {
+                var name = Names(Html).FirstOrDefault(n => n == pair.Key || n.EndsWith("$" + pair.Key)) ?? pair.Key;
+                fields[name] = pair.Value;
+            }
+            var button = Names(Html).FirstOrDefault(n => n == trigger || n.EndsWith("$" + trigger));
+            if (button != null && Regex.IsMatch(Html, "type=\"submit\"[^>]*name=\"" + Regex.Escape(button) + "\"|name=\"" + Regex.Escape(button) + "\"[^>]*type=\"submit\""))
+                fields[button] = "x";
+            else
+            {
+                fields["__EVENTTARGET"] = button ?? trigger;
+                fields["__EVENTARGUMENT"] = argument;
+            }
+            var action = WebUtility.HtmlDecode(Regex.Match(Html, "<form[^>]*action=\"([^\"]*)\"").Groups[1].Value);
+            var body = string.Join("&", fields.Select(f => Uri.EscapeDataString(f.Key) + "=" + Uri.EscapeDataString(f.Value ?? "")));
+            return Send("POST", action.StartsWith("/") ? action : "/" + action.TrimStart('.', '/'), Encoding.UTF8.GetBytes(body), "application/x-www-form-urlencoded");
+        }
+
+        static IEnumerable<string> Names(string html)
+        {
+            return Regex.Matches(html, "name=\"([^\"]+)\"").Cast<Match>().Select(m => WebUtility.HtmlDecode(m.Groups[1].Value));
+        }
+
+        static Dictionary<string, string> Fields(string html)
+        {
+            var fields = new Dictionary<string, string>();
+            foreach (Match input in Regex.Matches(html, "<input[^>]*>"))
+            {
+                string tag = input.Value, name = Attr(tag, "name"), type = (Attr(tag, "type") ?? "text").ToLowerInvariant();
+                if (name == null || type == "submit" || type == "button" || type == "image" || type == "file") continue;
+                if ((type == "checkbox" || type == "radio") && !tag.Contains("checked")) continue;
+                fields[name] = Attr(tag, "value") ?? (type == "checkbox" ? "on" : "");
+            }
+            foreach (Match area in Regex.Matches(html, "<textarea[^>]*name=\"([^\"]+)\"[^>]*>(.*?)</textarea>", RegexOptions.Singleline))
+                fields[WebUtility.HtmlDecode(area.Groups[1].Value)] = WebUtility.HtmlDecode(area.Groups[2].Value);
+            foreach (Match select in Regex.Matches(html, "<select[^>]*name=\"([^\"]+)\"[^>]*>(.*?)</select>", RegexOptions.Singleline))
+            {
+                var selected = Regex.Match(select.Groups[2].Value, "<option[^>]*selected[^>]*value=\"([^\"]*)\"|<option[^>]*value=\"([^\"]*)\"[^>]*selected");
+                var first = Regex.Match(select.Groups[2].Value, "<option[^>]*value=\"([^\"]*)\"");
+                var value = selected.Success ? selected.Groups[1].Value + selected.Groups[2].Value : first.Success ? first.Groups[1].Value : null;
+                if (value != null) fields[WebUtility.HtmlDecode(select.Groups[1].Value)] = WebUtility.HtmlDecode(value);
+            }
+            return fields;
+        }
+
+        static string Attr(string tag, string name)
+        {
+            var m = Regex.Match(tag, "\\s" + name + "=\"([^\"]*)\"");
+            return m.Success ? WebUtility.HtmlDecode(m.Groups[1].Value) : null;
+        }
+
+        HostResponse Send(string verb, string url, byte[] body, string contentType)
+        {
+            for (int hop = 0; hop < 5; hop++)
+            {
+                var parts = url.Split(new[] { '?' }, 2);
+                var request = new HostRequest { Verb = verb, Path = parts[0], Query = parts.Length > 1 ? parts[1] : "", Body = body ?? new byte[0] };
+                request.Headers["Host"] = "localhost";
+                if (contentType != null) request.Headers["Content-Type"] = contentType;
+                if (_cookies.Count > 0) request.Headers["Cookie"] = string.Join("; ", _cookies.Select(c => c.Key + "=" + c.Value));
+                Last = Site.Host.Process(request);
+                foreach (var cookie in Last.Headers.Where(h => h.Key.Equals("Set-Cookie", StringComparison.OrdinalIgnoreCase)))
+                {
+                    var pair = cookie.Value.Split(';')[0].Split(new[] { '=' }, 2);
+                    if (pair.Length == 2) _cookies[pair[0].Trim()] = pair[1];
+                }
+                if (Last.Status < 300 || Last.Status >= 400 || Last.Header("Location") == null) return Last;
+                url = Last.Header("Location");
+                if (url.StartsWith("http")) url = new Uri(url).PathAndQuery;
+                verb = "GET";
+                body = null;
+                contentType = null;
+            }
+            return Last;
+        }
+    }
+}
