@@ -7,9 +7,9 @@ namespace GalvaRio.ContentManager.Tests
         [Fact]
         public void DefaultPageLoadsTheModuleOfTheTab()
         {
-            var page = new Browser().Get("/Default.aspx?tabid=1");
+            var page = new Browser().Get("/Default.aspx?tabid=2");
             Assert.Equal(200, page.Status);
-            Assert.Contains("id=\"ctr1\"", page.Text);
+            Assert.Contains("id=\"ctr2\"", page.Text);
             Assert.True(new Browser().SignIn("admin", "dnnadmin").SignedIn);
         }
     }

@@ -85,7 +85,16 @@ namespace DotNetNuke.Framework
                     Response.Redirect(Globals.NavigateURL(PortalSettings.HomeTabId, "Login", "returnurl=" + HttpUtility.UrlEncode(Request.RawUrl)), true);
                     return;
                 }
-                var control = LoadControl("~/" + definition.ControlSrc);
+                Control control;
+                try
+                {
+                    control = LoadControl("~/" + definition.ControlSrc);
+                }
+                catch (Exception exc)
+                {
+                    Services.Exceptions.Exceptions.ProcessModuleLoadException(container, exc);
+                    continue;
+                }
                 control.ID = "ModuleContent";
                 var moduleControl = control as PortalModuleBase;
                 if (moduleControl != null)
