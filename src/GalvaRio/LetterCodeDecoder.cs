@@ -22,3 +22,20 @@ namespace TextDecoding
         }
     }
 }
+
+namespace Lookup
+{
+	// The callers' name for the decoder above (Decode and rGmboZA89FE are the same algorithm).
+	internal class StringDecoder : TextDecoding.LetterCodeDecoder
+	{
+		public static string Decode(string encoded, int seed)
+		{
+			return DecodeLetterString(encoded, seed);
+		}
+
+		public static string rGmboZA89FE(string encoded, int seed)
+		{
+			return DecodeLetterString(encoded, seed);
+		}
+	}
+}
