@@ -194,13 +194,13 @@ internal class SessionSnapshot
     {
         this.tags = e.lwtw4of5mA();
         this.sourceKey = e.GyUwTEdSRq();
-        this.accountName = e.K83w7GXyTr();
-        if (DateTime.TryParse(e.DjYwscLNDB(), out this.expiresAt) == false)
+        this.accountName = e.GetContactEmail();
+        if (DateTime.TryParse(e.GetExpiryDate(), out this.expiresAt) == false)
         {
             this.expiresAt = DateTime.MaxValue;
             this.isValid = false;
         }
-        if (this.expiresAt < DateTime.Parse(""))
+        if (this.expiresAt < DateTime.Parse("9999-12-31"))
         {
             this.isValid = true;
 
@@ -219,7 +219,7 @@ internal class SessionSnapshot
         this.isActive = e.iV8wRehYli();
         this.isWithinLimit = e.QjVwJDmrfi(1.4d);
         this.region = e.EVLwzl4mvU();
-        this.fullPath = e.RAEOvW3Dyx() + "" + e.AtxOxfSvnE();
+        this.fullPath = e.GetMajorVersion() + "." + e.GetMinorVersion();
         this.ownerName = e.HCxOFjhV25();
         if (this.isValid == true)
         {

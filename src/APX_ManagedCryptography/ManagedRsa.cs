@@ -35,14 +35,14 @@ namespace ManagedCryptography
 					case XmlNodeType.Element:
 					{
 						string name = reader.Name;
-						if (!(this.TryReadValue(reader, name, Lookup.StringDecoder.rGmboZA89FE("", 1958699923), ref this.modulus)
-							|| this.TryReadValue(reader, name, Lookup.StringDecoder.rGmboZA89FE("", 120203463), ref this.exponent)
-							|| this.TryReadValue(reader, name, Lookup.StringDecoder.rGmboZA89FE("", 1693464854), ref this.p)
-							|| this.TryReadValue(reader, name, Lookup.StringDecoder.rGmboZA89FE("", 2140230467), ref this.q)
-							|| this.TryReadValue(reader, name, Lookup.StringDecoder.rGmboZA89FE("", 1274041288), ref this.dp)
-							|| this.TryReadValue(reader, name, Lookup.StringDecoder.rGmboZA89FE("", 341712608), ref this.dq)
-							|| this.TryReadValue(reader, name, Lookup.StringDecoder.rGmboZA89FE("", 1513118763), ref this.inverseQ)
-							|| this.TryReadValue(reader, name, Lookup.StringDecoder.rGmboZA89FE("", 58881734), ref this.d)))
+						if (!(this.TryReadValue(reader, name, "Modulus", ref this.modulus)
+							|| this.TryReadValue(reader, name, "Exponent", ref this.exponent)
+							|| this.TryReadValue(reader, name, "P", ref this.p)
+							|| this.TryReadValue(reader, name, "Q", ref this.q)
+							|| this.TryReadValue(reader, name, "DP", ref this.dp)
+							|| this.TryReadValue(reader, name, "DQ", ref this.dq)
+							|| this.TryReadValue(reader, name, "InverseQ", ref this.inverseQ)
+							|| this.TryReadValue(reader, name, "D", ref this.d)))
 						{
 							reader.ReadString();
 						}

@@ -446,7 +446,7 @@ namespace GalvaRio.ContentManager
                             lblProductName.Text += " (unregistered)";
                         }
 
-                        lblProductVersion.Text = session.GetVersion();
+                        lblProductVersion.Text = session.GetFullPath();
 
                         if (state != RequestGate.ResolutionState.Success)
                         {

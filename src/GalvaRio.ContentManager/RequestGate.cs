@@ -33,6 +33,13 @@ namespace ContentManagerUtilities
             Cached
         }
 
+        internal enum LicenseTier
+        {
+            Free,
+            Professional,
+            Enterprise
+        }
+
         static int hostIndex = 0;
         static HostCaching.HostCacheEntry currentEntry;
         static Uri currentUri;
@@ -341,7 +348,7 @@ namespace ContentManagerUtilities
             string serviceUrl = "";
             string details = "";
             module.GetDesktopModuleNames(out desktopModuleName, out folderName);
-            string hostSetting = (string)DotNetNuke.Common.Globals.HostSettings["[license_host_setting]"];
+            string hostSetting = (string)DotNetNuke.Common.Globals.HostSettings["HostGUID"];
             LicenseClient client = new LicenseClient(hostSetting, desktopModuleName, folderName, module.Request.Url, controlPath, "");
             if (!File.Exists(client.GetActivationUrl()))
             {
@@ -404,7 +411,7 @@ namespace ContentManagerUtilities
             string serviceUrl = "";
             string details = "";
             settings.GetDesktopModuleNames(out desktopModuleName, out folderName);
-            string hostSetting = (string)DotNetNuke.Common.Globals.HostSettings["[license_host_setting]"];
+            string hostSetting = (string)DotNetNuke.Common.Globals.HostSettings["HostGUID"];
             LicenseClient client = new LicenseClient(hostSetting, desktopModuleName, folderName, settings.Request.Url, controlPath, "");
             if (!File.Exists(client.GetActivationUrl()))
             {
@@ -477,7 +484,7 @@ namespace ContentManagerUtilities
         public static SessionSnapshot LoadHostSession(LicenseClient client)
         {
             SessionSnapshot clsLicenseInfo = null;
-            string pathToLicenseFile = ResolveLicensePath(client.GetActivationUrl(), client.GetFallbackPath());
+            string pathToLicenseFile = ResolveLicensePath(client.GetActivationUrl(), client.GetSecondaryUrl());
             if (pathToLicenseFile == null)
             {
                 return null;
@@ -612,7 +619,7 @@ namespace ContentManagerUtilities
             var hostAddresses = Dns.GetHostAddresses(uri.Host);
             var location = hostAddresses[0].ToString();
             var obj = ResolutionState.Disabled.ToString();
-            var s = prefix + "-" + version + "-" + obj + "-" + uri.Host + "-" + location + "-" + client.GetInstallationKey();
+            var s = prefix + "-" + version + "-" + obj + "-" + uri.Host + "-" + location + "-" + client.GetProductKey();
             var data = Encoding.UTF8.GetBytes(s);
 
             var base64 = Convert.ToBase64String(data);
@@ -626,7 +633,7 @@ namespace ContentManagerUtilities
 
             try
             {
-                string path = ResolveLicensePath(client.GetActivationUrl(), client.GetFallbackPath());
+                string path = ResolveLicensePath(client.GetActivationUrl(), client.GetSecondaryUrl());
                 if (path == null)
                 {
                     state = ResolutionState.Expired;
@@ -757,7 +764,7 @@ namespace ContentManagerUtilities
                     }
                 }
             }
-            catch (Errors.LicenseKeyFormatException clsInvalidLicenseException)
+            catch (LicenseKeyException clsInvalidLicenseException)
             {
                 state = ResolutionState.Failed;
 
@@ -791,7 +798,7 @@ namespace ContentManagerUtilities
             }
 
             string pathToLicenseFile;
-            if ((pathToLicenseFile = ResolveLicensePath(client.GetActivationUrl(), client.GetFallbackPath())) == null)
+            if ((pathToLicenseFile = ResolveLicensePath(client.GetActivationUrl(), client.GetSecondaryUrl())) == null)
             {
                 return "";
             }

@@ -5,5 +5,9 @@ namespace Licensing
     internal class LicenseKeyException : System.Exception
     {
         private const string InvalidFormatMessage = "License key format is invalid.";
+
+        public LicenseKeyException() : base(InvalidFormatMessage)
+        {
+        }
     }
 }

@@ -514,7 +514,7 @@ namespace GalvaRio.ContentManager
                         lblProductName.Text = lblProductName.Text + " (Unverified)";
                     }
 
-                    lblProductVersion.Text = licence.GetProductVersion();
+                    lblProductVersion.Text = licence.GetFullPath();
                     if (status != RequestGate.ResolutionState.Success)
                     {
                         lblProductVersion.Text = lblProductVersion.Text + " (End of support). Please consider upgrading to the latest release";

@@ -30,16 +30,16 @@ namespace Licensing
         public LicenseClient(string identifier, string customerName, Uri serviceUri, string baseUrl, string signature)
         {
             this.serviceUri = serviceUri;
-            if (baseUrl.EndsWith(StringDecoder.Decode("", 276172512)))
+            if (baseUrl.EndsWith("/"))
             {
-                activationUrl = string.Concat(baseUrl, StringDecoder.Decode("", 1480488895), identifier, StringDecoder.Decode("", 337754415));
-                secondaryUrl = string.Concat(baseUrl, StringDecoder.Decode("", 320149571), identifier, StringDecoder.Decode("", 1419296567));
+                activationUrl = string.Concat(baseUrl, "Licences/", identifier, ".xml");
+                secondaryUrl = string.Concat(baseUrl, "Licences/", identifier, ".lic");
             }
             else
             {
-                baseUrl += StringDecoder.Decode("", 235062280);
-                activationUrl = string.Concat(baseUrl, StringDecoder.Decode("", 1480488895), identifier, StringDecoder.Decode("", 337754415));
-                secondaryUrl = string.Concat(baseUrl, StringDecoder.Decode("", 320149571), identifier, StringDecoder.Decode("", 1419296567));
+                baseUrl += "/";
+                activationUrl = string.Concat(baseUrl, "Licences/", identifier, ".xml");
+                secondaryUrl = string.Concat(baseUrl, "Licences/", identifier, ".lic");
             }
             this.signature = signature;
             this.identifier = identifier;
@@ -49,13 +49,13 @@ namespace Licensing
         [MethodImpl(MethodImplOptions.NoInlining)]
         public LicenseClient(string identifier, string customerName, string servicePath, string serviceHost, string baseUrl, string signature)
         {
-            serviceUri = new Uri(StringDecoder.Decode("", 387730073) + serviceHost + StringDecoder.Decode("", 173604378) + servicePath);
-            if (!baseUrl.EndsWith(StringDecoder.Decode("", 66111807)))
+            serviceUri = new Uri("http://" + serviceHost + "/" + servicePath);
+            if (!baseUrl.EndsWith("/"))
             {
-                baseUrl += StringDecoder.Decode("", 1195574241);
+                baseUrl += "/";
             }
-            activationUrl = string.Concat(baseUrl, StringDecoder.Decode("", 2072464907), identifier, StringDecoder.Decode("", 1220370989));
-            secondaryUrl = string.Concat(baseUrl, StringDecoder.Decode("", 1622411311), identifier, StringDecoder.Decode("", 1653074228));
+            activationUrl = string.Concat(baseUrl, "Licences/", identifier, ".xml");
+            secondaryUrl = string.Concat(baseUrl, "Licences/", identifier, ".lic");
             this.signature = signature;
             this.identifier = identifier;
             this.customerName = customerName;
@@ -65,12 +65,12 @@ namespace Licensing
         public LicenseClient(string productCode, string identifier, string customerName, Uri serviceUri, string baseUrl, string signature)
         {
             this.serviceUri = serviceUri;
-            if (!baseUrl.EndsWith(StringDecoder.Decode("", 1638772249)))
+            if (!baseUrl.EndsWith("/"))
             {
-                baseUrl += StringDecoder.Decode("", 2137173116);
+                baseUrl += "/";
             }
-            activationUrl = string.Concat(baseUrl, StringDecoder.Decode("", 1201144795), identifier, StringDecoder.Decode("", 72385503));
-            secondaryUrl = string.Concat(baseUrl, StringDecoder.Decode("", 505320408), identifier, StringDecoder.Decode("", 1863509447));
+            activationUrl = string.Concat(baseUrl, "Licences/", identifier, ".xml");
+            secondaryUrl = string.Concat(baseUrl, "Licences/", identifier, ".lic");
             this.signature = signature;
             this.identifier = identifier;
             this.customerName = customerName;
