@@ -327,7 +327,7 @@ namespace GalvaRio.ContentManager
 		{
 			if( _instance == null )
 			{
-				Type objProviderType = Type.GetType(ContentManager.ProviderType, true, true);
+				Type objProviderType = Type.GetType(ContentManager.ProviderTypeName, true, true);
 
 				_instance = (DataProvider) Activator.CreateInstance(objProviderType);
 				DataCache.SetCache(objProviderType.FullName, _instance);
