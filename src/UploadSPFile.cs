@@ -58,12 +58,12 @@ namespace GalvaRio.ContentManager
 
             i_ArticleId = Convert.ToInt32(ddlLibrary.SelectedValue);
             CategoryInfo _categoryinfo = _categoryController.GetCategoryById(i_ArticleId, PortalId, false, CultureCode);
-            CategoryInfo _subSiteInfo = SharePointController.GetSPSiteInfo(_categoryinfo);
+            CategoryInfo _subSiteInfo = SharePointController.GetRootCategory(_categoryinfo);
             String fileName = fuSelectFile.PostedFile.FileName.Substring(fuSelectFile.PostedFile.FileName.LastIndexOf("\\") + 1);
 
             try
             {
-                ArchiveInfo _archiveinfo = _sharePointController.JudgeFileExist(_categoryinfo.SharePointSubSite, _subSiteInfo.SPId, fileName, _categoryinfo.ServerRelativeUrl, strAccount, strPassword);
+                ArchiveInfo _archiveinfo = _sharePointController.GetArchiveByFileName(_categoryinfo.SharePointSubSite, _subSiteInfo.SPId, fileName, _categoryinfo.ServerRelativeUrl, strAccount, strPassword);
 
                 if (_archiveinfo != null)
                 {
@@ -94,8 +94,8 @@ namespace GalvaRio.ContentManager
 
                 ArrayList _arrayList = uKooQLpVIsmeTulUC2.CategoryAccess.GetCategoryListItems(PortalId, UserId, _rootCategoryInfo.CateIDPath, true);
 
-                ddlLibrary.DataTextField = "DocumentName";
-                ddlLibrary.DataValueField = "CateID";
+                ddlLibrary.DataTextField = "Text";
+                ddlLibrary.DataValueField = "Value";
                 ddlLibrary.DataSource = _arrayList;
                 ddlLibrary.DataBind();
                 ddlLibrary.SelectedValue = i_ArticleId.ToString();

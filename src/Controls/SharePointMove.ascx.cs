@@ -67,10 +67,10 @@ namespace GalvaRio.ContentManager.Controls
             SharePointController ctrSharePoint = new SharePointController();
             CategoryData.CategoryController c = new CategoryData.CategoryController();
             CategoryInfo oSourceCate = c.GetCategory(intArcID, base.PortalId, false, base.CultureCode);
-            CategoryInfo oSourceDCate = SharePointController.GetSharePointRootCategoryInfo(oSourceCate);
+            CategoryInfo oSourceDCate = SharePointController.GetRootCategory(oSourceCate);
             
                 CategoryInfo oTargetCate = c.GetCategory(Convert.ToInt32(this.ddlLibrary.SelectedValue), base.PortalId, false, base.CultureCode);
-            CategoryInfo oTargetDCate = SharePointController.GetSharePointRootCategoryInfo(oTargetCate);
+            CategoryInfo oTargetDCate = SharePointController.GetRootCategory(oTargetCate);
             
 
             string spUserName = "";
@@ -82,6 +82,10 @@ namespace GalvaRio.ContentManager.Controls
                 oSourceDCate.CategoryName, oTargetDCate.CategoryName,
                 oTargetCate.ServerRelativeUrl, strDesArray, strSrcArray,
                 spUserName, spPassword);
+            foreach (string strID in strDesArray.Concat(strSrcArray).Where(id => id.Trim().Length > 0).Distinct())
+            {
+                ctrSharePoint.RecycleFileFromDocumentLibrary(oSourceCate.SharePointSubSite, oSourceDCate.SPId, strID.Trim(), spUserName, spPassword);
+            }
 
             // 移动完成之后返回原页面;
             Response.Redirect(
@@ -122,8 +126,8 @@ namespace GalvaRio.ContentManager.Controls
                 ArrayList arr = CategoryAccess.GetCategoryListItems(base.PortalId, base.UserId, rootCategory.CateIDPath, true);
 
                 // 绑定;
-                ddlLibrary.DataTextField = "CategoryName";
-                ddlLibrary.DataValueField = "CategoryID";
+                ddlLibrary.DataTextField = "Text";
+                ddlLibrary.DataValueField = "Value";
                 ddlLibrary.DataSource = arr;
                 ddlLibrary.DataBind();
                 ddlLibrary.SelectedValue = currentCate.CategoryID.ToString();

@@ -39,7 +39,7 @@ namespace GalvaRio.ContentManager
                                 Constants.LocalResourceDirectory + "/" + Constants.LocalSharedResourceFile + ".resx";
             base.OnInit(e);
             //Get CategoryId from QueryString
-            _categoryId = Convert.ToInt32(Request.Params["CategoryId"]);
+            _categoryId = Convert.ToInt32(Request.Params["SiteID"]);
 			this.cmdGetSubSite.Click += new EventHandler(this.cmdGetSubSite_Click);
 			this.cmdUpdate.Click += new EventHandler(this.cmdUpdate_Click);
 			this.hlCancel.NavigateUrl = ModuleContext.EditUrl("View", _categoryId.ToString(), "SP");

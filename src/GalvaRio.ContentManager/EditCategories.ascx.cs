@@ -87,7 +87,7 @@ namespace GalvaRio.ContentManager
                                 string spUserName = "", spPassword = "";
                                 GetSPNameAndPassword(ref spUserName, ref spPassword);
 
-                                CategoryInfo sourceCategory = SharePointController.BuildCategoryInfo(objCategory);
+                                CategoryInfo sourceCategory = SharePointController.GetRootCategory(objCategory);
 
                                 CategoryInfo destinationCategory = spController.CloneSPWeb(objCategory.SharePointSubSite, sourceCategory.SPId, objCategory.ServerRelativeUrl, strNewCat, spUserName, spPassword);
 

@@ -75,7 +75,7 @@ namespace GalvaRio.ContentManager
                 else
                 {
                     uploadArchive.Visible = true;
-                    string uFile = ModuleContext.EditUrl("CatId", category.CategoryID.ToString(), "ManageDocument", new string[] { "pageNum", pageNum.ToString() });
+                    string uFile = ModuleContext.EditUrl("ArticleId", category.CategoryID.ToString(), "ManageDocument", new string[] { "pageNum=" + pageNum.ToString() });
 
                     int popUpHeight = 300;
                     int popUpWidth = 550;
@@ -91,7 +91,7 @@ namespace GalvaRio.ContentManager
                 remoteRecycleBinLink.Visible = true;
                 if (remoteRecycleBinLink.Visible)
                 {
-                    string remoteRecycleBinUrl = ModuleContext.EditUrl("CatId", category.CategoryID.ToString(), "RemoteArchives", new string[] { "pageNum", pageNum.ToString() });
+                    string remoteRecycleBinUrl = ModuleContext.EditUrl("tab", category.CategoryID.ToString(), "RemoteArchives", new string[] { "page=" + pageNum.ToString() });
                     int recycleHeight = 400;
                     int recycleWidth = 550;
                     if (PortalSettings.EnablePopUps)
@@ -105,7 +105,7 @@ namespace GalvaRio.ContentManager
                 addArchiveLink.Visible = true;
                 if (addArchiveLink.Visible)
                 {
-                    string addArchiveUrl = ModuleContext.EditUrl("CatId", category.CategoryID.ToString(), "Pages");
+                    string addArchiveUrl = ModuleContext.EditUrl("CateId", category.CategoryID.ToString(), "Pages");
                     int addHeight = 250;
                     int addWidth = 550;
                     if (PortalSettings.EnablePopUps)
@@ -122,7 +122,7 @@ namespace GalvaRio.ContentManager
                 copyArchiveLink.Visible = true;
                 if (copyArchiveLink.Visible)
                 {
-                    CopyArchiveUrl = ModuleContext.EditUrl("AdministerFolder", category.CategoryID.ToString(), "Copy");
+                    CopyArchiveUrl = ModuleContext.EditUrl("i", category.CategoryID.ToString(), "Copy");
 
                     if (PortalSettings.EnablePopUps)
                     {
@@ -136,7 +136,7 @@ namespace GalvaRio.ContentManager
                 moveArchiveLink.Visible = true;
                 if (moveArchiveLink.Visible)
                 {
-                    MoveArchiveUrl = ModuleContext.EditUrl("AdministerFolder", category.CategoryID.ToString(), "Move");
+                    MoveArchiveUrl = ModuleContext.EditUrl("Id", category.CategoryID.ToString(), "Move");
                     if (PortalSettings.EnablePopUps)
                     {
                         MoveArchiveUrl += "&isPopup=true";

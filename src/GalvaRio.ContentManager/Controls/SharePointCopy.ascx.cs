@@ -69,7 +69,7 @@ namespace GalvaRio.ContentManager.Controls
 
             // Do copy file
             controller.CopyDocuments(sourceCat.SharePointSubSite, desCat.SharePointSubSite,
-                sourceCat.CategoryName, desCat.CategoryName, desCat.ServerRelativeUrl, selectedIDs, listDocIds, SPUserName, SPPassWord);
+                SharePointController.GetRootCategory(sourceCat).CategoryName, SharePointController.GetRootCategory(desCat).CategoryName, desCat.ServerRelativeUrl, selectedIDs, listDocIds, SPUserName, SPPassWord);
 
             // Redirect to category page after done
             Response.Redirect(DotNetNuke.Common.Globals.NavigateURL(TabId, "", string.Format("action=view&i={0}", catID)));

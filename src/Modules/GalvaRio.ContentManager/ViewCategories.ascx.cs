@@ -243,7 +243,7 @@ namespace GalvaRio.ContentManager
                         string spName = "";
                         string sPPassword = "";
                         GetSPNameAndPassword(ref spName, ref sPPassword);
-                        CategoryInfo parentCate = SharePointController.GetParentCategory(objCate);
+                        CategoryInfo parentCate = SharePointController.GetRootCategory(objCate);
                         spController.RecycleFileFromDocumentLibrary(parentCate.SharePointSubSite, parentCate.SPId, archiveId.ToString(), spName, sPPassword);
                         LoadArchiveView(Convert.ToInt32(ctlPages.SelectedValue), false, currentPage, GetModuleSettings().GetServerTime(), ContentTemplateName, RequestedViewState, RequestedLabel, RequestedReturnUrl);
                     }

@@ -14,7 +14,7 @@ namespace GalvaRio.ContentManager.Controls
         protected System.Web.UI.WebControls.DropDownList ddlLibrary;
         protected System.Web.UI.UserControl lblTemplates;
         protected System.Web.UI.WebControls.DropDownList ddlTemplates;
-        protected System.Web.UI.WebControls.HyperLink cmdCreate;
+        protected System.Web.UI.WebControls.LinkButton cmdCreate;
         protected System.Web.UI.WebControls.HyperLink hlCancel;
 
         private int _folderParentId = -1;
@@ -29,6 +29,7 @@ namespace GalvaRio.ContentManager.Controls
             _folderParentId = Convert.ToInt32(Request.Params["CateId"]);
             ddlLibrary.SelectedIndexChanged += new EventHandler(ddlLibrary_SelectedIndexChanged);
             cmdCreate.Attributes.Add("onclick", "return yfl_Document_OnNavigateCreateNew();");
+            cmdCreate.Click += new EventHandler(cmdCreate_Click);
             hlCancel.NavigateUrl = DotNetNuke.Common.Globals.NavigateURL(this.TabId, "", "CateId=" + _folderParentId);
 
         }
@@ -103,8 +104,8 @@ namespace GalvaRio.ContentManager.Controls
 
                 var userGroups = CategoryAccess.GetCategoryListItems(this.PortalId, this.UserId, mappedCate.CateIDPath, true);
 
-                ddlLibrary.DataTextField = "CateName";
-                ddlLibrary.DataValueField = "CateId";
+                ddlLibrary.DataTextField = "Text";
+                ddlLibrary.DataValueField = "Value";
                 ddlLibrary.DataSource = userGroups;
                 ddlLibrary.DataBind();
                 ddlLibrary.SelectedValue = currentCate.CategoryID.ToString();

@@ -42,7 +42,7 @@ namespace GalvaRio.ContentManager.Controls
                 CategoryData.CategoryController categoryController = new CategoryData.CategoryController();
                 CategoryInfo parentCatInfo = categoryController.GetCategory(_category, PortalId, false, this.CultureCode);
                 //Get the "shared" tab to access the SharePoint content
-                CategoryInfo sharePointCatInfo = SharePointController.GetSharedContentCategoryForTab(parentCatInfo);
+                CategoryInfo sharePointCatInfo = SharePointController.GetRootCategory(parentCatInfo);
                 ArchiveInfo Archive = sharePointController.GetArchiveByFileName(parentCatInfo.SharePointSubSite, sharePointCatInfo.SPId, strFileName, parentCatInfo.ServerRelativeUrl, username, password);
 
                 if (Archive != null)
@@ -75,7 +75,7 @@ namespace GalvaRio.ContentManager.Controls
                 CategoryData.CategoryController categoryController = new CategoryData.CategoryController();
                 CategoryInfo parentCatInfo = categoryController.GetCategory(_category, PortalId, false, this.CultureCode);
 
-                CategoryInfo sharePointCatInfo = SharePointController.GetSharedContentCategoryForTab(parentCatInfo);
+                CategoryInfo sharePointCatInfo = SharePointController.GetRootCategory(parentCatInfo);
                 ArchiveInfo Archive = controller.GetArchive(parentCatInfo.SharePointSubSite, sharePointCatInfo.SPId, _archid, parentCatInfo.ServerRelativeUrl, username, password);
 
                 txtFileName.Text = Archive.Title;

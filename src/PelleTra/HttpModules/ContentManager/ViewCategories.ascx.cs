@@ -151,7 +151,7 @@ namespace GalvaRio.ContentManager
 
 
 
-                    CategoryInfo oResultCategory = SharePointController.GetParentContentCategory(oCI);
+                    CategoryInfo oResultCategory = SharePointController.GetRootCategory(oCI);
 
                     oSharePointController.RecycleFileFromDocumentLibrary(
                     oResultCategory.SharePointSubSite,

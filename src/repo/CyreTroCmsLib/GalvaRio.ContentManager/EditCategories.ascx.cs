@@ -186,7 +186,7 @@ namespace GalvaRio.ContentManager
                             string path = strSubSite + "/" + info.CategoryName;
                             if (parent.SharePointLibraryPath != parent.ServerRelativeUrl)
                             {
-                                parent = SharePointController.GetSPParent(parent);
+                                parent = SharePointController.GetRootCategory(parent);
                             }
                             categoryInfo = sharePoint.AddNewFolder(objParentCategory.SharePointSubSite, new Guid(parent.SPId), path, userName, password);
                         }

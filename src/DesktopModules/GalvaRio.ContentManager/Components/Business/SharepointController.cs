@@ -4,6 +4,7 @@ using System.IO;
 using System.Collections.Generic;
 using System.Net;
 using System.Linq;
+using System.Security;
 using Microsoft.SharePoint.Client;
 using DotNetNuke.Instrumentation;
 using DotNetNuke.Entities.Tabs;
@@ -36,7 +37,7 @@ namespace GalvaRio.ContentManager.Components.Business
 		{
 			ArchiveInfo ar = new ArchiveInfo();
 			ar.ArcId = Convert.ToInt32(li.FieldValues["ID"]);
-			ar.Title = li.FieldValues["Title"].ToString();
+			ar.Title = li.FieldValues["LinkFilename"].ToString();
 			ar.CreateOnDate = Convert.ToDateTime(li.FieldValues["Created"]);
 			return ar;
 		}
@@ -219,7 +220,7 @@ namespace GalvaRio.ContentManager.Components.Business
 			ListItem documentToDownload = GetListItem(siteURL, documentListName, documentId, SPUserName, SPPassword);
 			while (documentToDownload != null)
 			{
-				fileName = documentToDownload.FieldValues["Title"].ToString();
+				fileName = documentToDownload.FieldValues["LinkFilename"].ToString();
 				using (ClientContext context = new ClientContext(siteURL))
 				{
 					context.Credentials = GetCredentials(SPUserName, SPPassword);
@@ -341,6 +342,412 @@ namespace GalvaRio.ContentManager.Components.Business
 				}
 			}
 
+		}
+
+		// 查询文档: 文件夹下的文件, 按页 (ListItemCollectionPosition)
+		private ListItemCollection Get(string siteURL, string documentListName, string FolderServerRelativeUrl, string SPUserName, string SPPassword, ref string pageInfo, ref int TotalRecords, int PageSize)
+		{
+			using (ClientContext context = new ClientContext(siteURL))
+			{
+				context.Credentials = GetCredentials(SPUserName, SPPassword);
+				List list = context.Web.Lists.GetByTitle(documentListName);
+				CamlQuery query = new CamlQuery();
+				query.ViewXml = "<View Scope='Recursive'><RowLimit>" + PageSize + "</RowLimit></View>";
+				query.FolderServerRelativeUrl = FolderServerRelativeUrl;
+				if (!string.IsNullOrEmpty(pageInfo))
+				{
+					query.ListItemCollectionPosition = new ListItemCollectionPosition();
+					query.ListItemCollectionPosition.PagingInfo = pageInfo;
+				}
+				CamlQuery allQuery = new CamlQuery();
+				allQuery.ViewXml = "<View Scope='Recursive'/>";
+				allQuery.FolderServerRelativeUrl = FolderServerRelativeUrl;
+				ListItemCollection col = list.GetItems(query);
+				ListItemCollection all = list.GetItems(allQuery);
+				context.Load(col);
+				context.Load(all);
+				context.ExecuteQuery();
+				pageInfo = col.ListItemCollectionPosition == null ? "" : col.ListItemCollectionPosition.PagingInfo;
+				TotalRecords = all.Count;
+				return col;
+			}
+		}
+
+		// 查询文档: mode 0 = 文件夹及子文件夹下的文件 (到第 CurrentPage 页为止); mode 1 = 该文件夹及其子文件夹, "TotalRecords" 为各自的文件数
+		private ListItemCollection Get(string siteURL, string documentListName, string FolderServerRelativeUrl, string SPUserName, string SPPassword, int mode, int CurrentPage, int PageSize, ref int TotalRecords)
+		{
+			using (ClientContext context = new ClientContext(siteURL))
+			{
+				context.Credentials = GetCredentials(SPUserName, SPPassword);
+				List list = context.Web.Lists.GetByTitle(documentListName);
+				CamlQuery allQuery = new CamlQuery();
+				allQuery.ViewXml = "<View Scope='RecursiveAll'/>";
+				allQuery.FolderServerRelativeUrl = FolderServerRelativeUrl;
+				CamlQuery query = new CamlQuery();
+				if (mode == 0)
+				{
+					query.ViewXml = "<View Scope='Recursive'><RowLimit>" + (CurrentPage * PageSize) + "</RowLimit></View>";
+					query.FolderServerRelativeUrl = FolderServerRelativeUrl;
+				}
+				else
+				{
+					string folder = SecurityElement.Escape(FolderServerRelativeUrl);
+					query.ViewXml = "<View Scope='RecursiveAll'><Query><Where><And><Eq><FieldRef Name='FSObjType'/><Value Type='Integer'>1</Value></Eq>"
+						+ "<Or><Eq><FieldRef Name='FileRef'/><Value Type='Text'>" + folder + "</Value></Eq><BeginsWith><FieldRef Name='FileRef'/><Value Type='Text'>" + folder + "/</Value></BeginsWith></Or>"
+						+ "</And></Where></Query></View>";
+				}
+				ListItemCollection all = list.GetItems(allQuery);
+				ListItemCollection col = list.GetItems(query);
+				context.Load(all);
+				context.Load(col);
+				context.ExecuteQuery();
+				TotalRecords = all.Count;
+				if (mode == 1)
+				{
+					foreach (ListItem folder in col)
+					{
+						folder["TotalRecords"] = all.Count(li => Convert.ToInt32(li["FSObjType"]) == 0 && li["FileDirRef"].ToString() == folder["FileRef"].ToString());
+					}
+				}
+				return col;
+			}
+		}
+
+		// 按字段值查询文档
+		private ListItemCollection Get(string siteURL, string documentListName, string fieldName, string fieldValue, string fieldType, int rowLimit, string SPUserName, string SPPassword)
+		{
+			using (ClientContext context = new ClientContext(siteURL))
+			{
+				context.Credentials = GetCredentials(SPUserName, SPPassword);
+				List list = context.Web.Lists.GetByTitle(documentListName);
+				CamlQuery query = new CamlQuery();
+				query.ViewXml = "<View Scope='RecursiveAll'><Query><Where><Eq><FieldRef Name='" + fieldName + "'/><Value Type='" + (fieldType.Length > 0 ? fieldType : "Text") + "'>"
+					+ SecurityElement.Escape(fieldValue) + "</Value></Eq></Where></Query><RowLimit>" + rowLimit + "</RowLimit></View>";
+				ListItemCollection col = list.GetItems(query);
+				context.Load(col);
+				context.ExecuteQuery();
+				return col;
+			}
+		}
+
+		// 回收站
+		public List<SharePointRecycleItemInfo> GetRecycleBinItems(string siteURL, string SPUserName, string SPPassword)
+		{
+			List<SharePointRecycleItemInfo> items = new List<SharePointRecycleItemInfo>();
+			using (ClientContext context = new ClientContext(siteURL))
+			{
+				context.Credentials = GetCredentials(SPUserName, SPPassword);
+				RecycleBinItemCollection recycleBin = context.Web.RecycleBin;
+				context.Load(recycleBin);
+				context.ExecuteQuery();
+				foreach (RecycleBinItem item in recycleBin)
+				{
+					SharePointRecycleItemInfo info = new SharePointRecycleItemInfo();
+					info.ItemID = item.Id;
+					info.ItemSite = siteURL;
+					info.ItemType = item.ItemType;
+					info.ItemTitle = item.Title;
+					info.LeafName = item.LeafName;
+					info.ExtensionName = Path.GetExtension(item.LeafName).TrimStart('.').ToLower();
+					info.ItemLocation = item.DirName;
+					info.DeletedDate = item.DeletedDate;
+					items.Add(info);
+				}
+			}
+			return items;
+		}
+
+		public void RestoreRecycledItem(string itemId, string siteURL, string SPUserName, string SPPassword)
+		{
+			using (ClientContext context = new ClientContext(siteURL))
+			{
+				context.Credentials = GetCredentials(SPUserName, SPPassword);
+				context.Web.RecycleBin.GetById(new Guid(itemId)).Restore();
+				context.ExecuteQuery();
+			}
+		}
+
+		public void DeleteRecycledItem(string itemId, string siteURL, string SPUserName, string SPPassword)
+		{
+			using (ClientContext context = new ClientContext(siteURL))
+			{
+				context.Credentials = GetCredentials(SPUserName, SPPassword);
+				context.Web.RecycleBin.GetById(new Guid(itemId)).DeleteObject();
+				context.ExecuteQuery();
+			}
+		}
+
+		// 删除文档 (放入回收站)
+		public void RecycleFileFromDocumentLibrary(string siteURL, string listId, string documentId, string SPUserName, string SPPassword)
+		{
+			using (ClientContext context = new ClientContext(siteURL))
+			{
+				context.Credentials = GetCredentials(SPUserName, SPPassword);
+				context.Web.Lists.GetById(new Guid(listId)).GetItemById(Convert.ToInt32(documentId)).Recycle();
+				context.ExecuteQuery();
+			}
+		}
+
+		// 删除文件夹 (放入回收站)
+		public void RecycleFolderUnderLibrary(string siteURL, string listId, string FolderServerRelativeUrl, string SPUserName, string SPPassword)
+		{
+			using (ClientContext context = new ClientContext(siteURL))
+			{
+				context.Credentials = GetCredentials(SPUserName, SPPassword);
+				context.Web.GetFolderByServerRelativeUrl(FolderServerRelativeUrl).Recycle();
+				context.ExecuteQuery();
+			}
+		}
+
+		// 登录
+		public bool LoginToSPSite(string siteURL, string SPUserName, string SPPassword, ref string message)
+		{
+			try
+			{
+				using (ClientContext context = new ClientContext(siteURL))
+				{
+					context.Credentials = GetCredentials(SPUserName, SPPassword);
+					context.Load(context.Web);
+					context.ExecuteQuery();
+					return true;
+				}
+			}
+			catch (Exception ex)
+			{
+				message = ex.Message;
+				return false;
+			}
+		}
+
+		// 站点下的子站点: Text = 子站点地址, Value = 子站点ID|子站点相对地址
+		public List<System.Web.UI.WebControls.ListItem> GetTopSite(string siteURL, string SPUserName, string SPPassword, ref string spId)
+		{
+			List<System.Web.UI.WebControls.ListItem> subSites = new List<System.Web.UI.WebControls.ListItem>();
+			using (ClientContext context = new ClientContext(siteURL))
+			{
+				context.Credentials = GetCredentials(SPUserName, SPPassword);
+				Web web = context.Web;
+				WebCollection webs = web.Webs;
+				context.Load(web);
+				context.Load(webs);
+				context.ExecuteQuery();
+				spId = web.Id.ToString();
+				foreach (Web subWeb in webs)
+				{
+					subSites.Add(new System.Web.UI.WebControls.ListItem(subWeb.Url, subWeb.Id + "|" + subWeb.ServerRelativeUrl));
+				}
+			}
+			return subSites;
+		}
+
+		// 文档库信息 (含内容类型)
+		public List GetDocumentLibraryInfo(string siteURL, string subSiteURL, string listId, string SPUserName, string SPPassword)
+		{
+			using (ClientContext context = new ClientContext(subSiteURL))
+			{
+				context.Credentials = GetCredentials(SPUserName, SPPassword);
+				List list = context.Web.Lists.GetById(new Guid(listId));
+				context.Load(list);
+				context.Load(list.ContentTypes);
+				context.ExecuteQuery();
+				return list;
+			}
+		}
+
+		// 复制文档 (按ID) 到目标文件夹
+		public void CopyDocuments(string srcSiteURL, string dstSiteURL, string srcListName, string dstListName, string dstFolderServerRelativeUrl, string[] documentIds, string[] otherDocumentIds, string SPUserName, string SPPassword)
+		{
+			using (ClientContext srcContext = new ClientContext(srcSiteURL))
+			using (ClientContext dstContext = new ClientContext(dstSiteURL))
+			{
+				srcContext.Credentials = GetCredentials(SPUserName, SPPassword);
+				dstContext.Credentials = srcContext.Credentials;
+				List srcList = srcContext.Web.Lists.GetByTitle(srcListName);
+				List<ListItem> items = new List<ListItem>();
+				foreach (string id in documentIds.Concat(otherDocumentIds).Select(id => id.Trim()).Where(id => id.Length > 0).Distinct())
+				{
+					ListItem item = srcList.GetItemById(Convert.ToInt32(id));
+					srcContext.Load(item);
+					items.Add(item);
+				}
+				srcContext.ExecuteQuery();
+				dstContext.Load(dstContext.Web.Lists.GetByTitle(dstListName));
+				foreach (ListItem item in items)
+				{
+					CopyItem(srcContext, srcList, item, dstContext, dstFolderServerRelativeUrl);
+				}
+				dstContext.ExecuteQuery();
+			}
+		}
+
+		private void CopyItem(ClientContext srcContext, List srcList, ListItem item, ClientContext dstContext, string dstFolderServerRelativeUrl)
+		{
+			string name = item["FileLeafRef"].ToString();
+			Folder dstFolder = dstContext.Web.GetFolderByServerRelativeUrl(dstFolderServerRelativeUrl);
+			if (Convert.ToInt32(item["FSObjType"]) == 1)
+			{
+				dstFolder.Folders.Add(dstFolderServerRelativeUrl + "/" + name);
+				CamlQuery query = new CamlQuery();
+				query.ViewXml = "<View/>";
+				query.FolderServerRelativeUrl = item["FileRef"].ToString();
+				ListItemCollection children = srcList.GetItems(query);
+				srcContext.Load(children);
+				srcContext.ExecuteQuery();
+				foreach (ListItem child in children)
+				{
+					CopyItem(srcContext, srcList, child, dstContext, dstFolderServerRelativeUrl + "/" + name);
+				}
+			}
+			else
+			{
+				FileCreationInformation newFile = new FileCreationInformation();
+				newFile.Content = StreamToByte(Microsoft.SharePoint.Client.File.OpenBinaryDirect(srcContext, item["FileRef"].ToString()).Stream, 0);
+				newFile.Overwrite = true;
+				newFile.Url = dstFolderServerRelativeUrl + "/" + name;
+				dstFolder.Files.Add(newFile);
+			}
+		}
+
+		// 按文件名查找文档
+		public ArchiveInfo GetArchiveByFileName(string siteURL, string listId, string fileName, string FolderServerRelativeUrl, string SPUserName, string SPPassword)
+		{
+			using (ClientContext context = new ClientContext(siteURL))
+			{
+				context.Credentials = GetCredentials(SPUserName, SPPassword);
+				CamlQuery query = new CamlQuery();
+				query.ViewXml = "<View><Query><Where><Eq><FieldRef Name='FileLeafRef'/><Value Type='File'>" + SecurityElement.Escape(fileName) + "</Value></Eq></Where></Query><RowLimit>1</RowLimit></View>";
+				query.FolderServerRelativeUrl = FolderServerRelativeUrl;
+				ListItemCollection col = context.Web.Lists.GetById(new Guid(listId)).GetItems(query);
+				context.Load(col);
+				context.ExecuteQuery();
+				return col.Count == 0 ? null : GetArchiveInfo(col[0]);
+			}
+		}
+
+		public ArchiveInfo GetArchive(string siteURL, string listId, int documentId, string FolderServerRelativeUrl, string SPUserName, string SPPassword)
+		{
+			using (ClientContext context = new ClientContext(siteURL))
+			{
+				context.Credentials = GetCredentials(SPUserName, SPPassword);
+				ListItem item = context.Web.Lists.GetById(new Guid(listId)).GetItemById(documentId);
+				context.Load(item);
+				context.ExecuteQuery();
+				return GetArchiveInfo(item);
+			}
+		}
+
+		// 重命名文档
+		public void ChangeFileName(string siteURL, string listId, int documentId, string fileName, string SPUserName, string SPPassword)
+		{
+			using (ClientContext context = new ClientContext(siteURL))
+			{
+				context.Credentials = GetCredentials(SPUserName, SPPassword);
+				ListItem item = context.Web.Lists.GetById(new Guid(listId)).GetItemById(documentId);
+				item["FileLeafRef"] = fileName;
+				item.Update();
+				context.ExecuteQuery();
+			}
+		}
+
+		// 新建文档库
+		public CategoryInfo CreateDocumentLibrary(string siteURL, string DocumentLibraryName, string SPUserName, string SPPassword)
+		{
+			using (ClientContext context = new ClientContext(siteURL))
+			{
+				context.Credentials = GetCredentials(SPUserName, SPPassword);
+				ListCreationInformation creation = new ListCreationInformation();
+				creation.Title = DocumentLibraryName;
+				creation.TemplateType = (int)ListTemplateType.DocumentLibrary;
+				List list = context.Web.Lists.Add(creation);
+				Folder root = list.RootFolder;
+				context.Load(list);
+				context.Load(root);
+				context.ExecuteQuery();
+				CategoryInfo catInfo = new CategoryInfo();
+				catInfo.CategoryName = list.Title;
+				catInfo.SharePointSubSite = siteURL;
+				catInfo.SharePointLibraryPath = root.ServerRelativeUrl;
+				catInfo.ServerRelativeUrl = root.ServerRelativeUrl;
+				catInfo.SPId = list.Id.ToString();
+				return catInfo;
+			}
+		}
+
+		// 新建文件夹 (path 相对于文档库)
+		public CategoryInfo AddNewFolder(string siteURL, Guid listId, string path, string SPUserName, string SPPassword)
+		{
+			using (ClientContext context = new ClientContext(siteURL))
+			{
+				context.Credentials = GetCredentials(SPUserName, SPPassword);
+				Folder root = context.Web.Lists.GetById(listId).RootFolder;
+				context.Load(root);
+				context.ExecuteQuery();
+				Folder folder = root.Folders.Add(root.ServerRelativeUrl + "/" + path);
+				context.Load(folder);
+				context.ExecuteQuery();
+				CategoryInfo catInfo = new CategoryInfo();
+				catInfo.CategoryName = folder.Name;
+				catInfo.SharePointSubSite = siteURL;
+				catInfo.SharePointLibraryPath = root.ServerRelativeUrl;
+				catInfo.ServerRelativeUrl = folder.ServerRelativeUrl;
+				catInfo.SPId = folder.UniqueId.ToString();
+				return catInfo;
+			}
+		}
+
+		// 重命名文档库或文件夹; 失败返回 null
+		public CategoryInfo CloneSPWeb(string siteURL, string listId, string FolderServerRelativeUrl, string newName, string SPUserName, string SPPassword)
+		{
+			try
+			{
+				using (ClientContext context = new ClientContext(siteURL))
+				{
+					context.Credentials = GetCredentials(SPUserName, SPPassword);
+					List list = context.Web.Lists.GetById(new Guid(listId));
+					Folder root = list.RootFolder;
+					context.Load(list);
+					context.Load(root);
+					context.ExecuteQuery();
+					CategoryInfo catInfo = new CategoryInfo();
+					catInfo.CategoryName = newName;
+					catInfo.SharePointSubSite = siteURL;
+					catInfo.SharePointLibraryPath = root.ServerRelativeUrl;
+					if (FolderServerRelativeUrl == root.ServerRelativeUrl)
+					{
+						list.Title = newName;
+						list.Update();
+						context.ExecuteQuery();
+						catInfo.SPId = list.Id.ToString();
+						catInfo.ServerRelativeUrl = root.ServerRelativeUrl;
+					}
+					else
+					{
+						ListItem folderItem = context.Web.GetFolderByServerRelativeUrl(FolderServerRelativeUrl).ListItemAllFields;
+						folderItem["FileLeafRef"] = newName;
+						folderItem.Update();
+						context.ExecuteQuery();
+						Folder folder = context.Web.GetFolderByServerRelativeUrl(FolderServerRelativeUrl.Substring(0, FolderServerRelativeUrl.LastIndexOf('/') + 1) + newName);
+						context.Load(folder);
+						context.ExecuteQuery();
+						catInfo.SPId = folder.UniqueId.ToString();
+						catInfo.ServerRelativeUrl = folder.ServerRelativeUrl;
+					}
+					return catInfo;
+				}
+			}
+			catch (Exception)
+			{
+				return null;
+			}
+		}
+
+		// 补全文件夹的 SharePoint 信息 (取自所属文档库)
+		internal static void CheckAndFillSharePointInfo(CategoryInfo catInfo)
+		{
+			CategoryInfo rootCatInfo = GetRootCategory(catInfo);
+			if (string.IsNullOrEmpty(catInfo.SharePointSite)) catInfo.SharePointSite = rootCatInfo.SharePointSite;
+			if (string.IsNullOrEmpty(catInfo.SharePointSubSite)) catInfo.SharePointSubSite = rootCatInfo.SharePointSubSite;
+			if (string.IsNullOrEmpty(catInfo.SharePointLibraryPath)) catInfo.SharePointLibraryPath = rootCatInfo.SharePointLibraryPath;
 		}
 
 		internal static CategoryInfo GetRootCategory(CategoryInfo catInfo)
