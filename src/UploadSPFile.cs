@@ -57,7 +57,7 @@ namespace GalvaRio.ContentManager
             CategoryController _categoryController = new CategoryController();
 
             i_ArticleId = Convert.ToInt32(ddlLibrary.SelectedValue);
-            CategoryInfo _categoryinfo = _categoryController.GetCategoryById(i_ArticleId, PortalId, false, CultureCode);
+            CategoryInfo _categoryinfo = _categoryController.GetCategory(i_ArticleId, PortalId, false, CultureCode);
             CategoryInfo _subSiteInfo = SharePointController.GetRootCategory(_categoryinfo);
             String fileName = fuSelectFile.PostedFile.FileName.Substring(fuSelectFile.PostedFile.FileName.LastIndexOf("\\") + 1);
 
@@ -87,9 +87,9 @@ namespace GalvaRio.ContentManager
             if (!IsPostBack)
             {
                 CategoryController _categoryController = new CategoryController();
-                _categoryController.GetCategoryById(i_ArticleId, PortalId, false, CultureCode);
+                _categoryController.GetCategory(i_ArticleId, PortalId, false, CultureCode);
 
-                List<CategoryInfo> _List = CategoryController.GetAllCategories(PortalId, "");
+                List<CategoryInfo> _List = CategoryController.GetCategories(PortalId, "");
                 CategoryInfo _rootCategoryInfo = _List.Where(item => item.SharePointSubSite.Length > 0).Where(item => item.SharePointSubSite.EndsWith(item.ServerRelativeUrl)).FirstOrDefault();
 
                 ArrayList _arrayList = uKooQLpVIsmeTulUC2.CategoryAccess.GetCategoryListItems(PortalId, UserId, _rootCategoryInfo.CateIDPath, true);

@@ -113,7 +113,7 @@ namespace GalvaRio.ContentManager.Controls
                 currentCate = new CategoryData.CategoryController().GetCategory(intArcID, base.PortalId, false, base.CultureCode);
 
                 // 目录列表;
-                categories = CategoryData.CategoryController.GetFullCategories(base.PortalId, string.Empty);
+                categories = CategoryData.CategoryController.GetCategories(base.PortalId, string.Empty);
                 
                     rootCategory = categories.Where(c => c.SharePointSubSite.Length > 0).Where(c => c.SharePointSubSite.EndsWith(c.ServerRelativeUrl)).FirstOrDefault();
                 

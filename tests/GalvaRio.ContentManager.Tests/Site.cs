@@ -61,6 +61,35 @@ namespace GalvaRio.ContentManager.Tests
         /// (matched by the end of the field name), and the button or event target.</summary>
         public HostResponse Submit(string trigger, Dictionary<string, string> values = null, string argument = "")
         {
+            string action;
+            var fields = Form(trigger, values, argument, out action);
+            var body = string.Join("&", fields.Select(f => Uri.EscapeDataString(f.Key) + "=" + Uri.EscapeDataString(f.Value ?? "")));
+            return Send("POST", action, Encoding.UTF8.GetBytes(body), "application/x-www-form-urlencoded");
+        }
+
+        /// <summary>As Submit, sent as multipart/form-data with files for the file inputs (matched by the end
+        /// of their name; each a file name and its content).</summary>
+        public HostResponse Upload(string trigger, Dictionary<string, string> values, Dictionary<string, KeyValuePair<string, byte[]>> files)
+        {
+            string action, boundary = "----form" + Guid.NewGuid().ToString("N");
+            var fields = Form(trigger, values, "", out action);
+            var body = new MemoryStream();
+            Action<string> write = text => { var bytes = Encoding.UTF8.GetBytes(text); body.Write(bytes, 0, bytes.Length); };
+            foreach (var field in fields)
+                write("--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + field.Key + "\"\r\n\r\n" + field.Value + "\r\n");
+            foreach (var file in files)
+            {
+                var name = Names(Html).FirstOrDefault(n => n == file.Key || n.EndsWith("$" + file.Key)) ?? file.Key;
+                write("--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + name + "\"; filename=\"" + file.Value.Key + "\"\r\nContent-Type: application/octet-stream\r\n\r\n");
+                body.Write(file.Value.Value, 0, file.Value.Value.Length);
+                write("\r\n");
+            }
+            write("--" + boundary + "--\r\n");
+            return Send("POST", action, body.ToArray(), "multipart/form-data; boundary=" + boundary);
+        }
+
+        Dictionary<string, string> Form(string trigger, Dictionary<string, string> values, string argument, out string action)
+        {
             var fields = Fields(Html);
             foreach (var pair in values ?? new Dictionary<string, string>())
             {
@@ -75,9 +104,9 @@ namespace GalvaRio.ContentManager.Tests
                 fields["__EVENTTARGET"] = button ?? trigger;
                 fields["__EVENTARGUMENT"] = argument;
             }
-            var action = WebUtility.HtmlDecode(Regex.Match(Html, "<form[^>]*action=\"([^\"]*)\"").Groups[1].Value);
-            var body = string.Join("&", fields.Select(f => Uri.EscapeDataString(f.Key) + "=" + Uri.EscapeDataString(f.Value ?? "")));
-            return Send("POST", action.StartsWith("/") ? action : "/" + action.TrimStart('.', '/'), Encoding.UTF8.GetBytes(body), "application/x-www-form-urlencoded");
+            action = WebUtility.HtmlDecode(Regex.Match(Html, "<form[^>]*action=\"([^\"]*)\"").Groups[1].Value);
+            action = action.StartsWith("/") ? action : "/" + action.TrimStart('.', '/');
+            return fields;
         }
 
         static IEnumerable<string> Names(string html)

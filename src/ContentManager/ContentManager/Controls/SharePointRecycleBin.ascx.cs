@@ -110,7 +110,7 @@ namespace GalvaRio.ContentManager.Controls
                 GetSPNameAndPassword(ref SharePointAdminUsername, ref SharePointAdminPassword);
                 var category = new CategoryData.CategoryController().GetCategory(selectedTab, this.PortalId, false, this.CultureCode);
 
-                var categories = CategoryData.CategoryController.GetAllCategoriesForWeb(this.PortalId, "");
+                var categories = CategoryData.CategoryController.GetCategories(this.PortalId, "");
                 var thisCategory = categories.Where(item => item.ServerRelativeUrl == category.SharePointLibraryPath).FirstOrDefault();
                 var items = spControl.GetRecycleBinItems(category.SharePointSubSite, SharePointAdminUsername, SharePointAdminPassword);
                 this.contentGrid.DataSource = items;

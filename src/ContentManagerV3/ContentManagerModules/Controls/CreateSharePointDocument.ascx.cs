@@ -52,12 +52,12 @@ namespace GalvaRio.ContentManager.Controls
 
             CategoryController cc = new CategoryController();
             _folderParentId = Convert.ToInt32(ddlLibrary.SelectedValue);
-            var currentCate = cc.aKMRwyjKO4(_folderParentId, this.PortalId, false, CultureCode);
+            var currentCate = cc.GetCategory(_folderParentId, this.PortalId, false, CultureCode);
 
             SharePointSite = currentCate.SharePointSite;
             ServerRelativeUrl = currentCate.ServerRelativeUrl;
 
-            var lsCate = CategoryController.OwZRW8WNPb(PortalId, "");
+            var lsCate = CategoryController.GetCategories(PortalId, "");
             var mappedCate = lsCate.Where(item => item.ServerRelativeUrl == currentCate.SharePointLibraryPath).FirstOrDefault();
 
             var sourceList = core.GetDocumentLibraryInfo(currentCate.SharePointSite, currentCate.SharePointSubSite, mappedCate.SPId, userName, password);
@@ -79,11 +79,16 @@ namespace GalvaRio.ContentManager.Controls
         private void cmdCreate_Click(object o, EventArgs e)
         {
             CategoryController cc = new CategoryController();
-            var currentCate = cc.aKMRwyjKO4(this._folderParentId, this.PortalId, false, CultureCode);
+            var currentCate = cc.GetCategory(this._folderParentId, this.PortalId, false, CultureCode);
 
             //Redirect to create page with token
             string templateURL = System.Web.HttpUtility.UrlEncode(currentCate.SharePointSite + ddlTemplates.SelectedValue);
             string createPage = System.Web.HttpUtility.UrlEncode(currentCate.SharePointSite + currentCate.ServerRelativeUrl);
+
+            string userName = "";
+            string password = "";
+            GetSPNameAndPassword(ref userName, ref password);
+            new SharePointController().CreateDocumentFromTemplate(currentCate.SharePointSubSite, ddlTemplates.SelectedValue, currentCate.ServerRelativeUrl, ddlTemplates.SelectedItem.Text, userName, password);
 
             Response.Redirect(DotNetNuke.Common.Globals.NavigateURL(this.TabId, "", "CateId=" + Convert.ToString(this._folderParentId), "Templ=" + templateURL, "Create=" + createPage));
         }
@@ -95,8 +100,8 @@ namespace GalvaRio.ContentManager.Controls
             if (!IsPostBack)
             {
                 CategoryController cc = new CategoryController();
-                var currentCate = cc.aKMRwyjKO4(this._folderParentId, this.PortalId, false, CultureCode);
-                var lsCate = CategoryController.OwZRW8WNPb(PortalId, "");
+                var currentCate = cc.GetCategory(this._folderParentId, this.PortalId, false, CultureCode);
+                var lsCate = CategoryController.GetCategories(PortalId, "");
                 var mappedCate = lsCate.Where(item => item.SharePointSubSite.Length > 0 && item.SharePointSubSite.EndsWith(item.ServerRelativeUrl)).FirstOrDefault();
 
                 SharePointSite = currentCate.SharePointSite;

@@ -104,7 +104,7 @@ namespace GalvaRio.ContentManager.Components.Business
 				{
 					if (catList == null)
 					{
-						catList = CategoryController.GetCategoryListFromDatabase(Category.PortalID, "");
+						catList = CategoryController.GetCategories(Category.PortalID, "");
 					}
 					catInfo = catList.Where(item => item.ServerRelativeUrl == li.FieldValues["FileDirRef"].ToString()).FirstOrDefault();
 					ar.CategoryId = catInfo.CategoryID;
@@ -178,7 +178,7 @@ namespace GalvaRio.ContentManager.Components.Business
 				{
 					if (catList == null)
 					{
-						catList = CategoryController.GetCategoryListFromDatabase(Category.PortalID, "");
+						catList = CategoryController.GetCategories(Category.PortalID, "");
 					}
 					catInfo = catList.Where(item => item.ServerRelativeUrl == li.FieldValues["FileDirRef"].ToString()).FirstOrDefault();
 					ar.CategoryId = catInfo.CategoryID;
@@ -608,6 +608,20 @@ namespace GalvaRio.ContentManager.Components.Business
 			}
 		}
 
+		// 由内容类型的模板新建文档 (名称 = 内容类型名 + 模板扩展名)
+		public void CreateDocumentFromTemplate(string siteURL, string templateUrl, string FolderServerRelativeUrl, string documentName, string SPUserName, string SPPassword)
+		{
+			using (ClientContext context = new ClientContext(siteURL))
+			{
+				context.Credentials = GetCredentials(SPUserName, SPPassword);
+				FileCreationInformation newFile = new FileCreationInformation();
+				newFile.Content = StreamToByte(Microsoft.SharePoint.Client.File.OpenBinaryDirect(context, templateUrl).Stream, 0);
+				newFile.Url = FolderServerRelativeUrl + "/" + documentName + Path.GetExtension(templateUrl);
+				context.Web.GetFolderByServerRelativeUrl(FolderServerRelativeUrl).Files.Add(newFile);
+				context.ExecuteQuery();
+			}
+		}
+
 		// 按文件名查找文档
 		public ArchiveInfo GetArchiveByFileName(string siteURL, string listId, string fileName, string FolderServerRelativeUrl, string SPUserName, string SPPassword)
 		{
@@ -757,10 +771,10 @@ namespace GalvaRio.ContentManager.Components.Business
 				return catInfo;
 			}
 			CategoryController catCtr = new CategoryController();
-			CategoryInfo rootCatInfo = catCtr.GetParentCategory(catInfo.ParentId, catInfo.PortalID, false, catInfo.CultureCode);
+			CategoryInfo rootCatInfo = catCtr.GetCategory(catInfo.ParentId, catInfo.PortalID, false, catInfo.CultureCode);
 			while (rootCatInfo.SharePointLibraryPath != rootCatInfo.ServerRelativeUrl)
 			{
-				rootCatInfo = catCtr.GetParentCategory(rootCatInfo.ParentId, catInfo.PortalID, false, catInfo.CultureCode);
+				rootCatInfo = catCtr.GetCategory(rootCatInfo.ParentId, catInfo.PortalID, false, catInfo.CultureCode);
 			}
 			return rootCatInfo;
 		}
