@@ -319,7 +319,7 @@ namespace GalvaRio.ContentManager
         #region UpdateArchiveCategoryPermission
         public override void UpdateContentTypePermission(int ContentTypePermissionID, int TypeID, int PermissionID, int roleID, bool AllowAccess, int UserID, int ModifiedByUser)
         {
-            SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "UpdateContentTypePermission", ContentTypePermissionID, TypeID, PermissionID, GetNull(roleID), AllowAccess, GetNull((object)UserID), ModifiedByUser);
+            SqlHelper.ExecuteNonQuery(ConnectionString, GetFullyQualifiedName() + "UpdateContentTypePermission", ContentTypePermissionID, TypeID, PermissionID, GetNull(roleID), AllowAccess, GetNull((object)UserID), ModifiedByUser);
         }
         #endregion
 
@@ -646,7 +646,7 @@ namespace GalvaRio.ContentManager
         #region UpdateArchiveCategoryPermission
         public override void UpdateArchivePermission(int ArchivePermissionID, int ArchiveID, int PermissionID, int roleID, bool AllowAccess, int UserID, int lastModifiedByUserID)
         {
-            SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "UpdateArchivePermission", ArchivePermissionID, ArchiveID, PermissionID, GetNull(roleID), AllowAccess, GetNull((object)UserID), lastModifiedByUserID);
+            SqlHelper.ExecuteNonQuery(ConnectionString, GetFullyQualifiedName() + "UpdateArchivePermission", ArchivePermissionID, ArchiveID, PermissionID, GetNull(roleID), AllowAccess, GetNull((object)UserID), lastModifiedByUserID);
         }
         #endregion
 
@@ -739,7 +739,7 @@ namespace GalvaRio.ContentManager
 
         public override void DeleteArchiveImage(int PortalId, int ImageId)
         {
-            SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "DeleteArchiveImage", PortalId, ImageId);
+            SqlHelper.ExecuteNonQuery(ConnectionString, GetFullyQualifiedName() + "DeleteArchiveImage", PortalId, ImageId);
         }
 
         public override void AddArchiveImage(int PortalId, int ArcId, string ImageName, string ImageUrl)

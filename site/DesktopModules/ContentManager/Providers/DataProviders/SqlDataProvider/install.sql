@@ -1966,9 +1966,11 @@ END //
 -- FY_CMS_GetArchivesByArcId (ExecuteReader)
 CREATE PROCEDURE FY_CMS_GetArchivesByArcId(IN p_PortalId INT, IN p_ArcId INT, IN p_CultureCode LONGTEXT)
 BEGIN
+  -- every version of the article in the asked culture (else in its default culture), newest first
   SELECT v.* FROM FY_CMS_vArchive v
-  WHERE v.PortalID = p_PortalId AND v.ArcId = p_ArcId AND (IFNULL(p_CultureCode, '') = '' OR v.CultureCode = p_CultureCode)
-  ORDER BY v.CultureCode, v.Version DESC;
+  WHERE v.PortalID = p_PortalId AND v.ArcId = p_ArcId
+    AND v.CultureCode = (SELECT CultureCode FROM FY_CMS_ArchiveItem WHERE ItemId = FY_CMS_ArchiveItemOf(p_ArcId, p_CultureCode, 1))
+  ORDER BY v.Version DESC, v.ItemId DESC;
 END //
 
 -- FY_CMS_GetArchiveByItemId (ExecuteReader)
