@@ -16,7 +16,59 @@ namespace DotNetNuke.Common
             get { return (HttpRuntime.AppDomainAppVirtualPath ?? "/").TrimEnd('/'); }
         }
 
-        public static Dictionary<string, string> HostSettings
+        public const string glbDefaultPage = "Default.aspx";
+
+        public enum PerformanceSettings { NoCaching = 0, LightCaching = 1, ModerateCaching = 3, HeavyCaching = 6 }
+
+        public static string ApplicationMapPath { get { return Store.SiteRoot.TrimEnd('/', '\\'); } }
+        public static string HostMapPath { get { return System.IO.Path.Combine(ApplicationMapPath, "Portals", "_default") + System.IO.Path.DirectorySeparatorChar; } }
+
+        public static PortalSettings GetPortalSettings()
+        {
+            return PortalSettings.Current;
+        }
+
+        public static bool IsHostTab(int tabId)
+        {
+            var tab = Entities.Tabs.TabController.Instance.GetTab(tabId);
+            return tab != null && tab.PortalID < 0;
+        }
+
+        public static string AddHTTP(string url)
+        {
+            if (string.IsNullOrEmpty(url) || url.StartsWith("mailto:") || url.Contains("://") || url.StartsWith("\\\\")) return url;
+            return (HttpContext.Current != null && HttpContext.Current.Handler != null && HttpContext.Current.Request.IsSecureConnection ? "https://" : "http://") + url;
+        }
+
+        public static Entities.Tabs.TabType GetURLType(string url)
+        {
+            int id;
+            if (string.IsNullOrEmpty(url)) return Entities.Tabs.TabType.Normal;
+            if (url.StartsWith("FileID=", StringComparison.OrdinalIgnoreCase)) return Entities.Tabs.TabType.File;
+            if (url.StartsWith("UserID=", StringComparison.OrdinalIgnoreCase)) return Entities.Tabs.TabType.Member;
+            return int.TryParse(url, out id) ? Entities.Tabs.TabType.Tab : Entities.Tabs.TabType.Url;
+        }
+
+        // where DNN's LinkClick.aspx would send the link: a page, a portal file, or the url itself
+        public static string LinkClick(string link, int tabId, int moduleId)
+        {
+            switch (GetURLType(link))
+            {
+                case Entities.Tabs.TabType.Tab: return NavigateURL(int.Parse(link));
+                case Entities.Tabs.TabType.File:
+                    var file = Services.FileSystem.FileManager.Instance.GetFile(int.Parse(link.Substring(7)));
+                    return file == null ? "" : Services.FileSystem.FileManager.Instance.GetUrl(file);
+                default: return link ?? "";
+            }
+        }
+
+        // friendly urls are off in the stand-in: the page's own url
+        public static string FriendlyUrl(Entities.Tabs.TabInfo tab, string path, string pageName)
+        {
+            return path != null && path.StartsWith("~/") ? ApplicationPath + path.Substring(1) : path;
+        }
+
+        public static System.Collections.Hashtable HostSettings
         {
             get { return Store.HostSettings; }
         }

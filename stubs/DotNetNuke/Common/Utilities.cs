@@ -44,6 +44,30 @@ namespace DotNetNuke.Common.Utilities
             return IsNull(field) ? dbNull : field;
         }
 
+        public static object SetNull(object value, object field)
+        {
+            if (value != null && value != DBNull.Value) return value;
+            if (field is int) return NullInteger;
+            if (field is short) return NullShort;
+            if (field is float) return NullSingle;
+            if (field is double) return NullDouble;
+            if (field is decimal) return NullDecimal;
+            if (field is DateTime) return NullDate;
+            if (field is bool) return NullBoolean;
+            if (field is Guid) return NullGuid;
+            return field is string || field == null ? NullString : null;
+        }
+
+        public static Guid SetNullGuid(object value)
+        {
+            return value == null || value == DBNull.Value || value.ToString() == "" ? NullGuid : (value is Guid ? (Guid)value : new Guid(value.ToString()));
+        }
+
+        public static float SetNullSingle(object value)
+        {
+            return value == null || value == DBNull.Value ? NullSingle : Convert.ToSingle(value);
+        }
+
         public static int SetNullInteger(object value)
         {
             return value == null || value == DBNull.Value ? NullInteger : Convert.ToInt32(value);
@@ -107,8 +131,51 @@ namespace DotNetNuke.Common.Utilities
         }
     }
 
+    public delegate object CacheItemExpiredCallback(CacheItemArgs dataArgs);
+
+    public class CacheItemArgs
+    {
+        public CacheItemArgs(string key, int timeout, CacheItemPriority priority, params object[] parameters)
+        {
+            CacheKey = key; CacheTimeOut = timeout; CachePriority = priority; ParamList = new ArrayList(parameters ?? new object[0]);
+        }
+
+        public string CacheKey { get; set; }
+        public int CacheTimeOut { get; set; }
+        public CacheItemPriority CachePriority { get; set; }
+        public ArrayList ParamList { get; private set; }
+    }
+
     public static class CBO
     {
+        // the cached value under args.CacheKey, else what the callback gives, cached for CacheTimeOut minutes
+        public static TObject GetCachedObject<TObject>(CacheItemArgs args, CacheItemExpiredCallback callback)
+        {
+            var value = DataCache.GetCache(args.CacheKey);
+            if (value == null)
+            {
+                value = callback(args);
+                if (value != null && args.CacheTimeOut > 0 && Entities.Host.Host.PerformanceSetting != Globals.PerformanceSettings.NoCaching)
+                    HttpRuntime.Cache.Insert(args.CacheKey, value, null, DateTime.Now.AddMinutes(args.CacheTimeOut), Cache.NoSlidingExpiration, args.CachePriority, null);
+            }
+            return value is TObject ? (TObject)value : default(TObject);
+        }
+
+        public static Dictionary<TKey, TValue> FillDictionary<TKey, TValue>(string keyField, IDataReader reader)
+        {
+            var dictionary = new Dictionary<TKey, TValue>();
+            try
+            {
+                while (reader.Read())
+                    dictionary[(TKey)Convert.ChangeType(reader[keyField], typeof(TKey))] = (TValue)CreateObject(typeof(TValue), reader);
+            }
+            finally
+            {
+                CloseDataReader(reader, true);
+            }
+            return dictionary;
+        }
+
         public static T FillObject<T>(IDataReader reader)
         {
             try
@@ -119,6 +186,13 @@ namespace DotNetNuke.Common.Utilities
             {
                 CloseDataReader(reader, true);
             }
+        }
+
+        // fills from the reader's current row (closeReader false: the caller reads and closes)
+        public static T FillObject<T>(IDataReader reader, bool closeReader)
+        {
+            if (closeReader) return FillObject<T>(reader);
+            return CreateObject<T>(reader);
         }
 
         public static object FillObject(IDataReader reader, Type type)

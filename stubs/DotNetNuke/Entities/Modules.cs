@@ -10,6 +10,7 @@ using DotNetNuke.Common;
 using DotNetNuke.Entities.Modules.Definitions;
 using DotNetNuke.Entities.Portals;
 using DotNetNuke.Entities.Users;
+using DotNetNuke.Security.Permissions;
 using DotNetNuke.Services.Localization;
 using DotNetNuke.StandIn;
 
@@ -21,12 +22,22 @@ namespace DotNetNuke.Entities.Modules
         void Fill(IDataReader dr);
     }
 
-    public class ModuleInfo
+    public enum VisibilityState { Maximized, Minimized, None }
+
+    public class ModuleInfo : Content.ContentItem
     {
-        public int ModuleID { get; set; }
+        public ModuleInfo() { ModuleID = -1; TabModuleID = -1; TabID = -1; ModulePermissions = new ModulePermissionCollection(); }
         public int TabModuleID { get; set; }
-        public int TabID { get; set; }
         public int PortalID { get; set; }
+        public bool InheritViewPermissions { get; set; }
+        public bool AllTabs { get; set; }
+        public VisibilityState Visibility { get; set; }
+        public string IconFile { get; set; }
+        public int CacheTime { get; set; }
+        public string Alignment { get; set; }
+        public bool DisplayPrint { get; set; } = true;
+        public int SupportedFeatures { get; set; }
+        public ModulePermissionCollection ModulePermissions { get; private set; }
         public int ModuleDefID { get; set; }
         public int DesktopModuleID { get; set; }
         public string ModuleTitle { get; set; }
@@ -37,6 +48,11 @@ namespace DotNetNuke.Entities.Modules
         public Hashtable TabModuleSettings { get { return ModuleController.Instance.GetTabModuleSettings(TabModuleID); } }
         public DesktopModuleInfo DesktopModule { get { return Store.DesktopModules.FirstOrDefault(d => d.DesktopModuleID == DesktopModuleID); } }
         public ModuleDefinitionInfo ModuleDefinition { get { return Store.Definitions.FirstOrDefault(d => d.ModuleDefID == ModuleDefID); } }
+
+        public void Initialize(int portalId)
+        {
+            PortalID = portalId; ModuleID = -1; TabModuleID = -1; ModuleOrder = -1; PaneName = "ContentPane"; Alignment = ""; Visibility = VisibilityState.Maximized;
+        }
     }
 
     public class DesktopModuleInfo
@@ -68,6 +84,11 @@ namespace DotNetNuke.Entities.Modules
             return Store.DesktopModules.FirstOrDefault(d => d.DesktopModuleID == desktopModuleId);
         }
 
+        public DesktopModuleInfo GetDesktopModuleByModuleName(string moduleName)
+        {
+            return GetDesktopModuleByModuleName(moduleName, -1);
+        }
+
         public static DesktopModuleInfo GetDesktopModuleByModuleName(string moduleName, int portalId)
         {
             return Store.DesktopModules.FirstOrDefault(d => string.Equals(d.ModuleName, moduleName, StringComparison.OrdinalIgnoreCase));
@@ -86,6 +107,29 @@ namespace DotNetNuke.Entities.Modules
         public ModuleInfo GetModule(int moduleId)
         {
             return GetModule(moduleId, -1);
+        }
+
+        public ModuleInfo GetModuleByDefinition(int portalId, string friendlyName)
+        {
+            lock (Store.Gate) return Store.Modules.FirstOrDefault(m => m.PortalID == portalId && m.ModuleDefinition != null && m.ModuleDefinition.FriendlyName == friendlyName);
+        }
+
+        public Dictionary<int, ModuleInfo> GetTabModules(int tabId)
+        {
+            lock (Store.Gate) return Store.Modules.Where(m => m.TabID == tabId).ToDictionary(m => m.ModuleID);
+        }
+
+        public int AddModule(ModuleInfo module)
+        {
+            lock (Store.Gate)
+            {
+                if (module.ModuleID < 0) module.ModuleID = Store.NextId(Store.Modules, m => m.ModuleID);
+                module.TabModuleID = Store.NextId(Store.Modules, m => m.TabModuleID);
+                if (module.DesktopModuleID <= 0 && module.ModuleDefinition != null) module.DesktopModuleID = module.ModuleDefinition.DesktopModuleID;
+                if (module.ModuleOrder < 0) module.ModuleOrder = Store.Modules.Where(m => m.TabID == module.TabID).Select(m => m.ModuleOrder).DefaultIfEmpty(0).Max() + 2;
+                Store.Modules.Add(module);
+                return module.ModuleID;
+            }
         }
 
         public Hashtable GetModuleSettings(int moduleId)
@@ -142,6 +186,7 @@ namespace DotNetNuke.Entities.Modules
         public string ControlPath { get { return TemplateSourceDirectory + "/"; } }
         public string ControlName { get { return GetType().Name; } }
         public string HelpURL { get; set; }
+        public UI.Modules.ModuleInstanceContext ModuleContext { get { return new UI.Modules.ModuleInstanceContext(this); } }
 
         public Hashtable Settings
         {
@@ -217,6 +262,24 @@ namespace DotNetNuke.Entities.Modules
 
 namespace DotNetNuke.Entities.Modules.Definitions
 {
+    public class ModuleDefinitionController
+    {
+        public static ModuleDefinitionInfo GetModuleDefinitionByID(int moduleDefId)
+        {
+            return Store.Definitions.FirstOrDefault(d => d.ModuleDefID == moduleDefId);
+        }
+
+        public static ModuleDefinitionInfo GetModuleDefinitionByFriendlyName(string friendlyName, int desktopModuleId)
+        {
+            return Store.Definitions.FirstOrDefault(d => d.FriendlyName == friendlyName && d.DesktopModuleID == desktopModuleId);
+        }
+
+        public ArrayList GetModuleDefinitions(int desktopModuleId)
+        {
+            return new ArrayList(Store.Definitions.Where(d => d.DesktopModuleID == desktopModuleId).ToList());
+        }
+    }
+
     public class ModuleDefinitionInfo
     {
         public int ModuleDefID { get; set; }

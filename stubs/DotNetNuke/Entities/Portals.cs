@@ -15,6 +15,7 @@ namespace DotNetNuke.Entities.Portals
         public string PortalName { get; set; }
         public string HomeDirectory { get; set; }
         public int HomeTabId { get; set; }
+        public int AdminTabId { get; set; }
         public int AdministratorId { get; set; }
         public int AdministratorRoleId { get; set; }
         public string AdministratorRoleName { get; set; }
@@ -32,6 +33,31 @@ namespace DotNetNuke.Entities.Portals
         public string HTTPAlias { get; set; }
         public bool IsPrimary { get; set; }
         public string CultureCode { get; set; }
+    }
+
+    public class PortalAliasCollection : Dictionary<string, PortalAliasInfo>
+    {
+        public PortalAliasCollection() : base(StringComparer.OrdinalIgnoreCase) { }
+    }
+
+    public class PortalAliasController
+    {
+        public PortalAliasCollection GetPortalAliases()
+        {
+            return Collect(a => true);
+        }
+
+        public PortalAliasCollection GetPortalAliasByPortalID(int portalId)
+        {
+            return Collect(a => a.PortalID == portalId);
+        }
+
+        static PortalAliasCollection Collect(Func<PortalAliasInfo, bool> filter)
+        {
+            var aliases = new PortalAliasCollection();
+            lock (Store.Gate) foreach (var alias in Store.Aliases.Where(filter)) aliases[alias.HTTPAlias] = alias;
+            return aliases;
+        }
     }
 
     public class PortalSettings
@@ -64,6 +90,21 @@ namespace DotNetNuke.Entities.Portals
         public TabInfo ActiveTab { get; set; }
         public PortalAliasInfo PortalAlias { get; set; }
         public Mode UserMode { get { return Mode.View; } }
+        public int UserId { get { return Users.UserController.GetCurrentUserInfo().UserID; } }
+        public int TimeZoneOffset { get { return (int)TimeZoneInfo.Local.BaseUtcOffset.TotalMinutes; } }
+
+        public static string GetSiteSetting(int portalId, string settingName)
+        {
+            lock (Store.Gate) return Store.SiteSettings.ContainsKey(settingName) ? Store.SiteSettings[settingName] as string : null;
+        }
+
+        // the host:port the request came in on, else the portal's primary alias
+        internal static string CurrentAlias()
+        {
+            var context = HttpContext.Current;
+            if (context != null && context.Handler != null) return context.Request.Url.Authority;
+            return Current != null ? Current.PortalAlias.HTTPAlias : Store.Aliases.First(a => a.IsPrimary).HTTPAlias;
+        }
 
         public enum Mode { View, Edit, Layout }
 
@@ -85,6 +126,18 @@ namespace DotNetNuke.Entities.Portals
         public ArrayList GetPortals()
         {
             return new ArrayList(Store.Portals);
+        }
+
+        public static string GetActivePortalLanguage(int portalId)
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture.Name;
+            return culture == "" ? GetPortalDefaultLanguage(portalId) : culture;
+        }
+
+        public static string GetPortalDefaultLanguage(int portalId)
+        {
+            var portal = Instance.GetPortal(portalId);
+            return portal == null ? "en-US" : portal.DefaultLanguage;
         }
 
         public static PortalSettings GetCurrentPortalSettings()

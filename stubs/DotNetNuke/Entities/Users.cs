@@ -20,6 +20,8 @@ namespace DotNetNuke.Entities.Users
         public string Email { get; set; }
         public bool IsSuperUser { get; set; }
         public string[] Roles { get; set; }
+        public UserProfile Profile { get { return _profile ?? (_profile = new UserProfile(this)); } }
+        UserProfile _profile;
 
         public bool IsInRole(string role)
         {
@@ -30,8 +32,35 @@ namespace DotNetNuke.Entities.Users
         }
     }
 
+    // profile properties: set here, saved by UserController.UpdateUser
+    public class UserProfile
+    {
+        readonly UserInfo _user;
+        internal readonly Dictionary<string, string> Changed = new Dictionary<string, string>();
+        public UserProfile(UserInfo user) { _user = user; }
+
+        public void SetProfileProperty(string propertyName, string propertyValue) { Changed[propertyName] = propertyValue; }
+
+        public string GetPropertyValue(string propertyName)
+        {
+            string value;
+            return Changed.TryGetValue(propertyName, out value) ? value : Profile.ProfileController.GetPropertyValue(_user, propertyName);
+        }
+    }
+
+    public class UserMembership
+    {
+        public string Email { get { return UserController.GetCurrentUserInfo().Email; } }
+    }
+
     public class UserController
     {
+        public static void UpdateUser(int portalId, UserInfo user)
+        {
+            foreach (var change in user.Profile.Changed) Profile.ProfileController.SetPropertyValue(user, change.Key, change.Value);
+            user.Profile.Changed.Clear();
+        }
+
         public static UserInfo GetCurrentUserInfo()
         {
             var context = HttpContext.Current;

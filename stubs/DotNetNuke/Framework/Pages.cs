@@ -37,6 +37,7 @@ namespace DotNetNuke.Framework
         }
 
         public PortalSettings PortalSettings { get { return PortalSettings.Current; } }
+        public CultureInfo PageCulture { get { return Thread.CurrentThread.CurrentCulture; } }
     }
 
     public class CDefault : PageBase
@@ -45,6 +46,15 @@ namespace DotNetNuke.Framework
         public string KeyWords { get; set; }
         public string Author { get; set; }
         public string Copyright { get; set; }
+
+        public void AddStyleSheet(string id, string href)
+        {
+            if (Header == null || Header.FindControl(id) != null) return;
+            var link = new HtmlLink { ID = id, Href = href };
+            link.Attributes["rel"] = "stylesheet";
+            link.Attributes["type"] = "text/css";
+            Header.Controls.Add(link);
+        }
     }
 
     public class DefaultPage : CDefault

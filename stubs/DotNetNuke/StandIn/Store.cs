@@ -29,7 +29,8 @@ namespace DotNetNuke.StandIn
         public static readonly List<ModuleControlInfo> Controls = new List<ModuleControlInfo>();
         public static readonly List<UserInfo> Users = new List<UserInfo>();
         public static readonly List<RoleInfo> Roles = new List<RoleInfo>();
-        public static readonly Dictionary<string, string> HostSettings = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+        public static readonly Hashtable HostSettings = new Hashtable(StringComparer.OrdinalIgnoreCase);
+        public static readonly Hashtable SiteSettings = new Hashtable(StringComparer.OrdinalIgnoreCase);
         public static readonly Dictionary<int, Hashtable> ModuleSettings = new Dictionary<int, Hashtable>();
         public static readonly Dictionary<int, Hashtable> TabModuleSettings = new Dictionary<int, Hashtable>();
         public static readonly Dictionary<string, string> Passwords = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
@@ -44,6 +45,13 @@ namespace DotNetNuke.StandIn
         public static int NextId<T>(IEnumerable<T> items, Func<T, int> id)
         {
             return items.Select(id).DefaultIfEmpty(0).Max() + 1;
+        }
+
+        public static string RoleName(int roleId)
+        {
+            if (roleId == -1) return "All Users";
+            if (roleId == -3) return "Unauthenticated Users";
+            lock (Gate) return Roles.Where(r => r.RoleID == roleId).Select(r => r.RoleName).FirstOrDefault();
         }
 
         static void Seed()

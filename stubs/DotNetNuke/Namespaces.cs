@@ -1,0 +1,25 @@
+// Stand-in for DotNetNuke.dll: namespaces the module's files import without using any of their types.
+namespace DotNetNuke.Services.Mail { internal class Namespace { } }
+namespace DotNetNuke.Instrumentation { internal class Namespace { } }
+namespace DotNetNuke.UI.Utilities { internal class Namespace { } }
+namespace DotNetNuke.Entities.Modules.Communications { internal class Namespace { } }
+namespace DotNetNuke.Services.Journal { internal class Namespace { } }
+namespace DotNetNuke.Services.Cache { internal class Namespace { } }
+namespace DotNetNuke.Services.Social.Notifications { internal class Namespace { } }
+namespace DotNetNuke.Services.Authentication { internal class Namespace { } }
+namespace DotNetNuke.Services.EventQueue { internal class Namespace { } }
+namespace DotNetNuke.Services.Url.FriendlyUrl { internal class Namespace { } }
+namespace DotNetNuke.Security.Profile { internal class Namespace { } }
+namespace DotNetNuke.Security.Membership { internal class Namespace { } }
+namespace DotNetNuke.Entities.Users.Social { internal class Namespace { } }
+namespace DotNetNuke.Entities.Content.Common { internal class Namespace { } }
+namespace DotNetNuke.Entities.Content.Taxonomy { internal class Namespace { } }
+namespace DotNetNuke.Entities.Controllers { internal class Namespace { } }
+namespace DotNetNuke.Entities.Urls { internal class Namespace { } }
+namespace DotNetNuke.Entities.Icons { internal class Namespace { } }
+namespace DotNetNuke.Common.Lists { internal class Namespace { } }
+namespace DotNetNuke.Framework.JavaScriptLibraries { internal class Namespace { } }
+namespace DotNetNuke.Framework.ServiceLocations { internal class Namespace { } }
+namespace DotNetNuke.Tokens { internal class Namespace { } }
+namespace DotNetNuke.Services.Search.Entities { internal class Namespace { } }
+namespace DotNetNuke.Services.Search.Controllers { internal class Namespace { } }
