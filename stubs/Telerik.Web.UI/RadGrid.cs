@@ -115,6 +115,7 @@ namespace Telerik.Web.UI
     public class RadGrid : WebControl, INamingContainer, IPostBackEventHandler
     {
         readonly List<GridDataItem> _items = new List<GridDataItem>();
+        public RadGrid() : base(HtmlTextWriterTag.Div) { }
 
         [PersistenceMode(PersistenceMode.InnerProperty)]
         public GridTableView MasterTableView { get; } = new GridTableView();

@@ -113,7 +113,18 @@ namespace DotNetNuke.Framework
                     moduleControl.LocalResourceFile = moduleControl.TemplateSourceDirectory + "/App_LocalResources/" + System.IO.Path.GetFileName(definition.ControlSrc);
                 }
                 container.Controls.Add(control);
+                var actionable = control as IActionable;
+                if (actionable != null) container.PreRender += (s, e) => container.Messages.Controls.AddAt(0, new Literal { Text = ActionLinks(actionable, module) });
             }
+        }
+
+        // the module's menu: its actions the user may use, as links
+        string ActionLinks(IActionable actionable, ModuleInfo module)
+        {
+            var links = actionable.ModuleActions == null ? "" : string.Concat(actionable.ModuleActions.Cast<Entities.Modules.Actions.ModuleAction>()
+                .Where(a => a.Visible && !string.IsNullOrEmpty(a.Url) && Security.PortalSecurity.HasNecessaryPermission(a.Secure, PortalSettings, module))
+                .Select(a => "<a href=\"" + HttpUtility.HtmlAttributeEncode(a.Url) + "\"" + (a.NewWindow ? " target=\"_blank\"" : "") + ">" + HttpUtility.HtmlEncode(a.Title) + "</a> "));
+            return links == "" ? "" : "<div class=\"dnnActions\">" + links + "</div>";
         }
 
         bool CanOpen(string controlType)

@@ -37,7 +37,7 @@ namespace DotNetNuke.Web.UI.WebControls
         bool Visible { get; set; }
     }
 
-    public class DnnFilePicker : CompositeControl
+    public class DnnFilePicker : CompositeControl, IPostBackDataHandler
     {
         DropDownList _files;
         FileUpload _upload;
@@ -83,11 +83,18 @@ namespace DotNetNuke.Web.UI.WebControls
             Controls.Add(_upload);
         }
 
-        protected override void OnLoad(EventArgs e)
+        protected override void OnPreRender(EventArgs e)
         {
-            base.OnLoad(e);
+            base.OnPreRender(e);
+            Page.RegisterRequiresPostBack(this);
+        }
+
+        public void RaisePostDataChangedEvent() { }
+
+        public bool LoadPostData(string postDataKey, System.Collections.Specialized.NameValueCollection postCollection)
+        {
             EnsureChildControls();
-            if (!_upload.HasFile) return;
+            if (!_upload.HasFile) return false;
             var manager = FolderManager.Instance;
             var mapping = FolderMappingController.Instance.GetDefaultFolderMapping(0);
             var user = UserController.GetCurrentUserInfo();
@@ -95,6 +102,7 @@ namespace DotNetNuke.Web.UI.WebControls
             var folder = manager.GetFolder(0, folderPath) ?? manager.AddFolder(mapping, folderPath);
             var file = FileManager.Instance.AddFile(folder, Path.GetFileName(_upload.FileName), _upload.FileContent, true);
             FilePath = file.RelativePath;
+            return false;
         }
     }
 }
