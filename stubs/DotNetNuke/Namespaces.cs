@@ -1,6 +1,5 @@
 // Stand-in for DotNetNuke.dll: namespaces the module's files import without using any of their types.
 namespace DotNetNuke.Services.Mail { internal class Namespace { } }
-namespace DotNetNuke.Instrumentation { internal class Namespace { } }
 namespace DotNetNuke.UI.Utilities { internal class Namespace { } }
 namespace DotNetNuke.Entities.Modules.Communications { internal class Namespace { } }
 namespace DotNetNuke.Services.Journal { internal class Namespace { } }

@@ -1,4 +1,4 @@
-// Stand-in for DotNetNuke.Services.Exceptions (DotNetNuke.dll): logs the exception and shows it in the
+// Stand-in for DotNetNuke.Services.Exceptions and DotNetNuke.Instrumentation.DnnLog (DotNetNuke.dll): logs the exception and shows it in the
 // module, as DNN does for a module that fails to load.
 using System;
 using System.Web;
@@ -37,6 +37,17 @@ namespace DotNetNuke.Services.Exceptions
         {
             LogException(exc);
             throw new HttpException(500, exc.Message, exc);
+        }
+    }
+}
+
+namespace DotNetNuke.Instrumentation
+{
+    public static class DnnLog
+    {
+        public static void Error(Exception exception)
+        {
+            Services.Exceptions.Exceptions.LogException(exception);
         }
     }
 }
