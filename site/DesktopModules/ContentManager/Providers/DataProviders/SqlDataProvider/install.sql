@@ -801,7 +801,7 @@ RETURN (SELECT i.ItemId FROM FY_CMS_ArchiveItem i JOIN FY_CMS_Archive a ON a.Arc
         LIMIT 1) //
 
 -- One row per article version with the columns ArchiveInfo.Fill reads, plus the names the sort panel
--- and the search filters use (published_date, created_by, last_modified_by, views_count, page_hits).
+-- and the search filters use (published_date, created_by, last_modified_by, views_count, page_hits, ArcDate).
 CREATE VIEW FY_CMS_vArchive AS
 SELECT a.ArcId, i.Version, NULL AS WorkflowID, NULL AS WorkflowName, i.StateID, NULL AS StateName,
        a.ContentTypeId, a.DetailTabId, a.DetailTemplate, a.UnauthorizedDetailTemplate, a.SpecialListTemplate,
@@ -931,7 +931,7 @@ SELECT a.ArcId, i.Version, NULL AS WorkflowID, NULL AS WorkflowName, i.StateID, 
        i.amount7,
        i.amount8,
        a.publishdate AS published_date, a.adduserid AS created_by, i.upuserid AS last_modified_by,
-       a.click AS views_count, a.click AS page_hits
+       a.click AS views_count, a.click AS page_hits, IFNULL(a.pubdate, a.addtime) AS ArcDate
 FROM FY_CMS_Archive a
 JOIN FY_CMS_ArchiveItem i ON i.ArcId = a.ArcId
 LEFT JOIN FY_CMS_Category c ON c.CategoryID = a.CategoryId
