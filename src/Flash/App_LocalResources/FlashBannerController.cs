@@ -31,12 +31,12 @@ namespace GalvaRio.ContentManager.Components.Business
                 }
                 else
                 {
-                    return CBO.FillObject<FlashImageInfo>(DataProvider.Instance().GetFlashBannerImagesByTabModuleId(PortalID, TabModuleId, CultureCode));
+                    return CBO.FillObject<FlashImageInfo>(DataProvider.Instance().GetFlashBannerImagesByImageId(PortalID, ImageId, CultureCode));
                 }
             }
             else
             {
-                return CBO.FillObject<FlashImageInfo>(DataProvider.Instance().GetFlashBannerImagesByTabModuleId(PortalID, TabModuleId, CultureCode));
+                return CBO.FillObject<FlashImageInfo>(DataProvider.Instance().GetFlashBannerImagesByImageId(PortalID, ImageId, CultureCode));
             }
         }
 
