@@ -262,4 +262,66 @@ namespace GalvaRio.ContentManager
 
         #endregion
     }
+
+    /// <summary>The permission checks and lists callers use for a content type: a front for ContentTypePermissionProvider.</summary>
+    public static class ContentTypePermissionController
+    {
+        static Components.Security.ContentTypePermissionProvider Provider
+        {
+            get { return Components.Security.ContentTypePermissionProvider.Instance(); }
+        }
+
+        public static ContentTypePermissionCollection GetContentTypePermissions(int typeId, int portalId)
+        {
+            return Provider.GetContentTypePermissions(typeId, portalId);
+        }
+
+        /// <summary>The permission definitions a content type can grant.</summary>
+        public static ArrayList GetContentTypePermissions()
+        {
+            return CBO.FillCollection(Provider.GetContentTypePermissions(), typeof(PermissionInfo));
+        }
+
+        public static bool CanViewContentType(Components.Business.ContentTypeInfo contentType)
+        {
+            return Provider.CanViewContentType(contentType);
+        }
+
+        public static bool CanEditContentType(Components.Business.ContentTypeInfo contentType)
+        {
+            return Provider.CanEditContentType(contentType);
+        }
+
+        public static bool CanDeleteContentType(Components.Business.ContentTypeInfo contentType)
+        {
+            return Provider.CanDeleteContentType(contentType);
+        }
+
+        public static bool CanManageContentType(Components.Business.ContentTypeInfo contentType)
+        {
+            return Provider.CanManageContentType(contentType);
+        }
+
+        public static bool CanAddChildContentType(Components.Business.ContentTypeInfo contentType)
+        {
+            return Provider.CanAddContentType(contentType);
+        }
+
+        /// <summary>A top-level content type belongs to no type whose permissions could allow it: administrators only.</summary>
+        public static bool CanAddContentType()
+        {
+            var settings = DotNetNuke.Entities.Portals.PortalSettings.Current;
+            return DotNetNuke.Security.PortalSecurity.IsInRole(settings.AdministratorRoleName);
+        }
+
+        public static bool HasManageArchivesPermission(Components.Business.ContentTypeInfo contentType)
+        {
+            return Provider.CanEditContentTypeItem(contentType);
+        }
+
+        public static bool HasAddArchivePermission(Components.Business.ContentTypeInfo contentType)
+        {
+            return Provider.CanAddContentTypeItem(contentType);
+        }
+    }
 }
