@@ -142,7 +142,7 @@ namespace GalvaRio.ContentManager
         {
             FillInternal(dr);
             ArchivePermissionID = Null.SetNullInteger(dr["ArchivePermissionID"]);
-            ArcID = Null.SetNullInteger(dr["ArcID"]);
+            ArcID = Null.SetNullInteger(dr["ArchiveID"]);
         }
 
         [XmlIgnore]
