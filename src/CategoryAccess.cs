@@ -5,8 +5,7 @@ using DotNetNuke.Security;
 using GalvaRio.ContentManager.Components.Business;
 using GalvaRio.ContentManager.Components.Security;
 
-namespace GalvaRio.ContentManager
-{
+using GalvaRio.ContentManager;
     internal partial class CategoryAccess
     {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -22,10 +21,10 @@ namespace GalvaRio.ContentManager
                 return false;
             }
 
-            ContentTypeInfo contentType = global::ContentServices.ContentTypeController.AXLZecPVqw(category.ContentTypeId, portalId, PortalController.GetActivePortalLanguage(portalId), false);
-            if (CategoryPermissionController.sM7VltDpwr(category))
+            ContentTypeInfo contentType = global::ContentServices.ContentTypeController.GetContentType(category.ContentTypeId, portalId, PortalController.GetActivePortalLanguage(portalId), false);
+            if (CategoryPermissionController.HasManagePermission(category))
             {
-                return ContentTypePermissionController.V1gZtB0ccL(contentType);
+                return ContentTypePermissionController.CanManageContentType(contentType);
             }
 
             return false;
@@ -39,16 +38,16 @@ namespace GalvaRio.ContentManager
             ContentTypeInfo contentType;
             if (category != null)
             {
-                contentType = global::ContentServices.ContentTypeController.AXLZecPVqw(category.ContentTypeId, portalId, PortalController.GetActivePortalLanguage(portalId), false);
+                contentType = global::ContentServices.ContentTypeController.GetContentType(category.ContentTypeId, portalId, PortalController.GetActivePortalLanguage(portalId), false);
             }
             else
             {
                 return false;
             }
 
-            if (CategoryPermissionController.aALVF0xD1T(category))
+            if (CategoryPermissionController.HasViewPermission(category))
             {
-                return ContentTypePermissionController.Cs8ZMSykrQ(contentType);
+                return ContentTypePermissionController.CanViewContentType(contentType);
             }
 
             return false;
@@ -67,10 +66,10 @@ namespace GalvaRio.ContentManager
                 return false;
             }
 
-            ContentTypeInfo contentType = global::ContentServices.ContentTypeController.AXLZecPVqw(category.ContentTypeId, portalId, PortalController.GetActivePortalLanguage(portalId), false);
-            if (CategoryPermissionController.HCaVbLBJA8(category))
+            ContentTypeInfo contentType = global::ContentServices.ContentTypeController.GetContentType(category.ContentTypeId, portalId, PortalController.GetActivePortalLanguage(portalId), false);
+            if (CategoryPermissionController.HasAddArchivePermission(category))
             {
-                return ContentTypePermissionController.y0nZIm7KGZ(contentType);
+                return ContentTypePermissionController.HasAddArchivePermission(contentType);
             }
 
             return false;
@@ -89,10 +88,10 @@ namespace GalvaRio.ContentManager
                 return false;
             }
 
-            ContentTypeInfo contentType = global::ContentServices.ContentTypeController.AXLZecPVqw(category.ContentTypeId, portalId, PortalController.GetActivePortalLanguage(portalId), false);
-            if (CategoryPermissionController.gYo74FnmdH(category))
+            ContentTypeInfo contentType = global::ContentServices.ContentTypeController.GetContentType(category.ContentTypeId, portalId, PortalController.GetActivePortalLanguage(portalId), false);
+            if (CategoryPermissionController.HasAddPermission(category))
             {
-                return ContentTypePermissionController.AL0ZL6dE43(contentType);
+                return ContentTypePermissionController.CanAddChildContentType(contentType);
             }
 
             return false;
@@ -111,10 +110,10 @@ namespace GalvaRio.ContentManager
                 return false;
             }
 
-            ContentTypeInfo contentType = global::ContentServices.ContentTypeController.AXLZecPVqw(category.ContentTypeId, portalId, PortalController.GetActivePortalLanguage(portalId), false);
-            if (CategoryPermissionController.sgY7zn3kCB(category))
+            ContentTypeInfo contentType = global::ContentServices.ContentTypeController.GetContentType(category.ContentTypeId, portalId, PortalController.GetActivePortalLanguage(portalId), false);
+            if (CategoryPermissionController.HasEditPermission(category))
             {
-                return ContentTypePermissionController.S4cZyyNHTP(contentType);
+                return ContentTypePermissionController.CanEditContentType(contentType);
             }
 
             return false;
@@ -133,13 +132,13 @@ namespace GalvaRio.ContentManager
                 return false;
             }
 
-            ContentTypeInfo contentType = global::ContentServices.ContentTypeController.AXLZecPVqw(category.ContentTypeId, portalId, PortalController.GetActivePortalLanguage(portalId), false);
-            if (!CategoryPermissionController.fYrVjl4AFk(category))
+            ContentTypeInfo contentType = global::ContentServices.ContentTypeController.GetContentType(category.ContentTypeId, portalId, PortalController.GetActivePortalLanguage(portalId), false);
+            if (!CategoryPermissionController.HasDeletePermission(category))
             {
                 return false;
             }
 
-            return ContentTypePermissionController.pUTZmNbyWt(contentType);
+            return ContentTypePermissionController.CanDeleteContentType(contentType);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -155,10 +154,10 @@ namespace GalvaRio.ContentManager
                 return false;
             }
 
-            ContentTypeInfo contentType = global::ContentServices.ContentTypeController.AXLZecPVqw(category.ContentTypeId, portalId, PortalController.GetActivePortalLanguage(portalId), false);
-            if (CategoryPermissionController.EZWVvuJvEl(category))
+            ContentTypeInfo contentType = global::ContentServices.ContentTypeController.GetContentType(category.ContentTypeId, portalId, PortalController.GetActivePortalLanguage(portalId), false);
+            if (CategoryPermissionController.HasManagePermission(category))
             {
-                return ContentTypePermissionController.BQRZJJRD3j(contentType);
+                return ContentTypePermissionController.CanManageContentType(contentType);
             }
 
             return false;
@@ -177,10 +176,10 @@ namespace GalvaRio.ContentManager
                 return false;
             }
 
-            ContentTypeInfo contentType = global::ContentServices.ContentTypeController.AXLZecPVqw(category.ContentTypeId, portalId, PortalController.GetActivePortalLanguage(portalId), false);
-            if (CategoryPermissionController.vHJ70A2LZu(category))
+            ContentTypeInfo contentType = global::ContentServices.ContentTypeController.GetContentType(category.ContentTypeId, portalId, PortalController.GetActivePortalLanguage(portalId), false);
+            if (CategoryPermissionController.HasAddArchivePermission(category))
             {
-                return ContentTypePermissionController.j8lZKq6rAF(contentType);
+                return ContentTypePermissionController.HasAddArchivePermission(contentType);
             }
 
             return false;
@@ -220,4 +219,3 @@ namespace GalvaRio.ContentManager
             }
         }
     }
-}

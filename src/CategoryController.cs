@@ -39,7 +39,7 @@ namespace CategoryData
         #region Categories
 
         /// <summary>All categories of a portal in a culture ("" = the portal's active language).</summary>
-        public static CategoryList GetCategories(int portalId, string cultureCode)
+        public static CategoryCollection GetCategories(int portalId, string cultureCode)
         {
             cultureCode = Culture(portalId, cultureCode);
             string key = CacheKey(portalId, cultureCode);
@@ -49,17 +49,17 @@ namespace CategoryData
                 categories = CBO.FillCollection<CategoryInfo>(DataProvider.Instance().GetCategorysByPortalID(portalId, cultureCode));
                 DataCache.SetCache(key, categories, TimeSpan.FromMinutes(CacheManager.CategoryCategoriesCacheTimeout));
             }
-            return new CategoryList(categories);
+            return new CategoryCollection(categories);
         }
 
         /// <summary>The categories whose id path lies under parentIdPath.</summary>
-        public static CategoryList GetCategories(string parentIdPath, int portalId)
+        public static CategoryCollection GetCategories(string parentIdPath, int portalId)
         {
-            return new CategoryList(GetCategories(portalId, "").Where(c => (c.CateIDPath ?? "").StartsWith(parentIdPath ?? "")));
+            return new CategoryCollection(GetCategories(portalId, "").Where(c => (c.CateIDPath ?? "").StartsWith(parentIdPath ?? "")));
         }
 
         /// <summary>The children of a category (parentId -1: the top-level categories), in their order.</summary>
-        public static CategoryList GetCategoriesByParent(int parentId, int portalId)
+        public static CategoryCollection GetCategoriesByParent(int parentId, int portalId)
         {
             return GetCategories(portalId, "").GetCategoriesInSameParent(parentId);
         }
@@ -291,27 +291,27 @@ namespace CategoryData
     }
 
     /// <summary>A list of categories with the tree views the callers take of it.</summary>
-    public class CategoryList : List<CategoryInfo>
+    public class CategoryCollection : List<CategoryInfo>
     {
-        public CategoryList(IEnumerable<CategoryInfo> categories) : base(categories)
+        public CategoryCollection(IEnumerable<CategoryInfo> categories) : base(categories)
         {
         }
 
-        public CategoryList GetCategoriesInSameCulture(string cultureCode, bool includeNeutral)
+        public CategoryCollection GetCategoriesInSameCulture(string cultureCode, bool includeNeutral)
         {
-            return new CategoryList(this.Where(c => string.Equals(c.CultureCode, cultureCode, StringComparison.OrdinalIgnoreCase)
+            return new CategoryCollection(this.Where(c => string.Equals(c.CultureCode, cultureCode, StringComparison.OrdinalIgnoreCase)
                 || (includeNeutral && string.IsNullOrEmpty(c.CultureCode))));
         }
 
-        public CategoryList GetCategoriesInSameParent(int parentId)
+        public CategoryCollection GetCategoriesInSameParent(int parentId)
         {
-            return new CategoryList(this.Where(c => c.ParentId == parentId).OrderBy(c => c.CategoryOrder));
+            return new CategoryCollection(this.Where(c => c.ParentId == parentId).OrderBy(c => c.CategoryOrder));
         }
 
         /// <summary>Every category below categoryId, each parent before its children.</summary>
-        public CategoryList GetDescendants(int categoryId)
+        public CategoryCollection GetDescendants(int categoryId)
         {
-            var descendants = new CategoryList(new CategoryInfo[0]);
+            var descendants = new CategoryCollection(new CategoryInfo[0]);
             foreach (CategoryInfo child in GetCategoriesInSameParent(categoryId))
             {
                 if (child.CategoryID == categoryId)

@@ -632,7 +632,7 @@ namespace GalvaRio.ContentManager
             {
                 if (_localizedCategoryInfoDictionary == null)
                 {
-                    _localizedCategoryInfoDictionary = new CategoryData.CategoryController().GetCategoriesByTab(PortalID, "").Where(kvp => kvp.Value.DefaultLanguageGuid == this.UniqueId).Where(kvp => LocaleController.Instance.GetLocale(this.PortalID, kvp.Value.CultureCode) != null).Select(kvp => kvp.Value).ToDictionary(l => l.CultureCode);
+                    _localizedCategoryInfoDictionary = CategoryData.CategoryController.GetCategories(PortalID, "").Where(c => c.DefaultLanguageGuid == this.UniqueId).Where(c => LocaleController.Instance.GetLocale(this.PortalID, c.CultureCode) != null).ToDictionary(l => l.CultureCode);
                 }
                 return _localizedCategoryInfoDictionary;
             }

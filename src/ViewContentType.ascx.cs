@@ -176,10 +176,10 @@ namespace GalvaRio.ContentManager
         {
             if (contentType.TemplateDirectory != ddlTemplateDirectory.SelectedValue)
             {
-                ddlListTab.SelectedValue = GetModuleSettings().GetDefaultListTabId().ToString();
+                ddlListTab.SelectedValue = GetModuleSettings().GetDisplayOrder().ToString();
                 ddlListTemplate.SelectedValue = "";
                 ddlUnauthorizedListTemplate.SelectedValue = "";
-                ddlDetailTab.SelectedValue = GetModuleSettings().GetDefaultDetailTabId().ToString();
+                ddlDetailTab.SelectedValue = GetModuleSettings().GetParentId().ToString();
                 ddlDetailTemplate.SelectedValue = "";
                 ddlUnauthorizedDetailTemplate.SelectedValue = "";
                 ddlSpecialListTemplate.SelectedValue = "";
@@ -414,9 +414,9 @@ namespace GalvaRio.ContentManager
             newType.TemplateDirectory = Str(1075204275);
             newType.HomepageTabId = -1;
             newType.HeaderTemplate = "";
-            newType.ListTabId = GetModuleSettings().GetDefaultListTabId();
+            newType.ListTabId = GetModuleSettings().GetDisplayOrder();
             newType.ListTemplate = "";
-            newType.DetailTabId = GetModuleSettings().GetDefaultDetailTabId();
+            newType.DetailTabId = GetModuleSettings().GetParentId();
             newType.DetailTemplate = "";
             newType.SpecialListTemplate = "";
             newType.CreatedByUser = UserId;
@@ -703,7 +703,7 @@ namespace GalvaRio.ContentManager
             txtName.Text = contentType.TypeName;
             txtDescription.Text = contentType.TypeDescription;
 
-            List<ListItem> tabItems = ContentHelpers.CategoryAccess.GetPageTabItems(false, true, true, false, this, Localization.GetString(Str(937793208), LocalResourceFile));
+            List<ListItem> tabItems = CategoryAccess.GetPageTabItems(false, true, true, false, this, Localization.GetString(Str(937793208), LocalResourceFile));
             ddlListTab.DataSource = tabItems;
             ddlListTab.DataTextField = Str(1977215463);
             ddlListTab.DataValueField = Str(2078668060);
@@ -729,7 +729,7 @@ namespace GalvaRio.ContentManager
             DetailFieldGrid.DataSource = detailFields;
             DetailFieldGrid.DataBind();
 
-            if (typeId == GetModuleSettings().GetImageTypeId())
+            if (typeId == GetModuleSettings().GetImageContentTypeId())
             {
                 divItemFileds.Visible = true;
                 List<ContentTypeFieldDefInfo> itemFields = new ContentTypeFieldDefController().GetTypeFieldsByTypePath(contentType.TypePath, 2, PortalId, cultureCode);
@@ -834,8 +834,8 @@ namespace GalvaRio.ContentManager
             ContentTypeFieldDefInfo field = (ContentTypeFieldDefInfo)e.Item.DataItem;
             Label lblDisplayName = (Label)e.Item.FindControl(Str(173323903));
             Label lblFieldName = (Label)e.Item.FindControl(Str(1991346889));
-            lblDisplayName.Text = ContentHelpers.CategoryAccess.TruncateWithEllipsis(field.DisplayName, 20);
-            lblFieldName.Text = ContentHelpers.CategoryAccess.TruncateWithEllipsis(field.FieldName, 20);
+            lblDisplayName.Text = CategoryAccess.TruncateWithEllipsis(field.DisplayName, 20);
+            lblFieldName.Text = CategoryAccess.TruncateWithEllipsis(field.FieldName, 20);
             DnnImageButton btnDelete = (DnnImageButton)e.Item.FindControl(Str(1379321521));
             HyperLink lnkEdit = (HyperLink)e.Item.FindControl(Str(1241871790));
 
@@ -882,8 +882,8 @@ namespace GalvaRio.ContentManager
             ContentTypeFieldDefInfo field = (ContentTypeFieldDefInfo)e.Item.DataItem;
             Label lblDisplayName = (Label)e.Item.FindControl(Str(654733259));
             Label lblFieldName = (Label)e.Item.FindControl(Str(1864277528));
-            lblDisplayName.Text = ContentHelpers.CategoryAccess.TruncateWithEllipsis(field.DisplayName, 20);
-            lblFieldName.Text = ContentHelpers.CategoryAccess.TruncateWithEllipsis(field.FieldName, 20);
+            lblDisplayName.Text = CategoryAccess.TruncateWithEllipsis(field.DisplayName, 20);
+            lblFieldName.Text = CategoryAccess.TruncateWithEllipsis(field.FieldName, 20);
             DnnImageButton btnDelete = (DnnImageButton)e.Item.FindControl(Str(421021317));
             HyperLink lnkEdit = (HyperLink)e.Item.FindControl(Str(1411372063));
 
@@ -930,8 +930,8 @@ namespace GalvaRio.ContentManager
             ContentTypeFieldDefInfo field = (ContentTypeFieldDefInfo)e.Item.DataItem;
             Label lblDisplayName = (Label)e.Item.FindControl(Str(148090917));
             Label lblFieldName = (Label)e.Item.FindControl(Str(1584525419));
-            lblDisplayName.Text = ContentHelpers.CategoryAccess.TruncateWithEllipsis(field.DisplayName, 20);
-            lblFieldName.Text = ContentHelpers.CategoryAccess.TruncateWithEllipsis(field.FieldName, 20);
+            lblDisplayName.Text = CategoryAccess.TruncateWithEllipsis(field.DisplayName, 20);
+            lblFieldName.Text = CategoryAccess.TruncateWithEllipsis(field.FieldName, 20);
             DnnImageButton btnDelete = (DnnImageButton)e.Item.FindControl(Str(547348347));
             HyperLink lnkEdit = (HyperLink)e.Item.FindControl(Str(1966399084));
 
@@ -1143,19 +1143,19 @@ namespace GalvaRio.ContentManager
                 return contentType.IconFile.Replace(Str(1172695591), "");
             }
 
-            if (contentType.TypeId == GetModuleSettings().GetImageTypeId())
+            if (contentType.TypeId == GetModuleSettings().GetImageContentTypeId())
             {
                 return IconImage;
             }
-            if (contentType.TypeId == GetModuleSettings().GetVideoTypeId())
+            if (contentType.TypeId == GetModuleSettings().GetVideoContentTypeId())
             {
                 return IconVideo;
             }
-            if (contentType.TypeId == GetModuleSettings().GetSharepointTypeId())
+            if (contentType.TypeId == GetModuleSettings().GetSharePointContentTypeId())
             {
                 return IconSharepoint;
             }
-            if (contentType.TypeId != GetModuleSettings().GetDocumentTypeId())
+            if (contentType.TypeId != GetModuleSettings().GetDocumentContentTypeId())
             {
                 return IconArchive;
             }
@@ -1447,7 +1447,7 @@ namespace GalvaRio.ContentManager
 
         private bool MoveUnderParent(ContentTypeInfo contentType, ContentTypeInfo parentType)
         {
-            if (!IsNameAvailable(contentType, ContentServices.ContentTypeController.GetSiblingTypeName(parentType == null ? Null.NullInteger : parentType.TypeId, PortalId, contentType.CultureCode, contentType.TypeName)))
+            if (!IsNameAvailable(contentType, ContentServices.ContentTypeController.BuildTypePath(parentType == null ? Null.NullInteger : parentType.TypeId, PortalId, contentType.CultureCode, contentType.TypeName)))
             {
                 return false;
             }
@@ -1468,7 +1468,7 @@ namespace GalvaRio.ContentManager
 
         private bool MoveBeside(ContentTypeInfo contentType, ContentTypeInfo targetType, MoveOptions.DropPlacement placement)
         {
-            if (!IsNameAvailable(contentType, ContentServices.ContentTypeController.GetSiblingTypeName(targetType == null ? Null.NullInteger : targetType.TypeId, PortalId, contentType.CultureCode, contentType.TypeName)))
+            if (!IsNameAvailable(contentType, ContentServices.ContentTypeController.BuildTypePath(targetType == null ? Null.NullInteger : targetType.TypeId, PortalId, contentType.CultureCode, contentType.TypeName)))
             {
                 return false;
             }

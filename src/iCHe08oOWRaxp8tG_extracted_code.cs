@@ -187,7 +187,7 @@ internal partial class CategoryAccess
             return false;
         }
 
-        return ContentTypePermissionController.HasViewPermission(contentType);
+        return ContentTypePermissionController.CanViewContentType(contentType);
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -220,7 +220,7 @@ internal partial class CategoryAccess
             return false;
         }
 
-        return ContentTypePermissionController.HasViewPermission(contentType);
+        return ContentTypePermissionController.CanViewContentType(contentType);
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -309,7 +309,7 @@ internal partial class CategoryAccess
             return false;
         }
 
-        return ContentTypePermissionController.HasEditPermission(contentType);
+        return ContentTypePermissionController.CanEditContentType(contentType);
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -329,7 +329,7 @@ internal partial class CategoryAccess
             return false;
         }
 
-        return ContentTypePermissionController.HasViewPermission(contentType);
+        return ContentTypePermissionController.CanViewContentType(contentType);
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -351,7 +351,7 @@ internal partial class CategoryAccess
             return false;
         }
 
-        return ContentTypePermissionController.HasManagePermission(
+        return ContentTypePermissionController.CanManageContentType(
             contentType);
     }
 }

@@ -9,7 +9,6 @@ using System.IO;
 using System.Text;
 using DotNetNuke.Entities.Profile;
 using System.Xml.Serialization;
-namespace ContentHelpers {
     internal partial class CategoryAccess {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static string BuildSyndicatedCategoryPath(string innerHtml, DotNetNuke.Entities.Portals.PortalSettings PortalSettings, int tabId, GalvaRio.ContentManager.CategoryInfo LastCategory) {
@@ -48,7 +47,7 @@ namespace ContentHelpers {
             }) + string.Intern(Lookup.StringDecoder.rGmboZA89FE("", 712743204)) + Title + string.Intern(Lookup.StringDecoder.rGmboZA89FE("", 2023749041)) + strHTML;
 
             if (LastCategory.ParentId > -1) {
-                GalvaRio.ContentManager.CategoryInfo category = categoryController.Eo7ROaqpIH(LastCategory.ParentId, PortalSettings.PortalId, DotNetNuke.Entities.Portals.PortalController.GetActivePortalLanguage(PortalSettings.PortalId), false);
+                GalvaRio.ContentManager.CategoryInfo category = categoryController.GetCategory(LastCategory.ParentId, PortalSettings.PortalId, false, DotNetNuke.Entities.Portals.PortalController.GetActivePortalLanguage(PortalSettings.PortalId));
                 strHTML = separator + strHTML;
                 Title = RemoveCommentsAndFilter(((category.Title == null || category.Title == "") ? category.CategoryName : category.Title));
                 strHTML = string.Intern(Lookup.StringDecoder.rGmboZA89FE("", 67938465)) + Title + string.Intern(Lookup.StringDecoder.rGmboZA89FE("", 1515005139)) + NavigateUrl(tabId, "", new string[] {
@@ -58,7 +57,7 @@ namespace ContentHelpers {
 
                 while (category.ParentId > 0) {
                     strHTML = separator + strHTML;
-                    category = categoryController.Eo7ROaqpIH(category.ParentId, PortalSettings.PortalId, DotNetNuke.Entities.Portals.PortalController.GetActivePortalLanguage(PortalSettings.PortalId), false);
+                    category = categoryController.GetCategory(category.ParentId, PortalSettings.PortalId, false, DotNetNuke.Entities.Portals.PortalController.GetActivePortalLanguage(PortalSettings.PortalId));
                     Title = RemoveCommentsAndFilter(((category.Title == null || category.Title == "") ? category.CategoryName : category.Title));
                     strHTML = string.Intern(Lookup.StringDecoder.rGmboZA89FE("", 1976524581)) + Title + string.Intern(Lookup.StringDecoder.rGmboZA89FE("", 365825782)) + NavigateUrl(tabId, "", new string[] {
                         string.Intern(Lookup.StringDecoder.rGmboZA89FE("", 100835089)) +
@@ -124,4 +123,3 @@ namespace ContentHelpers {
             }
         }
     }
-}

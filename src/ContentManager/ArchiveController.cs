@@ -230,6 +230,15 @@ namespace ContentRendering
 
         #endregion
 
+        /// <summary>An article body as the page shows it: html-decoded, its images and backgrounds pointing into the portal's home directory.</summary>
+        public static string FormatBody(int moduleId, string html, Hashtable settings)
+        {
+            PortalSettings portalSettings = PortalController.GetCurrentPortalSettings();
+            string text = System.Web.HttpUtility.HtmlDecode(html ?? "");
+            text = NormalizeLinks(text, portalSettings.HomeDirectory, "src=\"", portalSettings.PortalId);
+            return NormalizeLinks(text, portalSettings.HomeDirectory, "background=\"", portalSettings.PortalId);
+        }
+
         /// <summary>
         /// Makes the local links of html that follow token (e.g. src=") point into the portal's home directory: a relative link gets
         /// the home directory in front of it, one that already runs through the home directory is cut back to start at it.

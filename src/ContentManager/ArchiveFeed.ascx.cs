@@ -54,7 +54,7 @@ namespace GalvaRio.ContentManager
             Response.ContentType = "application/xml";
             TypeRssFeed trf = new TypeRssFeed(this.ModuleConfiguration, this.Request, RssView, PortalController.GetActivePortalLanguage(PortalId));
             string strtext = null;
-            if (GetModuleSettings().CacheTimeForRssInMinutes() > 0)
+            if (GetModuleSettings().GetRefreshMinutes() > 0)
             {
                 try
                 {
@@ -64,7 +64,7 @@ namespace GalvaRio.ContentManager
                 if (strtext == null || strtext.Trim() == "")
                 {
                     strtext = trf.WriteRssToString();
-                    DataCache.SetCache(trf.CacheKey(), strtext, TimeSpan.FromMinutes(GetModuleSettings().CacheTimeForRssInMinutes()));
+                    DataCache.SetCache(trf.CacheKey(), strtext, TimeSpan.FromMinutes(GetModuleSettings().GetRefreshMinutes()));
                 }
             }
             else

@@ -130,7 +130,7 @@ namespace GalvaRio.ContentManager
                     {
                         divPublish.Visible = false;
                     }
-                    if (GetModuleSettings().GetShowVersions() || GetViewStateEditView() == DisplayMode.ContentStaging)
+                    if (GetModuleSettings().GetIsDirty() || GetViewStateEditView() == DisplayMode.ContentStaging)
                     {
                         if (Archive != null)
                         {
@@ -208,15 +208,15 @@ namespace GalvaRio.ContentManager
                     {
                         searchModule.SetContentTypeId(Archive.ContentTypeId);
                     }
-                    if (ContentType.TypeId != GetModuleSettings().GetImagesContentTypeId())
+                    if (ContentType.TypeId != GetModuleSettings().GetImageContentTypeId())
                     {
                         imagesTab.Visible = false;
                     }
-                    if (ContentType.TypeId != GetModuleSettings().GetVideosContentTypeId())
+                    if (ContentType.TypeId != GetModuleSettings().GetVideoContentTypeId())
                     {
                         videosTab.Visible = false;
                     }
-                    if (ContentType.TypeId != GetModuleSettings().GetLinksContentTypeId())
+                    if (ContentType.TypeId != GetModuleSettings().GetDocumentContentTypeId())
                     {
                         linksTab.Visible = false;
                     }

@@ -24,7 +24,7 @@ namespace GalvaRio.ContentManager
 
             oRoot.Nodes.Clear();
             int rootId = int.Parse(oRoot.Value);
-            var categories = CategoryController.GetCategoryList(Convert.ToInt32(oRoot.Value), PortalId);
+            var categories = CategoryController.GetCategoriesByParent(Convert.ToInt32(oRoot.Value), PortalId);
             foreach (var category in categories)
             {
                 if (category.ParentId != rootId)
@@ -71,7 +71,7 @@ namespace GalvaRio.ContentManager
                 return IconImage;
             if (category.ContentTypeId == GetModuleSettings().GetVideoContentTypeId())
                 return IconVideo;
-            if (category.ContentTypeId == GetModuleSettings().GetSharepointContentTypeId())
+            if (category.ContentTypeId == GetModuleSettings().GetSharePointContentTypeId())
                 return IconSharepoint;
             if (category.ContentTypeId == GetModuleSettings().GetDocumentContentTypeId())
                 return IconDocument;
@@ -156,7 +156,7 @@ namespace GalvaRio.ContentManager
             CategoryController controller = new CategoryController();
             foreach (var locale in LocaleController.Instance.GetLocales(PortalId).Values)
             {
-                var category = controller.GetLocalizedCategory(categoryId, PortalId, locale.Code, true);
+                var category = controller.GetCategory(categoryId, PortalId, true, locale.Code);
                 category.CategoryPath = CategoryController.GetCategoryPath(parentId, PortalId, locale.Code, category.CategoryName);
                 category.CateIDPath = CategoryController.GetCategoryIDPath(category);
                 controller.UpdateCategory(category, true, true);
@@ -183,7 +183,7 @@ namespace GalvaRio.ContentManager
             sourceCategory.Level = destCategory == null ? 0 : destCategory.Level + 1;
             controller.UpdateCategory(sourceCategory, true, true);
             SaveCategory(sourceCategory, true);
-            ShowMessage(string.Format(Localization.GetString("", LocalResourceFile), sourceCategory.CategoryName));
+            ShowSuccessMessage(string.Format(Localization.GetString("", LocalResourceFile), sourceCategory.CategoryName));
 
             return true;
         }
@@ -194,7 +194,7 @@ namespace GalvaRio.ContentManager
             CategoryController controller = new CategoryController();
 
             // Make sure this is a valid request.
-            if (!IsValidCategoryPath(sourceCategory, CategoryController.GetCategoryPath(destCategory == null ? Null.NullInteger : destCategory.CategoryID, sourceCategory.CategoryName)))
+            if (!IsValidCategoryPath(sourceCategory, CategoryController.GetCategoryPath(destCategory == null ? Null.NullInteger : destCategory.CategoryID, PortalId, sourceCategory.CultureCode, sourceCategory.CategoryName)))
                 return false;
 
             // Close the gap in the current sibling list.
@@ -212,7 +212,7 @@ namespace GalvaRio.ContentManager
                 index--;
             ShiftCategoryOrders(categories, index + 1, rowCount - 1, 2);
 
-            var descendants = controller.GetCategoryList(sourceCategory.PortalID, "").GetDescendants(sourceCategory.CategoryID);
+            var descendants = CategoryController.GetCategories(sourceCategory.PortalID, "").GetDescendants(sourceCategory.CategoryID);
             sourceCategory.ParentId = destCategory.ParentId;
             controller.UpdateCategory(sourceCategory, true, true);
             var oldLevel = sourceCategory.Level;
@@ -230,7 +230,7 @@ namespace GalvaRio.ContentManager
 
             SaveCategory(sourceCategory, true);
             ShiftLevels(descendants, sourceCategory.Level - oldLevel);
-            ShowMessage(string.Format(Localization.GetString("", LocalResourceFile), sourceCategory.CategoryName));
+            ShowSuccessMessage(string.Format(Localization.GetString("", LocalResourceFile), sourceCategory.CategoryName));
 
             return true;
         }
@@ -350,7 +350,7 @@ namespace GalvaRio.ContentManager
         {
             CategoryController controller = new CategoryController();
 
-            return controller.GetCategoryList(category.PortalID, "").GetCategoriesInSameCulture(category.CultureCode, true).GetCategoriesInSameParent(category.ParentId);
+            return CategoryController.GetCategories(category.PortalID, "").GetCategoriesInSameCulture(category.CultureCode, true).GetCategoriesInSameParent(category.ParentId);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

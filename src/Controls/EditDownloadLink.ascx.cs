@@ -138,8 +138,8 @@ namespace GalvaRio.ContentManager.Controls
         {
             base.OnInit(e);
 
-            LocalResourceFile = string.Format("{0}{1}/{2}.ascx.resx", BaseControlPath,
-                                            Localization.LocalResourceDirectory, NavTabControlName);
+            LocalResourceFile = string.Format("{0}{1}/{2}.ascx.resx", ControlPath,
+                                            Localization.LocalResourceDirectory, "EditDownloadLink");
             lblLinkText.Text = Localization.GetString("lblLinkText", LocalResourceFile);
             lblLinkText.HelpText = Localization.GetString("lblHelpMsg", LocalResourceFile);
             lblLinkUrl.Text = Localization.GetString("lblLinkUrl", LocalResourceFile);

@@ -116,7 +116,7 @@ namespace GalvaRio.ContentManager.Controls
             base.OnInit(e);
 
             documentPicker.UsePersonalFolder = false;
-            LocalResourceFile = string.Format("{0}{1}/{2}.ascx.resx", BaseControlPath, Localization.LocalResourceDirectory, ServiceTabControlName);
+            LocalResourceFile = string.Format("{0}{1}/{2}.ascx.resx", ControlPath, Localization.LocalResourceDirectory, "EditTypeDocument");
         }
 
         protected override void OnLoad(System.EventArgs e)

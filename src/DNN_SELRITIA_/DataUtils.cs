@@ -16,7 +16,7 @@ namespace GalvaRio.ContentManager.TypeImages
 
 		internal static TypeImageInfo GetTypeImageByImageId(int ImageID, int PortalID, int ArchiveID, string cultureCode)
 		{
-			return CBO.FillObject<TypeImageInfo>(GalvaRio.ContentManager.DataProvider.Instance().GetTypeImageByImageId(ImageID, PortalID, ArchiveID, cultureCode));
+			return CBO.FillObject<TypeImageInfo>(GalvaRio.ContentManager.DataProvider.Instance().GetTypeImageByImageId(ImageID, ArchiveID, PortalID, cultureCode));
 		}
 		
 		internal static void DeleteTypeImagesByArchiveId(int PortalId, int ArchiveID)

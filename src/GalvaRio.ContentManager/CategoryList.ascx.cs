@@ -6,7 +6,6 @@ using System.Collections;
 using TemplateRendering;
 using ContentRendering;
 using CategoryData;
-using uKooQLpVIsmeTulUC2;
 using DotNetNuke.Common;
 using DotNetNuke.Entities.Modules.Actions;
 using DotNetNuke.Entities.Portals;
@@ -179,14 +178,14 @@ namespace GalvaRio.ContentManager
 				//top level category so create syndication link if syndicated
 				if (item.Syndicated)
 				{
-					tmpCount.NavigateUrl = CategoryAccess.NavigateUrl(GetModuleSettings().GetTabId(), "", new string[] { "rss" + item.CategoryID.ToString() });
+					tmpCount.NavigateUrl = CategoryAccess.NavigateUrl(GetModuleSettings().GetModuleOrder(), "", new string[] { "rss" + item.CategoryID.ToString() });
 					tmpCount.Visible = true;
 				}
 			}
 			else if (item.Syndicated && item.SyndicateIndependant)
 			{
 				//independant syndication
-				tmpCount.NavigateUrl = CategoryAccess.NavigateUrl(GetModuleSettings().GetTabId(), "", new string[] { "rssCate" + item.CategoryID.ToString() });
+				tmpCount.NavigateUrl = CategoryAccess.NavigateUrl(GetModuleSettings().GetModuleOrder(), "", new string[] { "rssCate" + item.CategoryID.ToString() });
 				tmpCount.Visible = true;
 			}
 
@@ -243,13 +242,13 @@ namespace GalvaRio.ContentManager
 			{
 				if (item.Syndicated)
 				{
-					tmpCount.NavigateUrl = CategoryAccess.NavigateUrl(GetModuleSettings().GetTabId(), "", new string[] { "rss" + item.CategoryID.ToString() });
+					tmpCount.NavigateUrl = CategoryAccess.NavigateUrl(GetModuleSettings().GetModuleOrder(), "", new string[] { "rss" + item.CategoryID.ToString() });
 					tmpCount.Visible = true;
 				}
 			}
 			else if (item.Syndicated && item.SyndicateIndependant)
 			{
-				tmpCount.NavigateUrl = CategoryAccess.NavigateUrl(GetModuleSettings().GetTabId(), "", new string[] { "rssCate" + item.CategoryID.ToString() });
+				tmpCount.NavigateUrl = CategoryAccess.NavigateUrl(GetModuleSettings().GetModuleOrder(), "", new string[] { "rssCate" + item.CategoryID.ToString() });
 				tmpCount.Visible = true;
 			}
 
@@ -258,7 +257,7 @@ namespace GalvaRio.ContentManager
 
 			if (item.Syndicated & item.SyndicateIndependant)
 			{
-				tmpCount.NavigateUrl = CategoryAccess.NavigateUrl(GetModuleSettings().GetTabId(), "", new string[] { "rssCate" + item.CategoryID.ToString() });
+				tmpCount.NavigateUrl = CategoryAccess.NavigateUrl(GetModuleSettings().GetModuleOrder(), "", new string[] { "rssCate" + item.CategoryID.ToString() });
 				tmpCount.Visible = true;
 			}
 
@@ -281,7 +280,7 @@ namespace GalvaRio.ContentManager
 			
 			var lstChild = new DataList();
 			lstChild.Attributes["runat"] = "server";
-            NestedItemTemplate k = new NestedItemTemplate(ListItemType.Item) { ValueFormat = strMessage, ParentKey = item.CategoryPath, StartLevel = GetCategoryListTabId(item.CategoryID), SelectedId = GetModuleSettings().GetTabId(), PageSize = PortalId, ThresholdValue = m_displayedCate.Level + 1, BaseUrl = Request.Url.Scheme + "://" + Request.Url.Host + Request.ApplicationPath };
+            NestedItemTemplate k = new NestedItemTemplate(ListItemType.Item) { ValueFormat = strMessage, ParentKey = item.CategoryPath, StartLevel = GetCategoryListTabId(item.CategoryID), SelectedId = GetModuleSettings().GetModuleOrder(), PageSize = PortalId, ThresholdValue = m_displayedCate.Level + 1, BaseUrl = Request.Url.Scheme + "://" + Request.Url.Host + Request.ApplicationPath };
             lstChild.ItemTemplate = k;
 			lstChild.DataSource = m_adminBll.GetCategories(PortalId, item.CategoryID);
 			lstChild.DataBind();

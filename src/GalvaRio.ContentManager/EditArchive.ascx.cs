@@ -235,7 +235,7 @@ namespace GalvaRio.ContentManager
         {
             if (archiveImages == null)
             {
-                archiveImages = TypeImageService.List(Archive.ArcId, Archive.PortalID, Archive.CultureCode);
+                archiveImages = TypeImageService.GetTypeImagesByArchiveId(Archive.ArcId, Archive.PortalID, Archive.CultureCode);
             }
             return archiveImages;
         }
@@ -309,7 +309,7 @@ namespace GalvaRio.ContentManager
             {
                 if (cachedCategory == null)
                 {
-                    cachedCategory = categoryController.GetCategoryByCatId(GetCategoryId(), PortalId, false, "");
+                    cachedCategory = categoryController.GetCategory(GetCategoryId(), PortalId, false, "");
                 }
 
                 return cachedCategory;
@@ -328,9 +328,9 @@ namespace GalvaRio.ContentManager
                     int arcId = GetArchiveIdFromRequest();
                     if (arcId > 0)
                     {
-                        cachedArchive = archiveController.GetArchiveByArcId(PortalId, arcId, false,
+                        cachedArchive = archiveController.GetArchive(PortalId, arcId, false,
                                                                       GetActiveLanguage(),
-                                                                      GetOrCreateInstanceId());
+                                                                      true);
                     }
                 }
                 return cachedArchive;
@@ -363,7 +363,7 @@ namespace GalvaRio.ContentManager
             get
             {
                 cachedContentType =
-                    ContentTypeController.GetContentTypeByCTId(ContentTypeId, PortalId, PortalController.GetActivePortalLanguage(PortalId),
+                    ContentTypeController.GetContentType(ContentTypeId, PortalId, PortalController.GetActivePortalLanguage(PortalId),
                                                                false);
                 return cachedContentType;
             }
@@ -387,7 +387,7 @@ namespace GalvaRio.ContentManager
             int instanceId;
             if (ViewState["HTML_MODULE_ID"] == null)
             {
-                instanceId = GetModuleSettings().GetInstanceId();
+                instanceId = GetModuleSettings().GetDisplayMode();
                 ViewState.Add("HTML_MODULE_ID", instanceId);
             }
             else

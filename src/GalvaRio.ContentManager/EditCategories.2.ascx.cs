@@ -74,7 +74,7 @@ namespace GalvaRio.ContentManager
             foreach (CategoryInfo category in LoadCategoryList())
             {
                 bool regenerated = false;
-                if (category.ContentTypeId == GetModuleSettings().uFiyVT7C5H())
+                if (category.ContentTypeId == GetModuleSettings().GetSharePointContentTypeId())
                 {
                     try
                     {
@@ -137,7 +137,7 @@ namespace GalvaRio.ContentManager
                     nodeCategories.AllowEdit = true;
                     nodeCategories.ImageUrl = esebQNGNTJT(category);
                     ConfigureNode(ref nodeCategories, category);
-                    if (category.ContentTypeId != GetModuleSettings().uFiyVT7C5H() || regenerated)
+                    if (category.ContentTypeId != GetModuleSettings().GetSharePointContentTypeId() || regenerated)
                         PopulateCategoryNodes(nodeCategories, false);
                     nodePortal.Nodes.Add(nodeCategories);
                 }

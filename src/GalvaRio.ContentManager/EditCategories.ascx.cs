@@ -66,7 +66,7 @@ namespace GalvaRio.ContentManager
                 int intID = Convert.ToInt32(ctlPages.SelectedNode.Value);
                 CategoryData.CategoryController objCategoryController = new CategoryData.CategoryController();
                 CategoryInfo objCategory = objCategoryController.GetCategory(intID, PortalId, true, "");
-                if (objCategory == null || !CategoryPermissionController.CanEditCategory(objCategory))
+                if (objCategory == null || !CategoryPermissionController.HasEditPermission(objCategory))
                 {
                     strMessage = string.Format(Localization.GetString("ContentNotConfigued", LocalResourceFile), objCategory == null ? string.Empty : objCategory.CategoryName);
                     ShowErrorMessage(strMessage);
@@ -209,10 +209,10 @@ namespace GalvaRio.ContentManager
 
                         objCategory.PermaLink = ctlURL.Url;
 
-                        objCategory.CategoryPath = CategoryData.CategoryController.GetCategoryPath(objCategory.ParentId, objCategory.CategoryName);
+                        objCategory.CategoryPath = CategoryData.CategoryController.GetCategoryPath(objCategory.ParentId, PortalId, objCategory.CultureCode, objCategory.CategoryName);
 
                         objCategory.CategorySEOPath = portalSecurity.InputFilter(txtCategorySEOPath.Text.Trim(), PortalSecurity.FilterFlag.NoScripting | PortalSecurity.FilterFlag.NoSQL);
-                        objCategory.CateIDPath = CategoryData.CategoryController.GetCateIDPath(objCategory);
+                        objCategory.CateIDPath = CategoryData.CategoryController.GetCategoryIDPath(objCategory);
 
                         objCategory.CategoryPermissions.Clear();
 
@@ -371,7 +371,7 @@ namespace GalvaRio.ContentManager
 
                     CategoryInfo objCategoryOtherLanguage;
 
-                    if (ctlURL.UrlType == "N" && GetModuleSettings().IsSeoLinkEnabled())
+                    if (ctlURL.UrlType == "N" && GetModuleSettings().GetIsReadOnly())
                     {
                         FillCategorySEOKeywords(objCategory, 1);
                         objCategory.PermaLink = GenerateCategoryLink(objCategory, 1);

@@ -69,7 +69,7 @@ namespace GalvaRio.ContentManager
             foreach (CategoryInfo cat in LoadLocalizedCategories())
             {
                 bool regenerated = false;
-                if (cat.ContentTypeId == GetModuleSettings().SharePointContentTypeId())
+                if (cat.ContentTypeId == GetModuleSettings().GetSharePointContentTypeId())
                 {
                     try
                     {
@@ -132,7 +132,7 @@ namespace GalvaRio.ContentManager
                     pagelistItem.ImageUrl = GetCategoryIconUrl(cat);
                     ApplyNodeStyling(ref pagelistItem, cat);
 
-                    if (cat.ContentTypeId != GetModuleSettings().SharePointContentTypeId() || regenerated)
+                    if (cat.ContentTypeId != GetModuleSettings().GetSharePointContentTypeId() || regenerated)
                     {
                         AddChildCategoryNodes(pagelistItem, false);
                     }
@@ -201,7 +201,7 @@ namespace GalvaRio.ContentManager
             foreach (CategoryInfo cat in catAsList)
             {
                 // restore cat function only for resources
-                if (cat.ContentTypeId != GetModuleSettings().ResourceContentTypeId() && FunctionLevel.ToLower() == "virtualdeletecategory")
+                if (cat.ContentTypeId != GetModuleSettings().GetDocumentContentTypeId() && FunctionLevel.ToLower() == "virtualdeletecategory")
                 {
                     ShowWarningMessage(Localization.GetString("RestoreResourcesOnly", SharedResourceFilePath()));
                     continue;
@@ -257,19 +257,19 @@ namespace GalvaRio.ContentManager
                 return contentType.IconFile.Replace("~/", "");
             }
 
-            if (cat.ContentTypeId == GetModuleSettings().ImageContentTypeId())
+            if (cat.ContentTypeId == GetModuleSettings().GetImageContentTypeId())
             {
                 return IconImage;
             }
-            if (cat.ContentTypeId == GetModuleSettings().VideoContentTypeId())
+            if (cat.ContentTypeId == GetModuleSettings().GetVideoContentTypeId())
             {
                 return IconVideo;
             }
-            if (cat.ContentTypeId == GetModuleSettings().SharePointContentTypeId())
+            if (cat.ContentTypeId == GetModuleSettings().GetSharePointContentTypeId())
             {
                 return IconSharepoint;
             }
-            if (cat.ContentTypeId != GetModuleSettings().DocumentContentTypeId())
+            if (cat.ContentTypeId != GetModuleSettings().GetDocumentContentTypeId())
             {
                 return IconArchive;
             }

@@ -83,7 +83,7 @@ namespace GalvaRio.ContentManager
 			try
 			{
 				UpdateCategoryLinksForLocales(PortalId, Convert.ToInt32(ctlPages.SelectedValue));
-				ShowResultMessage(Localization.GetString("LevelExpandedSuccessfully.Text", LocalResourceFile));
+				ShowSuccessMessage(Localization.GetString("LevelExpandedSuccessfully.Text", LocalResourceFile));
 			}
 			catch
 			{
@@ -96,7 +96,7 @@ namespace GalvaRio.ContentManager
 			try
 			{
 				CreateAllEntryLinks(PortalId, Convert.ToInt32(ctlPages.SelectedValue));
-				ShowResultMessage(Localization.GetString("PageLinksCreatedSuccessfully.Text", LocalResourceFile));
+				ShowSuccessMessage(Localization.GetString("PageLinksCreatedSuccessfully.Text", LocalResourceFile));
 			}
 			catch
 			{
@@ -110,7 +110,7 @@ namespace GalvaRio.ContentManager
 			string TemplateDirectory = null;
 
 			int i = Convert.ToInt32(ddlContentType.SelectedValue);
-			var oCType = ContentServices.ContentTypeController.GetContentTypeInfo(i, PortalId, PortalController.GetActivePortalLanguage(PortalId), false);
+			var oCType = ContentServices.ContentTypeController.GetContentType(i, PortalId, PortalController.GetActivePortalLanguage(PortalId), false);
 			TemplateDirectory = "Default/";
 			if (oCType != null)
 			{
@@ -118,7 +118,7 @@ namespace GalvaRio.ContentManager
 			}
 
 			BindTemplates(TemplateDirectory);
-			oDetail = new CategoryData.CategoryController().GetCategoryInfoById(categoryCount, PortalId, false, "");
+			oDetail = new CategoryData.CategoryController().GetCategory(categoryCount, PortalId, false, "");
 
 			LoadCategoryDetails(oDetail);
 

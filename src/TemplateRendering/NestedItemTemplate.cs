@@ -69,7 +69,7 @@ namespace TemplateRendering
                 childTemplate.PageSize = PageSize;
                 childTemplate.ThresholdValue = ThresholdValue;
                 childTemplate.BaseUrl = BaseUrl;
-                childList.DataSource = new CategoryData.CategoryController().GetCategoryById(PageSize, Convert.ToInt32(DataBinder.Eval(container.DataItem, Decode(720284640))));
+                childList.DataSource = CategoryData.CategoryController.GetCategoriesByParent(Convert.ToInt32(DataBinder.Eval(container.DataItem, Decode(720284640))), PageSize);
                 childList.DataBind();
 
                 if (childTemplate.Output.Trim() != "")
@@ -105,7 +105,7 @@ namespace TemplateRendering
                 && Convert.ToBoolean(DataBinder.Eval(container.DataItem, Decode(578594239))))
             {
                 literal.Text = literal.Text.Replace(MarkerToken, Decode(1993210666)
-                    + uKooQLpVIsmeTulUC2.CategoryAccess.NavigateUrl(SelectedId, "", new string[] { Decode(1781875536) + DataBinder.Eval(container.DataItem, Decode(1555225120)).ToString() })
+                    + CategoryAccess.NavigateUrl(SelectedId, "", new string[] { Decode(1781875536) + DataBinder.Eval(container.DataItem, Decode(1555225120)).ToString() })
                     + Decode(549245182) + BaseUrl + Decode(910931248) + LinkSuffix + Decode(372878372));
             }
             else

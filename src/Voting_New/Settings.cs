@@ -41,7 +41,7 @@ namespace GalvaRio.ContentManager
             if (Page.IsPostBack)
                 return;
 
-            tabModuleSettings = TabModuleSettings.EMycoUuDa5(base.PortalId, base.TabId, base.TabModuleId);
+            tabModuleSettings = TabModuleSettings.GetMySettings(base.PortalId, base.TabId, base.TabModuleId);
             string o = "";
             if (!RequestGate.ValidateSettingsBase(ref o, this, LocalResourceFilePath()))
             {
@@ -80,7 +80,7 @@ namespace GalvaRio.ContentManager
             {
                 if ((!(Page.IsPostBack)))
                 {
-                    tabModuleSettings = TabModuleSettings.EMycoUuDa5(base.PortalId, base.TabId, base.TabModuleId);
+                    tabModuleSettings = TabModuleSettings.GetMySettings(base.PortalId, base.TabId, base.TabModuleId);
                     BindTemplateDirectories();
                     if (!string.IsNullOrEmpty(tabModuleSettings.Description()) && !string.IsNullOrEmpty(tabModuleSettings.Title()))
                     {
@@ -122,13 +122,13 @@ namespace GalvaRio.ContentManager
         {
             try
             {
-                tabModuleSettings = TabModuleSettings.EMycoUuDa5(base.PortalId, base.TabId, base.TabModuleId);
+                tabModuleSettings = TabModuleSettings.GetMySettings(base.PortalId, base.TabId, base.TabModuleId);
                 tabModuleSettings.SetTemplate("");
                 if (cboDateFormat.SelectedValue != null)
                 {
                     tabModuleSettings.SetFooter(cboDateFormat.SelectedValue);
                     tabModuleSettings.SetItemCount(Convert.ToInt32(cboTimeZone.SelectedValue));
-                    tabModuleSettings.Ctac7EHI3q(cboCulture.SelectedValue);
+                    tabModuleSettings.SetHeader(cboCulture.SelectedValue);
                 }
                 tabModuleSettings.UpdateSettings();
             }

@@ -42,7 +42,7 @@ namespace GalvaRio.ContentManager
             CategoryContext context = new CategoryContext();
             context.category = new CategoryData.CategoryController().GetCategory(catID, PortalId, true, "");
 
-            if (!CategoryPermissions.CategoryAccess.CanAddCategoryContent(UserId, context.category, PortalId))
+            if (!CategoryAccess.CanAddCategoryContent(UserId, context.category, PortalId))
             {
                 return;
             }
@@ -184,7 +184,7 @@ namespace GalvaRio.ContentManager
                 ctlPages.FindNodeByValue(catID.ToString()).ExpandParentNodes();
                 addArchiveLink.Attributes.Remove("onclick");
 
-                if (CategoryPermissions.CategoryAccess.CanManageCategory(UserId, category, PortalId))
+                if (CategoryAccess.CanManageCategory(UserId, category, PortalId))
                 {
                     addArchiveLink.Style.Add("display", "inline-block");
                     addArchiveLink.NavigateUrl = ModuleContext.EditUrl("ELVONIA.Store.Components.Business.*,ELVONIA.Store.Components.Business", "AddProduct", "ctl", new string[] { string.Format("CatId={0}", catID) });
@@ -196,7 +196,7 @@ namespace GalvaRio.ContentManager
 
                 #region Delete Link
                 removeArchiveLink.Attributes.Remove("onclick");
-                if (CategoryPermissions.CategoryAccess.CanManageCategory2(UserId, category, PortalId))
+                if (CategoryAccess.CanManageCategory2(UserId, category, PortalId))
                 {
                     removeArchiveLink.Style.Add("display", "inline-block");
                     removeArchiveLink.Attributes.Add("onclick", "return delCheck();");
@@ -235,11 +235,11 @@ namespace GalvaRio.ContentManager
 
             pnlContent.Visible = true;
             int userId = GetEffectiveUserId();
-            SyncLock = CategoryData.CategoryController.GetCategoryArchives(PortalId, userId, pageNum, GetModuleSettings().GetPageSize(), GetModuleSettings().GetSortOrder(), "");
+            SyncLock = FindArchives(PortalId, Null.NullInteger, pageNum, GetModuleSettings().GetPageSize(), "", "", false, false, true, userId, "");
             contentGrid.DataSource = SyncLock;
             contentGrid.DataBind();
 
-            if (CategoryPermissions.CategoryAccess.CanManageCategory(UserId, category, PortalId))
+            if (CategoryAccess.CanManageCategory(UserId, category, PortalId))
             {
                 addArchiveLink.Visible = true;
                 addArchiveLink.NavigateUrl = ModuleContext.EditUrl("ELVONIA.Store.Components.Business.*,ELVONIA.Store.Components.Business", "AddProduct", "ctl", new string[] { string.Format("CatId={0}", catID) });
@@ -250,7 +250,7 @@ namespace GalvaRio.ContentManager
             }
 
             #region Delete Link
-            if (CategoryPermissions.CategoryAccess.CanManageCategory2(UserId, category, PortalId))
+            if (CategoryAccess.CanManageCategory2(UserId, category, PortalId))
             {
                 delArchiveLink.Visible = true;
                 delArchiveLink.Attributes.Add("onclick", "return delCheck();");
@@ -262,7 +262,7 @@ namespace GalvaRio.ContentManager
             #endregion
 
             ctlPages.FindNodeByValue(catID.ToString()).Selected = true;
-            ctlPagingControl.TotalRecords = CategoryData.CategoryController.GetCategoryArchiveCount(PortalId, userId, "");
+            ctlPagingControl.TotalRecords = CategoryData.CategoryController.GetArchiveCount(PortalId, Null.NullInteger, "", false, false, true, userId);
             ctlPagingControl.PageSize = pageSize;
             ctlPagingControl.CurrentPage = pageNum;
         }

@@ -145,11 +145,11 @@ internal partial class CategoryAccess
         filter.ParentIdPath = cateIdPath;
         if (filter.ParentIdPath == "")
         {
-            ls = CategoryData.CategoryController.GetCategoryData(levelCat, "");
+            ls = CategoryData.CategoryController.GetCategories(levelCat, "");
         }
         else
         {
-            ls = CategoryData.CategoryController.GetCategoryData(levelCat, "").Where(filter.IsUnderParentPath).OrderBy(categoryInfo => categoryInfo.CategoryName).ToList();
+            ls = CategoryData.CategoryController.GetCategories(levelCat, "").Where(filter.IsUnderParentPath).OrderBy(categoryInfo => categoryInfo.CategoryName).ToList();
         }
         al = new ArrayList();
         ModuleSettings.SettingsCache settings = new ModuleSettings.SettingsCache(levelCat, 1);

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Dynamic;
+using System.Reflection;
 using System.Linq;
 using Cms.Auditing;
 using Cms.Caching;
@@ -130,6 +132,18 @@ namespace ContentServices
                 contentType.UnauthorizedDetailTemplate, contentType.SpecialListTemplate, contentType.IsVisible, contentType.IsDeleted,
                 UserController.GetCurrentUserInfo().UserID, deleteDisabledLanguage);
             ClearCache(contentType);
+        }
+
+        /// <summary>The type's properties as a dynamic object (what the module settings keep of a default type).</summary>
+        public static dynamic ContentTypeInfoToExpando(ContentTypeInfo contentType)
+        {
+            IDictionary<string, object> expando = new ExpandoObject();
+            foreach (PropertyInfo property in typeof(ContentTypeInfo).GetProperties(BindingFlags.Public | BindingFlags.Instance))
+            {
+                if (property.GetIndexParameters().Length == 0 && (property.PropertyType.IsValueType || property.PropertyType == typeof(string)))
+                    expando[property.Name] = property.GetValue(contentType, null);
+            }
+            return expando;
         }
 
         /// <summary>Moves a type to the recycle bin (deleted) or back out of it.</summary>

@@ -189,7 +189,7 @@ namespace GalvaRio.ContentManager.Controls
         protected override void OnInit(EventArgs e)
         {
             base.OnInit(e);
-            this.LocalResourceFile = string.Format("{0}/{1}/{2}.ascx.resx", this.BaseControlPath, Localization.LocalResourceDirectory, "EditFlashImage");
+            this.LocalResourceFile = string.Format("{0}/{1}/{2}.ascx.resx", this.ControlPath, Localization.LocalResourceDirectory, "EditFlashImage");
 
             rbLinkArchiveID.Items.Add(new ListItem(Localization.GetString("LinkUrl", this.LocalResourceFile), GalvaRio.ContentManager.Components.Settings.AvailableLinkType.LinkUrl.ToString()));
             rbLinkArchiveID.Items.Add(new ListItem(Localization.GetString("LinkFlag", this.LocalResourceFile), GalvaRio.ContentManager.Components.Settings.AvailableLinkType.LinkFlag.ToString()));
@@ -268,7 +268,7 @@ namespace GalvaRio.ContentManager.Controls
             if (!CategoryAccess.CanAddCategoryContent(PortalSettings.Current.UserId, category, PortalSettings.Current.PortalId))
                 return;
 
-            List<ArchiveInfo> archiveList = (List<ArchiveInfo>)CategoryData.CategoryController.GetArchiveList(PortalSettings.Current.PortalId, categoryId, GetEffectiveUserId(), 1, 20, frontOrder, property, false, false, true, "");
+            List<ArchiveInfo> archiveList = (List<ArchiveInfo>)FindArchives(PortalSettings.Current.PortalId, categoryId, 1, 20, frontOrder, property, false, false, true, GetEffectiveUserId(), "");
             ddlAvailableArchive.Items.Add(new ListItem("=== Page " + Localization.GetString("Page.Text", this.LocalResourceFile) + "  ===", "-1"));
             foreach (ArchiveInfo xx in archiveList)
             {
@@ -395,7 +395,7 @@ namespace GalvaRio.ContentManager.Controls
                     break;
                 case AvailableLinkType.LinkArchive:
                     image.LinkArchiveID = Convert.ToInt32(hidArcId.Value);
-                    image.LinkUrl = CategoryAccess.GetArchiveLinkUrl(PortalId, GetDetailTabId(image.LinkArchiveID), GetModuleSettings().GetParentId(), null);
+                    image.LinkUrl = CategoryAccess.GetArchiveUrl(PortalId, image.LinkArchiveID, TabId, null);
                     break;
             }
 

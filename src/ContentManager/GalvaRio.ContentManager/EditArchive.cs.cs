@@ -87,7 +87,7 @@ namespace GalvaRio.ContentManager
             txtPermaLink.Text = archive.PermaLink;
    
             if (GetArchiveIdFromRequest() == -1)
-                chkDownloadImage.Checked = GetModuleSettings().IsDownloadImageOn();
+                chkDownloadImage.Checked = GetModuleSettings().GetShowInMenu();
             else
                 chkDownloadImage.Checked = archive.DownloadImage;
             //metadata
@@ -99,7 +99,7 @@ namespace GalvaRio.ContentManager
 
             lblCurrentVersion.Text = archive.Version.ToString();
 
-            if (Archive.ContentTypeId == GetModuleSettings().GetImageTypeId())
+            if (Archive.ContentTypeId == GetModuleSettings().GetImageContentTypeId())
             {
                 imagesGrid.Visible = true;
                 BindImages();
@@ -109,7 +109,7 @@ namespace GalvaRio.ContentManager
                 imagesGrid.Visible = false;
             }
 
-            if (Archive.ContentTypeId == GetModuleSettings().GetDocumentTypeId())
+            if (Archive.ContentTypeId == GetModuleSettings().GetDocumentContentTypeId())
             {
                 linksGrid.Visible = true;
                 BindDownloadLinks();
@@ -122,7 +122,7 @@ namespace GalvaRio.ContentManager
                 linksGrid.Visible = false;
             }
 
-            if (Archive.ContentTypeId == GetModuleSettings().GetVideoTypeId())
+            if (Archive.ContentTypeId == GetModuleSettings().GetVideoContentTypeId())
             {
                 var typeVideo = TypeVideoController.GetTypeVideo(archive.ArcId, PortalId);
                 if (typeVideo != null)
@@ -173,7 +173,7 @@ namespace GalvaRio.ContentManager
                     {
                         new ImageManagerControl(PortalId, TabId);
                         int imageId = Convert.ToInt32(e.CommandArgument);
-                        TypeImageService.DeleteTypeImage(PortalId, imageId);
+                        TypeImageService.DeleteTypeImageByImageId(PortalId, imageId);
                     }
                     break;
                 case "MoveUp":
@@ -221,20 +221,20 @@ namespace GalvaRio.ContentManager
                     }
                 case "DefaultImage":
                     {
-                        var typeImage = TypeImageService.GetTypeImageInfo(Convert.ToInt32(e.CommandArgument), GetArchiveIdFromRequest(), PortalId, GetActiveLanguage());
+                        var typeImage = TypeImageService.GetTypeImageByImageId(Convert.ToInt32(e.CommandArgument), PortalId, GetArchiveIdFromRequest(), GetActiveLanguage());
                         typeImage.IsDefaultImage = true;
                         TypeImageService.UpdateTypeImage(typeImage);
-                        archiveImages = TypeImageService.GetTypeImageInfos(Archive.ArcId, Archive.PortalID, Archive.CultureCode);
+                        archiveImages = TypeImageService.GetTypeImagesByArchiveId(Archive.ArcId, Archive.PortalID, Archive.CultureCode);
                         break;
                     }
                 case "Edit":
                     {
-                        editTypeImageControl.SetCurrentImage(TypeImageService.GetTypeImageInfo(Convert.ToInt32(e.CommandArgument), GetArchiveIdFromRequest(), PortalId, GetActiveLanguage()));
+                        editTypeImageControl.SetCurrentImage(TypeImageService.GetTypeImageByImageId(Convert.ToInt32(e.CommandArgument), PortalId, GetArchiveIdFromRequest(), GetActiveLanguage()));
                         break;
                     }
             }
             var i = 1;
-            archiveImages = TypeImageService.GetTypeImageInfos(Archive.ArcId, Archive.PortalID, Archive.CultureCode);
+            archiveImages = TypeImageService.GetTypeImagesByArchiveId(Archive.ArcId, Archive.PortalID, Archive.CultureCode);
             var sortedlist = from item in archiveImages
                              orderby item.OrderIndex
                              select item;

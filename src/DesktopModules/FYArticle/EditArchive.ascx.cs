@@ -13,6 +13,8 @@ using System.Collections;
 using DotNetNuke.Services.Localization;
 using GalvaRio.ContentManager.Components.Business;
 using GalvaRio.ContentManager.TypeImages;
+using ContentRendering;
+using ContentServices;
 using DotNetNuke.Common.Utilities;
 
 using DotNetNuke.Entities.Portals;
@@ -194,11 +196,11 @@ namespace GalvaRio.ContentManager
                 if (e.image.ImageID <= 0)
                 {
                     e.image.ArchiveID = GetArchiveIdFromRequest(); //外键
-                    e.image.ImageID = TypeImageService.AddArchiveImages(e.image); //插入
+                    e.image.ImageID = TypeImageService.AddTypeImage(e.image); //插入
                 }
                 else
                 {
-                    TypeImageService.UpdateArchiveImages(e.image);  //更新
+                    TypeImageService.UpdateTypeImage(e.image);  //更新
                 }
                 BindImages();
             }
@@ -224,7 +226,7 @@ namespace GalvaRio.ContentManager
             this.divCurrentWorkflowState.Visible = false;
             this.divCurrentVersion.Visible = false;
             this.divPreviewWorkflowState.Visible = false;
-            this.chkDownloadImage.Checked = GetModuleSettings().GetDownloadImage();
+            this.chkDownloadImage.Checked = GetModuleSettings().GetShowInMenu();
             this.lblPreviewWorkflowState.Text = state.StateName;
             this.txtCommentCount.Text = "0";
             this.arcStartDate.Value = DateTime.Now;
@@ -256,7 +258,7 @@ namespace GalvaRio.ContentManager
         private void BindContentTypes()
         {
             this.ddlContentType.Items.Clear();
-            List<ContentTypeInfo> typeList = ContentTypeController.GetPortalContentTypeList(base.PortalId, DotNetNuke.Entities.Portals.PortalController.GetActivePortalLanguage(base.PortalId)).GetAllTypes();
+            List<ContentTypeInfo> typeList = ContentTypeController.GetContentTypeCollection(base.PortalId, DotNetNuke.Entities.Portals.PortalController.GetActivePortalLanguage(base.PortalId)).ToTypeList();
             
             for (int i = 0; i < typeList.Count; i++)
             {
@@ -345,7 +347,7 @@ namespace GalvaRio.ContentManager
         private ArchiveInfo GetOrCreateArchive()
         {
             
-            ArchiveInfo archive = archiveController.GetNewestVersionArchive(PortalId, GetArchiveIdFromRequest(), false, GetActiveLanguage(), GetOrCreateInstanceId());
+            ArchiveInfo archive = archiveController.GetArchive(PortalId, GetArchiveIdFromRequest(), true, GetActiveLanguage(), true);
 
             if (archive == null)
             {
@@ -386,7 +388,7 @@ namespace GalvaRio.ContentManager
         /// <returns></returns>
         private ArchiveInfo GetLatestPublishedArchive(int publishedStateID)
         {
-            return (from editor in archiveController.GetAllVersionArchive(PortalId, GetArchiveIdFromRequest(), GetActiveLanguage())
+            return (from editor in archiveController.GetArchives(PortalId, GetArchiveIdFromRequest(), GetActiveLanguage())
                     where editor.StateID == publishedStateID
                     orderby editor.Version descending
                     select editor).ToList()[0];

@@ -258,9 +258,9 @@ namespace ImageManagement
                         if (GetUseLocalCopy() && GetResizedImagePath().Length == 0)
                         {
                             IFileInfo file = FileManager.Instance.GetFile(GetPortalId(), relativePath);
-                            if (file != null && file.Height >= clsCache.GetCacheSeconds() && file.Width >= clsCache.zMAybd0A4D())
+                            if (file != null && file.Height >= clsCache.GetCacheSeconds() && file.Width >= clsCache.GetExpirySeconds())
                             {
-                                SetResizedImagePath(ResizeImageFile(bizImgName, clsCache.GetCacheSeconds(), clsCache.zMAybd0A4D(), ""));
+                                SetResizedImagePath(ResizeImageFile(bizImgName, clsCache.GetCacheSeconds(), clsCache.GetExpirySeconds(), ""));
                             }
                         }
                         intTimes++;
@@ -458,9 +458,9 @@ namespace ImageManagement
             if (GetUseLocalCopy() && GetResizedImagePath().Length == 0)
             {
                 IFileInfo file = FileManager.Instance.GetFile(GetPortalId(), PathUtils.Instance.MapPath(imageURL).Substring(PathUtils.Instance.GetRootFolderMapPath(GetPortalId()).Length).Replace('\\', '/'));
-                if (file != null && file.Height >= clsCache.GetCacheSeconds() && file.Width >= clsCache.zMAybd0A4D())
+                if (file != null && file.Height >= clsCache.GetCacheSeconds() && file.Width >= clsCache.GetExpirySeconds())
                 {
-                    SetResizedImagePath(ResizeImageFile(imageURL, clsCache.GetCacheSeconds(), clsCache.zMAybd0A4D(), ""));
+                    SetResizedImagePath(ResizeImageFile(imageURL, clsCache.GetCacheSeconds(), clsCache.GetExpirySeconds(), ""));
                 }
             }
 

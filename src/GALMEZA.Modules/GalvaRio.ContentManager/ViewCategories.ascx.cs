@@ -30,8 +30,8 @@ namespace GalvaRio.ContentManager
             CategoryData.CategoryController catController = new CategoryData.CategoryController();
 
             //find source and destination categories
-            CategoryInfo sourceCat = catController.CategoryGetOne(Int32.Parse(sourceNode.Value), this.PortalId, false, "");
-            CategoryInfo destCat = catController.CategoryGetOne(Int32.Parse(destNode.Value), this.PortalId, false, "");
+            CategoryInfo sourceCat = catController.GetCategory(Int32.Parse(sourceNode.Value), this.PortalId, false, "");
+            CategoryInfo destCat = catController.GetCategory(Int32.Parse(destNode.Value), this.PortalId, false, "");
 
             switch (dropPosition)
             {
@@ -84,9 +84,9 @@ namespace GalvaRio.ContentManager
             {
                 localeCode = ll.Code;
 
-                CategoryInfo current = catController.CategoryGetOne(currenCategory, this.PortalId, localeCode, true);
-                current.CategoryPath = CategoryData.CategoryController.CalculateCategoryPath(parentId, PortalId, localeCode, current.CategoryName);
-                current.CateIDPath = CategoryData.CategoryController.GenerateCategoryIDPath(current);
+                CategoryInfo current = catController.GetCategory(currenCategory, this.PortalId, true, localeCode);
+                current.CategoryPath = CategoryData.CategoryController.GetCategoryPath(parentId, PortalId, localeCode, current.CategoryName);
+                current.CateIDPath = CategoryData.CategoryController.GetCategoryIDPath(current);
                 catController.UpdateCategory(current, true, true);
             }
 
@@ -99,7 +99,7 @@ namespace GalvaRio.ContentManager
 
             int destCategoryId = destCat == null ? Null.NullInteger : destCat.CategoryID;
 
-            if (!IsCategoryNameAvailable(sourceCat, CategoryData.CategoryController.CalculateCategoryPath(destCategoryId, PortalId, sourceCat.CultureCode, sourceCat.CategoryName)))
+            if (!IsCategoryNameAvailable(sourceCat, CategoryData.CategoryController.GetCategoryPath(destCategoryId, PortalId, sourceCat.CultureCode, sourceCat.CategoryName)))
             {
                 return false;
             }
@@ -116,7 +116,7 @@ namespace GalvaRio.ContentManager
             catController.UpdateCategory(sourceCat, true, true);
             PersistCategoryOrder(sourceCat, true);
 
-            ShowMessage(string.Format(Localization.GetString("", LocalResourceFile), sourceCat.CategoryName));
+            ShowSuccessMessage(string.Format(Localization.GetString("", LocalResourceFile), sourceCat.CategoryName));
             return true;
         }
 
@@ -127,7 +127,7 @@ namespace GalvaRio.ContentManager
 
             int destCategoryId = destCat == null ? Null.NullInteger : destCat.CategoryID;
 
-            if (!IsCategoryNameAvailable(sourceCat, CategoryData.CategoryController.BuildCategoryPath(destCategoryId, sourceCat.CategoryName)))
+            if (!IsCategoryNameAvailable(sourceCat, CategoryData.CategoryController.GetCategoryPath(destCategoryId, PortalId, sourceCat.CultureCode, sourceCat.CategoryName)))
             {
                 return false;
             }
@@ -150,7 +150,7 @@ namespace GalvaRio.ContentManager
             }
             ShiftCategoryOrders(siblings, destIndex + 1, count - 1, 2);
 
-            List<CategoryInfo> descendants = catController.GetCategories(sourceCat.PortalID, "").DescendantsOf(sourceCat.CategoryID);
+            List<CategoryInfo> descendants = CategoryData.CategoryController.GetCategories(sourceCat.PortalID, "").GetDescendants(sourceCat.CategoryID);
             sourceCat.ParentId = destCat.ParentId;
             catController.UpdateCategory(sourceCat, true, true);
 
@@ -170,7 +170,7 @@ namespace GalvaRio.ContentManager
             PersistCategoryOrder(sourceCat, true);
             ShiftLevels(descendants, sourceCat.Level - oldLevel);
 
-            ShowMessage(string.Format(Localization.GetString("", LocalResourceFile), sourceCat.CategoryName));
+            ShowSuccessMessage(string.Format(Localization.GetString("", LocalResourceFile), sourceCat.CategoryName));
             return true;
         }
 
@@ -275,8 +275,8 @@ namespace GalvaRio.ContentManager
         {
             if (doChangePath)
             {
-                catInfo.CategoryPath = CategoryData.CategoryController.CalculateCategoryPath(catInfo.ParentId, PortalId, catInfo.CultureCode, catInfo.CategoryName);
-                catInfo.CateIDPath = CategoryData.CategoryController.GenerateCategoryIDPath(catInfo);
+                catInfo.CategoryPath = CategoryData.CategoryController.GetCategoryPath(catInfo.ParentId, PortalId, catInfo.CultureCode, catInfo.CategoryName);
+                catInfo.CateIDPath = CategoryData.CategoryController.GetCategoryIDPath(catInfo);
             } 
             
             DataProvider.Instance().UpdateCategoryOrder(catInfo.CategoryID, catInfo.CategoryOrder, catInfo.Level, catInfo.ParentId, UserController.GetCurrentUserInfo().UserID);
@@ -287,7 +287,7 @@ namespace GalvaRio.ContentManager
         private static List<CategoryInfo> GetSiblingCategories(CategoryInfo category)
         {
             CategoryData.CategoryController catController = new CategoryData.CategoryController();
-            return catController.GetCategories(category.PortalID, "").ForCulture(category.CultureCode, true).ChildrenOf(category.ParentId);
+            return CategoryData.CategoryController.GetCategories(category.PortalID, "").GetCategoriesInSameCulture(category.CultureCode, true).GetCategoriesInSameParent(category.ParentId);
         }
 
         private static int IndexOfCategory(CategoryInfo category, List<CategoryInfo> categoryArray)
@@ -382,7 +382,7 @@ namespace GalvaRio.ContentManager
             CategoryInfo parentCat = null;
             if (parentId >= 0)
             {
-                parentCat = catDb.CategoryGetOne(parentId, copyFrom != null ? copyFrom.PortalID : resultCategory.PortalID, false, "");
+                parentCat = catDb.GetCategory(parentId, copyFrom != null ? copyFrom.PortalID : resultCategory.PortalID, false, "");
             }
 
             if (parentCat != null){
@@ -409,8 +409,8 @@ namespace GalvaRio.ContentManager
                 resultCategory.Level = 0;
             }
 
-            resultCategory.CategoryPath = CategoryData.CategoryController.CalculateCategoryPath(resultCategory.ParentId, resultCategory.PortalID, resultCategory.CultureCode, resultCategory.CategoryName);
-            resultCategory.CateIDPath = CategoryData.CategoryController.GenerateCategoryIDPath(resultCategory);
+            resultCategory.CategoryPath = CategoryData.CategoryController.GetCategoryPath(resultCategory.ParentId, resultCategory.PortalID, resultCategory.CultureCode, resultCategory.CategoryName);
+            resultCategory.CateIDPath = CategoryData.CategoryController.GetCategoryIDPath(resultCategory);
 
             if (!ValidateCategoryName(resultCategory.CategoryName)){
                 return Null.NullInteger;
@@ -447,7 +447,7 @@ namespace GalvaRio.ContentManager
 
             resultCategory.CategoryID = catDb.CreateCategory(resultCategory);
 
-            ShowMessage(string.Format(Localization.GetString("", LocalResourceFile), resultCategory.CategoryName));
+            ShowSuccessMessage(string.Format(Localization.GetString("", LocalResourceFile), resultCategory.CategoryName));
             return resultCategory.CategoryID;
 
         }

@@ -174,7 +174,7 @@ namespace GalvaRio.ContentManager
 
         internal List<CategoryInfo> LoadCategoryList()
         {
-            var catagoryList = CategoryData.CategoryController.GetCategoryList(PortalId, "");
+            var catagoryList = CategoryData.CategoryController.GetCategories(PortalId, "");
 
             if(string.IsNullOrEmpty(FunctionLevel))
             {
@@ -367,7 +367,7 @@ namespace GalvaRio.ContentManager
 
         private void BindCategoryForm(CategoryInfo categoryInfo)
         {
-            cboParentTab.DataSource = CategoryTools.CategoryAccess.GetPageTabItems(false, true, true, false, this, Localization.GetString("None_Specified", this.LocalResourceFile));
+            cboParentTab.DataSource = CategoryAccess.GetPageTabItems(false, true, true, false, this, Localization.GetString("None_Specified", this.LocalResourceFile));
             cboParentTab.DataBind();
 
             if(cboParentTab.FindItemByValue(categoryInfo.ParentTabId.ToString()) != null)

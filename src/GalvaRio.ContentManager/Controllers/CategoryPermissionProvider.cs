@@ -47,7 +47,7 @@ namespace GalvaRio.ContentManager
         [MethodImpl(MethodImplOptions.NoInlining)]
         private Dictionary<int, CategoryPermissionCollection> GetCategoryPermissionsByPortal(int portalID)
         {
-            string cacheKey = string.Format(DataCache.CategoryPermissionsCacheKey, portalID);
+            string cacheKey = string.Format(CacheManager.CategoryPermissionsCacheKey, portalID);
             CacheItemArgs args = new(cacheKey, 20, CacheItemPriority.High, portalID);
             return CBO.GetCachedObject<Dictionary<int, CategoryPermissionCollection>>(args, GetCategoryPermissionsByPortalCallBack);
         }

@@ -527,7 +527,7 @@ namespace GalvaRio.ContentManager.Controls
         #region Binding
         private void BindTypes(){            
             ddlContentType.Items.Clear();            
-            List<ContentTypeInfo> lstContentType = ContentServices.ContentTypeController.GetSearchableContentTypes(PortalSettings.Current.PortalId, PortalController.GetActivePortalLanguage(PortalSettings.Current.PortalId)).GetAllContentTypes();                        
+            List<ContentTypeInfo> lstContentType = ContentServices.ContentTypeController.GetContentTypeCollection(PortalSettings.Current.PortalId, PortalController.GetActivePortalLanguage(PortalSettings.Current.PortalId)).ToTypeList();                        
 
             for (int i = 0; i < lstContentType.Count; i++)
             {
@@ -569,7 +569,7 @@ namespace GalvaRio.ContentManager.Controls
             shCtrl.Clear();
             shFields.Clear();
             
-            ContentTypeInfo objTypeInfo = ContentServices.ContentTypeController.GetContentTypeById(GetContentTypeId(), PortalID, DotNetNuke.Entities.Portals.PortalController.GetActivePortalLanguage(PortalID), false);
+            ContentTypeInfo objTypeInfo = ContentServices.ContentTypeController.GetContentType(GetContentTypeId(), PortalID, DotNetNuke.Entities.Portals.PortalController.GetActivePortalLanguage(PortalID), false);
             
             if (objTypeInfo != null)
             {

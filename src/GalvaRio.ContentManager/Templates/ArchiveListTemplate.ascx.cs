@@ -14,7 +14,6 @@ using DotNetNuke.UI.Modules;
 using CategoryData;
 using ContentRendering;
 using ContentManager.Caching;
-using uKooQLpVIsmeTulUC2;
 
 namespace GalvaRio.ContentManager.Components.Templates
 {
@@ -151,7 +150,7 @@ namespace GalvaRio.ContentManager.Components.Templates
                         int intTotalPages = (_intTotalResults % _intPageSize == 0) ? (_intTotalResults / _intPageSize) : (_intTotalResults / _intPageSize) + 1;
                         string[] strPageUrls = new string[intTotalPages];
 
-                        CategoryInfo objC = new CategoryController().Get_Category_32(_intEditCategoryID, this.PortalId, false, "");
+                        CategoryInfo objC = new CategoryController().GetCategory(_intEditCategoryID, this.PortalId, false, "");
                         for (int intNow = 0; intNow < strPageUrls.Length; intNow++)
                         {
                             FillCategorySEOKeywords(objC, intNow + 1);
@@ -176,7 +175,7 @@ namespace GalvaRio.ContentManager.Components.Templates
                     litContents.Text = ProcessArchiveTokens(litContents.Text, (ArchiveInfo)(e.Item.DataItem), _objTokenReplace);
                 }
                 ArchiveInfo dataitem = (ArchiveInfo) e.Item.DataItem;
-                if (dataitem != null && dataitem.ContentTypeId != GetModuleSettings().GetSkippedContentTypeId())
+                if (dataitem != null && dataitem.ContentTypeId != GetModuleSettings().GetSharePointContentTypeId())
                 {
                     // Check if user may manage the archive then show link to edit
                     if (CategoryAccess.CanManageArchive(UserId, dataitem, PortalId) && hypEditArchive != null)
@@ -194,7 +193,7 @@ namespace GalvaRio.ContentManager.Components.Templates
                 CategoryInfo objCat;
                 if (_objCategorySource == null || _objCategorySource.CategoryID != System.Convert.ToInt32(((ArchiveInfo)(e.Item.DataItem)).CategoryId))
                 {
-                    objCat = objCategoryController.Get_Category_32(System.Convert.ToInt32(((ArchiveInfo)(e.Item.DataItem)).CategoryId), this.PortalId, DotNetNuke.Entities.Portals.PortalController.GetActivePortalLanguage(this.PortalId), false);
+                    objCat = objCategoryController.GetCategory(System.Convert.ToInt32(((ArchiveInfo)(e.Item.DataItem)).CategoryId), this.PortalId, false, DotNetNuke.Entities.Portals.PortalController.GetActivePortalLanguage(this.PortalId));
                 }
                 else
                 {
@@ -223,7 +222,7 @@ namespace GalvaRio.ContentManager.Components.Templates
             ArchiveInfo objArch;
             ArchiveController objArc = new ArchiveController();
 
-            objArch = objArc.Get_Archive(this.PortalId, arcId, true, DotNetNuke.Entities.Portals.PortalController.GetActivePortalLanguage(this.PortalId), false);
+            objArch = objArc.GetArchive(this.PortalId, arcId, true, DotNetNuke.Entities.Portals.PortalController.GetActivePortalLanguage(this.PortalId), false);
 
 
 

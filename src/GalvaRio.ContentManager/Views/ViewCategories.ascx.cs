@@ -12,6 +12,7 @@ using DotNetNuke.Services.Localization;
 using Telerik.Web.UI;
 using System.Text;
 using Microsoft.ApplicationBlocks.Data;
+using CategoryData;
 
 
 namespace GalvaRio.ContentManager
@@ -47,7 +48,7 @@ namespace GalvaRio.ContentManager
 
             if ((node.Attributes["deleted"] != null) && bool.Parse(node.Attributes["deleted"]))
             {
-                LoadCategoryView(Convert.ToInt32(node.Value), currentPage, GetModuleSettings().GetLanguageId());
+                LoadCategoryView(Convert.ToInt32(node.Value), currentPage, GetModuleSettings().GetItemsPerPage());
 
                 addArchiveLink.Visible = false;
                 removeArchiveLink.Visible = false;
@@ -71,22 +72,22 @@ namespace GalvaRio.ContentManager
             {
                 if (PortalSecurity.IsInRole("Administrators"))
                 {
-                    LoadArchiveView(nId, false, currentPage, GetModuleSettings().GetLanguageId(), "", "", "", "");
+                    LoadArchiveView(nId, false, currentPage, GetModuleSettings().GetItemsPerPage(), "", "", "", "");
                 }
             }
             else if (!(e.Node.Attributes["root"] != null && bool.Parse(e.Node.Attributes["root"])))
             {
                 if (e.Node.Attributes["archive"] != null && bool.Parse(e.Node.Attributes["archive"]))
                 {
-                    LoadArchiveView(nId, true, currentPage, GetModuleSettings().GetLanguageId(), "", "", "", "");
+                    LoadArchiveView(nId, true, currentPage, GetModuleSettings().GetItemsPerPage(), "", "", "", "");
                 }
                 else if (e.Node.Attributes["deleted"] != null && bool.Parse(e.Node.Attributes["deleted"]))
                 {
-                    LoadCategoryView(Convert.ToInt32(e.Node.Value), currentPage, GetModuleSettings().GetLanguageId());
+                    LoadCategoryView(Convert.ToInt32(e.Node.Value), currentPage, GetModuleSettings().GetItemsPerPage());
                 }
                 else
                 {
-                    LoadArchiveView(nId, false, currentPage, GetModuleSettings().GetLanguageId(), "", "", "", "");
+                    LoadArchiveView(nId, false, currentPage, GetModuleSettings().GetItemsPerPage(), "", "", "", "");
                 }
             }
 
@@ -104,7 +105,7 @@ namespace GalvaRio.ContentManager
                 case "edit":
                     if (CategoryAccess.CanEditCategory(UserId, catInfo, PortalId))
                     {
-                        Response.Redirect(CategoryAccess.NavigateUrl(GetModuleSettings().GetTabId(), "", new[] { "id=" + catInfo.CategoryID }));
+                        Response.Redirect(CategoryAccess.NavigateUrl(GetModuleSettings().GetModuleOrder(), "", new[] { "id=" + catInfo.CategoryID }));
                     }
                     break;
                 case "showall":
@@ -117,7 +118,7 @@ namespace GalvaRio.ContentManager
                             viewCategoryId = catInfo.CategoryID;
                         }
 
-                        LoadArchiveView(viewCategoryId, false, currentPage, GetModuleSettings().GetLanguageId(), "", "", "", "");
+                        LoadArchiveView(viewCategoryId, false, currentPage, GetModuleSettings().GetItemsPerPage(), "", "", "", "");
                         UpdateArchiveLinks(e.Node);
                     }
                     break;
@@ -132,9 +133,9 @@ namespace GalvaRio.ContentManager
                         SetViewStateText(parentId.ToString());
                         ctlPages.FindNodeByValue(GetViewStateText()).Selected = true;
                         ctlPages.FindNodeByValue(GetViewStateText()).ExpandParentNodes();
-                        LoadArchiveView(catInfo.ParentId, false, currentPage, GetModuleSettings().GetLanguageId(), "", "", "", "");
+                        LoadArchiveView(catInfo.ParentId, false, currentPage, GetModuleSettings().GetItemsPerPage(), "", "", "", "");
 
-                        ShowMessage(string.Format(Localization.GetString("CategoryRemovedAllLanguages.Text", LocalResourceFile), catInfo.CategoryName));
+                        ShowSuccessMessage(string.Format(Localization.GetString("CategoryRemovedAllLanguages.Text", LocalResourceFile), catInfo.CategoryName));
                     }
                     break;
                 case "movetoarchive":
@@ -150,10 +151,10 @@ namespace GalvaRio.ContentManager
                             SetViewStateText(categoryId.ToString());
                             ctlPages.FindNodeByValue(GetViewStateText()).Selected = true;
                             ctlPages.FindNodeByValue(GetViewStateText()).ExpandParentNodes();
-                            LoadArchiveView(catInfo.ParentId, false, currentPage, GetModuleSettings().GetLanguageId(), "", "", "", "");
+                            LoadArchiveView(catInfo.ParentId, false, currentPage, GetModuleSettings().GetItemsPerPage(), "", "", "", "");
                         }
 
-                        ShowMessage(string.Format(Localization.GetString("CategoryArchived.Text", LocalResourceFile), catInfo.CategoryName));
+                        ShowSuccessMessage(string.Format(Localization.GetString("CategoryArchived.Text", LocalResourceFile), catInfo.CategoryName));
                     }
                     break;
                 case "moveup":
@@ -178,9 +179,9 @@ namespace GalvaRio.ContentManager
                         catInfo.IsVisible = false;
                         objCourse.UpdateCategory(catInfo, true, true);
 
-                        LoadArchiveView(catInfo.CategoryID, false, currentPage, GetModuleSettings().GetLanguageId(), "", "", "", "");
+                        LoadArchiveView(catInfo.CategoryID, false, currentPage, GetModuleSettings().GetItemsPerPage(), "", "", "", "");
 
-                        ShowMessage(string.Format(Localization.GetString("CategoryHidden.Text", LocalResourceFile), catInfo.CategoryName));
+                        ShowSuccessMessage(string.Format(Localization.GetString("CategoryHidden.Text", LocalResourceFile), catInfo.CategoryName));
                     }
                     break;
                 case "toggleonmenu":
@@ -189,9 +190,9 @@ namespace GalvaRio.ContentManager
                         catInfo.IsVisible = true;
                         objCourse.UpdateCategory(catInfo, true, true);
 
-                        LoadArchiveView(catInfo.CategoryID, false, currentPage, GetModuleSettings().GetLanguageId(), "", "", "", "");
+                        LoadArchiveView(catInfo.CategoryID, false, currentPage, GetModuleSettings().GetItemsPerPage(), "", "", "", "");
 
-                        ShowMessage(string.Format(Localization.GetString("MoveChildren.Text", LocalResourceFile), catInfo.CategoryName));
+                        ShowSuccessMessage(string.Format(Localization.GetString("MoveChildren.Text", LocalResourceFile), catInfo.CategoryName));
                     }
                     break;
                 case "moveonarchive":
@@ -199,8 +200,8 @@ namespace GalvaRio.ContentManager
                     {
                         objCourse.UpdateCategory(catInfo, true, true);
 
-                        LoadArchiveView(catInfo.CategoryID, false, currentPage, GetModuleSettings().GetLanguageId(), "", "", "", "");
-                        ShowMessage(string.Format(Localization.GetString("MoveChildrenOnArchive.Text", LocalResourceFile), catInfo.CategoryName));
+                        LoadArchiveView(catInfo.CategoryID, false, currentPage, GetModuleSettings().GetItemsPerPage(), "", "", "", "");
+                        ShowSuccessMessage(string.Format(Localization.GetString("MoveChildrenOnArchive.Text", LocalResourceFile), catInfo.CategoryName));
                     }
 
                     break;
@@ -210,8 +211,8 @@ namespace GalvaRio.ContentManager
                     {
                         objCourse.UpdateCategory(catInfo, true, true);
 
-                        LoadArchiveView(catInfo.CategoryID, false, currentPage, GetModuleSettings().GetLanguageId(), "", "", "", "");
-                        ShowMessage(string.Format(Localization.GetString("CategoryMove.Text", LocalResourceFile), catInfo.CategoryName));
+                        LoadArchiveView(catInfo.CategoryID, false, currentPage, GetModuleSettings().GetItemsPerPage(), "", "", "", "");
+                        ShowSuccessMessage(string.Format(Localization.GetString("CategoryMove.Text", LocalResourceFile), catInfo.CategoryName));
                     }
 
                     break;
@@ -222,9 +223,9 @@ namespace GalvaRio.ContentManager
                         catInfo.IsDeleted = true;
                         CategoryController.DeleteCategory(catInfo, PortalSettings, UserId, false);
 
-                        LoadArchiveView(catInfo.CategoryID, false, currentPage, GetModuleSettings().GetLanguageId(), "", "", "", "");
+                        LoadArchiveView(catInfo.CategoryID, false, currentPage, GetModuleSettings().GetItemsPerPage(), "", "", "", "");
 
-                        ShowMessage(string.Format(Localization.GetString("CategoryRemoved.Text", LocalResourceFile), catInfo.CategoryName));
+                        ShowSuccessMessage(string.Format(Localization.GetString("CategoryRemoved.Text", LocalResourceFile), catInfo.CategoryName));
                     }
 
                     break;

@@ -22,7 +22,7 @@ internal partial class CategoryAccess
 
         if (parentPath == "")
         {
-            categories = CategoryData.CategoryController.GetTabCategories(SiteType, "");
+            categories = CategoryData.CategoryController.GetCategories(SiteType, "");
 
         }
         else
@@ -65,7 +65,7 @@ internal partial class CategoryAccess
     {
         Dictionary<int, ViceCategory> items = new Dictionary<int, ViceCategory>();
 
-        var categories = CategoryData.CategoryController.GetTabCategories(SiteType, "");
+        var categories = CategoryData.CategoryController.GetCategories(SiteType, "");
 
         for (int i = 0; i < categories.Count; i++)
         {

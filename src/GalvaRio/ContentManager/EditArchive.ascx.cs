@@ -257,7 +257,7 @@ namespace GalvaRio.ContentManager
                 switch ( GetViewStateEditView() )
                 {
                     case DisplayMode.Add:
-                        archiveController.CatalogArchiveExtendAdd( Archive, archiveController.GetPortalTopParent( base.PortalId ), IsSaveArticle );
+                        archiveController.UpdateArchive( Archive, archiveController.GetMaxVersions( base.PortalId ), IsSaveArticle );
                         break;
                     case DisplayMode.Edit:
                         if ( chkPublish.Checked )
@@ -275,14 +275,14 @@ namespace GalvaRio.ContentManager
                         {
                             Archive.StateID = FirstStateID;
                         }
-                        archiveController.CatalogArchiveExtendAdd( Archive, archiveController.GetPortalTopParent( base.PortalId ), IsSaveArticle );
+                        archiveController.UpdateArchive( Archive, archiveController.GetMaxVersions( base.PortalId ), IsSaveArticle );
                         break;
                 }
-                if ( GetModuleSettings().GetSeoCategoryId() != -1 )
+                if ( GetModuleSettings().GetIsReadOnly() )
                 {
                     FillArchiveSEOKeywords( CategoryObj, Archive, 1 );
                     Archive.PermaLink = GenerateArchiveLink( Archive, CategoryObj.ArchiveSEOLink );
-                    archiveController.CatalogArchiveExtendAdd( Archive, archiveController.GetPortalTopParent( base.PortalId ), false );
+                    archiveController.UpdateArchive( Archive, archiveController.GetMaxVersions( base.PortalId ), false );
                 }
 
                 ///视频
@@ -315,7 +315,7 @@ namespace GalvaRio.ContentManager
                         CustomFieldController.UpdateCustomField2(info3);
                         continue;
                     }
-                    CustomFieldController.UpdateCustomField( info3, Archive.DefaultCultureCode );
+                    CustomFieldController.UpdateCustomLocalizedField( info3, Archive.DefaultCultureCode );
                 }
 
                 ///标签

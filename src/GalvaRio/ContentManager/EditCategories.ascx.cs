@@ -39,7 +39,7 @@ namespace GalvaRio.ContentManager
             {
                 if (CategoryAccess.CanAddCategoryContent(UserId, objCategory, PortalId))
                 {
-                    Response.Redirect(CategoryAccess.NavigateUrl(GetModuleSettings().GetEditTabId(), "", new string[1] { StringDecoder.Decode("", 979752253) + objCategory.CategoryID }));
+                    Response.Redirect(CategoryAccess.NavigateUrl(GetModuleSettings().GetDisplayOrder(), "", new string[1] { StringDecoder.Decode("", 979752253) + objCategory.CategoryID }));
                 }
             }
             else if (menuValue == StringDecoder.Decode("", 574618695))
@@ -90,7 +90,7 @@ namespace GalvaRio.ContentManager
                     else
                     {
                         objCategory.IsDeleted = true;
-                        CategoryController.SaveCategory(objCategory, PortalSettings, UserId, true);
+                        objCategoryController.UpdateCategory(objCategory, false, true);
                     }
 
                     LoadCategoryTree();
@@ -106,7 +106,7 @@ namespace GalvaRio.ContentManager
                         pnlDetails.Visible = false;
                     }
 
-                    DisplayStatusMsg(String.Format(Localization.GetString(StringDecoder.Decode("", 1950052042), this.LocalResourceFile), objCategory.CategoryName));
+                    ShowSuccessMessage(String.Format(Localization.GetString(StringDecoder.Decode("", 1950052042), this.LocalResourceFile), objCategory.CategoryName));
                 }
                 else
                 {
@@ -131,7 +131,7 @@ namespace GalvaRio.ContentManager
                         pnlDetails.Visible = false;
                     }
 
-                    DisplayStatusMsg(String.Format(Localization.GetString(StringDecoder.Decode("", 1884438204), this.LocalResourceFile), objCategory.CategoryName));
+                    ShowSuccessMessage(String.Format(Localization.GetString(StringDecoder.Decode("", 1884438204), this.LocalResourceFile), objCategory.CategoryName));
                 }
                 else
                 {
@@ -193,7 +193,7 @@ namespace GalvaRio.ContentManager
                     objCategory.IsVisible = false;
                     objCategoryController.UpdateCategory(objCategory, true, true);
                     SelectCategoryNode(objCategory.CategoryID);
-                    DisplayStatusMsg(String.Format(Localization.GetString(StringDecoder.Decode("", 1042251186), this.LocalResourceFile), objCategory.CategoryName));
+                    ShowSuccessMessage(String.Format(Localization.GetString(StringDecoder.Decode("", 1042251186), this.LocalResourceFile), objCategory.CategoryName));
                 }
             }
             else if (menuValue == StringDecoder.Decode("", 1397039143))
@@ -203,7 +203,7 @@ namespace GalvaRio.ContentManager
                     objCategory.IsVisible = true;
                     objCategoryController.UpdateCategory(objCategory, true, true);
                     SelectCategoryNode(objCategory.CategoryID);
-                    DisplayStatusMsg(String.Format(Localization.GetString(StringDecoder.Decode("", 4422072), this.LocalResourceFile), objCategory.CategoryName));
+                    ShowSuccessMessage(String.Format(Localization.GetString(StringDecoder.Decode("", 4422072), this.LocalResourceFile), objCategory.CategoryName));
                 }
             }
             else if (menuValue == StringDecoder.Decode("", 310813974))
@@ -212,7 +212,7 @@ namespace GalvaRio.ContentManager
                 {
                     objCategoryController.UpdateCategory(objCategory, true, true);
                     SelectCategoryNode(objCategory.CategoryID);
-                    DisplayStatusMsg(String.Format(Localization.GetString(StringDecoder.Decode("", 969705098), this.LocalResourceFile), objCategory.CategoryName));
+                    ShowSuccessMessage(String.Format(Localization.GetString(StringDecoder.Decode("", 969705098), this.LocalResourceFile), objCategory.CategoryName));
                 }
             }
             else if (menuValue == StringDecoder.Decode("", 890865257))
@@ -221,7 +221,7 @@ namespace GalvaRio.ContentManager
                 {
                     objCategoryController.UpdateCategory(objCategory, true, true);
                     SelectCategoryNode(objCategory.CategoryID);
-                    DisplayStatusMsg(String.Format(Localization.GetString(StringDecoder.Decode("", 693621158), this.LocalResourceFile), objCategory.CategoryName));
+                    ShowSuccessMessage(String.Format(Localization.GetString(StringDecoder.Decode("", 693621158), this.LocalResourceFile), objCategory.CategoryName));
                 }
             }
             else if (menuValue == StringDecoder.Decode("", 935205106))
@@ -229,9 +229,9 @@ namespace GalvaRio.ContentManager
                 if (CategoryAccess.CanApproveCategory(UserId, objCategory, PortalId))
                 {
                     objCategory.IsDeleted = true;
-                    CategoryController.SaveCategory(objCategory, PortalSettings, UserId, false);
+                    objCategoryController.UpdateCategory(objCategory, false, false);
                     SelectCategoryNode(objCategory.CategoryID);
-                    DisplayStatusMsg(String.Format(Localization.GetString(StringDecoder.Decode("", 1764563777), this.LocalResourceFile), objCategory.CategoryName));
+                    ShowSuccessMessage(String.Format(Localization.GetString(StringDecoder.Decode("", 1764563777), this.LocalResourceFile), objCategory.CategoryName));
                 }
             }
         }
@@ -267,7 +267,7 @@ namespace GalvaRio.ContentManager
                     if (bool.Parse(destNode.Attributes["IsInRecycle"]))
                     {
                         objSourceCategory.IsDeleted = true;
-                        CategoryController.SaveCategory(objSourceCategory, PortalSettings, UserId, true);
+                        new CategoryController().UpdateCategory(objSourceCategory, false, true);
                         LoadCategoryTree();
                         if (objSourceCategory.ParentId != Null.NullInteger)
                         {
@@ -281,7 +281,7 @@ namespace GalvaRio.ContentManager
                             pnlDetails.Visible = false;
                         }
 
-                        DisplayStatusMsg(String.Format(Localization.GetString(StringDecoder.Decode("", 66280719), LocalResourceFile), objSourceCategory.CategoryName));
+                        ShowSuccessMessage(String.Format(Localization.GetString(StringDecoder.Decode("", 66280719), LocalResourceFile), objSourceCategory.CategoryName));
                         return;
                     }
                 }

@@ -86,7 +86,7 @@ namespace GalvaRio.ContentManager
         private void SyncCategories()
         {
             string cultureCode = GetModuleSettings().GetSelectedCultureFromSession();
-            List<CategoryInfo> categories = CategoryData.CategoryController.GetCategoriesList(PortalId, cultureCode);
+            List<CategoryInfo> categories = CategoryData.CategoryController.GetCategories(PortalId, cultureCode);
             RadProgressContext progress = RadProgressContext.Current;
 
             //Configure Messages
@@ -139,9 +139,9 @@ namespace GalvaRio.ContentManager
         private void SyncArchives()
         {
             string cultureCode = GetModuleSettings().GetSelectedCultureFromSession();
-            List<CategoryInfo> categories = CategoryData.CategoryController.GetCategoriesList(-1, PortalId);
+            List<CategoryInfo> categories = CategoryData.CategoryController.GetCategories(PortalId, "");
             int userId = GetEffectiveUserId();
-            int totalCount = CategoryData.CategoryController.GetArchivesTotalCount(PortalId, -1, string.Empty, true, true, true, userId);
+            int totalCount = CategoryData.CategoryController.GetArchiveCount(PortalId, -1, string.Empty, true, true, true, userId);
             RadProgressContext progress = RadProgressContext.Current;
 
             int transferSpeed = 20;
@@ -169,7 +169,7 @@ namespace GalvaRio.ContentManager
             foreach (CategoryInfo category in categories)
             {
                 //Determine the total archives per category
-                archiveTotalCount = CategoryData.CategoryController.GetArchivesTotalCount(PortalId, category.CategoryID, string.Empty, true, true, true, userId);
+                archiveTotalCount = CategoryData.CategoryController.GetArchiveCount(PortalId, category.CategoryID, string.Empty, true, true, true, userId);
 
                 progress.SecondaryTotal = archiveTotalCount;
                 categoryCount = 0;
@@ -216,7 +216,7 @@ namespace GalvaRio.ContentManager
                         }
 
                         //Check if this is a document category
-                        if (archiveInfo.CategoryId == GetModuleSettings().GetDocumentCategoryId())
+                        if (archiveInfo.ContentTypeId == GetModuleSettings().GetDocumentContentTypeId())
                         {
                             List<DownloadLinkInfo> documentArchives = TypeDocumentController.GetDownloadLinksByArchiveId(archiveInfo.ArcId, archiveInfo.CultureCode, archiveInfo.PortalID);
                             foreach (DownloadLinkInfo documentArchive in documentArchives)
@@ -225,12 +225,12 @@ namespace GalvaRio.ContentManager
                             }
                         }
                         //Check if this is an image category
-                        else if (archiveInfo.CategoryId == GetModuleSettings().GetImageCategoryId())
+                        else if (archiveInfo.ContentTypeId == GetModuleSettings().GetImageContentTypeId())
                         {
                             List<TypeImageInfo> imageArchives = GalvaRio.ContentManager.TypeImages.TypeImageService.GetTypeImagesByArchiveId(archiveInfo.ArcId, archiveInfo.PortalID, archiveInfo.CultureCode);
                             foreach (TypeImageInfo imageArchive in imageArchives)
                             {
-                                GalvaRio.ContentManager.TypeImages.TypeImageService.SyncronizeTypeImage(imageArchive, false);
+                                GalvaRio.ContentManager.TypeImages.TypeImageService.SynchronizeTypeImage(imageArchive, false);
                             }
                         }
 
@@ -244,7 +244,7 @@ namespace GalvaRio.ContentManager
         private void SyncTypes()
         {
             string cultureCode = GetModuleSettings().GetSelectedCultureFromSession();
-            List<ContentTypeInfo> types = ContentServices.ContentTypeController.GetContentTypesList(PortalId, cultureCode).ToList();
+            List<ContentTypeInfo> types = ContentServices.ContentTypeController.GetContentTypeCollection(PortalId, cultureCode).ToTypeList();
             RadProgressContext progress = RadProgressContext.Current;
 
             //Configure Messages

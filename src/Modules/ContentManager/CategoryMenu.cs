@@ -42,7 +42,7 @@ namespace GalvaRio.ContentManager
             string url = "";
             MenuNode parentNode = null;
             PortalController.GetActivePortalLanguage(_portalId);
-            List<CategoryInfo> categories = CategoryData.CategoryController.GetCategories(-1, _portalId);
+            List<CategoryInfo> categories = CategoryData.CategoryController.GetCategoriesByParent(-1, _portalId);
             foreach (CategoryInfo category in categories)
             {
                 if (category.IsDeleted) continue;

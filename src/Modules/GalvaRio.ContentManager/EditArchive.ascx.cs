@@ -259,7 +259,7 @@ namespace GalvaRio.ContentManager
         {
             var retUrl = "";
 
-            if (TabId == GetModuleSettings().GetOldAdminTabId())
+            if (TabId == GetModuleSettings().GetParentId())
             {
                 if (pPageNumber.Trim().Length <= 0)
                 {
@@ -270,7 +270,7 @@ namespace GalvaRio.ContentManager
                     retUrl = Globals.NavigateURL(TabId, "", new[] { string.Format(BELMEVELConstants.starEditArchID_v, GetArchiveIdFromRequest()), string.Format(BELMEVELConstants.starArchPageNumber, pPageNumber) });
                 }
             }
-            else if (TabId == GetModuleSettings().GetAdminTabId())
+            else if (TabId == GetModuleSettings().GetDisplayOrder())
             {
                 if (pPageNumber.Trim().Length <= 0)
                 {

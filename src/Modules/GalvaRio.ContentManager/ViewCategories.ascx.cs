@@ -59,14 +59,14 @@ namespace GalvaRio.ContentManager
                 Label lblCreatedDate = (Label)e.Item.FindControl("lblCreatedDate");
                 if (lblCreatedDate != null)
                 {
-                    lblCreatedDate.Text = CategoryAccess.FormatLocalDate(arc.AddedDate, GetModuleSettings().GetServerDateTime(), GetModuleSettings().GetUserTimezoneOffset(), GetModuleSettings().GetShowTimeType(), false);
+                    lblCreatedDate.Text = CategoryAccess.FormatLocalDate(arc.AddedDate, GetModuleSettings().GetTimeFormat(), GetModuleSettings().GetDateFormat(), GetModuleSettings().GetTimeZoneOffset(), false);
                 }
 
                 Label lblCategoryName = (Label)e.Item.FindControl("lblCategoryName");
                 if (lblTitle != null)
                 {
                     lblCategoryName.Text = CategoryAccess.TruncateWithEllipsis(arc.CategoryName, 40);
-                    lblCategoryName.ToolTip = new CategoryData.CategoryController().GetCategoryById(arc.CategoryId, PortalId, false, "").CategoryPath.Replace("/", ">").Trim('>');
+                    lblCategoryName.ToolTip = new CategoryData.CategoryController().GetCategory(arc.CategoryId, PortalId, false, "").CategoryPath.Replace("/", ">").Trim('>');
                 }
 
                 var lnkHistory = (HyperLink)e.Item.FindControl("lnkHistory");
@@ -82,7 +82,7 @@ namespace GalvaRio.ContentManager
                 if (lnkHistory.Visible && arc.ContentTypeId == GetModuleSettings().GetDocumentContentTypeId())
                 {
                     lnkHistory.NavigateUrl = "";
-                    var objCat = new CategoryData.CategoryController().GetCategoryById(arc.CategoryId, arc.PortalID, false, "");
+                    var objCat = new CategoryData.CategoryController().GetCategory(arc.CategoryId, arc.PortalID, false, "");
                     lnkHistory.Attributes.Add("onclick", "return ViewDocLibrary('" + HttpUtility.JavaScriptStringEncode(objCat.SharePointSite + arc.PermaLink) + "');");
                 }
 
@@ -183,18 +183,18 @@ namespace GalvaRio.ContentManager
                 if (((DnnCheckBox)item.Cells[3].Controls[1]).Checked)
                 {
                     int archiveId = Convert.ToInt32(((Label)item.Cells[2].Controls[1]).Text);
-                    var arc = archiveController.GetArchiveById(PortalId, archiveId, false, DotNetNuke.Entities.Portals.PortalController.GetActivePortalLanguage(PortalId), LoadOrCreateId());
+                    var arc = archiveController.GetArchive(PortalId, archiveId, false, DotNetNuke.Entities.Portals.PortalController.GetActivePortalLanguage(PortalId), true);
                     if (arc != null)
                     {
                         arc.IsDeleted = false;
                     }
-                    archiveController.UpdateArchive(arc, archiveController.GetCurrentAction(PortalId), false);
+                    archiveController.UpdateArchive(arc, archiveController.GetMaxVersions(PortalId), false);
                 }
             }
             if (ctlPages.SelectedValue != null)
             {
                 int categoryId = Convert.ToInt32(ctlPages.SelectedValue);
-                LoadCategoryView(categoryId, this.ctlPagingControl.CurrentPage, GetModuleSettings().GetServerTime());
+                LoadCategoryView(categoryId, this.ctlPagingControl.CurrentPage, GetModuleSettings().GetItemsPerPage());
             }
             
         }
@@ -207,11 +207,11 @@ namespace GalvaRio.ContentManager
                 if (((DnnCheckBox)item.Cells[3].Controls[1]).Checked)
                 {
                     string archiveId = ((Label)item.Cells[2].Controls[1]).Text;
-                    var arc = archiveController.GetFullArchiveById(PortalId, Convert.ToInt32(archiveId), false, DotNetNuke.Entities.Portals.PortalController.GetActivePortalLanguage(PortalId), true);
+                    var arc = archiveController.GetArchive(PortalId, Convert.ToInt32(archiveId), false, DotNetNuke.Entities.Portals.PortalController.GetActivePortalLanguage(PortalId), true);
 
                     archiveController.RemoveArchive(arc);
 
-                    ArrayList objImages = archiveController.GetArchiveImagesInHTML(PortalId, Convert.ToInt32(archiveId));
+                    ArrayList objImages = archiveController.GetArchiveImages(PortalId, Convert.ToInt32(archiveId));
                     foreach (ImageInfo image in objImages)
                     {
                         imageManager.DeleteImageFile(image.ImageName);
@@ -224,14 +224,14 @@ namespace GalvaRio.ContentManager
             if (ctlPages.SelectedValue != null)
             {
                 int categoryId = Convert.ToInt32(ctlPages.SelectedValue);
-                LoadCategoryView(categoryId, this.ctlPagingControl.CurrentPage, GetModuleSettings().GetServerTime());
+                LoadCategoryView(categoryId, this.ctlPagingControl.CurrentPage, GetModuleSettings().GetItemsPerPage());
             }
         }
 
         void lnkMove_Click(object sender, EventArgs e)
         {
             int cateId = Convert.ToInt32(((ControlItem)(this.ctlPages.SelectedNode)).Value);
-            CategoryInfo objCate = new CategoryData.CategoryController().GetCategoryById(cateId, PortalId, false, CultureCode);
+            CategoryInfo objCate = new CategoryData.CategoryController().GetCategory(cateId, PortalId, false, CultureCode);
             foreach (GridDataItem item in contentGrid.Items)
             {
                 if (((DnnCheckBox)item.Cells[3].Controls[1]).Checked)
@@ -245,11 +245,11 @@ namespace GalvaRio.ContentManager
                         GetSPNameAndPassword(ref spName, ref sPPassword);
                         CategoryInfo parentCate = SharePointController.GetRootCategory(objCate);
                         spController.RecycleFileFromDocumentLibrary(parentCate.SharePointSubSite, parentCate.SPId, archiveId.ToString(), spName, sPPassword);
-                        LoadArchiveView(Convert.ToInt32(ctlPages.SelectedValue), false, currentPage, GetModuleSettings().GetServerTime(), ContentTemplateName, RequestedViewState, RequestedLabel, RequestedReturnUrl);
+                        LoadArchiveView(Convert.ToInt32(ctlPages.SelectedValue), false, currentPage, GetModuleSettings().GetItemsPerPage(), ContentTemplateName, RequestedViewState, RequestedLabel, RequestedReturnUrl);
                     }
                     else
                     {
-                        var arc = archiveController.GetFullArchiveById(PortalId, Convert.ToInt32(archiveId), false, DotNetNuke.Entities.Portals.PortalController.GetActivePortalLanguage(PortalId), true);
+                        var arc = archiveController.GetArchive(PortalId, Convert.ToInt32(archiveId), false, DotNetNuke.Entities.Portals.PortalController.GetActivePortalLanguage(PortalId), true);
                         archiveController.RecycleArchive(arc);
                     }
                 }
@@ -257,7 +257,7 @@ namespace GalvaRio.ContentManager
             if (ctlPages.SelectedValue != null)
             {
                 int newCateId = Convert.ToInt32(ctlPages.SelectedValue.ToString());
-                LoadArchiveView(newCateId, false, this.ctlPagingControl.CurrentPage, GetModuleSettings().GetServerTime(), "", "", "", "");
+                LoadArchiveView(newCateId, false, this.ctlPagingControl.CurrentPage, GetModuleSettings().GetItemsPerPage(), "", "", "", "");
 
                 UpdateArchiveLinks(ctlPages.SelectedNode);
             }

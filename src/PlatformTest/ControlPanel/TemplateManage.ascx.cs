@@ -107,13 +107,13 @@ namespace GalvaRio.ContentManager
         private void ContentType_SelectedIndexChanged(object sender, EventArgs e)
         {
             int _typeId = Convert.ToInt32(ddlContentType.SelectedValue);
-            ContentServices.ContentTypeController._spGetContentType(_typeId, PortalId, PortalController.GetActivePortalLanguage(PortalId), false);
+            ContentServices.ContentTypeController.GetContentType(_typeId, PortalId, PortalController.GetActivePortalLanguage(PortalId), true);
             ArchiveTemplatePreviewBind();
         }
         private void ContentTypeListBind()
         {
             ddlContentType.Items.Clear();
-            List<ContentTypeInfo> _types = ContentServices.ContentTypeController.GetContentTypeList(PortalId, PortalController.GetActivePortalLanguage(PortalId)).GetContentTypeListinInfoList();
+            List<ContentTypeInfo> _types = ContentServices.ContentTypeController.GetContentTypeCollection(PortalId, PortalController.GetActivePortalLanguage(PortalId)).ToTypeList();
             for (int i = 0; i < _types.Count; i++)
             {
                 if (_types[i].IsDeleted)
@@ -296,7 +296,7 @@ namespace GalvaRio.ContentManager
             contentStyleList.Add(new ListItem("%%TOKEN_24%%", Localization.GetString("Token24.HelpInfo", SharedResourceFilePath())));
             #endregion
             int _typeId = 0;
-            if (int.TryParse(ddlContentType.SelectedValue, out _typeId) && _typeId > 0 && GetModuleSettings().GetContentTypeId() == _typeId)
+            if (int.TryParse(ddlContentType.SelectedValue, out _typeId) && _typeId > 0 && GetModuleSettings().GetDefaultTypeId() == _typeId)
             {
                 contentStyleList.Add(new ListItem("%%TOKEN_25%%", Localization.GetString("Token25.HelpInfo", SharedResourceFilePath())));
             }
@@ -304,7 +304,7 @@ namespace GalvaRio.ContentManager
 
             if (_typeId > 0)
             {
-                ContentTypeInfo _contentType = ContentServices.ContentTypeController._spGetContentType(_typeId, PortalId, PortalController.GetActivePortalLanguage(PortalId), false);
+                ContentTypeInfo _contentType = ContentServices.ContentTypeController.GetContentType(_typeId, PortalId, PortalController.GetActivePortalLanguage(PortalId), true);
 
                 foreach (ContentTypeFieldDefInfo _fieldDefInfo in _contentType.TypeFieldDefList)
                 {
@@ -323,7 +323,7 @@ namespace GalvaRio.ContentManager
                             break;
                     }
                 }
-                if (GetModuleSettings().GetContentTypeId() == _typeId)
+                if (GetModuleSettings().GetDefaultTypeId() == _typeId)
                 {
                     iconStyleList.Add(new ListItem("%%ROW_START%%", Localization.GetString("RowStart.HelpInfo", SharedResourceFilePath())));
                     iconStyleList.Add(new ListItem("%%ROW_END%%", Localization.GetString("RowEnd.HelpInfo", SharedResourceFilePath())));
@@ -508,8 +508,8 @@ namespace GalvaRio.ContentManager
         private string ConvertContentUrls(string input)
         {
             string s = Server.HtmlDecode(input);
-            s = ContentRendering.ArchiveController.StupidUrls(s, this.PortalSettings.HomeDirectory, "src=\"", PortalId);
-            s = ContentRendering.ArchiveController.StupidUrls(s, this.PortalSettings.HomeDirectory, "href=\"", PortalId);
+            s = ContentRendering.ArchiveController.NormalizeLinks(s, this.PortalSettings.HomeDirectory, "src=\"", PortalId);
+            s = ContentRendering.ArchiveController.NormalizeLinks(s, this.PortalSettings.HomeDirectory, "href=\"", PortalId);
             return Server.HtmlEncode(s);
         }
         #endregion

@@ -21,10 +21,10 @@ namespace GalvaRio.ContentManager.Components.Providers
             var urls = new List<SitemapUrl>();
             var cm = new CategoryController();
 
-            var categoryInfos = cm.GetCategories(portalID, "");
+            var categoryInfos = CategoryController.GetCategories(portalID, "");
 
             //Get Rss
-            foreach (var ci in categoryInfos.Values.OrderByDescending(c => Math.Round(c.SiteMapPriority, 1, MidpointRounding.AwayFromZero)))
+            foreach (var ci in categoryInfos.OrderByDescending(c => Math.Round(c.SiteMapPriority, 1, MidpointRounding.AwayFromZero)))
             {
                 listTabId = ci.ListTabId;
                 if (listTabId <= 0)
@@ -44,7 +44,7 @@ namespace GalvaRio.ContentManager.Components.Providers
             }
 
             //Get archives
-            foreach (var ci in categoryInfos.Values.OrderByDescending(c => c.SiteMapPriority))
+            foreach (var ci in categoryInfos.OrderByDescending(c => c.SiteMapPriority))
             {
                 var archiveInfos = (List<ArchiveInfo>)CategoryController.GetArchives( portalID,  ci.CategoryID, 1000, "");
 

@@ -295,7 +295,7 @@ namespace GalvaRio.ContentManager.Controls
         protected override void OnInit(EventArgs e)
         {
             base.OnInit(e);
-            LocalResourceFile = string.Format("{0}/{1}/{2}", this.BaseControlPath, Localization.LocalResourceDirectory,
+            LocalResourceFile = string.Format("{0}/{1}/{2}", this.ControlPath, Localization.LocalResourceDirectory,
                 this.GetResourceFilePath().Substring(this.GetResourceFilePath().LastIndexOf("/") + 1));
             videoTypeList.Items.Add(new ListItem(Localization.GetString("VideoType0", LocalResourceFile), VideoTypeLocal));
             videoTypeList.Items.Add(new ListItem(Localization.GetString("VideoType1", LocalResourceFile), VideoTypeEmbed));

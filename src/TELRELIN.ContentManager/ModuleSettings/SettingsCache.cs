@@ -4,7 +4,7 @@ using ContentManager.Utilities;
 
 namespace ModuleSettings
 {
-    class SettingsCache
+    partial class SettingsCache
     {
 
         private const string ModuleVersion = "03.05.00";
@@ -126,7 +126,7 @@ namespace ModuleSettings
             cacheSeconds = 60;
             expirySeconds = 60;
             maxRetries = 5;
-            displayMode = System.Convert.ToInt32(GalvaRio.ContentManager.EditArchive.DisplayMode.DPR);
+            displayMode = System.Convert.ToInt32(GalvaRio.ContentManager.EditArchive.DisplayMode.DirectPublish);
             languageCode = "";
             culture = "";
             workflowState = -1;

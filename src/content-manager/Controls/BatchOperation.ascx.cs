@@ -89,7 +89,7 @@ namespace GalvaRio.ContentManager.Controls
                 if (id.Length > 0)
                 {
                     ArchiveInfo objArc = new ArchiveInfo();
-                    objArc = new ArchiveController().GetArchiveInfo(PortalSettings.Current.PortalId, System.Convert.ToInt32(id), false, PortalSettings.Current.CultureCode, true);
+                    objArc = new ArchiveController().GetArchive(PortalSettings.Current.PortalId, System.Convert.ToInt32(id), false, PortalSettings.Current.CultureCode, true);
 
                     if (objArc != null)
                     {
@@ -131,7 +131,7 @@ namespace GalvaRio.ContentManager.Controls
 
                         if (bAdd == true)
                         {
-                        new ArchiveController().UpdateArchive(objArc);
+                        new ArchiveController().UpdateArchive(objArc, new ArchiveController().GetMaxVersions(objArc.PortalID), false);
                         }
                     }
                 }

@@ -12,8 +12,6 @@ using DotNetNuke.Entities.Tabs;
 using DotNetNuke.Services.Localization;
 using GalvaRio.ContentManager;
 using Licensing;
-namespace uKooQLpVIsmeTulUC2
-{
     internal partial class CategoryAccess
     {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -221,4 +219,3 @@ namespace uKooQLpVIsmeTulUC2
             }
         }
     }
-}

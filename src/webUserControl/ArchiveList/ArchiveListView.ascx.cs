@@ -111,7 +111,7 @@ namespace GalvaRio.ContentManager
                 Int32 pageSize;
                 if (ViewState["__VPS__"] == null)
                 {
-                    pageSize = GetModuleSettings().PageSize;
+                    pageSize = GetModuleSettings().GetItemsPerRow();
                     ViewState.Add("__VPS__", pageSize);
                 }
                 else
@@ -268,7 +268,7 @@ namespace GalvaRio.ContentManager
                     string spDocLibFilePath = this.Request.Params["FilePath"];
                     GetSPNameAndPassword(ref SPName, ref SPPassword);
                     string fileName = "";
-                    CategoryInfo loccategory = new CategoryController().GetCategoryItem(downloadCategoryId, this.PortalId, false, "");
+                    CategoryInfo loccategory = new CategoryController().GetCategory(downloadCategoryId, this.PortalId, false, "");
                     byte[] fileContent = spController.DownloadDocument(loccategory.SharePointSubSite, loccategory.CategoryName, spDocLibFilePath, out fileName, SPName, SPPassword);
 
                     Response.ContentType = "application/octet-stream";
@@ -306,7 +306,7 @@ namespace GalvaRio.ContentManager
             }
 
             Setting = TabModuleSettingsCache.GetSettings(base.PortalId, base.TabId, base.TabModuleId);
-            int pageSize = ((this.Setting != null) ? this.Setting.CacheDuration : GetModuleSettings().DefaultPageSize);
+            int pageSize = ((this.Setting != null) ? this.Setting.CacheDuration : GetModuleSettings().GetItemsPerRow());
             int categoryId = -1;
             int tagId = 0;
 
@@ -361,14 +361,14 @@ namespace GalvaRio.ContentManager
                 this.archiveListTemplate.SetTotalRecords(searchCount);
                 this.archiveListTemplate.SetPageSize(pageSize);
                 this.archiveListTemplate.SetCurrentPage(pageNumber);
-                this.archiveListTemplate.TabId = GetModuleSettings().SearchResultTabId;
+                this.archiveListTemplate.TabId = GetModuleSettings().GetPaneIndex();
                 this.archiveListTemplate.SetCategoryId(categoryId);
                 this.archiveListTemplate.ArchiveListSource = archiveList;
 
                 this.searchListPanel.Controls.Add(this.archiveListTemplate);
                 InfoEntry.Visible = archiveList.Count == 0;
 
-                if (GetModuleSettings().ApplyPageTitles && category != null)
+                if (GetModuleSettings().GetShowHeader() && category != null)
                 {
                     FillCategorySEOKeywords(category, CategoryId);
                     BasePage.Title = ReplaceKeywords(searchText + " -- " + ReplaceKeywords(category.Title));
@@ -392,7 +392,7 @@ namespace GalvaRio.ContentManager
                 SharePointController spController = null;
                 int recordCount = 0;
 
-                if (currentCategory.ContentTypeId == GetModuleSettings().PublicationsCategoryTypeId)
+                if (currentCategory.ContentTypeId == GetModuleSettings().GetSharePointContentTypeId())
                 {
                     spController = new SharePointController();
                     GetSPNameAndPassword(ref spName, ref spPassword);
@@ -419,11 +419,11 @@ namespace GalvaRio.ContentManager
                     return;
                 }
 
-                if (currentCategory.ContentTypeId == GetModuleSettings().PublicationsCategoryTypeId)
+                if (currentCategory.ContentTypeId == GetModuleSettings().GetSharePointContentTypeId())
                 {
                     try
                     {
-                        List<ArchiveInfo> listMyArchive = spController.GetFileCollection(currentCategory.SharePointSubSite, currentCategory.CategoryName, currentCategory.ServerRelativeUrl, currentCategory.ServerRelativeUrl, currentCategory, spName, spPassword, CategoryId, GetModuleSettings().DefaultPageSize, ref recordCount);
+                        List<ArchiveInfo> listMyArchive = spController.GetFileCollection(currentCategory.SharePointSubSite, currentCategory.CategoryName, currentCategory.ServerRelativeUrl, currentCategory.ServerRelativeUrl, currentCategory, spName, spPassword, CategoryId, GetModuleSettings().GetItemsPerRow(), ref recordCount);
                         archiveList = new ArrayList(listMyArchive);
                     }
                     catch (Exception)
@@ -451,14 +451,14 @@ namespace GalvaRio.ContentManager
                 }
                 else
                 {
-                    List<ArchiveInfo> listArchives = (List<ArchiveInfo>)FindArchives(PortalId, Convert.ToInt32(categoryId), pageNumber, pageSize, GetModuleSettings().SortOrder, "", false, false, isUserAdmin, -1, "");
+                    List<ArchiveInfo> listArchives = (List<ArchiveInfo>)FindArchives(PortalId, Convert.ToInt32(categoryId), pageNumber, pageSize, GetModuleSettings().GetSortField(), "", false, false, isUserAdmin, -1, "");
                     recordCount = CategoryController.GetArchiveCount(PortalId, categoryId, "", false, false, isUserAdmin, -1);
                     archiveList = new ArrayList(listArchives);
                 }
 
                 if (lnkRecentRss != null)
                 {
-                    lnkRecentRss.NavigateUrl = CategoryAccess.NavigateUrl(GetModuleSettings().RssTabId, "", new string[] { "rssMode=POST", "POST=" + categoryId });
+                    lnkRecentRss.NavigateUrl = CategoryAccess.NavigateUrl(GetModuleSettings().GetModuleOrder(), "", new string[] { "rssMode=POST", "POST=" + categoryId });
                 }
 
                 if (currentCategory != null)
@@ -506,7 +506,7 @@ namespace GalvaRio.ContentManager
                 }
 
                 TagInfo tag = TagQueries.GetTag2(Convert.ToInt32(tagId), language);
-                if (tag != null && GetModuleSettings().ApplyPageTitles)
+                if (tag != null && GetModuleSettings().GetShowHeader())
                 {
                     BasePage.Title = (tag.Tag + " in " + base.PortalSettings.PortalName);
                     BasePage.KeyWords = (tag.Tag + " in " + base.PortalSettings.PortalName);
@@ -522,7 +522,7 @@ namespace GalvaRio.ContentManager
             this.archiveListTemplate.SetFormatOptions(Setting);
             this.archiveListTemplate.SetPageSize(pageSize);
             this.archiveListTemplate.SetCurrentPage(pageNumber);
-            this.archiveListTemplate.TabId = GetModuleSettings().TagListTabId;
+            this.archiveListTemplate.TabId = GetModuleSettings().GetContainerId();
             this.archiveListTemplate.SetCategoryId(categoryId);
             this.archiveListTemplate.ArchiveListSource = archiveList;
             this.searchListPanel.Controls.Add(this.archiveListTemplate);
@@ -584,7 +584,7 @@ namespace GalvaRio.ContentManager
             }
 
             lblUnpublished.Visible = !currentArchive.IsPublished;
-            lblPubDate.Text = CategoryAccess.FormatLocalDate(currentArchive.PubDate, GetModuleSettings().DateFormat, GetModuleSettings().DateCulture, GetModuleSettings().TimeZoneOffset, false);
+            lblPubDate.Text = CategoryAccess.FormatLocalDate(currentArchive.PubDate, GetModuleSettings().GetTimeFormat(), GetModuleSettings().GetDateFormat(), GetModuleSettings().GetTimeZoneOffset(), false);
 
             int summaryLength = 0;
             if (isSearch)

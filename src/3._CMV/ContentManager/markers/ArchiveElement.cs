@@ -58,7 +58,7 @@ namespace GalvaRio.ContentManager
 
                 if (ViewState["@dB~aWHp{ZCao05CTmI~#qPIDc$zB<nh-,'=8?MQUP\\CFO:0Gy%@y\"F*+CODZY;C<O0Mw_FL8H><P["] == null)
                 {
-                    timeOffset = GetModuleSettings().GetTimeOffset();
+                    timeOffset = GetModuleSettings().GetTimeZoneOffset();
                     ViewState.Add("pTTBQPETIER<]EpSUXq;HVoESp^FIY>eAjB:maT:_G7%d6\"g\".,aC:Q[9FPPFPP5%'sG1@m&)kwD'F3:_8<", timeOffset);
                 }
                 else
@@ -92,10 +92,10 @@ namespace GalvaRio.ContentManager
             base.OnLoad(e);
             if (Request.Params[GalvaRio.ContentManager.Components.Business.GUtil.ArchiveId] != null && int.TryParse(Request.Params[GalvaRio.ContentManager.Components.Business.GUtil.ArchiveId], out InfoId))
             {
-                Archive = archiveController.GetContent(PortalId, InfoId, !DotNetNuke.Security.PortalSecurity.IsInRole("Unauthenticated"), DotNetNuke.Entities.Portals.PortalController.GetActivePortalLanguage(PortalId), false);
+                Archive = archiveController.GetArchive(PortalId, InfoId, !DotNetNuke.Security.PortalSecurity.IsInRole("Unauthenticated"), DotNetNuke.Entities.Portals.PortalController.GetActivePortalLanguage(PortalId), false);
                 if (Archive != null)
                 {
-                    Category = categoryController.CategoryInfoGet(Archive.CategoryId, PortalId,  DotNetNuke.Entities.Portals.PortalController.GetActivePortalLanguage(PortalId), false);
+                    Category = categoryController.GetCategory(Archive.CategoryId, PortalId, false, DotNetNuke.Entities.Portals.PortalController.GetActivePortalLanguage(PortalId));
                 }
                 else
                 {
@@ -130,7 +130,7 @@ namespace GalvaRio.ContentManager
                     return;
                 }
 
-                taxonomyController = TabModuleSettings.GetSettings(PortalId, TabId, TabModuleId);
+                taxonomyController = TabModuleSettings.GetMySettings(PortalId, TabId, TabModuleId);
 
                 if (Request.Params[GalvaRio.ContentManager.Components.Business.GUtil.ArchiveId] != null)
                 {
@@ -174,7 +174,7 @@ namespace GalvaRio.ContentManager
                 }
 
                 new ContentRendering.ArchiveController().UpdateClicks(InfoId);
-                if (GetModuleSettings().EnableSeo())
+                if (GetModuleSettings().GetShowHeader())
                 {
                     try
                     {
@@ -196,7 +196,7 @@ namespace GalvaRio.ContentManager
 
             if (Archive != null)
             {
-                if (GetModuleSettings().EnableShare())
+                if (GetModuleSettings().GetShowSocial())
                 {
                     DivishareJournalItem(Archive.Title, Archive.PermaLink);
                 }
@@ -228,7 +228,7 @@ namespace GalvaRio.ContentManager
             new ArchiveTokenReplace(Archive);
             var templatePath = Archive.DetailTemplate.Length > 0 ? Archive.DetailTemplate : BuildDetailTemplate(Archive.ArcId);
 
-            if (Archive.ContentTypeId == GetModuleSettings().ContentTypeImage())
+            if (Archive.ContentTypeId == GetModuleSettings().GetImageContentTypeId())
             {
                 var archiveImageSmall = (GalvaRio.ContentManager.Components.Templates.ImageDetailTemplate)LoadControl(templatePath);
                 archiveImageSmall.SetModuleConfiguration(this.ModuleConfiguration);
@@ -239,7 +239,7 @@ namespace GalvaRio.ContentManager
                 archiveImageSmall.Archive = Archive;
                 archivePanel.Controls.Add(archiveImageSmall);
             }
-            else if (Archive.ContentTypeId == GetModuleSettings().ContentTypeDocument())
+            else if (Archive.ContentTypeId == GetModuleSettings().GetDocumentContentTypeId())
             {
                 var docItem = (GalvaRio.ContentManager.Components.Templates.DocumentDetailTemplate)LoadControl(templatePath);
                 docItem.SetModuleConfiguration(this.ModuleConfiguration);
@@ -250,7 +250,7 @@ namespace GalvaRio.ContentManager
                 docItem.Archive = Archive;
                 archivePanel.Controls.Add(docItem);
             }
-            else if (Archive.ContentTypeId == GetModuleSettings().ContentTypeVideo())
+            else if (Archive.ContentTypeId == GetModuleSettings().GetVideoContentTypeId())
             {
                 var videoItem = (GalvaRio.ContentManager.Components.Templates.VideoDetailTemplate)LoadControl(templatePath);
                 videoItem.SetModuleConfiguration(this.ModuleConfiguration);

@@ -64,11 +64,11 @@ namespace GalvaRio.ContentManager
 
             if (ctlPages.SelectedNode.Attributes["IsSpecialList"] != null && bool.Parse(ctlPages.SelectedNode.Attributes["IsSpecialList"]))
             {
-                LoadCategoryView(int.Parse(ctlPages.SelectedValue), currentPage, GetModuleSettings().PageSize);
+                LoadCategoryView(int.Parse(ctlPages.SelectedValue), currentPage, GetModuleSettings().GetItemsPerPage());
             }
             else
             {
-                LoadArchiveView(int.Parse(ctlPages.SelectedValue), false, currentPage, GetModuleSettings().PageSize, string.Empty, string.Empty, String.Empty, string.Empty);
+                LoadArchiveView(int.Parse(ctlPages.SelectedValue), false, currentPage, GetModuleSettings().GetItemsPerPage(), string.Empty, string.Empty, String.Empty, string.Empty);
                 UpdateArchiveLinks(ctlPages.SelectedNode);
             }
         }
@@ -78,7 +78,7 @@ namespace GalvaRio.ContentManager
         private void EnsureDefaultContentTypes()
         {
 
-            if (ContentTypeController.GetContentTypes(PortalId, CultureCode).Count <= 0)
+            if (ContentTypeController.GetContentTypeCollection(PortalId, CultureCode).Count <= 0)
             {
                 #region Create media content
                 if (GetModuleSettings().MediaListTabId <= 0)
@@ -89,10 +89,10 @@ namespace GalvaRio.ContentManager
                     oContentType.CultureCode = PortalController.GetActivePortalLanguage(PortalId);
                     oContentType.IsDeleted = false;
                     oContentType.TemplateDirectory = "DefaultTypes/Film";
-                    oContentType.ListTabId = ((GetModuleSettings().ContentListTabId != -1) ? GetModuleSettings().ContentListTabId : -1);
+                    oContentType.ListTabId = ((GetModuleSettings().GetDisplayOrder() != -1) ? GetModuleSettings().GetDisplayOrder() : -1);
                     oContentType.ListTemplate = "VideoBoonTemplate.ascx";
                     oContentType.UnauthorizedListTemplate = "VideoBoonTemplate.ascx";
-                    oContentType.DetailTabId = ((GetModuleSettings().ContentDetailTabId != -1) ? GetModuleSettings().ContentDetailTabId : -1);
+                    oContentType.DetailTabId = ((GetModuleSettings().GetParentId() != -1) ? GetModuleSettings().GetParentId() : -1);
                     oContentType.DetailTemplate = "DetailWithVideo.ascx";
                     oContentType.UnauthorizedDetailTemplate = "SimpleDetail.ascx";
                     oContentType.SpecialListTemplate = "";
@@ -111,8 +111,8 @@ namespace GalvaRio.ContentManager
 
                     oContentType.CreatedByUser = PortalSettings.Current.UserId;
                     GetModuleSettings().AddMediaContentType(ContentTypeController.ContentTypeInfoToExpando(oContentType)); GetModuleSettings().UpdateSettings();
-                    oContentType.TypePath = ContentTypeController.GetTypePath(oContentType, PortalController.GetActivePortalLanguage(PortalId));
-                    ContentTypeController.SaveContentType(oContentType, false);
+                    oContentType.TypePath = ContentTypeController.BuildTypePath(oContentType, PortalController.GetActivePortalLanguage(PortalId));
+                    ContentTypeController.AddContentType(oContentType);
                 }
                 #endregion
 
@@ -126,10 +126,10 @@ namespace GalvaRio.ContentManager
                     oContentType.CultureCode = PortalController.GetActivePortalLanguage(PortalId);
                     oContentType.IsDeleted = false;
                     oContentType.TemplateDirectory = "DefaultTypes/Events";
-                    oContentType.ListTabId = ((GetModuleSettings().ContentListTabId != -1) ? GetModuleSettings().ContentListTabId : -1);
+                    oContentType.ListTabId = ((GetModuleSettings().GetDisplayOrder() != -1) ? GetModuleSettings().GetDisplayOrder() : -1);
                     oContentType.ListTemplate = "EventsColumnsListing.ascx";
                     oContentType.UnauthorizedListTemplate = "SimpleListing.ascx";
-                    oContentType.DetailTabId = ((GetModuleSettings().ContentDetailTabId != -1) ? GetModuleSettings().ContentDetailTabId : -1);
+                    oContentType.DetailTabId = ((GetModuleSettings().GetParentId() != -1) ? GetModuleSettings().GetParentId() : -1);
                     oContentType.DetailTemplate = "SimpleDetail.ascx";
                     oContentType.UnauthorizedDetailTemplate = "SimpleDetail.ascx";
                     oContentType.SpecialListTemplate = "";
@@ -148,8 +148,8 @@ namespace GalvaRio.ContentManager
 
                     oContentType.CreatedByUser = PortalSettings.Current.UserId;
                     GetModuleSettings().AddEventsContentType(ContentTypeController.ContentTypeInfoToExpando(oContentType)); GetModuleSettings().UpdateSettings();
-                    oContentType.TypePath = ContentTypeController.GetTypePath(oContentType, PortalController.GetActivePortalLanguage(PortalId));
-                    ContentTypeController.SaveContentType(oContentType, false);
+                    oContentType.TypePath = ContentTypeController.BuildTypePath(oContentType, PortalController.GetActivePortalLanguage(PortalId));
+                    ContentTypeController.AddContentType(oContentType);
                 }
                 #endregion
 
@@ -162,10 +162,10 @@ namespace GalvaRio.ContentManager
                     oContentType.CultureCode = PortalController.GetActivePortalLanguage(PortalId);
                     oContentType.IsDeleted = false;
                     oContentType.TemplateDirectory = "DefaultTypes/FAQs";
-                    oContentType.ListTabId = ((GetModuleSettings().ContentListTabId != -1) ? GetModuleSettings().ContentListTabId : -1);
+                    oContentType.ListTabId = ((GetModuleSettings().GetDisplayOrder() != -1) ? GetModuleSettings().GetDisplayOrder() : -1);
                     oContentType.ListTemplate = "SimpleListing.ascx";
                     oContentType.UnauthorizedListTemplate = "SimpleListing.ascx";
-                    oContentType.DetailTabId = ((GetModuleSettings().ContentDetailTabId != -1) ? GetModuleSettings().ContentDetailTabId : -1);
+                    oContentType.DetailTabId = ((GetModuleSettings().GetParentId() != -1) ? GetModuleSettings().GetParentId() : -1);
                     oContentType.DetailTemplate = "SimpleDetail.ascx";
                     oContentType.UnauthorizedDetailTemplate = "SimpleDetail.ascx";
                     oContentType.SpecialListTemplate = "";
@@ -184,8 +184,8 @@ namespace GalvaRio.ContentManager
 
                     oContentType.CreatedByUser = PortalSettings.Current.UserId;
                     GetModuleSettings().AddFAQsContentType(ContentTypeController.ContentTypeInfoToExpando(oContentType)); GetModuleSettings().UpdateSettings();
-                    oContentType.TypePath = ContentTypeController.GetTypePath(oContentType, PortalController.GetActivePortalLanguage(PortalId));
-                    ContentTypeController.SaveContentType(oContentType, false);
+                    oContentType.TypePath = ContentTypeController.BuildTypePath(oContentType, PortalController.GetActivePortalLanguage(PortalId));
+                    ContentTypeController.AddContentType(oContentType);
                 }
                 #endregion
 
@@ -198,10 +198,10 @@ namespace GalvaRio.ContentManager
                     oContentType.CultureCode = PortalController.GetActivePortalLanguage(PortalId);
                     oContentType.IsDeleted = false;
                     oContentType.TemplateDirectory = "DefaultTypes/News";
-                    oContentType.ListTabId = ((GetModuleSettings().ContentListTabId != -1) ? GetModuleSettings().ContentListTabId : -1);
+                    oContentType.ListTabId = ((GetModuleSettings().GetDisplayOrder() != -1) ? GetModuleSettings().GetDisplayOrder() : -1);
                     oContentType.ListTemplate = "SimpleListingRoundCornerBoxes.ascx";
                     oContentType.UnauthorizedListTemplate = "SimpleListing.ascx";
-                    oContentType.DetailTabId = ((GetModuleSettings().ContentDetailTabId != -1) ? GetModuleSettings().ContentDetailTabId : -1);
+                    oContentType.DetailTabId = ((GetModuleSettings().GetParentId() != -1) ? GetModuleSettings().GetParentId() : -1);
                     oContentType.DetailTemplate = "NewsSimpleDetail.ascx";
                     oContentType.UnauthorizedDetailTemplate = "SimpleDetail.ascx";
                     oContentType.SpecialListTemplate = "HomepageManualSelectList.ascx";
@@ -221,8 +221,8 @@ namespace GalvaRio.ContentManager
 
                     oContentType.CreatedByUser = PortalSettings.Current.UserId;
                     GetModuleSettings().AddNewsContentType(ContentTypeController.ContentTypeInfoToExpando(oContentType)); GetModuleSettings().UpdateSettings();
-                    oContentType.TypePath = ContentTypeController.GetTypePath(oContentType, PortalController.GetActivePortalLanguage(PortalId));
-                    ContentTypeController.SaveContentType(oContentType, false);
+                    oContentType.TypePath = ContentTypeController.BuildTypePath(oContentType, PortalController.GetActivePortalLanguage(PortalId));
+                    ContentTypeController.AddContentType(oContentType);
                 }
                 #endregion
 
@@ -235,10 +235,10 @@ namespace GalvaRio.ContentManager
                     oContentType.CultureCode = PortalController.GetActivePortalLanguage(PortalId);
                     oContentType.IsDeleted = false;
                     oContentType.TemplateDirectory = "DefaultTypes/GeneralContent";
-                    oContentType.ListTabId = ((GetModuleSettings().ContentListTabId != -1) ? GetModuleSettings().ContentListTabId : -1);
+                    oContentType.ListTabId = ((GetModuleSettings().GetDisplayOrder() != -1) ? GetModuleSettings().GetDisplayOrder() : -1);
                     oContentType.ListTemplate = "";
                     oContentType.UnauthorizedListTemplate = "SimpleListing.ascx";
-                    oContentType.DetailTabId = ((GetModuleSettings().ContentDetailTabId != -1) ? GetModuleSettings().ContentDetailTabId : -1);
+                    oContentType.DetailTabId = ((GetModuleSettings().GetParentId() != -1) ? GetModuleSettings().GetParentId() : -1);
                     oContentType.DetailTemplate = "";
                     oContentType.UnauthorizedDetailTemplate = "SimpleDetail.ascx";
                     oContentType.SpecialListTemplate = "";
@@ -258,8 +258,8 @@ namespace GalvaRio.ContentManager
 
                     oContentType.CreatedByUser = PortalSettings.Current.UserId;
                     GetModuleSettings().AddGeneralContentType(ContentTypeController.ContentTypeInfoToExpando(oContentType)); GetModuleSettings().UpdateSettings();
-                    oContentType.TypePath = ContentTypeController.GetTypePath(oContentType, PortalController.GetActivePortalLanguage(PortalId));
-                    ContentTypeController.SaveContentType(oContentType, false);
+                    oContentType.TypePath = ContentTypeController.BuildTypePath(oContentType, PortalController.GetActivePortalLanguage(PortalId));
+                    ContentTypeController.AddContentType(oContentType);
                 }
                 #endregion
 

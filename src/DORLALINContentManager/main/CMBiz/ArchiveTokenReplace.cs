@@ -1,4 +1,3 @@
-using uKooQLpVIsmeTulUC2;
 using DotNetNuke.Services.Tokens;
 using GalvaRio.ContentManager.Components;
 using GalvaRio.ContentManager.BLL;

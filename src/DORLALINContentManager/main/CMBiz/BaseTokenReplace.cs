@@ -13,7 +13,6 @@ using DotNetNuke.Entities.Users;
 using DotNetNuke.Security.Roles;
 using DotNetNuke.Entities.Users.Social;
 using DotNetNuke.Common.Utilities;
-using uKooQLpVIsmeTulUC2;
 
 namespace GalvaRio.ContentManager.Components.Business
 {

@@ -56,7 +56,7 @@ namespace GalvaRio.ContentManager
 						EnsureDefaultContentTypes();
 					}
 
-					if (GetModuleSettings().GetListTabId() <= 0)
+					if (GetModuleSettings().GetDisplayOrder() <= 0)
 					{
 						CategoryAccess.ProvisionTabs(GetModuleSettings(), PortalId);
 					}
@@ -96,7 +96,7 @@ namespace GalvaRio.ContentManager
 							RequestedReturnUrl = HttpUtility.UrlDecode(Request.QueryString["ReturnUrl"]);
 						}
 
-						LoadArchiveView(categoryId, false, currentPage, GetModuleSettings().GetViewTabId(),
+						LoadArchiveView(categoryId, false, currentPage, GetModuleSettings().GetItemsPerPage(),
 										ContentTemplateName, RequestedViewState, RequestedLabel, RequestedReturnUrl);
 					}
 

@@ -111,7 +111,7 @@ namespace GalvaRio.ContentManager.Components.Templates
                 ctlPagingControl.CurrentPage = intPage;
                 ctlPagingControl.TabID = TabId;
                 ctlPagingControl.QuerystringParams = "ArchiveId=" + Archive.ArcId;
-                ctlPagingControl.UseModalString = GetModuleSettings().GetLocalization();
+                ctlPagingControl.UseModalString = GetModuleSettings().UsePageUrls();
 
                 //paging
                 if (ctlPagingControl.UseModalString)

@@ -4,7 +4,6 @@ using DotNetNuke.Services.Localization;
 using DotNetNuke.UI.Modules;
 using ContentManager.TabModules;
 using GalvaRio.ContentManager.Components.Business;
-using uKooQLpVIsmeTulUC2;
 
 namespace GalvaRio.ContentManager.Components.Templates
 {

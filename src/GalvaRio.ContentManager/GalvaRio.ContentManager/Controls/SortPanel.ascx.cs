@@ -146,7 +146,7 @@ namespace GalvaRio.ContentManager.Controls
         internal void LoadSortFields()
         {
             int portalid = _portalSettings.PortalId;
-            ContentTypeInfo contentType = ContentTypeController.GetContentType(this.CurrentTypeId, portalid, PortalController.GetActivePortalLanguage(portalid), false);
+            ContentTypeInfo contentType = ContentServices.ContentTypeController.GetContentType(this.CurrentTypeId, portalid, PortalController.GetActivePortalLanguage(portalid), false);
             if (contentType != null)
             {
                 ContentTypeFieldDefController ctfordController = new ContentTypeFieldDefController();

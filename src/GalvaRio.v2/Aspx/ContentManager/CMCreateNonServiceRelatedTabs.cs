@@ -9,8 +9,7 @@ using DotNetNuke.Entities.Modules.Definitions;
 using DotNetNuke.Entities.Portals;
 using DotNetNuke.Security.Permissions;
 
-namespace GalvaRio.ContentManager
-{
+using GalvaRio.ContentManager;
     internal partial class CategoryAccess
     {
         /// <summary>
@@ -348,4 +347,3 @@ namespace GalvaRio.ContentManager
             }
         }
     }
-}

@@ -90,10 +90,10 @@ namespace GalvaRio.ContentManager
         {
 
             ContentRendering.ArchiveController oAC = new ContentRendering.ArchiveController();
-            ArchiveInfo oAI = oAC.GetDocumentById(PortalId, Convert.ToInt32(e.CommandArgument), false, PortalController.GetActivePortalLanguage(PortalId), true);
+            ArchiveInfo oAI = oAC.GetArchive(PortalId, Convert.ToInt32(e.CommandArgument), false, PortalController.GetActivePortalLanguage(PortalId), true);
             int selectedCategoryId = Convert.ToInt32(ctlPages.SelectedValue);
             CategoryData.CategoryController oCC = new CategoryData.CategoryController();
-            CategoryInfo oCI = oCC.GetCategoryById(selectedCategoryId, PortalId, false, CultureCode);
+            CategoryInfo oCI = oCC.GetCategory(selectedCategoryId, PortalId, false, CultureCode);
 
 
             if (e.CommandName == Constants.gsRestoreByList)
@@ -101,7 +101,7 @@ namespace GalvaRio.ContentManager
 
 
                 oAI.IsDeleted = false;
-                oAC.UpdateDocument(oAI, archiveController.GetPortalArchiveSettings(PortalId), false);
+                oAC.UpdateArchive(oAI, archiveController.GetMaxVersions(PortalId), false);
 
                 LoadCategoryView(Convert.ToInt32(ctlPages.SelectedValue), currentPage, GetModuleSettings().GetPageSize());
 
@@ -173,13 +173,13 @@ namespace GalvaRio.ContentManager
 
                 if (oAI.IsDeleted)
                 {
-                    oAC.DeleteDocument(oAI);
+                    oAC.RemoveArchive(oAI);
 
                     LoadCategoryView(Convert.ToInt32(ctlPages.SelectedValue), currentPage, GetModuleSettings().GetPageSize());
                 }
                 else
                 {
-                    oAC.MoveDocumentToRecycleBin(oAI);
+                    oAC.RecycleArchive(oAI);
 
                     LoadArchiveView(Convert.ToInt32(ctlPages.SelectedValue), false, currentPage, GetModuleSettings().GetPageSize(), ContentTemplateName, RequestedViewState, RequestedLabel, RequestedReturnUrl);
                 }

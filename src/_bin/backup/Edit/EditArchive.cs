@@ -29,7 +29,7 @@ namespace GalvaRio.ContentManager {
             this.LoadActionControls();
 
             if (this.GetArchiveIdFromRequest() > 0) {
-                if (this.Archive.ContentTypeId == this.GetModuleSettings().DocumentTypeId()) {
+                if (this.Archive.ContentTypeId == this.GetModuleSettings().GetDocumentContentTypeId()) {
                     this.editTypeDocumentControl = (GalvaRio.ContentManager.Controls.EditTypeDocument)this.LoadControl("~/DesktopModules/ContentManager/Edit/EditTypeDocument.ascx");
                     this.documentPanel.ContentTemplateContainer.Controls.Add(this.editTypeDocumentControl);
                     this.editDownloadLinkControl = (GalvaRio.ContentManager.Controls.EditDownloadLink)this.LoadControl("~/DesktopModules/ContentManager/Edit/EditLink.ascx");
@@ -42,11 +42,11 @@ namespace GalvaRio.ContentManager {
                     this.linksGrid.ItemCommand += new Telerik.Web.UI.GridCommandEventHandler(OnLinkItemCommand);
 
                 }
-                else if (this.Archive.ContentTypeId == this.GetModuleSettings().VideoTypeId()) {
+                else if (this.Archive.ContentTypeId == this.GetModuleSettings().GetVideoContentTypeId()) {
                     this.editTypeVideoControl = (GalvaRio.ContentManager.Controls.EditTypeVideo)this.LoadControl("~/DesktopModules/ContentManager/Edit/EditTypeVideo.ascx");
                     this.AddVideoPanel.ContentTemplateContainer.Controls.Add(this.editTypeVideoControl);
                 }
-                if (this.Archive.ContentTypeId == this.GetModuleSettings().ImageTypeId()) {
+                if (this.Archive.ContentTypeId == this.GetModuleSettings().GetImageContentTypeId()) {
                     this.editTypeImageControl = (GalvaRio.ContentManager.Controls.EditTypeImage)this.LoadControl("~/DesktopModules/ContentManager/Edit/EditTypeImage.ascx");
                     this.editTypeImageControl.ImageSaved += new Add_Image(OnImageAdded);
                     this.AddImagePanel.ContentTemplateContainer.Controls.Add(this.editTypeImageControl);

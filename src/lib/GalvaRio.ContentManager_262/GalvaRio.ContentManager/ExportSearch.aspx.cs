@@ -55,7 +55,7 @@ internal partial class CategoryAccess
 
         // Get fields definition of this content type
         var fD = new ContentTypeFieldDefController();
-        var CtInfo = ContentServices.ContentTypeController.AXLZecPVqw(pID, PortalID, PortalController.GetActivePortalLanguage(PortalID), false);
+        var CtInfo = ContentServices.ContentTypeController.GetContentType(pID, PortalID, PortalController.GetActivePortalLanguage(PortalID), false);
 
         if ((CtInfo != null))
         {

@@ -28,10 +28,10 @@ namespace GalvaRio.ContentManager
             if (objCategory == null || !CategoryPermissionController.HasEditPermission(objCategory))
                 return;
 
-            if (IsValidSeoName(e.Text) && IsValidCategoryPath(objCategory, CategoryController.GetCategoryPath(objCategory.ParentId, e.Text)))
+            if (IsValidSeoName(e.Text) && IsValidCategoryPath(objCategory, CategoryController.GetCategoryPath(objCategory.ParentId, PortalId, objCategory.CultureCode, e.Text)))
             {
                 objCategory.CategoryName = e.Text;
-                objCategory.CategoryPath = CategoryController.GetCategoryPath(objCategory.ParentId, e.Text);
+                objCategory.CategoryPath = CategoryController.GetCategoryPath(objCategory.ParentId, PortalId, objCategory.CultureCode, e.Text);
                 objCategories.UpdateCategory(objCategory, true, true);
             }
             else
@@ -100,7 +100,7 @@ namespace GalvaRio.ContentManager
                     return;
                 }
 
-                if (FunctionLevel.ToLower() != "sharepoint" && Convert.ToInt16(ddlBaseType.SelectedValue) == GetModuleSettings().GetSharePointTypeId())
+                if (FunctionLevel.ToLower() != "sharepoint" && Convert.ToInt16(ddlBaseType.SelectedValue) == GetModuleSettings().GetSharePointContentTypeId())
                 {
                     ShowWarningMessage(Localization.GetString("SharePointTypeNotAllowed.Text", SharedResourceFilePath()));
                     ddlBaseType.SelectedValue = GetModuleSettings().GetDefaultTypeId().ToString();
@@ -167,7 +167,7 @@ namespace GalvaRio.ContentManager
                 {
                     CategoryInfo categoryInfo = null;
 
-                    if (objParentCategory.ContentTypeId == GetModuleSettings().GetSharePointTypeId() && info.ContentTypeId == GetModuleSettings().GetSharePointTypeId())
+                    if (objParentCategory.ContentTypeId == GetModuleSettings().GetSharePointContentTypeId() && info.ContentTypeId == GetModuleSettings().GetSharePointContentTypeId())
                     {
                         var sharePoint = new SharePointController();
                         var userName = "";
@@ -199,8 +199,8 @@ namespace GalvaRio.ContentManager
                         parentId, Convert.ToInt32(ddlBaseType.SelectedValue));
 
                     var updatedCategory = objCategories.GetCategory(info.CategoryID, info.PortalID, true, "");
-                    updatedCategory.CateIDPath = CategoryController.BuildCateIDPath(updatedCategory);
-                    if (info.ContentTypeId == GetModuleSettings().GetSharePointTypeId())
+                    updatedCategory.CateIDPath = CategoryController.GetCategoryIDPath(updatedCategory);
+                    if (info.ContentTypeId == GetModuleSettings().GetSharePointContentTypeId())
                     {
                         updatedCategory.SharePointSite = objParentCategory.SharePointSite;
                         if (categoryInfo != null)

@@ -86,7 +86,7 @@ namespace GalvaRio.ContentManager.Components.Templates
                 var timg = (TypeImageInfo)e.Item.DataItem;
                 var imageLink = (HyperLink)e.Item.FindControl("ImageLink");
                 var image = (Image)e.Item.FindControl("DisplayImage");             
-                imageLink.NavigateUrl = timg.FileName == CustomCssPath() ? CustomCssPath() : base.PortalSettings.HomeDirectory + timg.FileName;
+                imageLink.NavigateUrl = timg.FileName == UnavailableImagePath() ? UnavailableImagePath() : base.PortalSettings.HomeDirectory + timg.FileName;
                 image.ImageUrl = timg.Thumnail == UnavailableImagePath() ? UnavailableImagePath() : timg.Thumnail;
                 image.Attributes.Add("", "" + timg.OrderIndex);
                 image.Attributes.Add("alt", timg.Title);
@@ -113,14 +113,14 @@ namespace GalvaRio.ContentManager.Components.Templates
                         ArchiveDetail.Text = ProcessCustomFields(ArchiveDetail.Text, archive, tabModuleSettings, 1);
 
                         //Get images for archive
-                        var list = TypeImageService.GetImageByArchiveID(archive.ArcId, archive.PortalID, archive.CultureCode);
+                        var list = TypeImageService.GetTypeImagesByArchiveId(archive.ArcId, archive.PortalID, archive.CultureCode);
                         if (list.Count == 0)
                         {
                             var googleLink = new TypeImageInfo
                                              {
                                                  ArchiveID = archive.ArcId,
                                                  Thumnail = UnavailableImagePath(),
-                                                 FileName = CustomCssPath(),
+                                                 FileName = UnavailableImagePath(),
                                                  OrderIndex = 1,
                                                  Title = Localization.GetString("noResultFound.Text", GetSharedResourcePath()),
                                                  Caption = Localization.GetString("noResultFound.Text", GetSharedResourcePath())

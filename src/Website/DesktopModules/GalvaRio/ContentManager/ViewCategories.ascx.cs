@@ -149,7 +149,7 @@ namespace GalvaRio.ContentManager
                 {
                     item.CultureCode = myLanguageCode;
                     item.CategoryName = "[" + myLanguageCode + "]" + item.CategoryName;
-                    item.CategoryPath = CategoryController.GetCategoryPath(item.ParentId, item.CategoryName);
+                    item.CategoryPath = CategoryController.GetCategoryPath(item.ParentId, PortalId, item.CultureCode, item.CategoryName);
                     item.CateIDPath = CategoryController.GetCategoryIDPath(item);
                     item.CreatedByUserID = UserController.GetCurrentUserInfo().UserID;
 

@@ -97,7 +97,7 @@ namespace GalvaRio.ContentManager.Components.Templates
 
                 if (mCurrCat == null || mCurrCat.CategoryID != Convert.ToInt32(((ArchiveInfo)e.Item.DataItem).CategoryId))
                 {
-                    mCategoryController.GetInfoByCategoryId(Convert.ToInt32(((ArchiveInfo)e.Item.DataItem).CategoryId), PortalId, PortalController.GetActivePortalLanguage(PortalId), false);
+                    mCategoryController.GetCategory(Convert.ToInt32(((ArchiveInfo)e.Item.DataItem).CategoryId), PortalId, false, PortalController.GetActivePortalLanguage(PortalId));
                 }
 
                 int col = Convert.ToInt32(CategoryAccess.ExtractBetween(hidCol.Value, "x", ""));
@@ -112,7 +112,7 @@ namespace GalvaRio.ContentManager.Components.Templates
         {
             int id = int.Parse(Convert.ToString(e.CommandArgument));
             ContentRendering.ArchiveController o = new ContentRendering.ArchiveController();
-            ArchiveInfo aInfo = o.GetArchiveByArchiveId(base.PortalId, id, true, PortalController.GetActivePortalLanguage(PortalId), false);
+            ArchiveInfo aInfo = o.GetArchive(base.PortalId, id, true, PortalController.GetActivePortalLanguage(PortalId), false);
             switch (e.CommandName)
             {
                 case "":

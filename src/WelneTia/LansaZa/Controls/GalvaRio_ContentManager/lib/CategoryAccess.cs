@@ -86,7 +86,7 @@ internal partial class CategoryAccess
         if (sTitle == null)
         {
             ContentRendering.ArchiveController objCMController = new ContentRendering.ArchiveController();
-            ArchiveInfo objcmarchive = objCMController.dHId8U5AMf(iPortalId, iArchiveId, true, PortalController.GetActivePortalLanguage(iPortalId));
+            ArchiveInfo objcmarchive = objCMController.GetArchive(iPortalId, iArchiveId, true, PortalController.GetActivePortalLanguage(iPortalId), false);
             if (objcmarchive != null)
             {
                 sTitle = objcmarchive.Title;

@@ -261,7 +261,7 @@ namespace GalvaRio.ContentManager.Controls
         {
             BuildTypeFields();
             base.OnInit(e);
-            LocalResourceFile = string.Format(Decoded(1815884197), BaseControlPath, Localization.LocalResourceDirectory, Decoded(1222537926));
+            LocalResourceFile = string.Format(Decoded(1815884197), ControlPath, Localization.LocalResourceDirectory, Decoded(1222537926));
             ((LabelControl)lblImageTitle).Text = Localization.GetString(Decoded(80690136), LocalResourceFile);
             ((LabelControl)lblImageTitle).HelpText = Localization.GetString(Decoded(1841851968), LocalResourceFile);
             ((LabelControl)lblCaption).Text = Localization.GetString(Decoded(767944869), LocalResourceFile);
