@@ -14,7 +14,7 @@ namespace GalvaRio.ContentManager
         [MethodImpl(MethodImplOptions.NoInlining)]
         public string GetListFieldValue(string lowerPropertyName, string format, CultureInfo formatProvider, ref bool propertyNotFound)
         {
-            object fieldValue = GetCustomFieldValue(lowerPropertyName.ToUpper());
+            object fieldValue = GetFieldValue(lowerPropertyName.ToUpper());
             string displayString = string.Empty;
 
             double d;

@@ -99,7 +99,7 @@ namespace ContentTagHelpers
 
         public static ArrayList GetCachedTagCounts(int portalId, string archiveType)
         {
-            var cacheKey = string.Format(CacheKeys.ArchiveTagCount, portalId, archiveType);
+            var cacheKey = string.Format(Cms.Caching.CacheManager.TagsCacheKey, portalId, archiveType);
             var list = (ArrayList)DataCache.GetCache(cacheKey);
 
             if (list == null)

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 using DotNetNuke.Entities.Modules;
 using GalvaRio.ContentManager.Components.Business;
-using GalvaRio.ContentManager.Controllers;
 using CustomFields;
 using DotNetNuke.Services.Localization;
 using DotNetNuke.Services.Tokens;

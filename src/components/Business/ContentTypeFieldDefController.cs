@@ -365,7 +365,7 @@ namespace GalvaRio.ContentManager.Components.Business
 				}
 				else
 				{
-					obj = e.GetValueByName(o.ColumnName);
+					obj = e.GetFieldValue(o.ColumnName);
 				}
 			}
 			if (obj == null)

@@ -1,6 +1,5 @@
 using DotNetNuke.Services.Tokens;
 using GalvaRio.ContentManager.Components;
-using GalvaRio.ContentManager.BLL;
 using System.Web.UI;
 using DotNetNuke.Common;
 using DotNetNuke.Entities.Modules;

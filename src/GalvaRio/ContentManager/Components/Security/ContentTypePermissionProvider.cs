@@ -12,7 +12,6 @@ using DotNetNuke.Services.Localization;
 using DotNetNuke.Services.Exceptions;
 
 using GalvaRio.ContentManager.Components.Business;
-using GalvaRio.ContentManager.Components.Data;
 using GalvaRio.ContentManager.Components;
 
 using Cms.Auditing;

@@ -14,6 +14,7 @@ namespace GalvaRio.ContentManager
 {
     public partial class ArchiveInfo : BaseEntityInfo, IHydratable, IPropertyAccess
     {
+        private bool LNoinm0ib9, TTDipe0man;
         [XmlElement("isactive")]
         public bool IsActive
         {
@@ -48,15 +49,15 @@ namespace GalvaRio.ContentManager
         [XmlElement("CultureCode")]
         public string CultureCode
         {
-            get { return sQ3MefsPuI; }
-            set { sQ3MefsPuI = value; }
+            get { return customTextB; }
+            set { customTextB = value; }
         }
 
         [XmlElement("DefaultCultureCode")]
         public string DefaultCultureCode
         {
-            get { return xMHMEiks3b; }
-            set { xMHMEiks3b = value; }
+            get { return customTextC; }
+            set { customTextC = value; }
         }
         /// <summary>
         /// /////////////////////////////////////////<category>/////////////////////////////////////////////////

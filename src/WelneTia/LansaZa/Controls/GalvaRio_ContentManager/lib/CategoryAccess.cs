@@ -175,7 +175,7 @@ internal partial class CategoryAccess
         objtab = objtabman.GetTab(iTabId, iPortalId, false);
         string sQueryString = objArchive.ArcId.ToString();
         string sKeywords = objArchive.Title;
-        return V5mHrtak10(objtab, sQueryString, sKeywords, bAddSeoKeywords);
+        return FriendlyUrl(objtab, sQueryString, sKeywords, bAddSeoKeywords);
     }
 
     // returns full url path to tab
@@ -187,6 +187,6 @@ internal partial class CategoryAccess
         objTab = objtabman.GetTab(iCitationTabId, iPortalId, false);
         string sQueryString = iTabId.ToString();
         string sKeywords = sTitle;
-        return V5mHrtak10(objTab, sQueryString, sKeywords, bAddSeoKeywords);
+        return FriendlyUrl(objTab, sQueryString, sKeywords, bAddSeoKeywords);
     }
 }

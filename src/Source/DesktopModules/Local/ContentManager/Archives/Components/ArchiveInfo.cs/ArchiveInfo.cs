@@ -89,8 +89,8 @@ namespace GalvaRio.ContentManager
         }
         public int? IntValue5
         {
-            get { return EAOM3UOu1x;  }
-            set { EAOM3UOu1x  = value; }
+            get { return customInt13;  }
+            set { customInt13  = value; }
         }
         public int? IntValue6
         {
@@ -204,13 +204,13 @@ namespace GalvaRio.ContentManager
         }
         public double? Amount4
         {
-            get { return ketMNVRarn;  }
-            set { ketMNVRarn  = value; }
+            get { return amount4;  }
+            set { amount4  = value; }
         }
         public double? Amount5
         {
-            get { return DdeMsg8eqc;  }
-            set { DdeMsg8eqc  = value; }
+            get { return amount5;  }
+            set { amount5  = value; }
         }
         public double? Amount6
         {
