@@ -359,7 +359,7 @@ namespace GalvaRio.ContentManager
                 contentType.ContentTypePermissions.AddRange(dgPermissions.Permissions);
             }
 
-            if (!IsValidArchiveName(contentType.TypeName))
+            if (!IsValidSeoName(contentType.TypeName))
             {
                 return;
             }
@@ -645,7 +645,7 @@ namespace GalvaRio.ContentManager
                 return;
             }
 
-            if (IsValidArchiveName(e.Text))
+            if (IsValidSeoName(e.Text))
             {
                 contentType.TypeName = e.Text;
                 ContentServices.ContentTypeController.UpdateContentType(contentType, false);

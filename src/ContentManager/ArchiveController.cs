@@ -40,7 +40,8 @@ namespace ContentRendering
                 .OrderByDescending(a => a.Version).ThenByDescending(a => a.ItemId).ToList();
         }
 
-        /// <summary>An article as readers see it: its newest published version, or with showNonPublished its newest version.</summary>
+        /// <summary>An article as readers see it: its newest published version (a version's own flag is IsActive), or with
+        /// showNonPublished its newest version.</summary>
         public ArchiveInfo GetArchive(int portalId, int arcId, bool showNonPublished, string cultureCode, bool ignoreCache)
         {
             cultureCode = Culture(portalId, cultureCode);
@@ -51,7 +52,7 @@ namespace ContentRendering
                 versions = GetArchives(portalId, arcId, cultureCode);
                 DataCache.SetCache(key, versions, TimeSpan.FromMinutes(CacheManager.ArchiveArchivesCacheTimeout));
             }
-            return versions.FirstOrDefault(a => showNonPublished || a.IsPublished);
+            return versions.FirstOrDefault(a => showNonPublished || a.IsActive);
         }
 
         /// <summary>The article version stored under an item id.</summary>

@@ -10,6 +10,7 @@ using GalvaRio;
 using Lookup;
 using Telerik.Web.UI;
 using DotNetNuke.Entities.Content.Taxonomy;
+using CategoryData;
 
 namespace GalvaRio.ContentManager
 {
@@ -57,7 +58,7 @@ namespace GalvaRio.ContentManager
             else
             {   // the configured category is the root
                 CategoryController vocabulary = new CategoryController();
-                CategoryInfo parentCategory = vocabulary.aKMRwyjKO4(Convert.ToInt32(parentTaxonomyId), -1, false, "");
+                CategoryInfo parentCategory = vocabulary.GetCategory(Convert.ToInt32(parentTaxonomyId), -1, false, "");
                 if (parentCategory != null)
                 {
                     nodePortal.Text = parentCategory.CategoryName;
@@ -94,7 +95,7 @@ namespace GalvaRio.ContentManager
                 if (category.IsDeleted) //whether it has been deleted
                 {
                     // get the parent of the deleted category
-                    CategoryInfo cat = new CategoryController().aKMRwyjKO4(category.ParentId, base.PortalId, false, "");
+                    CategoryInfo cat = new CategoryController().GetCategory(category.ParentId, base.PortalId, false, "");
                     if (category.ParentId != -1 && cat.IsDeleted)
                         continue;
 

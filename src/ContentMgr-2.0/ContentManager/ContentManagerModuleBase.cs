@@ -428,6 +428,25 @@ namespace GalvaRio.ContentManager
             return CategoryTemplate(categoryId, c => c.SpecialListTemplate, t => t.SpecialListTemplate);
         }
 
+        /// <summary>Fills the screen's template lists (those of ddlListTemplate, ddlUnauthorizedListTemplate, ddlDetailTemplate,
+        /// ddlUnauthorizedDetailTemplate, ddlSpecialListTemplate it has) with the templates of a template directory.</summary>
+        internal void BindTemplates(string templateDirectory)
+        {
+            string folder = Server.MapPath(TemplateBasePath + (templateDirectory ?? "").Trim('/'));
+            string[] templates = Directory.Exists(folder)
+                ? Directory.GetFiles(folder, "*.ascx").Select(Path.GetFileName).OrderBy(f => f).ToArray() : new string[0];
+            foreach (string id in new[] { "ddlListTemplate", "ddlUnauthorizedListTemplate", "ddlDetailTemplate", "ddlUnauthorizedDetailTemplate", "ddlSpecialListTemplate" })
+            {
+                var list = FindControl(id) as System.Web.UI.WebControls.ListControl;
+                if (list == null)
+                    continue;
+                list.Items.Clear();
+                list.Items.Add(new System.Web.UI.WebControls.ListItem(Localization.GetString("NoneSpecified", Localization.SharedResourceFile), ""));
+                foreach (string template in templates)
+                    list.Items.Add(new System.Web.UI.WebControls.ListItem(Path.GetFileNameWithoutExtension(template), template));
+            }
+        }
+
         /// <summary>The picture shown where an article has none: the module's default picture option, else the module's own.</summary>
         internal string UnavailableImagePath()
         {
@@ -564,6 +583,43 @@ namespace GalvaRio.ContentManager
                 });
             }
             return controller.CreateCategory(category);
+        }
+
+        #endregion
+
+        #region "Name checks"
+
+        /// <summary>A category or type name can be a page name: not empty, not a name the web server or DNN keeps.</summary>
+        internal bool IsValidSeoName(string name)
+        {
+            string message = null;
+            if (string.IsNullOrEmpty(name) || name.Trim().Length == 0)
+                message = "EmptyName";
+            else if (Regex.IsMatch(name.Trim(), "^(LPT[1-9]|COM[1-9]|AUX|CON|NUL|PRN|SITEMAP|LINKCLICK|KEEPALIVE|DEFAULT|ERRORPAGE)$", RegexOptions.IgnoreCase))
+                message = "InvalidName";
+            if (message != null)
+                ShowErrorMessage(Localization.GetString(message, LocalResourceFile));
+            return message == null;
+        }
+
+        /// <summary>No other category has the path categoryPath (a category moved to the recycle bin still keeps its path).</summary>
+        internal bool IsValidCategoryPath(CategoryInfo category, string categoryPath)
+        {
+            string cultureCode = string.IsNullOrEmpty(category.CultureCode) ? PortalSettings.DefaultLanguage : category.CultureCode;
+            int existingId = CategoryController.GetCategoryParent(category.PortalID, categoryPath, cultureCode);
+            if (existingId == Null.NullInteger || existingId == category.CategoryID)
+                return true;
+            CategoryInfo existing = new CategoryController().GetCategory(existingId, category.PortalID, false, cultureCode);
+            ShowWarningMessage(Localization.GetString(existing != null && existing.IsDeleted ? "CategoryIsDeleted" : "SameParentError", LocalResourceFile));
+            return false;
+        }
+
+        /// <summary>One of the types the module treats apart: image, video, document, SharePoint.</summary>
+        internal bool IsSpecialContentType(int typeId)
+        {
+            ModuleSettings.SettingsCache settings = GetModuleSettings();
+            return typeId == settings.GetImageContentTypeId() || typeId == settings.GetVideoContentTypeId()
+                || typeId == settings.GetDocumentContentTypeId() || typeId == settings.GetSharePointContentTypeId();
         }
 
         #endregion

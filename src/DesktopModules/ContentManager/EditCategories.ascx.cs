@@ -78,10 +78,10 @@ namespace GalvaRio.ContentManager
 			contentTypeId = objCategory.ContentTypeId;
 			objContentType = ContentServices.ContentTypeController.GetContentType(contentTypeId, PortalId, PortalController.GetActivePortalLanguage(PortalId), false);
 			if (objContentType == null) {
-				LoadTemplates("/Default.aspx");
+				BindTemplates("/Default.aspx");
 			}
 			else {
-				LoadTemplates(objContentType.TemplateDirectory);
+				BindTemplates(objContentType.TemplateDirectory);
 			}
 			ddlContentType.SelectedValue = contentTypeId.ToString();
 			LoadCategoryDetails(objCategory);

@@ -22,6 +22,7 @@ using DotNetNuke.Entities.Users;
 using DotNetNuke.Entities.Modules;
 using DotNetNuke.Services.Log.EventLog;
 using DotNetNuke.Services.Exceptions;
+using CategoryData;
 
 namespace GalvaRio.ContentManager
 {

@@ -26,6 +26,7 @@ using DotNetNuke.Security.Membership;
 using DotNetNuke.Entities.Controllers;
 using ICSharpCode.SharpZipLib.Zip;
 using DotNetNuke.Common;
+using CategoryData;
 
 namespace GalvaRio.ContentManager
 {

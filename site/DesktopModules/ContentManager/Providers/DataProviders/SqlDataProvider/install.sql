@@ -1296,11 +1296,8 @@ END //
 -- FY_CMS_GetContentTypePermissions (ExecuteReader)
 CREATE PROCEDURE FY_CMS_GetContentTypePermissions()
 BEGIN
-  SELECT x.ContentTypePermissionID AS ContentTypePermissionID, x.TypeID AS TypeID, x.PermissionID, p.PermissionCode, p.PermissionKey, p.PermissionName, p.ModuleDefID,
-    x.RoleID, NULL AS RoleName, x.AllowAccess, x.UserID, NULL AS Username, NULL AS DisplayName,
-    x.CreatedByUserID, x.CreatedOnDate, x.LastModifiedByUserID, x.LastModifiedOnDate
-  FROM FY_CMS_ContentTypePermission x JOIN FY_CMS_Permission p ON p.PermissionID = x.PermissionID
-  ORDER BY x.TypeID, p.ViewOrder, x.ContentTypePermissionID;
+  -- the permissions a content type can grant (ContentTypePermissionController.GetContentTypePermissions(), as GetPermissionsByCategory)
+  SELECT PermissionID, PermissionCode, ModuleDefID, PermissionKey, PermissionName FROM FY_CMS_Permission WHERE PermissionCode = 'FY_CMS_CONTENTTYPE' ORDER BY ViewOrder;
 END //
 
 -- FY_CMS_GetContentTypePermissionsByPortal (ExecuteReader)

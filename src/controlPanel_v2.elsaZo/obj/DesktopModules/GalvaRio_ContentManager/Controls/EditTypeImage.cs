@@ -107,7 +107,7 @@ namespace GalvaRio.ContentManager.Controls
         {
             if (currentImage == null)
             {
-                currentImage = TypeImageService.GetTypeImage(ImageId, ArchiveId, CurrentPortalSettings.PortalId, PortalController.GetActivePortalLanguage(CurrentPortalSettings.PortalId));
+                currentImage = TypeImageService.GetTypeImageByImageId(ImageId, CurrentPortalSettings.PortalId, ArchiveId, PortalController.GetActivePortalLanguage(CurrentPortalSettings.PortalId));
             }
             return currentImage;
         }
