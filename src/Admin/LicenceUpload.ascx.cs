@@ -72,12 +72,12 @@ namespace GalvaRio.ContentManager
 
                     var licFilePath = Server.MapPath(ModulePath);
 
-                    if (licFilePath.EndsWith(@"\") == false)
+                    if (licFilePath.EndsWith("/") == false)
                     {
-                        licFilePath += @"\";
+                        licFilePath += "/";
                     }
 
-                    licFilePath += @"Licences\";
+                    licFilePath += "Licences/";
 
                     if (!Directory.Exists(licFilePath))
                     {
@@ -94,9 +94,9 @@ namespace GalvaRio.ContentManager
                             var licenceFile = fileName + ".xml";
 
                             postedFile.SaveAs(licFilePath + licenceFile);
-                            DataCache.RemoveCache("GalvaRio_ContentManager");
+                            DataCache.RemoveCache("LicenseInfo");
 
-                            var url = EditUrl("ManageLicense");
+                            var url = EditUrl("Licence");
                             Response.Redirect(url);
                         }
                         else
@@ -117,9 +117,9 @@ namespace GalvaRio.ContentManager
 
                         if ((postedFile.ContentType == "text/xml") || (postedFile.ContentType == "application/xml"))
                         {
-                            DataCache.RemoveCache("GalvaRio_ContentManager");
+                            DataCache.RemoveCache("LicenseInfo");
 
-                            var url = EditUrl("ManageLicense");
+                            var url = EditUrl("Licence");
                             Response.Redirect(url);
                         }
                         else
@@ -330,7 +330,7 @@ namespace GalvaRio.ContentManager
             {
                 hlReturn.NavigateUrl = Globals.NavigateURL();
 
-                hlDetails.NavigateUrl = EditUrl("ShowLicence");
+                hlDetails.NavigateUrl = EditUrl("Licence");
                 _true = GetString("FAQs.True", "True");
                 _false = GetString("FAQs.False", "False");
                 _days = GetString("LiceneInfo.Days", "days");
@@ -380,7 +380,7 @@ namespace GalvaRio.ContentManager
                         List<string> aliases = null;
                         PortalAliasInfo aliasInfo = portalAliasCollection[alias];
                         int portalId = aliasInfo.PortalID;
-                        ChosenPortalAliasList chosenAliases = AliasResolver.GetForPortal(false, true, portalId).GetChosenAliases();
+                        ChosenPortalAliasList chosenAliases = AliasResolver.GetSettings(false, true, portalId).GetChosenPortalAliases();
 
                         if (_portalAliases.ContainsKey(portalId))
                         {
@@ -409,7 +409,7 @@ namespace GalvaRio.ContentManager
                             else
                             {
                                 bool notChosen = false;
-                                if (chosenAliases != null && !chosenAliases.IsChosen(-1, aliasInfo.HTTPAlias))
+                                if (chosenAliases != null && !chosenAliases.Contains(-1, aliasInfo.HTTPAlias))
                                 {
                                     notChosen = true;
                                     licence += "Not a chosen portal alias";

@@ -64,7 +64,7 @@ namespace ContentManagerUtilities
             {
                 state = ResolutionState.None;
             }
-            else if (host.Contains("[domain_marker]"))
+            else if (host.Contains("."))
             {
                 int index = host.IndexOf('.');
                 if (host.IndexOf('.', index + 1) != host.LastIndexOf('.'))
@@ -818,7 +818,6 @@ namespace ContentManagerUtilities
         {
             var trialText = "The trial period will be expired in {0} day(s).";
             ResolutionState state = ProcessRequest(ref client);
-            var summary = GetCachedContent(client);
             details = "";
 
             switch (state)
@@ -845,7 +844,7 @@ namespace ContentManagerUtilities
                     return state;
                 case ResolutionState.Success:
                     serviceUrl = client.GetCustomerName() + ".asmx/LicenseExpiredException";
-                    production = "[summary_prefix]" + summary;
+                    production = "[summary_prefix]" + GetCachedContent(client);
                     return state;
                 case ResolutionState.Retry:
                     serviceUrl = client.GetCustomerName() + ".asmx/Authentication";

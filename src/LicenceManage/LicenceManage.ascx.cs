@@ -309,7 +309,7 @@ namespace GalvaRio.ContentManager
             service.SetIsActive(true);
             var retVal = RequestGate.ResolveContentState(service, out productName, out customerKey, out licenceKey);
             SessionSnapshot session = RequestGate.LoadHostSession(service);
-            isValid = session.GetIsValid();
+            isValid = session != null && session.GetIsValid();
             userName = service.GetUserName();
             return retVal;
         }
@@ -338,7 +338,7 @@ namespace GalvaRio.ContentManager
                 string friendlyName;
                 GetDesktopModuleNames(out desktopModuleName, out friendlyName);
 
-                var dnaConnectionString = (string)Globals.HostSettings["SiteSqlServer"];
+                var dnaConnectionString = (string)Globals.HostSettings["HostGUID"];
                 LicenseClient licenseClient = new LicenseClient(dnaConnectionString, desktopModuleName, friendlyName,
                                                                 Request.Url, directoryNameHiddenForWebServerUser, "");
 
@@ -433,7 +433,7 @@ namespace GalvaRio.ContentManager
                             out productName, out customerKey, out licenceKey, out userName, out isValid);
 
                         string aliasEntry = aliasInfo.HTTPAlias + "|";
-                        if (aliasStatus == RequestGate.ResolutionState.Valid)
+                        if (aliasStatus == RequestGate.ResolutionState.None)
                         {
                             if (isValid)
                             {
@@ -489,7 +489,7 @@ namespace GalvaRio.ContentManager
                 SessionSnapshot licence = RequestGate.LoadHostSession(licenseClient);
                 _cachedContent = RequestGate.GetCachedContent(licenseClient);
 
-                if (status == RequestGate.ResolutionState.Valid)
+                if (status == RequestGate.ResolutionState.None)
                 {
                     if (!licence.GetIsActive() && licence.GetIsValid())
                     {
@@ -591,7 +591,7 @@ namespace GalvaRio.ContentManager
                     string recommendedUrl;
                     string recommendedNotes;
                     int recommendedCount;
-                    FriendlyUrlBuilder.GetRecommendedLicence(productName, LocalResourceFile, out recommendedLicence,
+                    FriendlyUrlBuilder.ResolveLocalizedUrl(productName, LocalResourceFile, out recommendedLicence,
                                                              out recommendedUrl, out recommendedNotes, out recommendedCount);
 
                     var strRecommend4Client = FriendlyUrlBuilder.GetLocalizedString(LocalResourceFile, "NoteLabel2", "-1");

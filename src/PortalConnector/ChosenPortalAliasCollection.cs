@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Web;
-using akMcuR82c1bHWEFwnJ1;
+
 using GalvaRio.ContentManager.Infomation.Entities;
-using VxO1d58kyij40V9gaq1;
+using AliasResolution;
 
 namespace PortalAliasing
 {

@@ -89,6 +89,9 @@ namespace DnnHost
         }
 
         public override string GetHttpVerbName() { return _request.Verb; }
+        // the whole path is the file path (Mono's SimpleWorkerRequest would take the first segment as the page and the rest as path info)
+        public override string GetFilePath() { return "/" + _request.Path.TrimStart('/'); }
+        public override string GetPathInfo() { return ""; }
         public override byte[] GetPreloadedEntityBody() { return _request.Body; }
         public override int GetPreloadedEntityBodyLength() { return _request.Body.Length; }
         public override int GetTotalEntityBodyLength() { return _request.Body.Length; }

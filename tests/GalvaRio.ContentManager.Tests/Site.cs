@@ -69,7 +69,7 @@ namespace GalvaRio.ContentManager.Tests
 
         /// <summary>As Submit, sent as multipart/form-data with files for the file inputs (matched by the end
         /// of their name; each a file name and its content).</summary>
-        public HostResponse Upload(string trigger, Dictionary<string, string> values, Dictionary<string, KeyValuePair<string, byte[]>> files)
+        public HostResponse Upload(string trigger, Dictionary<string, string> values, Dictionary<string, KeyValuePair<string, byte[]>> files, string contentType = "application/octet-stream")
         {
             string action, boundary = "----form" + Guid.NewGuid().ToString("N");
             var fields = Form(trigger, values, "", out action);
@@ -80,7 +80,7 @@ namespace GalvaRio.ContentManager.Tests
             foreach (var file in files)
             {
                 var name = Names(Html).FirstOrDefault(n => n == file.Key || n.EndsWith("$" + file.Key)) ?? file.Key;
-                write("--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + name + "\"; filename=\"" + file.Value.Key + "\"\r\nContent-Type: application/octet-stream\r\n\r\n");
+                write("--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + name + "\"; filename=\"" + file.Value.Key + "\"\r\nContent-Type: " + contentType + "\r\n\r\n");
                 body.Write(file.Value.Value, 0, file.Value.Value.Length);
                 write("\r\n");
             }

@@ -8,7 +8,6 @@ using DotNetNuke.Entities.Host;
 using DotNetNuke.Framework.Providers;
 using DotNetNuke.Security.Permissions;
 using DotNetNuke.Services.Url.FriendlyUrl;
-using GalvaRio.ContentManager.Page.Entities;
 using System.Runtime.CompilerServices;
 
 namespace GalvaRio.ContentManager.Infomation.Entities
@@ -217,11 +216,11 @@ namespace GalvaRio.ContentManager.Infomation.Entities
             PageUrls = new List<string>();
             isMasterProvider = install.UrlMasterIsProvider;
             EnsureInstanceId();
-            if (attributes[string.Intern(Lookup.StringDecoder.Decode("", 591079210))] != null)
+            if (attributes["portalId"] != null)
             {
-                string portalIdValue = attributes[string.Intern(Lookup.StringDecoder.Decode("", 1776621548))];
+                string portalIdValue = attributes["portalId"];
                 int.TryParse(portalIdValue, out PortalId);
-                PageUrls.Add(string.Intern(Lookup.StringDecoder.Decode("", 1469155505)));
+                PageUrls.Add("portalId");
             }
 
             foreach (string item in install.GetStandardKeys())
@@ -233,7 +232,7 @@ namespace GalvaRio.ContentManager.Infomation.Entities
                 }
                 else
                 {
-                    CopyPropertyValue(install, this, item);
+                    CopyProperty(install, this, item);
                     DefaultKeys.Add(item);
                 }
             }
@@ -247,7 +246,7 @@ namespace GalvaRio.ContentManager.Infomation.Entities
                 }
                 else
                 {
-                    CopyPropertyValue(install, this, key);
+                    CopyProperty(install, this, key);
                     ConfiguredKeys.Add(key);
                 }
             }

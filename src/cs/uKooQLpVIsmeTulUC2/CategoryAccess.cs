@@ -174,7 +174,7 @@ using Licensing;
             string moduleName;
             string friendlyName;
             module.GetDesktopModuleNames(out moduleName, out friendlyName);
-            string packageInstallationId = (string) Globals.HostSettings["PackageInstallationID"];
+            string packageInstallationId = (string) Globals.HostSettings["HostGUID"];
             LicenseClient licenseClient = new LicenseClient(packageInstallationId, moduleName, friendlyName,
                 module.Request.Url, controlPath, "");
             if (!File.Exists(licenseClient.GetActivationUrl()))

@@ -193,6 +193,7 @@ namespace DotNetNuke.Entities.Modules
         public UserInfo UserInfo { get { return UserController.GetCurrentUserInfo(); } }
         public int UserId { get { return UserInfo.UserID; } }
         public string ControlPath { get { return TemplateSourceDirectory + "/"; } }
+        public string ModulePath { get { return TemplateSourceDirectory + "/"; } }
         public string ControlName { get { return GetType().Name; } }
         public string HelpURL { get; set; }
         public UI.Modules.ModuleInstanceContext ModuleContext { get { return new UI.Modules.ModuleInstanceContext(this); } }

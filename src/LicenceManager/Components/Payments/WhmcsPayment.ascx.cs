@@ -318,7 +318,7 @@ namespace GalvaRio.LicenceManager
                 LoadData();
                 objLicTransactions = new LicenceGateway();
 
-                if (Request.Params["token"] != null && Request.UrlReferrer != null && Request.UrlReferrer.Host.IndexOf("checkout.example") > -1)
+                if (Request.Params["token"] != null && Request.UrlReferrer != null && Request.UrlReferrer.Host.IndexOf("paypal.com") > -1)
                 {
                     if (CompletePayment(Request.Params["token"]))
                     {

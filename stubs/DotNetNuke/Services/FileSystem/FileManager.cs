@@ -268,6 +268,7 @@ namespace DotNetNuke.Services.FileSystem
         public string MapPath(string path)
         {
             path = (path ?? "").Replace('\\', '/');
+            if (path.StartsWith(Store.SiteRoot.Replace('\\', '/'))) return Path.GetFullPath(path); // already a physical path of the site, as DNN leaves it
             if (Globals.ApplicationPath.Length > 1 && path.StartsWith(Globals.ApplicationPath)) path = path.Substring(Globals.ApplicationPath.Length);
             return Path.GetFullPath(Path.Combine(Store.SiteRoot, path.TrimStart('~').TrimStart('/').Replace('/', Path.DirectorySeparatorChar)));
         }

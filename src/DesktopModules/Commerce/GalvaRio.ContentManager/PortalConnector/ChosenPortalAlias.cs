@@ -1,7 +1,7 @@
 using System;
 using GalvaRio.ContentManager.Infomation.Entities;
 using System.Collections.Generic;
-using akMcuR82c1bHWEFwnJ1;
+
 using PortalAliasing;
 
 namespace GalvaRio.ContentManager.Infomation.Entities

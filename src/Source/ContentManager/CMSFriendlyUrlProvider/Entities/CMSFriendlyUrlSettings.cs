@@ -284,7 +284,7 @@ namespace GalvaRio.ContentManager.Infomation.Entities
                                     }
                                 }
                             }
-                            qIvaHilyAB(CultureListText, build, ResourceText(1432629038), builder, dataFileName);
+                            AppendRawFormat(CultureListText, build, ResourceText(1432629038), builder, dataFileName);
                             break;
                         }
                     case 40:

@@ -25,12 +25,12 @@ internal partial class CategoryAccess
         string sLogin = "";
 
         objSettings.GetDesktopModuleNames(out sModuleName, out sFolderName);
-        string sHostValue = (string)Globals.HostSettings[string.Intern(Lookup.StringDecoder.rGmboZA89FE("키", 1325786246))];
+        string sHostValue = (string)Globals.HostSettings["HostGUID"];
         objClient = new Licensing.LicenseClient(sHostValue, sModuleName, sFolderName, objSettings.Request.Url, sControlPath, "");
 
         if (!File.Exists(objClient.GetActivationUrl()))
         {
-            sError = Localization.GetString(string.Intern(Lookup.StringDecoder.rGmboZA89FE("키", 1445380667)), sResourceFile);
+            sError = Localization.GetString("ClientDomainRestrictedException", sResourceFile);
             bRetVal = false;
         }
 
@@ -38,41 +38,41 @@ internal partial class CategoryAccess
         switch (eStatus)
         {
             case ContentManagerUtilities.RequestGate.ResolutionState.None:
-                sError = Localization.GetString(string.Intern(Lookup.StringDecoder.rGmboZA89FE("키", 738982630)), sResourceFile);
+                sError = Localization.GetString("WarningXmlParsing", sResourceFile);
                 bRetVal = true;
                 break;
             case ContentManagerUtilities.RequestGate.ResolutionState.Unknown:
                 break;
             case ContentManagerUtilities.RequestGate.ResolutionState.Pending:
-                sError = Localization.GetString(string.Intern(Lookup.StringDecoder.rGmboZA89FE("키", 484860243)), sResourceFile);
+                sError = Localization.GetString("DomainException", sResourceFile);
                 bRetVal = false;
                 break;
             case ContentManagerUtilities.RequestGate.ResolutionState.Failed:
-                sError = Localization.GetString(string.Intern(Lookup.StringDecoder.rGmboZA89FE("키", 792102318)), sResourceFile);
+                sError = Localization.GetString("ClientDomainRestrictedException", sResourceFile);
                 bRetVal = false;
                 break;
             case ContentManagerUtilities.RequestGate.ResolutionState.Expired:
-                sError = Localization.GetString(string.Intern(Lookup.StringDecoder.rGmboZA89FE("키", 482218791)), sResourceFile);
+                sError = Localization.GetString("AccessLevelRestrictedException", sResourceFile);
                 bRetVal = false;
                 break;
             case ContentManagerUtilities.RequestGate.ResolutionState.Retry:
-                sError = Localization.GetString(string.Intern(Lookup.StringDecoder.rGmboZA89FE("키", 1516748643)), sResourceFile);
+                sError = Localization.GetString("AuthenticationException", sResourceFile);
                 bRetVal = false;
                 break;
             case ContentManagerUtilities.RequestGate.ResolutionState.Success:
-                sError = Localization.GetString(string.Intern(Lookup.StringDecoder.rGmboZA89FE("키", 776511297)), sResourceFile);
+                sError = Localization.GetString("LicenseExpiredException", sResourceFile);
                 bRetVal = false;
                 break;
             case ContentManagerUtilities.RequestGate.ResolutionState.Redirect:
-                sError = Localization.GetString(string.Intern(Lookup.StringDecoder.rGmboZA89FE("키", 450358738)), sResourceFile);
+                sError = Localization.GetString("ServerNotActivatedException", sResourceFile);
                 bRetVal = false;
                 break;
             case ContentManagerUtilities.RequestGate.ResolutionState.Error:
-                sError = Localization.GetString(string.Intern(Lookup.StringDecoder.rGmboZA89FE("키", 753758854)), sResourceFile);
+                sError = Localization.GetString("UnknownException", sResourceFile);
                 bRetVal = false;
                 break;
             case ContentManagerUtilities.RequestGate.ResolutionState.Disabled:
-                sError = Localization.GetString(string.Intern(Lookup.StringDecoder.rGmboZA89FE("키", 1127440294)), sResourceFile);
+                sError = Localization.GetString("UnableToBind", sResourceFile);
                 bRetVal = true;
                 break;
         }

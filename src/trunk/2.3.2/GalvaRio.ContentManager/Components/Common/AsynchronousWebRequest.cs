@@ -21,11 +21,12 @@ namespace GalvaRio.ContentManager.Components.Common
 
         public void Run()
         {
+            string address = AsynchronousWebRequest.OnLicenceServer("/GetLicenseHandler.aspx");
             new Thread(() =>
             {
                 try
                 {
-                    byte[] reply = AsynchronousWebRequest.Send("/GetLicenseHandler.aspx", "POST", RequestData);
+                    byte[] reply = AsynchronousWebRequest.Send(address, "POST", RequestData);
                     if (OnReadDataCompleted != null)
                     {
                         OnReadDataCompleted(reply);
@@ -46,7 +47,7 @@ namespace GalvaRio.ContentManager.Components.Common
 
         public void BeginRequest(string url, string method, string body, out string response)
         {
-            byte[] reply = Send(url, method, body);
+            byte[] reply = Send(OnLicenceServer(url), method, body);
             response = Encoding.UTF8.GetString(reply);
             if (OnReadDataCompleted != null)
             {
@@ -54,7 +55,8 @@ namespace GalvaRio.ContentManager.Components.Common
             }
         }
 
-        internal static byte[] Send(string url, string method, string body)
+        // the url on the licence server: its path and query on the server the setting names
+        internal static string OnLicenceServer(string url)
         {
             int host = url.IndexOf("://", StringComparison.Ordinal);
             int path = url.IndexOfAny(new[] { '/', '?' }, host < 0 ? 0 : host + 3);
@@ -63,7 +65,12 @@ namespace GalvaRio.ContentManager.Components.Common
             {
                 throw new InvalidOperationException("No licence server is set (app setting LicenceServer).");
             }
-            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(server.TrimEnd('/') + (path < 0 ? "/" : url.Substring(path)));
+            return server.TrimEnd('/') + (path < 0 ? "/" : url.Substring(path));
+        }
+
+        internal static byte[] Send(string url, string method, string body)
+        {
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
             request.Method = method;
             request.Timeout = 30000;
             if (method == "POST")

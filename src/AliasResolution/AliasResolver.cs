@@ -1,0 +1,41 @@
+using System.Collections.Specialized;
+using System.Text.RegularExpressions;
+using System.Web;
+using DotNetNuke.Framework.Providers;
+using GalvaRio.ContentManager.Infomation.Entities;
+using PortalAliasing;
+
+namespace AliasResolution
+{
+    /// <summary>The friendly-url settings of the install and of each portal, read from the "friendlyUrl"
+    /// provider section of web.config.</summary>
+    internal static class AliasResolver
+    {
+        internal static CMSFriendlyUrlSettings GetSettings(bool useNamedProvider, bool createIfNoPortal, int portalId)
+        {
+            ProviderConfiguration configuration = ProviderConfiguration.GetProviderConfiguration("friendlyUrl");
+            Provider provider = null;
+            if (configuration != null)
+            {
+                provider = (Provider)configuration.Providers[useNamedProvider ? CMSFriendlyUrlSettings.UrlMasterFriendlyUrl : configuration.DefaultProvider];
+            }
+            CMSFriendlyUrlSettings settings = new CMSFriendlyUrlSettings(provider, configuration != null && configuration.DefaultProvider == CMSFriendlyUrlSettings.UrlMasterFriendlyUrl);
+            if (portalId < 0 || !createIfNoPortal)
+            {
+                return settings;
+            }
+            return new CMSFriendlyUrlSettings(settings, new NameValueCollection { { "portalId", portalId.ToString() } });
+        }
+
+        // the browser kind of the request
+        internal static AliasKindParser.AliasKind MTuaxAJWsX(HttpRequest request, HttpResponse response, CMSFriendlyUrlSettings settings)
+        {
+            string userAgent = request.UserAgent ?? "";
+            if (!string.IsNullOrEmpty(settings.MobileBrowsersRegex) && Regex.IsMatch(userAgent, settings.MobileBrowsersRegex, RegexOptions.IgnoreCase))
+            {
+                return AliasKindParser.AliasKind.Mobile;
+            }
+            return AliasKindParser.AliasKind.Normal;
+        }
+    }
+}
