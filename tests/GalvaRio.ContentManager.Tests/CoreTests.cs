@@ -173,6 +173,31 @@ namespace GalvaRio.ContentManager.Tests
         }
 
         [Fact]
+        public void ModuleSettingsAreKeptPerPortalEachUnderItsOwnName()
+        {
+            Site.Run(typeof(CoreTests), nameof(ModuleSettingsKept));
+        }
+
+        static void ModuleSettingsKept()
+        {
+            InSite.Context();
+            int portalId = Ids.Next(1000, 900000);
+            var settings = ModuleSettings.SettingsCache.GetOrCreate(portalId, -1);
+            settings.SetHeaderText("Images/nopicture.png");
+            settings.SetThemeName("Blue");
+            settings.SetTemplate("YES");
+            settings.AddMediaContentType(ContentTypeController.ContentTypeInfoToExpando(new ContentTypeInfo { ListTabId = 57 }));
+            settings.UpdateSettings();
+
+            var reloaded = ModuleSettings.SettingsCache.GetOrCreate(portalId, -1);
+            Assert.NotSame(settings, reloaded);
+            Assert.Equal("Images/nopicture.png", reloaded.GetHeaderText());
+            Assert.Equal("Blue", reloaded.GetThemeName());
+            Assert.Equal("YES", reloaded.GetTemplate());
+            Assert.Equal(57, reloaded.MediaListTabId);
+        }
+
+        [Fact]
         public void LocalLinksArePointedIntoThePortalHomeDirectory()
         {
             string html = "<img src=\"images/a.png\"><img src=\"/Portals/0/b.png\"><a href=\"http://example.com/c\">c</a><img src=\"x/Portals/0/d.png\">";

@@ -133,6 +133,13 @@ namespace GalvaRio.ContentManager
                 return reader.ReadToEnd();
         }
 
+        /// <summary>Puts jQuery on the page when the module's "add jQuery" option (ShowSearch) is on.</summary>
+        internal void AddJQuery()
+        {
+            if (GetModuleSettings().GetShowSearch())
+                DotNetNuke.Web.Client.ClientResourceManagement.ClientResourceManager.RegisterScript(Page, "~/Resources/Shared/Scripts/jquery/jquery.min.js");
+        }
+
         /// <summary>The module's menu actions: one for each edit or admin control of its definition.</summary>
         internal ModuleActionCollection MyActions
         {

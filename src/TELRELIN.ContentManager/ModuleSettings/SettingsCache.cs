@@ -165,10 +165,10 @@ namespace ModuleSettings
             SettingsHelper.ReadBool(ref settings, "ShowExpandingIcons", ref enableCaching);
             SettingsHelper.ReadBool(ref settings, "DescriptionMaxWords", ref isPrintable);
             SettingsHelper.ReadBool(ref settings, "TitleMaxWords", ref allowComments);
-            SettingsHelper.ReadString(ref settings, "", ref template);
+            SettingsHelper.ReadString(ref settings, "ForumBlogInstalled", ref template);
             SettingsHelper.ReadBool(ref settings, "", ref isEnabled);
             SettingsHelper.ReadInt(ref settings, "CategorySQL", ref columns);
-            SettingsHelper.ReadString(ref settings, "CategoriesList", ref themeName);
+            SettingsHelper.ReadString(ref settings, "ThemeName", ref themeName);
             SettingsHelper.ReadBool(ref settings, "AuthorsList", ref useTheme);
             SettingsHelper.ReadBool(ref settings, "SelectedAuthor", ref isReadOnly);
             SettingsHelper.ReadBool(ref settings, "EnableCaptchaOnNewComment", ref isHidden);
@@ -255,8 +255,9 @@ namespace ModuleSettings
             CategoryAccess.SaveBlogModuleSetting(moduleId, tabModuleId, "TitleMaxWords", GetAllowComments().ToString());
             CategoryAccess.SaveBlogModuleSetting(moduleId, tabModuleId, "CategorySQL", GetColumns().ToString());
             CategoryAccess.SaveBlogModuleSetting(moduleId, tabModuleId, "TagsList", GetContainerCss().ToString());
+            CategoryAccess.SaveBlogModuleSetting(moduleId, tabModuleId, "ForumBlogInstalled", GetTemplate());
             CategoryAccess.SaveBlogModuleSetting(moduleId, tabModuleId, "CategoriesList", GetHeaderText().ToString());
-            CategoryAccess.SaveBlogModuleSetting(moduleId, tabModuleId, "CategoriesList", GetThemeName());
+            CategoryAccess.SaveBlogModuleSetting(moduleId, tabModuleId, "ThemeName", GetThemeName());
             CategoryAccess.SaveBlogModuleSetting(moduleId, tabModuleId, "AuthorsList", GetUseTheme().ToString());
             CategoryAccess.SaveBlogModuleSetting(moduleId, tabModuleId, "SelectedAuthor", GetIsReadOnly().ToString());
             CategoryAccess.SaveBlogModuleSetting(moduleId, tabModuleId, "EnableCaptchaOnNewComment", GetIsHidden().ToString());
