@@ -322,7 +322,7 @@ namespace GalvaRio.ContentManager
                 btnManageTemplates.NavigateUrl = EditUrl("", "", "filter_edit_template");
                 btnManageOptions.NavigateUrl = EditUrl("", "", "filter_edit_option");
                 btnSyncronizeCulture.NavigateUrl = EditUrl("", "", "synculture");
-                btnManageLicence.NavigateUrl = EditUrl("", "", "filter_manage_modulelicence");
+                btnManageLicence.NavigateUrl = EditUrl("", "", "Licence");
             }
             else
             {

@@ -102,7 +102,7 @@ namespace GalvaRio.ContentManager
             btnManageTemplates.NavigateUrl = EditUrl("", "", "TemplateManage");
             btnManageOptions.NavigateUrl = EditUrl("", "", "ModuleOption");
             btnSyncronizeCulture.NavigateUrl = EditUrl("", "", "Syncronize");
-            btnManageLicence.NavigateUrl = EditUrl("", "", "ManageLicence");
+            btnManageLicence.NavigateUrl = EditUrl("", "", "Licence");
         }
         private void ContentType_SelectedIndexChanged(object sender, EventArgs e)
         {

@@ -369,7 +369,7 @@ namespace GalvaRio.ContentManager
                 btnManageTemplates.NavigateUrl = this.EditUrl("", "", "Templates");
                 btnManageOptions.NavigateUrl = this.EditUrl("", "", "Options");
                 btnSyncronizeCulture.NavigateUrl = this.EditUrl("", "", "Culture");
-                btnManageLicence.NavigateUrl = this.EditUrl("", "", "License");
+                btnManageLicence.NavigateUrl = this.EditUrl("", "", "Licence");
             }
             else
             {
