@@ -115,24 +115,25 @@ namespace GalvaRio.ContentManager.Tests
 
         static void GateRefuses()
         {
-            Assert.Equal(NoLicence, GatedPage.Refusal());
+            Assert.Equal(new[] { NoLicence, NoLicence }, GatedPage.Refusals());
             Directory.CreateDirectory(LicenceFolder);
             File.WriteAllText(Path.Combine(LicenceFolder, "ContentManager.xml"), MadeUpLicence);
-            Assert.Equal(InvalidLicence, GatedPage.Refusal());
+            Assert.Equal(new[] { InvalidLicence, InvalidLicence }, GatedPage.Refusals());
         }
 
-        /// <summary>A page holding the licence screen's control, which asks the gate as the gated controls do.</summary>
+        /// <summary>A page holding the licence screen's control, which asks the gate as the gated controls do:
+        /// through RequestGate.ValidateModuleSettings and through the module base's ValidateArchiveUrl.</summary>
         class GatedPage : Page
         {
-            string _message;
+            string[] _messages = { "", "" };
             bool _allowed;
 
-            public static string Refusal()
+            public static string[] Refusals()
             {
                 var page = new GatedPage();
                 page.ProcessRequest(InSite.Context(1, "admin"));
                 Assert.False(page._allowed);
-                return page._message;
+                return page._messages;
             }
 
             protected override void OnLoad(EventArgs e)
@@ -140,7 +141,9 @@ namespace GalvaRio.ContentManager.Tests
                 var module = (ContentManagerModuleBase)LoadControl("~/DesktopModules/ContentManager/LicenceManage.ascx");
                 module.ModuleConfiguration = ModuleController.Instance.GetModule(1, 1);
                 module.Page = this;
-                _allowed = RequestGate.ValidateModuleSettings(ref _message, module, SharedResources);
+                string functionLevel = "";
+                _allowed = RequestGate.ValidateModuleSettings(ref _messages[0], module, SharedResources)
+                    | module.ValidateArchiveUrl(Request.Url, ref functionLevel, ref _messages[1]);
             }
         }
 
