@@ -183,7 +183,7 @@ namespace GalvaRio.ContentManager
             var licenseClient = new LicenseClient(hostKey, folderName, friendlyName, aliasUrl, modulePath, "");
             licenseClient.SetIsActive(true);
 
-            var state = RequestGate.ResolveContentState(licenseClient, out licensingUrl, out licensingText, out payload);
+            var state = RequestGate.ResolveContentState(licenseClient, out licensingText, out licensingUrl, out payload);
             userName = licenseClient.GetUserName();
 
             return state;
@@ -355,7 +355,7 @@ namespace GalvaRio.ContentManager
                     string licensingUrl;
                     string licensingText;
                     string payload;
-                    var state = RequestGate.ResolveContentState(licenseClient, out licensingUrl, out licensingText, out payload);
+                    var state = RequestGate.ResolveContentState(licenseClient, out licensingText, out licensingUrl, out payload);
 
                     if (state != RequestGate.ResolutionState.Disabled)
                     {
