@@ -64,9 +64,7 @@ namespace ContentRendering
         /// <summary>How many versions of an article are kept: the module option, or one when versions are off.</summary>
         public int GetMaxVersions(int portalId)
         {
-            PortalSettings settings = PortalSettings.Current;
-            ModuleSettings.SettingsCache moduleSettings = ModuleSettings.SettingsCache.GetOrCreate(portalId,
-                settings != null && settings.ActiveTab != null ? settings.ActiveTab.TabID : Null.NullInteger);
+            ModuleSettings.SettingsCache moduleSettings = ModuleSettings.SettingsCache.GetOrCreate(portalId, Null.NullInteger);
             return moduleSettings.GetIsDirty() ? Math.Max(1, moduleSettings.GetMaxRetries()) : 1;
         }
 

@@ -95,6 +95,29 @@ namespace GalvaRio.ContentManager.Tests
         }
 
         [Fact]
+        public void ACategoryIsShownToTheRolesItsPermissionsAllow()
+        {
+            Site.Run(typeof(CoreTests), nameof(CategoryPermissions));
+        }
+
+        static void CategoryPermissions()
+        {
+            InSite.Context();
+            var category = new CategoryInfo { PortalID = 0, CultureCode = "en-US", CategoryName = "Perm" + Ids.Next(100000, 999999), IsVisible = true, ParentId = -1 };
+            category.CategoryPath = CategoryController.GetCategoryPath(-1, 0, "en-US", category.CategoryName);
+            var view = CategoryPermissionController.GetCategoryPermissions().Cast<PermissionInfo>().Single(p => p.PermissionKey == "VIEWCATEGORY");
+            category.CategoryPermissions.Add(new CategoryPermissionInfo(view) { RoleID = 1, RoleName = "Registered Users", AllowAccess = true });
+            int id = new CategoryController().CreateCategory(category);
+
+            InSite.Context(1, "user");
+            CategoryInfo stored = new CategoryController().GetCategory(id, 0, true, "en-US");
+            Assert.True(CategoryPermissionController.HasViewPermission(stored));
+            Assert.False(CategoryPermissionController.HasEditPermission(stored));
+            InSite.Context(1, null);
+            Assert.False(CategoryPermissionController.HasViewPermission(new CategoryController().GetCategory(id, 0, true, "en-US")));
+        }
+
+        [Fact]
         public void ContentTypesKeepTheirPermissionsPathAndOrder()
         {
             Site.Run(typeof(CoreTests), nameof(ContentTypes));

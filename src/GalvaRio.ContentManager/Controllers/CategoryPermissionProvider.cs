@@ -92,34 +92,34 @@ namespace GalvaRio.ContentManager
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal virtual bool CanViewCategory(CategoryInfo category)
         {
-            return (PortalSecurity.IsInRole("Administrators") || PortalSecurity.IsInRoles(category.CategoryPermissions.ToString("CATEGORYVIEWPERMISSIONS")));
+            return (PortalSecurity.IsInRole("Administrators") || PortalSecurity.IsInRoles(category.CategoryPermissions.ToString(VIEW_CATEGORY_PERMISSION)));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal virtual bool CanViewCategoryList(CategoryInfo category)
         {
-            return (PortalSecurity.IsInRole("Administrators") || PortalSecurity.IsInRoles(category.CategoryPermissions.ToString("CATEGORYVIEWLISTPERMISSIONS")));
+            return (PortalSecurity.IsInRole("Administrators") || PortalSecurity.IsInRoles(category.CategoryPermissions.ToString(VIEW_CATEGORYLIST_PERMISSION)));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal virtual bool CanEditCategory(CategoryInfo category)
         {
-            return (PortalSecurity.IsInRole("Administrators") || PortalSecurity.IsInRoles(category.CategoryPermissions.ToString("CATEGORYEDITPERMISSIONS")));
+            return (PortalSecurity.IsInRole("Administrators") || PortalSecurity.IsInRoles(category.CategoryPermissions.ToString(EDIT_CATEGORY_PERMISSION)));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal virtual bool CanEditCategoryItem(CategoryInfo category)
         {
-            return (PortalSecurity.IsInRole("Administrators") || PortalSecurity.IsInRoles(category.CategoryPermissions.ToString("CATEGORYEDITITEMPERMISSIONS")));
+            return (PortalSecurity.IsInRole("Administrators") || PortalSecurity.IsInRoles(category.CategoryPermissions.ToString(EDIT_CATEGORYITEM_PERMISSION)));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal virtual bool CanAddCategory(CategoryInfo category)
         {
             return (PortalSecurity.IsInRole("Administrators")
-                || PortalSecurity.IsInRoles(category.CategoryPermissions.ToString("CATEGORYADDPERMISSIONS"))
+                || PortalSecurity.IsInRoles(category.CategoryPermissions.ToString(ADD_CATEGORY_PERMISSION))
                 || PortalSecurity.IsInRoles(category.CategoryPermissions.ToString("EDITCATEGORY"))
-                || PortalSecurity.IsInRoles(category.CategoryPermissions.ToString("CATEGORYEDITPERMISSIONS")));
+                || PortalSecurity.IsInRoles(category.CategoryPermissions.ToString(EDIT_CATEGORY_PERMISSION)));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -129,7 +129,7 @@ namespace GalvaRio.ContentManager
             {
                 return true;
             }
-            if (PortalSecurity.IsInRoles(category.CategoryPermissions.ToString("CATEGORYADDITEMPERMISSIONS")) && PortalSecurity.IsInRoles(category.CategoryPermissions.ToString("EDITCATEGORYITEM")) && PortalSecurity.IsInRoles(category.CategoryPermissions.ToString("CATEGORYEDITITEMPERMISSIONS")))
+            if (PortalSecurity.IsInRoles(category.CategoryPermissions.ToString(ADD_CATEGORYITEM_PERMISSION)) && PortalSecurity.IsInRoles(category.CategoryPermissions.ToString("EDITCATEGORYITEM")) && PortalSecurity.IsInRoles(category.CategoryPermissions.ToString(EDIT_CATEGORYITEM_PERMISSION)))
             {
                 return true;
             }
@@ -139,25 +139,25 @@ namespace GalvaRio.ContentManager
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal virtual bool CanDeleteCategory(CategoryInfo category)
         {
-            return (PortalSecurity.IsInRole("Administrators") || PortalSecurity.IsInRoles(category.CategoryPermissions.ToString("CATEGORYDELETEPERMISSIONS")));
+            return (PortalSecurity.IsInRole("Administrators") || PortalSecurity.IsInRoles(category.CategoryPermissions.ToString(DELETE_CATEGORY_PERMISSION)));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal virtual bool CanDeleteCategoryItem(CategoryInfo category)
         {
-            return (PortalSecurity.IsInRole("Administrators") || PortalSecurity.IsInRoles(category.CategoryPermissions.ToString("CATEGORYDELETEITEMPERMISSIONS")));
+            return (PortalSecurity.IsInRole("Administrators") || PortalSecurity.IsInRoles(category.CategoryPermissions.ToString(DELETE_CATEGORYITEM_PERMISSION)));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal virtual bool CanViewCategoryItem(CategoryInfo category)
         {
-            return (PortalSecurity.IsInRole("Administrators") || PortalSecurity.IsInRoles(category.CategoryPermissions.ToString("CATEGORYVIEWITEMPERMISSIONS")));
+            return (PortalSecurity.IsInRole("Administrators") || PortalSecurity.IsInRoles(category.CategoryPermissions.ToString(VIEW_CATEGORYITEM_PERMISSION)));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal virtual bool CanEditCategoryList(CategoryInfo category)
         {
-            return (PortalSecurity.IsInRole("Administrators") || PortalSecurity.IsInRoles(category.CategoryPermissions.ToString("CATEGORYEDITLISTPERMISSIONS")));
+            return (PortalSecurity.IsInRole("Administrators") || PortalSecurity.IsInRoles(category.CategoryPermissions.ToString(EDIT_CATEGORY_ROLES)));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -170,9 +170,9 @@ namespace GalvaRio.ContentManager
         internal virtual bool CanAccessCategory(CategoryInfo category)
         {
             return (PortalSecurity.IsInRole("Administrators")
-                || PortalSecurity.IsInRoles(category.CategoryPermissions.ToString("CATEGORYVIEWPERMISSIONS"))
-                || PortalSecurity.IsInRoles(category.CategoryPermissions.ToString("CATEGORYVIEWITEMPERMISSIONS"))
-                || PortalSecurity.IsInRoles(category.CategoryPermissions.ToString("CATEGORYEDITITEMPERMISSIONS")));
+                || PortalSecurity.IsInRoles(category.CategoryPermissions.ToString(VIEW_CATEGORY_PERMISSION))
+                || PortalSecurity.IsInRoles(category.CategoryPermissions.ToString(VIEW_CATEGORYITEM_PERMISSION))
+                || PortalSecurity.IsInRoles(category.CategoryPermissions.ToString(EDIT_CATEGORYITEM_PERMISSION)));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -182,7 +182,7 @@ namespace GalvaRio.ContentManager
             {
                 return true;
             }
-            if (PortalSecurity.IsInRoles(category.CategoryPermissions.ToString("CATEGORYEDITPERMISSIONS")) && PortalSecurity.IsInRoles(category.CategoryPermissions.ToString("EDITCATEGORY")) && PortalSecurity.IsInRoles(category.CategoryPermissions.ToString("EDITCATEGORYITEM")))
+            if (PortalSecurity.IsInRoles(category.CategoryPermissions.ToString(EDIT_CATEGORY_PERMISSION)) && PortalSecurity.IsInRoles(category.CategoryPermissions.ToString("EDITCATEGORY")) && PortalSecurity.IsInRoles(category.CategoryPermissions.ToString("EDITCATEGORYITEM")))
             {
                 return true;
             }
