@@ -1,7 +1,15 @@
 using System;
 using System.Linq;
+using System.Collections;
+using System.Collections.Generic;
+using CategoryData;
+using ContentRendering;
+using ContentServices;
+using ContentTagHelpers;
 using CustomFields;
 using GalvaRio.ContentManager.Components.Business;
+using GalvaRio.ContentManager.Search;
+using GalvaRio.ContentManager.TypeImages;
 using GalvaRio.LicenceManager.Components.LicEntities;
 using Xunit;
 
@@ -249,6 +257,364 @@ namespace GalvaRio.ContentManager.Tests
             Assert.Equal("Bonjour", french[13].FieldValue);
             Assert.Equal("Colour", french[14].FieldValue);
             Assert.Equal("Hello", CustomFieldController.GetCustomLocalizedFieldsByArchiveId(arcId, 0, "en-US", "en-US")[13].FieldValue);
+        }
+
+        static int NewType(string name)
+        {
+            return ContentTypeController.AddContentType(new ContentTypeInfo { TypeName = name, PortalID = 0, CultureCode = "en-US", ParentId = -1, TypePath = "/" + name + "/", IsVisible = true });
+        }
+
+        static CategoryInfo NewCategory(string name, int typeId, int parentId)
+        {
+            var category = new CategoryInfo { CategoryName = name, PortalID = 0, ContentTypeId = typeId, ParentId = parentId, IsVisible = true, CultureCode = "en-US", CategoryPath = "/" + name };
+            new CategoryController().CreateCategory(category);
+            return category;
+        }
+
+        static ArchiveInfo NewArticle(int categoryId, int typeId, string title, bool published, string property = "", int clicks = 0)
+        {
+            var archive = new ArchiveInfo
+            {
+                PortalID = 0, CategoryId = categoryId, ContentTypeId = typeId, Title = title, ShortTitle = title, ArcContent = "<p>" + title + " text</p>",
+                IsPublished = published, CultureCode = "en-US", DefaultCultureCode = "en-US", StartDate = new DateTime(2020, 1, 1), EndDate = new DateTime(9999, 12, 31),
+                PubDate = new DateTime(2026, 1, 1), PublishedDate = new DateTime(2026, 1, 1), Property = property, Click = clicks
+            };
+            new ArchiveController().UpdateArchive(archive, 5, false);
+            return archive;
+        }
+
+        [Fact]
+        public void ContentTypesAreAddedFoundByIdAndNameChangedAndDeleted()
+        {
+            Site.Run(typeof(DataTests), nameof(ContentTypes));
+        }
+
+        static void ContentTypes()
+        {
+            InSite.Context();
+            string name = "Type" + Ids.Next(1000, 900000);
+            int typeId = NewType(name);
+            var type = ContentTypeController.GetContentType(typeId, 0, "en-US", true);
+            Assert.Equal(name, type.TypeName);
+            Assert.Equal("/" + name + "/", type.TypePath);
+            Assert.Equal(typeId, ContentTypeController.GetContentTypeByName(name, 0, "en-US").TypeId);
+            type.TypeDescription = "Stories and news";
+            type.DetailTemplate = "Detail.html";
+            ContentTypeController.UpdateContentType(type, false);
+            type = ContentTypeController.GetContentType(typeId, 0, "en-US", true);
+            Assert.Equal("Stories and news", type.TypeDescription);
+            Assert.Equal("Detail.html", type.DetailTemplate);
+            Assert.Contains(ContentTypeController.GetContentTypeCollection(0, "en-US"), t => t.TypeId == typeId);
+            ContentTypeController.DeleteContentType(type, DotNetNuke.Entities.Portals.PortalSettings.Current, 1);
+            Assert.Null(ContentTypeController.GetContentType(typeId, 0, "en-US", true));
+        }
+
+        [Fact]
+        public void FieldDefinitionsOfAContentTypeAreAddedChangedAndDeleted()
+        {
+            Site.Run(typeof(DataTests), nameof(FieldDefinitions));
+        }
+
+        static void FieldDefinitions()
+        {
+            InSite.Context();
+            int typeId = NewType("Fields" + Ids.Next(1000, 900000));
+            var fields = new ContentTypeFieldDefController();
+            int fieldId = fields.AddTypeField(typeId, 0, "Price", "0", "The price", "en-US", "en-US", "T2H1", true, false, true, true, true, "^[0-9]+$", "[Price]", "Price", "TextBox", "", 0);
+            fields.RemoveTypeFieldCache(0);
+            var field = fields.GetTypeFieldsByType(typeId, 0, "en-US").Single();
+            Assert.Equal(fieldId, field.FieldDefinitionID);
+            Assert.Equal("Price", field.DisplayName);
+            Assert.Equal("T2H1", field.ColumnName);
+            Assert.True(field.IsSortable);
+            field.DisplayName = "Unit price";
+            fields.UpdateTypeField(field);
+            fields.RemoveTypeFieldCache(0);
+            Assert.Equal("Unit price", fields.GetTypeFieldsByFieldDefinitionId(fieldId, 0, "en-US").DisplayName);
+            fields.DeleteTypeField(fieldId, 0);
+            Assert.Empty(fields.GetTypeFieldsByType(typeId, 0, "en-US"));
+        }
+
+        [Fact]
+        public void CategoriesAreCreatedWithTheirPathsOrderedAndDeleted()
+        {
+            Site.Run(typeof(DataTests), nameof(Categories));
+        }
+
+        static void Categories()
+        {
+            InSite.Context();
+            var controller = new CategoryController();
+            int typeId = NewType("Cats" + Ids.Next(1000, 900000));
+            var parent = NewCategory("Parent" + Ids.Next(1000, 900000), typeId, -1);
+            var first = NewCategory("First", typeId, parent.CategoryID);
+            var second = NewCategory("Second", typeId, parent.CategoryID);
+            var read = controller.GetCategory(first.CategoryID, 0, true, "en-US");
+            Assert.Equal("First", read.CategoryName);
+            Assert.Equal(parent.CategoryID, read.ParentId);
+            Assert.Equal("/" + parent.CategoryID + "/" + first.CategoryID + "/", read.CateIDPath);
+            Assert.Equal(2, controller.GetCategory(parent.CategoryID, 0, true, "en-US").ChildCategoryCount);
+
+            first.CategoryOrder = 1;
+            second.CategoryOrder = 2;
+            controller.UpdateCategory(first, false, false);
+            controller.UpdateCategory(second, false, false);
+            Assert.Equal(new[] { first.CategoryID, second.CategoryID }, CategoryController.GetCategoriesByParent(parent.CategoryID, 0).Select(c => c.CategoryID));
+            controller.MoveCategory(controller.GetCategory(second.CategoryID, 0, true, "en-US"), CategoryMoveOperation.Up);
+            Assert.Equal(new[] { second.CategoryID, first.CategoryID }, CategoryController.GetCategoriesByParent(parent.CategoryID, 0).Select(c => c.CategoryID));
+
+            second.CategoryName = "Renamed";
+            second.SyndicationEmail = "news@example.com";
+            controller.UpdateCategory(second, false, false);
+            read = controller.GetCategory(second.CategoryID, 0, true, "en-US");
+            Assert.Equal("Renamed", read.CategoryName);
+            Assert.Equal("news@example.com", read.SyndicationEmail);
+            controller.DeleteCategory(second.CategoryID, 0);
+            Assert.Null(controller.GetCategory(second.CategoryID, 0, true, "en-US"));
+        }
+
+        [Fact]
+        public void CategoryPermissionsAreSavedWithTheCategoryAndReadBack()
+        {
+            Site.Run(typeof(DataTests), nameof(CategoryPermissions));
+        }
+
+        static void CategoryPermissions()
+        {
+            InSite.Context();
+            var category = new CategoryInfo { CategoryName = "Secret" + Ids.Next(1000, 900000), PortalID = 0, ContentTypeId = -1, ParentId = -1, IsVisible = true, CultureCode = "en-US" };
+            category.CategoryPermissions.Add(new CategoryPermissionInfo { PermissionID = 101, PermissionKey = "VIEWCATEGORY", RoleID = 1, AllowAccess = true, UserID = -1 });
+            category.CategoryPermissions.Add(new CategoryPermissionInfo { PermissionID = 104, PermissionKey = "EDITCATEGORY", RoleID = -1, AllowAccess = true, UserID = 3 });
+            int categoryId = new CategoryController().CreateCategory(category);
+            var permissions = CategoryPermissionProvider.Instance().GetCategoryPermissions(categoryId, 0);
+            Assert.Equal(2, permissions.Count);
+            var view = permissions.Cast<CategoryPermissionInfo>().Single(p => p.PermissionKey == "VIEWCATEGORY");
+            Assert.Equal(1, view.RoleID);
+            Assert.Equal(categoryId, view.CategoryID);
+            Assert.Equal(3, permissions.Cast<CategoryPermissionInfo>().Single(p => p.PermissionKey == "EDITCATEGORY").UserID);
+            Assert.Equal(9, DotNetNuke.Common.Utilities.CBO.FillCollection(CategoryPermissionProvider.Instance().GetPermissionsByCategory(), typeof(DotNetNuke.Security.Permissions.PermissionInfo)).Count);
+        }
+
+        [Fact]
+        public void ArticlesKeepTheirVersionsAndReadersSeeTheNewestPublishedOne()
+        {
+            Site.Run(typeof(DataTests), nameof(ArticleVersions));
+        }
+
+        static void ArticleVersions()
+        {
+            InSite.Context();
+            var controller = new ArchiveController();
+            int typeId = NewType("Arts" + Ids.Next(1000, 900000));
+            var category = NewCategory("Articles" + Ids.Next(1000, 900000), typeId, -1);
+            var article = NewArticle(category.CategoryID, typeId, "First words", true);
+            Assert.True(article.ArcId > 0);
+            Assert.True(article.ItemId > 0);
+
+            // a new draft version: readers still get the published one, editors the draft
+            var draft = controller.GetArchive(0, article.ArcId, true, "en-US", true);
+            Assert.Equal(category.CategoryName, draft.CategoryName);
+            draft.Title = "Second words";
+            draft.IsPublished = false;
+            draft.HeadingTextGroup2Item1 = "shared field";
+            draft.LabelTextGroup2Item1 = "language field";
+            controller.UpdateArchive(draft, 2, true);
+            Assert.Equal(article.ArcId, draft.ArcId);
+            Assert.Equal("First words", controller.GetArchive(0, article.ArcId, false, "en-US", true).Title);
+            var newest = controller.GetArchive(0, article.ArcId, true, "en-US", true);
+            Assert.Equal("Second words", newest.Title);
+            Assert.Equal("shared field", newest.HeadingTextGroup2Item1);
+            Assert.Equal("language field", newest.LabelTextGroup2Item1);
+            Assert.Equal(2, controller.GetArchives(0, article.ArcId, "en-US").Count);
+
+            // a third version with two kept drops the oldest
+            newest.Title = "Third words";
+            newest.IsPublished = true;
+            controller.UpdateArchive(newest, 2, true);
+            var versions = controller.GetArchives(0, article.ArcId, "en-US");
+            Assert.Equal(new[] { "Third words", "Second words" }, versions.Select(v => v.Title));
+            Assert.Equal("Third words", controller.GetArchive(0, article.ArcId, false, "en-US", true).Title);
+
+            // the version in place, the click counter, then the recycle bin and the end
+            var current = controller.GetArchiveCategoryInfo(versions[0].ItemId);
+            current.Summary = "in short";
+            controller.UpdateArchive(current, 2, false);
+            Assert.Equal("in short", controller.GetArchive(0, article.ArcId, false, "en-US", true).Summary);
+            controller.UpdateClicks(article.ArcId);
+            Assert.Equal(1, controller.GetArchive(0, article.ArcId, false, "en-US", true).Click);
+            Assert.Single(CategoryController.GetList(0, category.CategoryID, -1, 1, 10, false, false, false, "en-US"));
+            controller.RecycleArchive(controller.GetArchive(0, article.ArcId, true, "en-US", true));
+            Assert.Empty(CategoryController.GetList(0, category.CategoryID, -1, 1, 10, false, false, true, "en-US"));
+            Assert.Single(CategoryController.GetList(0, category.CategoryID, -1, 1, 10, true, false, true, "en-US"));
+            controller.RemoveArchive(controller.GetArchive(0, article.ArcId, true, "en-US", true));
+            Assert.Null(controller.GetArchive(0, article.ArcId, true, "en-US", true));
+        }
+
+        [Fact]
+        public void ArticlesCarrySecondaryCategoriesRelationsAndImages()
+        {
+            Site.Run(typeof(DataTests), nameof(ArticleRelations));
+        }
+
+        static void ArticleRelations()
+        {
+            InSite.Context();
+            var controller = new ArchiveController();
+            int typeId = NewType("Rels" + Ids.Next(1000, 900000));
+            var home = NewCategory("Home" + Ids.Next(1000, 900000), typeId, -1);
+            var other = NewCategory("Other" + Ids.Next(1000, 900000), typeId, -1);
+            var one = NewArticle(home.CategoryID, typeId, "One", true);
+            var two = NewArticle(home.CategoryID, typeId, "Two", true);
+            var three = NewArticle(home.CategoryID, typeId, "Three", true);
+
+            controller.UpdateArchiveCategories(one.ArcId, other.CategoryID + ",");
+            Assert.Equal(other.CategoryName, controller.GetViceCategories(one.ArcId, "en-US")[other.CategoryID].CategoryName);
+            // an article shows in the lists of its secondary categories too
+            Assert.Equal(new[] { "One" }, CategoryController.GetList(0, other.CategoryID, -1, 1, 10, false, false, false, "en-US").Select(a => a.Title));
+
+            controller.UpdateArchiveRelations(one.ArcId, two.ArcId + ",", 1);
+            controller.UpdateArchiveRelations(one.ArcId, three.ArcId + ",", 2);
+            Assert.Equal(new[] { "Two", "Three" }, controller.GetRelatedArchives(one.ArcId, false, "en-US").Select(r => r.Title));
+            // a two-way relation shows from the other side, a one-way one does not
+            var fromThree = controller.GetRelatedArchives(three.ArcId, false, "en-US").Single();
+            Assert.Equal(one.ArcId, fromThree.ArchiveId);
+            Assert.Equal("One", fromThree.Title);
+            Assert.Empty(controller.GetRelatedArchives(two.ArcId, false, "en-US"));
+
+            controller.AddArchiveImage(0, one.ArcId, "photo.jpg", "/Portals/0/photo.jpg");
+            var images = controller.GetArchiveImages(0, one.ArcId);
+            Assert.Single(images);
+        }
+
+        [Fact]
+        public void ArticleListsFilterAndSortAsTheSearchAndSortPanelsAskAndCountAlike()
+        {
+            Site.Run(typeof(DataTests), nameof(FilteredLists));
+        }
+
+        static void FilteredLists()
+        {
+            InSite.Context();
+            int typeId = NewType("Search" + Ids.Next(1000, 900000));
+            var category = NewCategory("Zoo" + Ids.Next(1000, 900000), typeId, -1);
+            NewArticle(category.CategoryID, typeId, "Alpha zebra", true, "F,P", 7);
+            NewArticle(category.CategoryID, typeId, "Beta zebra", true, "P", 2);
+            NewArticle(category.CategoryID, typeId, "Gamma lion", true, "F", 9);
+            var parameters = new Hashtable();
+            // the advanced search form's condition and the sort panel's order
+            string filter = CategoryAccess.BuildFilterClause(ref parameters, 0, typeId, " @[TypeID]=" + typeId + " @[Keyword]=zebra");
+            string order = CategoryAccess.NormalizeCategoryPaths("title=desc");
+            var module = new ContentManagerModuleBase();
+            var page = module.FindArchives(0, category.CategoryID, 1, 10, order, filter, false, false, true, -1, "en-US").Cast<ArchiveInfo>();
+            Assert.Equal(new[] { "Beta zebra", "Alpha zebra" }, page.Select(a => a.Title));
+            Assert.Equal(2, CategoryController.GetArchiveCount(0, category.CategoryID, filter, false, false, true, -1));
+            Assert.Equal(new[] { "Alpha zebra" }, module.FindArchives(0, category.CategoryID, 2, 1, order, filter, false, false, true, -1, "en-US").Cast<ArchiveInfo>().Select(a => a.Title));
+            Assert.Equal("zebra", parameters["Keyword"]);
+
+            filter = CategoryAccess.BuildFilterClause(ref parameters, 0, typeId, " @[Property]=F| @[Click]=8");
+            Assert.Equal(new[] { "Gamma lion" }, module.FindArchives(0, category.CategoryID, 1, 10, CategoryAccess.NormalizeCategoryPaths("views_count=asc&title=asc"), filter, false, false, true, -1, "en-US").Cast<ArchiveInfo>().Select(a => a.Title));
+            Assert.Equal(3, CategoryController.GetArchiveCount(0, category.CategoryID, "", false, false, true, -1));
+        }
+
+        [Fact]
+        public void KeywordAndPhraseSearchesFindPublishedArticlesAndCountAlike()
+        {
+            Site.Run(typeof(DataTests), nameof(Searches));
+        }
+
+        static void Searches()
+        {
+            InSite.Context();
+            int typeId = NewType("Find" + Ids.Next(1000, 900000));
+            var category = NewCategory("Finds" + Ids.Next(1000, 900000), typeId, -1);
+            string word = "w" + Ids.Next(100000, 900000);
+            NewArticle(category.CategoryID, typeId, "Red " + word + " apple", true);
+            NewArticle(category.CategoryID, typeId, "Green " + word + " pear", true);
+            NewArticle(category.CategoryID, typeId, "Red " + word + " draft", false);
+            var searcher = new ArchiveSearcher();
+            Assert.Equal(2, searcher.SearchByKeywordInPortal(0, word + " nothing", 10, 1, "en-US", false).Count);
+            Assert.Equal(2, searcher.CountByKeywordInPortal(0, word + " nothing", "en-US", false));
+            Assert.Equal(0, searcher.CountByPhraseInPortal(0, word + " nothing", "en-US", false));
+            Assert.Equal(new[] { "Red " + word + " apple" }, searcher.SearchByPhraseByType2(0, category.CategoryID, "red " + word, 10, 1, "en-US", false).Cast<ArchiveInfo>().Select(a => a.Title));
+            Assert.Equal(2, searcher.CountByPhraseByType(0, category.CategoryID, "Red " + word, "en-US", true));
+        }
+
+        [Fact]
+        public void TagsOfAnArticleAreKeptInStepWithItsTagListAndCounted()
+        {
+            Site.Run(typeof(DataTests), nameof(Tags));
+        }
+
+        static void Tags()
+        {
+            InSite.Context();
+            int typeId = NewType("Tags" + Ids.Next(1000, 900000));
+            var category = NewCategory("Tagged" + Ids.Next(1000, 900000), typeId, -1);
+            var one = NewArticle(category.CategoryID, typeId, "Tagged one", true);
+            var two = NewArticle(category.CategoryID, typeId, "Tagged two", true);
+            string tag = "T" + Ids.Next(100000, 900000);
+            TagQueries.UpdateArchiveTags(one.ArcId, tag + ", Common Tag", "en-US");
+            TagQueries.UpdateArchiveTags(two.ArcId, tag, "en-US");
+            Assert.Equal(new[] { "Common Tag", tag }, TagQueries.ListArchiveTags(one.ArcId, "en-US").Cast<TagInfo>().Select(t => t.Tag).OrderBy(t => t));
+            Assert.Equal(tag + ", Common Tag", string.Join(", ", TagQueries.JoinArchiveTagNames(one.ArcId, "en-US").Split(new[] { ", " }, StringSplitOptions.None).OrderByDescending(t => t == tag)));
+            var counted = TagQueries.ComputeTagWeights(0, "en-US").Cast<TagInfo>().Single(t => t.Tag == tag);
+            Assert.Equal(2, counted.Cnt);
+            Assert.Equal(tag, TagQueries.GetTag2(counted.TagId, "en-US").Tag);
+            Assert.Equal(new[] { "Tagged one", "Tagged two" }, CategoryController.GetArchivesByTag(0, counted.TagId, false, 1, 10).Select(a => a.Title).OrderBy(t => t));
+            // a tag taken off the list leaves the article
+            TagQueries.UpdateArchiveTags(one.ArcId, "Common Tag", "en-US");
+            Assert.Equal(new[] { "Common Tag" }, TagQueries.ListArchiveTags(one.ArcId, "en-US").Cast<TagInfo>().Select(t => t.Tag));
+        }
+
+        [Fact]
+        public void GalleryImagesOfAnArticleAreAddedChangedAndDeleted()
+        {
+            Site.Run(typeof(DataTests), nameof(GalleryImages));
+        }
+
+        static void GalleryImages()
+        {
+            InSite.Context();
+            int arcId = Ids.Next(1000, 900000);
+            var image = new TypeImageInfo { PortalID = 0, ArchiveID = arcId, FileName = "one.jpg", Thumnail = "one_t.jpg", OrderIndex = 2, Title = "One", Caption = "first", CultureCode = "en-US", DefaultCultureCode = "en-US", IntSetting1 = 5, LocalizedText2H1 = "local" };
+            int one = TypeImageService.AddTypeImage(image);
+            int two = TypeImageService.AddTypeImage(new TypeImageInfo { PortalID = 0, ArchiveID = arcId, FileName = "two.jpg", OrderIndex = 1, Title = "Two", CultureCode = "en-US", DefaultCultureCode = "en-US", IsDefaultImage = true });
+            var images = TypeImageService.GetTypeImagesByArchiveId(arcId, 0, "en-US");
+            Assert.Equal(new[] { two, one }, images.Select(i => i.ImageID));
+            var first = images[1];
+            Assert.Equal("first", first.Caption);
+            Assert.Equal(5, first.IntSetting1);
+            Assert.Equal("local", first.LocalizedText2H1);
+            first.Title = "One again";
+            first.FileName = "one-b.jpg";
+            TypeImageService.UpdateTypeImage(first);
+            var changed = TypeImageService.GetTypeImagesByArchiveId(arcId, 0, "en-US").Single(i => i.ImageID == one);
+            Assert.Equal("One again", changed.Title);
+            Assert.Equal("one-b.jpg", changed.FileName);
+            TypeImageService.DeleteTypeImageByImageId(0, two);
+            Assert.Single(TypeImageService.GetTypeImagesByArchiveId(arcId, 0, "en-US"));
+            TypeImageService.DeleteTypeImagesByArchiveId(0, arcId);
+            Assert.Empty(TypeImageService.GetTypeImagesByArchiveId(arcId, 0, "en-US"));
+        }
+
+        [Fact]
+        public void ModuleSettingsAreSavedPerPortalAndTabAndReadBack()
+        {
+            Site.Run(typeof(DataTests), nameof(ModuleSettingsStore));
+        }
+
+        static void ModuleSettingsStore()
+        {
+            InSite.Context();
+            int tabId = Ids.Next(1000, 900000);
+            var settings = new ModuleSettings.SettingsCache(0, tabId);
+            settings.SetPageSize(17);
+            settings.SetMaxLength(480);
+            settings.UpdateSettings();
+            var read = new ModuleSettings.SettingsCache(0, tabId);
+            Assert.Equal(17, read.GetPageSize());
+            Assert.Equal(480, read.GetMaxLength());
+            Assert.NotEqual(17, new ModuleSettings.SettingsCache(0, tabId + 1).GetPageSize());
         }
 
         [Fact]

@@ -127,17 +127,17 @@ namespace GalvaRio.ContentManager.Controls
             StringBuilder sb = new StringBuilder();
             if (ddlSortOne.SelectedValue.Length > 0)
             {
-                sb.Append(ddlSortOne.SelectedValue + "." + ddlMethodOne.SelectedValue + "&");
+                sb.Append(ddlSortOne.SelectedValue + "=" + ddlMethodOne.SelectedValue + "&");
             }
             if ((ddlSortTwo.SelectedValue.Length > 0) && (ddlSortTwo.SelectedValue != ddlSortOne.SelectedValue))
             {
-                sb.Append(ddlSortTwo.SelectedValue + "." + ddlMethodTwo.SelectedValue + "&");
+                sb.Append(ddlSortTwo.SelectedValue + "=" + ddlMethodTwo.SelectedValue + "&");
             }
             if ((ddlSortThree.SelectedValue.Length > 0) && (ddlSortThree.SelectedValue != ddlSortTwo.SelectedValue))
             {
                 if(ddlSortThree.SelectedValue != ddlSortOne.SelectedValue)
                 {
-                    sb.Append(ddlSortThree.SelectedValue + "." + ddlMethodThree.SelectedValue + "&");
+                    sb.Append(ddlSortThree.SelectedValue + "=" + ddlMethodThree.SelectedValue + "&");
                 }
             }
             SortString = sb.ToString().Trim().Trim(new char[] { '&' });

@@ -52,6 +52,7 @@ internal partial class CategoryAccess
         var Query = new StringBuilder();
 
         QueryString = HttpUtility.UrlDecode(QueryString);
+        QueryString = QueryString.Replace(" @[", "&").Replace("]=", "=");
 
         // Get fields definition of this content type
         var fD = new ContentTypeFieldDefController();
@@ -80,14 +81,14 @@ internal partial class CategoryAccess
             if (LookupTables.LookupTable04 == null)
             {
                 var Operators = new Dictionary<string, int>(8);
-                Operators.Add(StringDecoder.rGmboZA89FE("", 1182552188), 0);
-                Operators.Add(StringDecoder.rGmboZA89FE("", 1144700707), 1);
-                Operators.Add(StringDecoder.rGmboZA89FE("", 729955400), 2);
-                Operators.Add(StringDecoder.rGmboZA89FE("", 1275638611), 3);
-                Operators.Add(StringDecoder.rGmboZA89FE("", 1054365027), 4);
-                Operators.Add(StringDecoder.rGmboZA89FE("", 41951028), 5);
-                Operators.Add(StringDecoder.rGmboZA89FE("", 72311550), 6);
-                Operators.Add(StringDecoder.rGmboZA89FE("", 2046540777), 7);
+                Operators.Add("TypeID", 0);
+                Operators.Add("Keyword", 1);
+                Operators.Add("CreatedDateStart", 2);
+                Operators.Add("CreatedDateEnd", 3);
+                Operators.Add("PublishedDateStart", 4);
+                Operators.Add("PublishedDateEnd", 5);
+                Operators.Add("Click", 6);
+                Operators.Add("Property", 7);
                 LookupTables.LookupTable04 = Operators;
             }
 
@@ -105,70 +106,70 @@ internal partial class CategoryAccess
                 case 0:
                     if (int.TryParse(TempExpr[1], out QPos))
                     {
-                        Query.Append(StringDecoder.rGmboZA89FE("", 2101242602) + TempExpr[1]);
-                        Params[StringDecoder.rGmboZA89FE("", 257808817)] = TempExpr[1];
+                        Query.Append(" AND ContentTypeId=" + TempExpr[1]);
+                        Params["TypeID"] = TempExpr[1];
                     }
                     break;
                 case 1:
                     if (TempExpr[1] != "")
                     {
-                        Query.Append(StringDecoder.rGmboZA89FE("", 364945301) + Sec.InputFilter(TempExpr[1], Filter) + StringDecoder.rGmboZA89FE("", 735450090));
-                        Params[StringDecoder.rGmboZA89FE("", 1424901790)] = Sec.InputFilter(TempExpr[1], Filter);
+                        Query.Append(" AND CONCAT_WS(' ', title, shorttitle, keywords, summary, content) LIKE '%" + Sec.InputFilter(TempExpr[1], Filter) + "%'");
+                        Params["Keyword"] = Sec.InputFilter(TempExpr[1], Filter);
                     }
                     break;
                 case 2:
                     if (DateTime.TryParse(TempExpr[1], out TempDate))
                     {
-                        Query.Append(StringDecoder.rGmboZA89FE("", 440961980) + TempExpr[1] + StringDecoder.rGmboZA89FE("", 2052529434));
+                        Query.Append(" AND addtime >= '" + TempDate.ToString("yyyy-MM-dd HH:mm:ss") + "'");
                     }
                     break;
                 case 3:
                     if (DateTime.TryParse(TempExpr[1], out TempDate))
                     {
-                        Query.Append(StringDecoder.rGmboZA89FE("", 1817547498) + TempExpr[1] + StringDecoder.rGmboZA89FE("", 460911229));
+                        Query.Append(" AND addtime <= '" + TempDate.ToString("yyyy-MM-dd HH:mm:ss") + "'");
                     }
                     break;
                 case 4:
                     if (DateTime.TryParse(TempExpr[1], out TempDate))
                     {
-                        Query.Append(StringDecoder.rGmboZA89FE("", 380784609) + TempExpr[1] + StringDecoder.rGmboZA89FE("", 241394554));
+                        Query.Append(" AND publishdate >= '" + TempDate.ToString("yyyy-MM-dd HH:mm:ss") + "'");
                     }
                     break;
                 case 5:
                     if (DateTime.TryParse(TempExpr[1], out TempDate))
                     {
-                        Query.Append(StringDecoder.rGmboZA89FE("", 872101055) + TempExpr[1] + StringDecoder.rGmboZA89FE("", 582682769));
+                        Query.Append(" AND publishdate <= '" + TempDate.ToString("yyyy-MM-dd HH:mm:ss") + "'");
                     }
                     break;
                 case 6:
                     if (int.TryParse(TempExpr[1], out QPos))
                     {
-                        Query.Append(StringDecoder.rGmboZA89FE("", 1185708903) + TempExpr[1]);
+                        Query.Append(" AND click >= " + TempExpr[1]);
                     }
                     break;
                 case 7:
-                    Params[StringDecoder.rGmboZA89FE("", 516176062)] = TempExpr[1];
+                    Params["Property"] = TempExpr[1];
 
-                    var Values = TempExpr[1].Split(',');
+                    var Values = TempExpr[1].Split(new[] { ',', '|' }, StringSplitOptions.RemoveEmptyEntries);
                     if (Values.Length > 0)
                     {
-                        var Pairs = new StringBuilder(StringDecoder.rGmboZA89FE("", 910031093));
+                        var Pairs = new StringBuilder(" AND (");
 
                         for (var i = 0; i < Values.Length; i++)
                         {
                             // Only allowed values are taken
-                            if (StringDecoder.rGmboZA89FE("", 606220794).IndexOf(Values[i]) == -1)
+                            if ("MDPRF".IndexOf(Values[i]) == -1)
                             {
                                 continue;
                             }
 
                             if (i != Values.Length - 1)
                             {
-                                Pairs.Append(StringDecoder.rGmboZA89FE("", 1809306647) + Values[i] + StringDecoder.rGmboZA89FE("", 1339452785));
+                                Pairs.Append("Property LIKE '%" + Values[i] + "%' OR ");
                             }
                             else
                             {
-                                Pairs.Append(StringDecoder.rGmboZA89FE("", 1881662083) + Values[i] + StringDecoder.rGmboZA89FE("", 1857443911));
+                                Pairs.Append("Property LIKE '%" + Values[i] + "%')");
                             }
                         }
 
@@ -292,7 +293,7 @@ internal partial class CategoryAccess
         }
 
         WhereExpr = Query.ToString().Trim();
-        if (WhereExpr.StartsWith(StringDecoder.rGmboZA89FE("", 202531928)))
+        if (WhereExpr.StartsWith("AND"))
         {
             WhereExpr = WhereExpr.Substring(3).Trim();
         }

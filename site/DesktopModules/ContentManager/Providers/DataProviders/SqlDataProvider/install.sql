@@ -808,7 +808,7 @@ SELECT a.ArcId, i.Version, NULL AS WorkflowID, NULL AS WorkflowName, i.StateID, 
        a.PermissionControl, NULL AS Notify, i.IsPublished AS IsActive, NULL AS DisplayName,
        a.PortalID, i.CultureCode, a.DefaultCultureCode, a.CategoryId, cl.CategoryName, cl.Title AS CategoryTitle,
        a.Property, a.ArcOrder, i.ItemId, i.title, i.shorttitle, i.SEOTitle, i.author, i.source, a.money,
-       a.pubdate, a.starttime, a.stoptime, i.keywords, i.description, a.flag, a.click, a.ispost, a.publishdate,
+       a.pubdate, a.starttime, a.stoptime, i.keywords, i.description, a.flag, a.click, i.IsPublished AS ispost, a.publishdate,
        a.litpic, a.lastpost, a.addtime, a.adduserid, NULL AS addusername, i.uptime, i.upuserid,
        i.summary, i.content, a.allowcomment, a.permalink, a.copyright, a.displaycopyright, a.commentcount,
        c.SyndicationEmail, a.downloadimage, a.isdeleted, c.IsDeleted AS CateIsDeleted,
@@ -2502,6 +2502,7 @@ BEGIN
     allowcomment = IFNULL(p_AllowComments, 0), permalink = p_PermaLink, downloadimage = IFNULL(p_DownloadImage, 0), copyright = p_Copyright,
     displaycopyright = IFNULL(p_DisplayCopyright, 0), commentcount = IFNULL(p_CommentCount, 0)
   WHERE ArcId = p_ArcId AND PortalID = p_PortalId;
+  UPDATE FY_CMS_ArchiveItem SET IsPublished = IFNULL(p_IsPublished, 0) WHERE ItemId = FY_CMS_ArchiveItemOf(p_ArcId, p_CultureCode, 1);
   SELECT p_ArcId;
 END //
 
