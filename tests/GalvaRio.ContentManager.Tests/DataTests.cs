@@ -8,6 +8,7 @@ using ContentServices;
 using ContentTagHelpers;
 using CustomFields;
 using GalvaRio.ContentManager.Components.Business;
+using GalvaRio.ContentManager.Components.Security;
 using GalvaRio.ContentManager.Search;
 using GalvaRio.ContentManager.TypeImages;
 using GalvaRio.LicenceManager.Components.LicEntities;
@@ -615,6 +616,71 @@ namespace GalvaRio.ContentManager.Tests
             Assert.Equal(17, read.GetPageSize());
             Assert.Equal(480, read.GetMaxLength());
             Assert.NotEqual(17, new ModuleSettings.SettingsCache(0, tabId + 1).GetPageSize());
+        }
+
+        [Fact]
+        public void ArticleAndContentTypePermissionsAreSavedAndReadBack()
+        {
+            Site.Run(typeof(DataTests), nameof(ArticleAndTypePermissions));
+        }
+
+        static void ArticleAndTypePermissions()
+        {
+            InSite.Context();
+            var type = new ContentTypeInfo { TypeName = "Guarded" + Ids.Next(1000, 900000), PortalID = 0, CultureCode = "en-US", ParentId = -1, IsVisible = true };
+            type.ContentTypePermissions.Add(new ContentTypePermissionInfo { PermissionID = 301, PermissionKey = "VIEWTYPE", RoleID = 1, AllowAccess = true, UserID = -1 });
+            int typeId = ContentTypeController.AddContentType(type);
+            var typePermission = ContentTypePermissionProvider.Instance().GetContentTypePermissions(typeId, 0).Cast<ContentTypePermissionInfo>().Single();
+            Assert.Equal(typeId, typePermission.TypeID);
+            Assert.Equal("VIEWTYPE", typePermission.PermissionKey);
+            Assert.Equal(1, typePermission.RoleID);
+
+            var category = NewCategory("Guarded" + Ids.Next(1000, 900000), typeId, -1);
+            var article = NewArticle(category.CategoryID, typeId, "Guarded article", true);
+            article.ArchivePermissions.Add(new ArchivePermissionInfo { PermissionID = 202, PermissionKey = "EDIT", RoleID = 0, AllowAccess = true, UserID = -1 });
+            article.ArchivePermissions.Add(new ArchivePermissionInfo { PermissionID = 201, PermissionKey = "VIEW", RoleID = -1, AllowAccess = false, UserID = 3 });
+            ArchivePermissionProvider.Instance().SaveArchivePermissions(article);
+            var saved = ArchivePermissionProvider.Instance().GetArchivePermissionCol(article.ArcId, 0).Cast<ArchivePermissionInfo>().ToList();
+            Assert.Equal(2, saved.Count);
+            Assert.Equal(0, saved.Single(p => p.PermissionKey == "EDIT").RoleID);
+            var denied = saved.Single(p => p.PermissionKey == "VIEW");
+            Assert.False(denied.AllowAccess);
+            Assert.Equal(3, denied.UserID);
+            Assert.All(saved, p => Assert.Equal(article.ArcId, p.ArcID));
+        }
+
+        [Fact]
+        public void SyncronizingTypesCategoriesAndArticlesGivesEachEnabledCultureItsCopy()
+        {
+            Site.Run(typeof(DataTests), nameof(SyncronizeContent));
+        }
+
+        static void SyncronizeContent()
+        {
+            InSite.Context();
+            int typeId = NewType("Synced" + Ids.Next(1000, 900000));
+            var category = NewCategory("Synced" + Ids.Next(1000, 900000), typeId, -1);
+            var article = NewArticle(category.CategoryID, typeId, "Synced article", true);
+            var controller = new ArchiveController();
+            Sql("INSERT INTO FY_CMS_PortalLanguage (PortalID, CultureCode) VALUES (0, 'de-DE')");
+            try
+            {
+                ContentTypeController.SyncronizeType(ContentTypeController.GetContentType(typeId, 0, "en-US", true), false);
+                CategoryController.SyncronizeCategory(new CategoryController().GetCategory(category.CategoryID, 0, true, "en-US"), false);
+                ArchiveController.SyncronizeArchive(controller.GetArchive(0, article.ArcId, true, "en-US", true), false);
+                Assert.Equal("de-DE", ContentTypeController.GetContentType(typeId, 0, "de-DE", true).CultureCode);
+                var germanCategory = new CategoryController().GetCategory(category.CategoryID, 0, true, "de-DE");
+                Assert.Equal("de-DE", germanCategory.CultureCode);
+                Assert.Equal(category.CategoryName, germanCategory.CategoryName);
+                var german = controller.GetArchive(0, article.ArcId, false, "de-DE", true);
+                Assert.Equal("de-DE", german.CultureCode);
+                Assert.Equal("Synced article", german.Title);
+                Assert.Equal("en-US", controller.GetArchive(0, article.ArcId, false, "en-US", true).CultureCode);
+            }
+            finally
+            {
+                Sql("DELETE FROM FY_CMS_PortalLanguage WHERE CultureCode = 'de-DE'");
+            }
         }
 
         [Fact]
