@@ -684,24 +684,43 @@ namespace GalvaRio.ContentManager.Tests
         }
 
         [Fact]
-        public void ArchiveLogOfAnItemListsItsEntries()
+        public void WorkflowLogAndWaitingUsersOfAnArticleVersionAreKept()
         {
-            Site.Run(typeof(DataTests), nameof(ArchiveLogs));
+            Site.Run(typeof(DataTests), nameof(WorkflowRecords));
         }
 
-        static void ArchiveLogs()
+        static void WorkflowRecords()
         {
             InSite.Context();
+            int typeId = NewType("Flow" + Ids.Next(1000, 900000));
+            var article = NewArticle(NewCategory("Flow" + Ids.Next(1000, 900000), typeId, -1).CategoryID, typeId, "Waiting article", false);
             var logs = new ArchiveLogs.ArchiveLogController();
-            int itemId = new Random().Next(100000, 900000);
             var entry = new ArchiveLogModels.ArchiveLogInfo();
-            entry.SetItemId(itemId);
-            entry.SetVersionNumber(2);
+            entry.SetItemId(article.ItemId);
+            entry.SetVersionNumber(article.StateID);
             entry.SetDescription("sent for approval");
             logs.AddArchiveLog2(entry);
             logs.AddArchiveLog2(entry);
-            Assert.Equal(2, logs.GetArchiveLogs(itemId).Count);
-            Assert.Empty(logs.GetArchiveLogs(itemId + 1));
+            Assert.Equal(2, logs.GetArchiveLogs(article.ItemId).Count);
+            Assert.Empty(logs.GetArchiveLogs(article.ItemId + 100000));
+
+            // users told about an item in its state stay listed until the item leaves that state
+            int userId = Ids.Next(1000, 900000);
+            var users = new ArchiveUsers.ArchiveUserManager();
+            Func<int, ArchiveUserModels.ArchiveUserInfo> waiting = itemId =>
+            {
+                var user = new ArchiveUserModels.ArchiveUserInfo();
+                user.SetUserId(itemId);
+                user.SetArchiveId(article.StateID);
+                user.SetAccessLevel(article.ArcId);
+                user.SetPermission(userId);
+                return user;
+            };
+            users.AddArchiveUser2(waiting(article.ItemId));
+            users.AddArchiveUser2(waiting(article.ItemId + 100000));
+            Assert.Equal(2, users.GetArchiveUsers(userId).Count);
+            users.DeleteArchiveUser();
+            Assert.Single(users.GetArchiveUsers(userId));
         }
     }
 }
