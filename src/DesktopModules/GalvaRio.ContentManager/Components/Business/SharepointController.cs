@@ -519,7 +519,7 @@ namespace GalvaRio.ContentManager.Components.Business
 			}
 		}
 
-		// 站点下的子站点: Text = 子站点地址, Value = 子站点ID|子站点相对地址
+		// 站点下的子站点: Text = 子站点地址, Value = 子站点ID| (子站点的分类没有文档库路径)
 		public List<System.Web.UI.WebControls.ListItem> GetTopSite(string siteURL, string SPUserName, string SPPassword, ref string spId)
 		{
 			List<System.Web.UI.WebControls.ListItem> subSites = new List<System.Web.UI.WebControls.ListItem>();
@@ -534,7 +534,7 @@ namespace GalvaRio.ContentManager.Components.Business
 				spId = web.Id.ToString();
 				foreach (Web subWeb in webs)
 				{
-					subSites.Add(new System.Web.UI.WebControls.ListItem(subWeb.Url, subWeb.Id + "|" + subWeb.ServerRelativeUrl));
+					subSites.Add(new System.Web.UI.WebControls.ListItem(subWeb.Url, subWeb.Id + "|"));
 				}
 			}
 			return subSites;
