@@ -127,7 +127,7 @@ namespace GalvaRio.ContentManager
 
 
 
-                outfile = ccdh.DownloadDocument(oCI.SharePointSubSite, oCI.CategoryName, objMyAssetType.Text, out sFileName, strUser, strPassword);
+                outfile = ccdh.DownloadDocument(oCI.SharePointSubSite, SharePointController.GetRootCategory(oCI).CategoryName, objMyAssetType.Text, out sFileName, strUser, strPassword);
 
                 Response.ContentType = "application/octet-stream";
                 Response.AddHeader("Content-Disposition", "attachment;filename=" + HttpUtility.UrlEncode(sFileName, Encoding.UTF8));
