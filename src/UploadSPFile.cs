@@ -87,10 +87,10 @@ namespace GalvaRio.ContentManager
             if (!IsPostBack)
             {
                 CategoryController _categoryController = new CategoryController();
-                _categoryController.GetCategory(i_ArticleId, PortalId, false, CultureCode);
+                CategoryInfo _currentInfo = _categoryController.GetCategory(i_ArticleId, PortalId, false, CultureCode);
 
                 List<CategoryInfo> _List = CategoryController.GetCategories(PortalId, "");
-                CategoryInfo _rootCategoryInfo = _List.Where(item => item.SharePointSubSite.Length > 0).Where(item => item.SharePointSubSite.EndsWith(item.ServerRelativeUrl)).FirstOrDefault();
+                CategoryInfo _rootCategoryInfo = _List.Where(item => item.SharePointSubSite.Length > 0).Where(item => item.SharePointSubSite.EndsWith(item.ServerRelativeUrl) && item.SharePointSubSite == _currentInfo.SharePointSubSite).FirstOrDefault();
 
                 ArrayList _arrayList = CategoryAccess.GetCategoryListItems(PortalId, UserId, _rootCategoryInfo.CateIDPath, true);
 

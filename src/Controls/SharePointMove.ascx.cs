@@ -115,7 +115,7 @@ namespace GalvaRio.ContentManager.Controls
                 // 目录列表;
                 categories = CategoryData.CategoryController.GetCategories(base.PortalId, string.Empty);
                 
-                    rootCategory = categories.Where(c => c.SharePointSubSite.Length > 0).Where(c => c.SharePointSubSite.EndsWith(c.ServerRelativeUrl)).FirstOrDefault();
+                    rootCategory = categories.Where(c => c.SharePointSubSite.Length > 0).Where(c => c.SharePointSubSite.EndsWith(c.ServerRelativeUrl) && c.SharePointSubSite == currentCate.SharePointSubSite).FirstOrDefault();
                 
 
                 // 根目录信息;

@@ -96,7 +96,7 @@ namespace GalvaRio.ContentManager.Tests
                 var name = Names(Html).FirstOrDefault(n => n == pair.Key || n.EndsWith("$" + pair.Key)) ?? pair.Key;
                 fields[name] = pair.Value;
             }
-            var button = Names(Html).FirstOrDefault(n => n == trigger || n.EndsWith("$" + trigger));
+            var button = Names(Html).Concat(PostBackTargets(Html)).FirstOrDefault(n => n == trigger || n.EndsWith("$" + trigger));
             if (button != null && Regex.IsMatch(Html, "type=\"submit\"[^>]*name=\"" + Regex.Escape(button) + "\"|name=\"" + Regex.Escape(button) + "\"[^>]*type=\"submit\""))
                 fields[button] = "x";
             else
@@ -112,6 +112,12 @@ namespace GalvaRio.ContentManager.Tests
         static IEnumerable<string> Names(string html)
         {
             return Regex.Matches(html, "name=\"([^\"]+)\"").Cast<Match>().Select(m => WebUtility.HtmlDecode(m.Groups[1].Value));
+        }
+
+        /// <summary>The controls that post back through __doPostBack (link buttons, auto-postback lists).</summary>
+        static IEnumerable<string> PostBackTargets(string html)
+        {
+            return Regex.Matches(WebUtility.HtmlDecode(html), "__doPostBack\\('([^']+)'").Cast<Match>().Select(m => m.Groups[1].Value);
         }
 
         static Dictionary<string, string> Fields(string html)

@@ -92,7 +92,7 @@ namespace GalvaRio.ContentManager.Controls
             // This get all categories and sub categories for a portal
             IList<CategoryInfo> categories = CategoryData.CategoryController.GetCategories(PortalId, "");
             // Select only sharepoint folder
-            CategoryInfo foundCategory = categories.Where(c => c.SharePointSubSite.Length > 0).Where(c => c.SharePointSubSite.EndsWith(c.ServerRelativeUrl)).FirstOrDefault();
+            CategoryInfo foundCategory = categories.Where(c => c.SharePointSubSite.Length > 0).Where(c => c.SharePointSubSite.EndsWith(c.ServerRelativeUrl) && c.SharePointSubSite == cat.SharePointSubSite).FirstOrDefault();
             
             SharePointSite = cat.SharePointSite;
             ServerRelativeUrl = cat.ServerRelativeUrl;

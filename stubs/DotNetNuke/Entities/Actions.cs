@@ -49,6 +49,11 @@ namespace DotNetNuke.UI.Modules
         readonly Entities.Modules.PortalModuleBase _control;
         public ModuleInstanceContext(Entities.Modules.PortalModuleBase control) { _control = control; }
 
+        public string EditUrl(string controlKey)
+        {
+            return _control.EditUrl(controlKey);
+        }
+
         public string EditUrl(string keyName, string keyValue, string controlKey, params string[] additionalParameters)
         {
             return _control.EditUrl(keyName, keyValue, controlKey, additionalParameters);

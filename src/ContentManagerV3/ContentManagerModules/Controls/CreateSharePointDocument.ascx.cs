@@ -102,7 +102,7 @@ namespace GalvaRio.ContentManager.Controls
                 CategoryController cc = new CategoryController();
                 var currentCate = cc.GetCategory(this._folderParentId, this.PortalId, false, CultureCode);
                 var lsCate = CategoryController.GetCategories(PortalId, "");
-                var mappedCate = lsCate.Where(item => item.SharePointSubSite.Length > 0 && item.SharePointSubSite.EndsWith(item.ServerRelativeUrl)).FirstOrDefault();
+                var mappedCate = lsCate.Where(item => item.SharePointSubSite.Length > 0 && item.SharePointSubSite.EndsWith(item.ServerRelativeUrl) && item.SharePointSubSite == currentCate.SharePointSubSite).FirstOrDefault();
 
                 SharePointSite = currentCate.SharePointSite;
                 ServerRelativeUrl = currentCate.ServerRelativeUrl;

@@ -1,0 +1,245 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Web;
+using System.Xml.Linq;
+using CategoryData;
+using GalvaRio.ContentManager.Components.Business;
+using Xunit;
+
+namespace GalvaRio.ContentManager.Tests
+{
+    /// <summary>The SharePoint library jobs (S1-S8, and the library parts of C1, C3, D4) through the host, on a
+    /// SharePoint web kept by the stand-in in site/App_Data/SharePoint (a library "Documents" with folders F1
+    /// and F2 and three files), with the categories the module keeps for the web, the library and its folders.</summary>
+    public class SharePointTests
+    {
+        const string Host = "sp.local";
+        static readonly string Store = Path.Combine(Site.Root, "App_Data", "SharePoint", Host);
+
+        /// <summary>The web and its categories: Ids = web, library, F1, F2 categories; ListId = the library's id.</summary>
+        [Serializable]
+        public class Library
+        {
+            public string Web, Url, ListId;
+            public int WebCat, LibCat, F1, F2;
+            public string Path(string relative) { return System.IO.Path.Combine(Store, Web, "Documents", relative.Replace('/', System.IO.Path.DirectorySeparatorChar)); }
+            public string Page(string control, string query) { return "/Default.aspx?tabid=1&mid=1&ctl=" + control + "&" + query; }
+        }
+
+        static Library Make(string web)
+        {
+            string dir = Path.Combine(Store, web);
+            if (Directory.Exists(dir)) Directory.Delete(dir, true);
+            Directory.CreateDirectory(Path.Combine(dir, "Documents", "Forms"));
+            Directory.CreateDirectory(Path.Combine(dir, "Documents", "F1"));
+            Directory.CreateDirectory(Path.Combine(dir, "Documents", "F2"));
+            File.WriteAllText(Path.Combine(dir, "Documents", "F1", "a.txt"), "alpha");
+            File.WriteAllText(Path.Combine(dir, "Documents", "F1", "b.docx"), "bravo");
+            File.WriteAllText(Path.Combine(dir, "Documents", "c.pdf"), "charlie");
+            File.WriteAllText(Path.Combine(dir, "Documents", "Forms", "Report.dotx"), "report template");
+            var library = new Library { Web = web, Url = "http://" + Host + "/" + web, ListId = Guid.NewGuid().ToString() };
+            new XElement("List", new XAttribute("Id", library.ListId), new XAttribute("Title", "Documents"), new XAttribute("NextId", 1),
+                new XElement("ContentType", new XAttribute("Name", "Report"), new XAttribute("DocumentTemplateUrl", "/" + web + "/Documents/Forms/Report.dotx"),
+                    new XAttribute("DisplayFormTemplateName", "FileForm")),
+                new XElement("ContentType", new XAttribute("Name", "Folder"), new XAttribute("DisplayFormTemplateName", "ListForm")))
+                .Save(Path.Combine(dir, "Documents", "Forms", "_list.xml"));
+            return (Library)Site.Run(typeof(SharePointTests), nameof(MakeCategories), library);
+        }
+
+        static Library MakeCategories(Library library)
+        {
+            InSite.Context();
+            var controller = new CategoryController();
+            Func<string, int, string, string, string, int> add = (name, parent, url, libraryPath, spId) => controller.CreateCategory(new CategoryInfo
+            {
+                PortalID = 0, CategoryName = name, ParentId = parent, SharePointSite = "http://" + Host, SharePointSubSite = library.Url,
+                ServerRelativeUrl = url, SharePointLibraryPath = libraryPath, SPId = spId, CultureCode = "en-US",
+            });
+            string libraryUrl = "/" + library.Web + "/Documents";
+            library.WebCat = add(library.Web, -1, "", "", Guid.NewGuid().ToString());
+            library.LibCat = add("Documents", library.WebCat, libraryUrl, libraryUrl, library.ListId);
+            library.F1 = add("F1", library.LibCat, libraryUrl + "/F1", libraryUrl, Guid.NewGuid().ToString());
+            library.F2 = add("F2", library.LibCat, libraryUrl + "/F2", libraryUrl, Guid.NewGuid().ToString());
+            return library;
+        }
+
+        static int ItemId(Library library, string fileName)
+        {
+            return (int)Site.Run(typeof(SharePointTests), nameof(FindItem), library, fileName);
+        }
+
+        static int FindItem(Library library, string path)
+        {
+            string folder = "/" + library.Web + "/Documents" + (path.Contains("/") ? "/" + path.Substring(0, path.LastIndexOf('/')) : "");
+            var archive = new SharePointController().GetArchiveByFileName(library.Url, library.ListId, path.Substring(path.LastIndexOf('/') + 1), folder, "", "");
+            return archive == null ? -1 : archive.ArcId;
+        }
+
+        static Browser Admin() { return new Browser().SignIn("admin", "dnnadmin"); }
+
+        [Fact]
+        public void S1_PanelConnectsACategoryToASubSiteAndKeepsTheCredentials()
+        {
+            var library = Make("s1");
+            int category = (int)Site.Run(typeof(SharePointTests), nameof(NewCategory), "connect me");
+            var browser = Admin();
+            browser.Get(library.Page("SharepointSites", "SiteID=" + category));
+            browser.Submit("cmdGetSubSite", new Dictionary<string, string> { { "txtSPSite", "http://" + Host }, { "txtSPUserName", "corp\\alice" }, { "txtSPPassword", "secret" } });
+            Assert.Contains(">" + library.Url + "</option>", browser.Html);
+            string webId = XElement.Load(Path.Combine(Store, library.Web, "_web.xml")).Attribute("Id").Value;
+            browser.Submit("cmdUpdate", new Dictionary<string, string> { { "ddlSPSubSite", webId + "|" } });
+
+            var saved = (string[])Site.Run(typeof(SharePointTests), nameof(CategoryAndCredentials), category);
+            Assert.Equal(new[] { "http://" + Host, library.Url, webId, "", "corp\\alice", "secret" }, saved.Take(6).ToArray());
+            Assert.DoesNotContain("secret", saved[6]);
+        }
+
+        static int NewCategory(string name)
+        {
+            InSite.Context();
+            return new CategoryController().CreateCategory(new CategoryInfo { PortalID = 0, CategoryName = name, ParentId = -1, CultureCode = "en-US" });
+        }
+
+        static string[] CategoryAndCredentials(int categoryId)
+        {
+            InSite.Context();
+            var category = new CategoryController().GetCategory(categoryId, 0, true, "");
+            var panel = new SharePointPanel();
+            string user = "", password = "";
+            panel.GetSPNameAndPassword(ref user, ref password);
+            var admin = DotNetNuke.Entities.Users.UserController.GetCurrentUserInfo();
+            return new[] { category.SharePointSite, category.SharePointSubSite, category.SPId, category.ServerRelativeUrl, user, password,
+                admin.Profile.GetPropertyValue("GTGSPPwd") };
+        }
+
+        [Fact]
+        public void S2_UploadPutsTheFileIntoTheChosenFolderAndRefusesAnExistingName()
+        {
+            var library = Make("s2");
+            var browser = Admin();
+            browser.Get(library.Page("ManageDocument", "ArticleId=" + library.F1 + "&pageNum=1"));
+            Assert.Contains("value=\"" + library.F2 + "\"", browser.Html);
+            browser.Upload("cmdUpload", new Dictionary<string, string> { { "ddlLibrary", library.F2.ToString() } },
+                new Dictionary<string, KeyValuePair<string, byte[]>> { { "fuSelectFile", new KeyValuePair<string, byte[]>("C:\\docs\\new.txt", Encoding.UTF8.GetBytes("new file")) } });
+            Assert.Equal("new file", File.ReadAllText(library.Path("F2/new.txt")));
+
+            browser.Get(library.Page("ManageDocument", "ArticleId=" + library.F1));
+            browser.Upload("cmdUpload", new Dictionary<string, string> { { "ddlLibrary", library.F1.ToString() } },
+                new Dictionary<string, KeyValuePair<string, byte[]>> { { "fuSelectFile", new KeyValuePair<string, byte[]>("a.txt", Encoding.UTF8.GetBytes("other")) } });
+            Assert.Contains("UploadSPFile_Success", browser.Html);
+            Assert.Equal("alpha", File.ReadAllText(library.Path("F1/a.txt")));
+        }
+
+        [Fact]
+        public void S3_CreateMakesADocumentFromTheLibrarysTemplate()
+        {
+            var library = Make("s3");
+            var browser = Admin();
+            browser.Get(library.Page("Pages", "CateId=" + library.F1));
+            Assert.Contains(">Report</option>", browser.Html);
+            browser.Submit("cmdCreate");
+            Assert.Equal("report template", File.ReadAllText(library.Path("F1/Report.dotx")));
+        }
+
+        [Fact]
+        public void S4_CopyPutsACopyInTheDestinationFolder()
+        {
+            var library = Make("s4");
+            var browser = Admin();
+            browser.Get(library.Page("Copy", "i=" + library.F1 + "&ids=" + ItemId(library, "F1/a.txt")));
+            browser.Submit("cmdCopy", new Dictionary<string, string> { { "ddlLibrary", library.F2.ToString() } });
+            Assert.Equal("alpha", File.ReadAllText(library.Path("F2/a.txt")));
+            Assert.True(File.Exists(library.Path("F1/a.txt")));
+        }
+
+        [Fact]
+        public void S5_MoveTakesTheDocumentOutOfItsFolder()
+        {
+            var library = Make("s5");
+            var browser = Admin();
+            browser.Get(library.Page("Move", "Id=" + library.F1 + "&Src=" + ItemId(library, "F1/b.docx") + "&Dst="));
+            browser.Submit("cmdMove", new Dictionary<string, string> { { "ddlLibrary", library.F2.ToString() } });
+            Assert.Equal("bravo", File.ReadAllText(library.Path("F2/b.docx")));
+            Assert.False(File.Exists(library.Path("F1/b.docx")));
+        }
+
+        [Fact]
+        public void S6_RenameChangesTheFileNameUnlessAnotherDocumentHasIt()
+        {
+            var library = Make("s6");
+            var browser = Admin();
+            string page = library.Page("SharePointRename", "Category=" + library.F1 + "&ArchId=" + ItemId(library, "F1/a.txt"));
+            browser.Get(page);
+            Assert.Contains("value=\"a.txt\"", browser.Html);
+            browser.Submit("cmdRename", new Dictionary<string, string> { { "txtFileName", "b.docx" } });
+            Assert.Contains("ListOfficeFilesSPFluxError", browser.Html);
+            Assert.True(File.Exists(library.Path("F1/a.txt")));
+
+            browser.Get(page);
+            browser.Submit("cmdRename", new Dictionary<string, string> { { "txtFileName", "notes.txt" } });
+            Assert.Equal("alpha", File.ReadAllText(library.Path("F1/notes.txt")));
+            Assert.False(File.Exists(library.Path("F1/a.txt")));
+        }
+
+        [Fact]
+        public void S7_RecycleBinRestoresAndDeletesRecycledDocuments()
+        {
+            var library = Make("s7");
+            Site.Run(typeof(SharePointTests), nameof(Recycle), library, ItemId(library, "c.pdf"));
+            Assert.False(File.Exists(library.Path("c.pdf")));
+            var browser = Admin();
+            string page = library.Page("RemoteArchives", "tab=" + library.LibCat + "&page=1");
+            browser.Get(page);
+            Assert.Contains("c.pdf", browser.Html);
+            browser.Submit("cmdRestore", new Dictionary<string, string> { { "cbSelectAllItems", "on" } });
+            Assert.Equal("charlie", File.ReadAllText(library.Path("c.pdf")));
+
+            Site.Run(typeof(SharePointTests), nameof(Recycle), library, ItemId(library, "c.pdf"));
+            browser.Get(page);
+            browser.Submit("cmdDelete", new Dictionary<string, string> { { "cbSelectAllItems", "on" } });
+            Assert.False(File.Exists(library.Path("c.pdf")));
+            Assert.Empty(Directory.GetFiles(Path.Combine(Store, library.Web, "_recycle")));
+        }
+
+        static void Recycle(Library library, int itemId)
+        {
+            new SharePointController().RecycleFileFromDocumentLibrary(library.Url, library.ListId, itemId.ToString(), "", "");
+        }
+
+        [Fact]
+        public void S8_ExtensionAddsAFileTypeWithItsIconAndNeedsAnIconForANewOne()
+        {
+            string folder = Path.Combine(Site.Root, "DesktopModules", "ContentManager", "Images", "SharePoint");
+            string map = Path.Combine(folder, "SPExtensions.xml"), kept = File.ReadAllText(map);
+            try
+            {
+                var browser = Admin();
+                string page = "/Default.aspx?tabid=1&mid=1&ctl=SharePointExtension&ExtID=-1&ReturnURL=" + HttpUtility.UrlEncode("/Default.aspx?tabid=1");
+                browser.Get(page);
+                browser.Upload("cmdSave", new Dictionary<string, string> { { "txtSPExtension", "csv" }, { "txtSPExtDesc", "Comma separated" } },
+                    new Dictionary<string, KeyValuePair<string, byte[]>> { { "fuSelectFile", new KeyValuePair<string, byte[]>("", new byte[0]) } });
+                Assert.Contains("NoFile.Text", browser.Html);
+                Assert.DoesNotContain("\"csv\"", File.ReadAllText(map));
+
+                browser.Get(page);
+                browser.Upload("cmdSave", new Dictionary<string, string> { { "txtSPExtension", "csv" }, { "txtSPExtDesc", "Comma separated" } },
+                    new Dictionary<string, KeyValuePair<string, byte[]>> { { "fuSelectFile", new KeyValuePair<string, byte[]>("csv-icon.png", File.ReadAllBytes(Path.Combine(folder, "txt.png"))) } });
+                var added = XElement.Load(map).Elements("SPExtension").Single(e => (string)e.Attribute("fileName") == "csv");
+                Assert.Equal("Comma separated", (string)added.Attribute("description"));
+                Assert.Equal("csv-icon.png", (string)added.Attribute("icon"));
+                Assert.True(File.Exists(Path.Combine(folder, "csv-icon.png")));
+
+                browser.Get("/Default.aspx?tabid=1&mid=1&ctl=SharePointExtension&ExtID=1&FileType=csv&ReturnURL=%2FDefault.aspx");
+                Assert.Contains("value=\"Comma separated\"", browser.Html);
+            }
+            finally
+            {
+                File.WriteAllText(map, kept);
+                File.Delete(Path.Combine(folder, "csv-icon.png"));
+            }
+        }
+    }
+}
