@@ -241,5 +241,116 @@ namespace GalvaRio.ContentManager.Tests
                 File.Delete(Path.Combine(folder, "csv-icon.png"));
             }
         }
+
+        // The rules the jobs rest on.
+
+        [Fact]
+        public void PanelReportsASiteItCannotReach()
+        {
+            int category = (int)Site.Run(typeof(SharePointTests), nameof(NewCategory), "unreachable");
+            var browser = Admin();
+            browser.Get("/Default.aspx?tabid=1&mid=1&ctl=SharepointSites&SiteID=" + category);
+            browser.Submit("cmdGetSubSite", new Dictionary<string, string> { { "txtSPSite", "http://nowhere.local" }, { "txtSPUserName", "alice" }, { "txtSPPassword", "x" } });
+            Assert.Contains("MsgConnectionError", browser.Html);
+        }
+
+        [Fact]
+        public void ConnectedWebsLibrariesThenFoldersBecomeCategoriesUnderIt()
+        {
+            var library = Make("rg");
+            Assert.Equal(new[] { "Documents /rg/Documents /rg/Documents " + library.ListId, "F1 /rg/Documents/F1 /rg/Documents", "F2 /rg/Documents/F2 /rg/Documents", "Documents" },
+                (string[])Site.Run(typeof(SharePointTests), nameof(Regenerate), library));
+        }
+
+        static string[] Regenerate(Library library)
+        {
+            InSite.Context();
+            var controller = new CategoryController();
+            var web = controller.GetCategory(library.WebCat, 0, true, "");
+            int connected = controller.CreateCategory(new CategoryInfo { PortalID = 0, CategoryName = "connected", ParentId = -1, CultureCode = "en-US",
+                SharePointSite = web.SharePointSite, SharePointSubSite = web.SharePointSubSite, SPId = web.SPId, ServerRelativeUrl = "", SharePointLibraryPath = "" });
+            var screen = new Controls.SharePointRecycleBin();
+            screen.RegenerateAllCategoriesForWeb(connected);
+            var libraryCategory = CategoryController.GetCategoriesByParent(connected, 0).Single();
+            screen.RegenerateAllCategoriesForWeb(libraryCategory.CategoryID);
+            var folders = CategoryController.GetCategoriesByParent(libraryCategory.CategoryID, 0).OrderBy(c => c.CategoryName).ToList();
+            return new[] { libraryCategory.CategoryName + " " + libraryCategory.ServerRelativeUrl + " " + libraryCategory.SharePointLibraryPath + " " + libraryCategory.SPId }
+                .Concat(folders.Select(f => f.CategoryName + " " + f.ServerRelativeUrl + " " + f.SharePointLibraryPath))
+                .Concat(new[] { SharePointController.GetRootCategory(folders[0]).CategoryName }).ToArray();
+        }
+
+        [Fact]
+        public void LibraryListingCountsTheFilesOfAFolderAndBelowAndPagesThem()
+        {
+            var library = Make("c1");
+            Assert.Equal(new[] { "3: a.txt@F1, b.docx@F1, c.pdf@Documents", "2: b.docx@F1", "0: " },
+                (string[])Site.Run(typeof(SharePointTests), nameof(Listing), library));
+        }
+
+        static string[] Listing(Library library)
+        {
+            InSite.Context();
+            var controller = new CategoryController();
+            var documents = controller.GetCategory(library.LibCat, 0, true, "");
+            Func<int, int, int, string> page = (categoryId, number, size) =>
+            {
+                var category = controller.GetCategory(categoryId, 0, true, "");
+                int total = 0;
+                var files = new SharePointController().GetFileCollection(library.Url, documents.CategoryName, documents.ServerRelativeUrl, category.ServerRelativeUrl,
+                    category, "", "", number, size, ref total);
+                return total + ": " + string.Join(", ", files.Select(f => f.Title + "@" + f.CategoryName));
+            };
+            return new[] { page(library.LibCat, 1, 10), page(library.F1, 2, 1), page(library.F2, 1, 10) };
+        }
+
+        [Fact]
+        public void DownloadGivesTheFileAndItsNameAndNothingForAFileNotThere()
+        {
+            var library = Make("d4");
+            Assert.Equal(new[] { "b.docx", "bravo", "" }, (string[])Site.Run(typeof(SharePointTests), nameof(Download), library));
+        }
+
+        static string[] Download(Library library)
+        {
+            string name, missing;
+            var controller = new SharePointController();
+            byte[] content = controller.DownloadDocument(library.Url, "Documents", "/" + library.Web + "/Documents/F1/b.docx", out name, "", "");
+            Assert.Null(controller.DownloadDocument(library.Url, "Documents", "/" + library.Web + "/Documents/F1/gone.docx", out missing, "", ""));
+            return new[] { name, Encoding.UTF8.GetString(content), missing };
+        }
+
+        [Fact]
+        public void CopyWantsADestination()
+        {
+            var library = Make("cp");
+            var browser = Admin();
+            browser.Get(library.Page("Copy", "i=" + library.F1 + "&ids=" + ItemId(library, "F1/a.txt")));
+            browser.Submit("cmdCopy", new Dictionary<string, string> { { "ddlLibrary", "" } });
+            Assert.Contains("InvalidDestination", browser.Html);
+            Assert.False(File.Exists(library.Path("F2/a.txt")));
+        }
+
+        [Fact]
+        public void CategoriesOwnLibrariesAndFoldersAreMadeAndRenamed()
+        {
+            var library = Make("lf");
+            Assert.Equal(new[] { "Reports /lf/Reports", "2026 /lf/Reports/2026", "Q1 /lf/Reports/2026/Q1", "Year /lf/Reports/Year", "Annual /lf/Reports", "no library" },
+                (string[])Site.Run(typeof(SharePointTests), nameof(LibrariesAndFolders), library));
+            Assert.True(Directory.Exists(Path.Combine(Store, "lf", "Reports", "Year", "Q1")));
+        }
+
+        static string[] LibrariesAndFolders(Library library)
+        {
+            var controller = new SharePointController();
+            var reports = controller.CreateDocumentLibrary(library.Url, "Reports", "", "");
+            var year = controller.AddNewFolder(library.Url, new Guid(reports.SPId), "2026", "", "");
+            var quarter = controller.AddNewFolder(library.Url, new Guid(reports.SPId), "2026/Q1", "", "");
+            var renamed = controller.CloneSPWeb(library.Url, reports.SPId, year.ServerRelativeUrl, "Year", "", "");
+            var retitled = controller.CloneSPWeb(library.Url, reports.SPId, reports.ServerRelativeUrl, "Annual", "", "");
+            var failed = controller.CloneSPWeb(library.Url, Guid.NewGuid().ToString(), "/lf/Nothing", "Any", "", "");
+            return new[] { reports.CategoryName + " " + reports.ServerRelativeUrl, year.CategoryName + " " + year.ServerRelativeUrl,
+                quarter.CategoryName + " " + quarter.ServerRelativeUrl, renamed.CategoryName + " " + renamed.ServerRelativeUrl,
+                retitled.CategoryName + " " + retitled.ServerRelativeUrl, failed == null ? "no library" : failed.CategoryName };
+        }
     }
 }
