@@ -81,7 +81,7 @@ namespace GalvaRio.ContentManager.Components.Settings
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get
             {
-                return this.orderField + string.Intern(Lookup.StringDecoder.Decode("", 1877798996)) + this.orderMethod;
+                return this.orderField + " " + this.orderMethod;
             }
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set
@@ -216,15 +216,19 @@ namespace GalvaRio.ContentManager.Components.Settings
                 this.culture = value;
             }
         }
+        public string ToJsonString()
+        {
+            return DotNetNuke.Common.Utilities.JsonExtensionsWeb.ToJson(this);
+        }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public TabSettingsInfo()
         {
-            this.orderField = string.Intern(Lookup.StringDecoder.Decode("", 409665081));
-            this.orderMethod = string.Intern(Lookup.StringDecoder.Decode("", 2089000203));
+            this.orderField = "ArcOrder";
+            this.orderMethod = "ASC";
             this.flag = "";
-            this.categoryId = string.Intern(Lookup.StringDecoder.Decode("", 1306697055));
+            this.categoryId = "-1";
             this.listCount = 5;
-            this.newWindow = string.Intern(Lookup.StringDecoder.Decode("", 445062482));
+            this.newWindow = "N";
             this.templateDirectory = string.Intern(Lookup.StringDecoder.Decode("", 116880819));
             this.templateFileName = string.Intern(Lookup.StringDecoder.Decode("", 1718719511));
             this.dateFormat = "";

@@ -22,7 +22,6 @@ namespace GalvaRio.ContentManager.Components.Templates
     using GalvaRio.ContentManager.Components.Settings;
     using DotNetNuke.Common.Utilities;
     using DotNetNuke.Entities.Modules;
-    using GalvaRio.ContentManager.Components.Controls;
 	using DotNetNuke.Common;
 
     public class ArchiveDetailUnauthorizedTemplate : ContentManagerModuleBase

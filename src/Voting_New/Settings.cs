@@ -41,7 +41,7 @@ namespace GalvaRio.ContentManager
             if (Page.IsPostBack)
                 return;
 
-            tabModuleSettings = TabModuleSettings.GetMySettings(base.PortalId, base.TabId, base.TabModuleId);
+            tabModuleSettings = global::ContentManager.TabModules.TabModuleSettings.GetMySettings(base.PortalId, base.TabId, base.TabModuleId);
             string o = "";
             if (!RequestGate.ValidateSettingsBase(ref o, this, LocalResourceFilePath()))
             {
@@ -80,7 +80,7 @@ namespace GalvaRio.ContentManager
             {
                 if ((!(Page.IsPostBack)))
                 {
-                    tabModuleSettings = TabModuleSettings.GetMySettings(base.PortalId, base.TabId, base.TabModuleId);
+                    tabModuleSettings = global::ContentManager.TabModules.TabModuleSettings.GetMySettings(base.PortalId, base.TabId, base.TabModuleId);
                     BindTemplateDirectories();
                     if (!string.IsNullOrEmpty(tabModuleSettings.Description()) && !string.IsNullOrEmpty(tabModuleSettings.Title()))
                     {
@@ -122,7 +122,7 @@ namespace GalvaRio.ContentManager
         {
             try
             {
-                tabModuleSettings = TabModuleSettings.GetMySettings(base.PortalId, base.TabId, base.TabModuleId);
+                tabModuleSettings = global::ContentManager.TabModules.TabModuleSettings.GetMySettings(base.PortalId, base.TabId, base.TabModuleId);
                 tabModuleSettings.SetTemplate("");
                 if (cboDateFormat.SelectedValue != null)
                 {

@@ -100,6 +100,12 @@ namespace GalvaRio.ContentManager
             }
         }
 
+        /// <summary>Hands a module's configuration to a control the module loads (a template).</summary>
+        internal void SetModuleConfiguration(ModuleInfo configuration)
+        {
+            ModuleConfiguration = configuration;
+        }
+
         internal void GetDesktopModuleNames(out string packageName, out string friendlyName)
         {
             DesktopModuleController dtmodule_controller = new DesktopModuleController();
@@ -381,6 +387,12 @@ namespace GalvaRio.ContentManager
         internal string TemplateBasePath
         {
             get { return ModuleRootPath + "Templates/"; }
+        }
+
+        /// <summary>The folder of the list template (ListTemplateName) that search and tag lists use.</summary>
+        internal string TemplateFolder
+        {
+            get { return TemplateBasePath + "Default/List"; }
         }
 
         private string TemplatePath(string templateDirectory, string templateFile)

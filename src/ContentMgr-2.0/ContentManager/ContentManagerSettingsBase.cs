@@ -11,6 +11,7 @@ namespace GalvaRio.ContentManager
         private string _culture = "";
 
         internal string resourceKey = string.Intern(Lookup.StringDecoder.rGmboZA89FE("odmfmedgbfkgbfbhkeihmdphmegikdnifeej", 1716149226));
+        internal const string ORDER_SEP = " ";
         internal const string SpecialListStyleStartTag = "<%--SpecialListStyleStart--%>";
         internal const string SpecialListStyleEndTag = "<%--SpecialListStyleEnd--%>";
 

@@ -71,7 +71,7 @@ namespace ModuleSettings
         /// <summary>The ORDER BY the article lists use ("" = newest first).</summary>
         public string GetSortField() { return ReadSetting("SortField", ""); }
 
-        public string ListTemplateName { get { return ReadSetting("ListTemplateName", ""); } }
+        public string ListTemplateName { get { return ReadSetting("ListTemplateName", "ArchiveList.ascx"); } }
 
         public int DefaultCategoryId { get { return ReadSetting("DefaultCategoryId", -1); } }
 

@@ -32,7 +32,6 @@ using CategoryData;
 using ContentManager.Caching;
 using ContentManager.Tokens;
 using ContentTagHelpers;
-using ContentAccessHelpers;
 
 namespace GalvaRio.ContentManager
 {
@@ -195,7 +194,7 @@ namespace GalvaRio.ContentManager
             if (settingsCategoryId != -1 & category == null)
             {
                 CategoryController localizedLinkManager = new CategoryController();
-                category = localizedLinkManager.GetCategory(settingsCategoryId, PortalId, DotNetNuke.Entities.Portals.PortalController.GetActivePortalLanguage(PortalId), true);
+                category = localizedLinkManager.GetCategory(settingsCategoryId, PortalId, true, DotNetNuke.Entities.Portals.PortalController.GetActivePortalLanguage(PortalId));
             }
 
             if (Request.Params["searchText"] != null)
@@ -240,7 +239,7 @@ namespace GalvaRio.ContentManager
                 //valid category id key
                 CategoryController localizedLinkManager = new CategoryController();
 
-                category = localizedLinkManager.GetCategory(int.Parse(request.Params["CategoryId"]), this.PortalId, DotNetNuke.Entities.Portals.PortalController.GetActivePortalLanguage(PortalId), true);
+                category = localizedLinkManager.GetCategory(int.Parse(request.Params["CategoryId"]), this.PortalId, true, DotNetNuke.Entities.Portals.PortalController.GetActivePortalLanguage(PortalId));
             }
             //Category of another portal
             if (category != null && category.PortalID != ps.PortalId)
@@ -384,7 +383,7 @@ namespace GalvaRio.ContentManager
                 {
                     return;
                 }
-                CategoryInfo currentCategory = new CategoryController().GetCategory(Convert.ToInt32(categoryId), this.PortalId, language, true);
+                CategoryInfo currentCategory = new CategoryController().GetCategory(Convert.ToInt32(categoryId), this.PortalId, true, language);
                 bool hasAccess = false;
                 string spName = "";
                 string spPassword = "";
@@ -554,7 +553,7 @@ namespace GalvaRio.ContentManager
             }
             else
             {
-                parentCategory = categoryController.GetCategory(Convert.ToInt32(currentArchive.CategoryId), base.PortalId, language, false);
+                parentCategory = categoryController.GetCategory(Convert.ToInt32(currentArchive.CategoryId), base.PortalId, false, language);
             }
 
             HyperLink currentHyperLink = (HyperLink)(e.Item.FindControl("lnkEditArchive"));
@@ -665,7 +664,7 @@ namespace GalvaRio.ContentManager
                 }
                 if (lnkParentCategory.Visible)
                 {
-                    CategoryInfo upperCategory = categoryController.GetCategory(parentCategory.ParentId, base.PortalId, language, true);
+                    CategoryInfo upperCategory = categoryController.GetCategory(parentCategory.ParentId, base.PortalId, true, language);
                     lnkParentCategory.Text = upperCategory.Title;
                     lnkParentCategory.NavigateUrl = CategoryAccess.NavigateUrl(base.TabId, "", new string[] { "CategoryId=" + upperCategory.CategoryID.ToString() });
                     imgCategorySeparator.Visible = true;

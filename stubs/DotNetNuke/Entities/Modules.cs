@@ -194,6 +194,7 @@ namespace DotNetNuke.Entities.Modules
         public int UserId { get { return UserInfo.UserID; } }
         public string ControlPath { get { return TemplateSourceDirectory + "/"; } }
         public string ModulePath { get { return TemplateSourceDirectory + "/"; } }
+        public PortalAliasInfo PortalAlias { get { return PortalSettings.PortalAlias; } }
         public string ControlName { get { return GetType().Name; } }
         public string HelpURL { get; set; }
         public UI.Modules.ModuleInstanceContext ModuleContext { get { return new UI.Modules.ModuleInstanceContext(this); } }

@@ -82,9 +82,9 @@ namespace GalvaRio.ContentManager.Components.Templates
                 if (o.Item.ItemType == ListItemType.Item || o.Item.ItemType == ListItemType.AlternatingItem)
                 {
                     intItemIndex++;
-                    DownloadLinkTokenReplace handler = new DownloadLinkTokenReplace((DownloadLinkInfo)o.Item.DataItem);
+                    DownloadLinkTokenReplacer handler = new DownloadLinkTokenReplacer((DownloadLinkInfo)o.Item.DataItem);
                     Literal link = ((Literal)o.Item.FindControl("LinkURLText"));
-                    link.Text = handler.ReplaceDownloadTokens(link.Text);
+                    link.Text = handler.ProcessText(link.Text);
                     if (intItemIndex % intPerPage == 0)
                     {
                         Literal commaText = ((Literal)o.Item.FindControl("litDObjectName"));

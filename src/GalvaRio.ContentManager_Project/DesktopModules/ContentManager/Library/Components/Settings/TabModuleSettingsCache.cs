@@ -57,7 +57,7 @@ namespace ModuleSettingsCache
             new ModuleSettings.SettingsCache(portalId, moduleId);
 
             tabModuleSettings = new ModuleController().GetTabModuleSettings(tabModuleId);
-            SettingsHelper.ReadString(ref tabModuleSettings, "", ref _Settings);
+            SettingsHelper.ReadString(ref tabModuleSettings, "SpecialListTabs", ref _Settings);
             if (string.IsNullOrEmpty(SerializedTabs))
             {
                 _Settings = _DefaultSettings;
@@ -69,7 +69,7 @@ namespace ModuleSettingsCache
         public static TabModuleSettingsCache GetCachedSettings(int portalId, int moduleId, int tabModuleId)
         {
             TabModuleSettingsCache ret = null;
-            string key = string.Format("", tabModuleId.ToString());
+            string key = string.Format("SpecialListTabs{0}", tabModuleId.ToString());
             ret = (TabModuleSettingsCache)DataCache.GetCache(key);
             if (ret == null)
             {
@@ -82,8 +82,8 @@ namespace ModuleSettingsCache
         public virtual void UpdateSettings()
         {
             ModuleController objModules = new ModuleController();
-            objModules.UpdateTabModuleSetting(tabModuleId, "", SerializedTabs);
-            string key = string.Format("", tabModuleId.ToString());
+            objModules.UpdateTabModuleSetting(tabModuleId, "SpecialListTabs", SerializedTabs);
+            string key = string.Format("SpecialListTabs{0}", tabModuleId.ToString());
             DataCache.RemoveCache(key);
             _DataSource = null;
         }
