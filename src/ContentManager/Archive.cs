@@ -18,7 +18,7 @@ namespace GalvaRio.ContentManager
             string displayString = string.Empty;
 
             double d;
-            string displayType = lowerPropertyName.Substring(0, 2);
+            string displayType = lowerPropertyName.Substring(0, 2).ToUpper();
             switch (displayType)
             {
                 case "CR":

@@ -120,7 +120,7 @@ namespace GalvaRio.ContentManager
                     break;
                 case "arccontent":
                     propertyNotFound = false;
-                    string[] pages = Regex.Split(ArcContent, @"\[page\]", RegexOptions.Multiline | RegexOptions.IgnoreCase);
+                    string[] pages = Regex.Split(ArcContent, Regex.Escape(PageBreaker), RegexOptions.Multiline | RegexOptions.IgnoreCase);
                     PageCount = pages.Length;
                     result = PropertyAccess.FormatString(pages[CurrentPage - 1], format);
                     break;

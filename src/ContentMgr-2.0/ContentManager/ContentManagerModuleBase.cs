@@ -54,7 +54,11 @@ namespace GalvaRio.ContentManager
         internal bool OutputAdditionalFiles;
 
         /// <summary>The kind of RSS the module's views render, chosen from the request.</summary>
-        internal static RssViews RssView { get; set; }
+        internal static RssViews RssView
+        {
+            get { object view = System.Web.HttpContext.Current == null ? null : System.Web.HttpContext.Current.Items["ContentManager.RssView"]; return view == null ? RssViews.None : (RssViews)view; }
+            set { if (System.Web.HttpContext.Current != null) System.Web.HttpContext.Current.Items["ContentManager.RssView"] = value; }
+        }
 
         #endregion
 

@@ -125,12 +125,12 @@ namespace GalvaRio.ContentManager.Components.Templates
 
                 if (Request.Params["page"] != null)
                 {
-                    if (Request.Params["search"] != null)
+                    if (Request.Params["searchText"] != null)
                     {
-                        this.ctlPagingControl.QuerystringParams = "cat=" + HttpUtility.UrlEncode(Request.Params["cat"]) + "&page=" + HttpUtility.UrlEncode(Request.Params["page"]) + "&search=" + HttpUtility.UrlEncode(Request.Params["search"]);
+                        this.ctlPagingControl.QuerystringParams = "CategoryId=" + HttpUtility.UrlEncode(Request.Params["CategoryId"]) + "&page=" + HttpUtility.UrlEncode(Request.Params["page"]) + "&searchText=" + HttpUtility.UrlEncode(Request.Params["searchText"]);
                         return;
                     }
-                    this.ctlPagingControl.QuerystringParams = "cat=" + HttpUtility.UrlEncode(Request.Params["cat"]) + "&page=" + HttpUtility.UrlEncode(Request.Params["page"]);
+                    this.ctlPagingControl.QuerystringParams = "CategoryId=" + HttpUtility.UrlEncode(Request.Params["CategoryId"]) + "&page=" + HttpUtility.UrlEncode(Request.Params["page"]);
                     return;
                 }
                 else if (Request.Params["filter_SearchText"] != null)
@@ -138,10 +138,10 @@ namespace GalvaRio.ContentManager.Components.Templates
                     this.ctlPagingControl.QuerystringParams = "filter_SearchText=" + HttpUtility.UrlEncode(Request.Params["filter_SearchText"]);
                     return;
                 }
-                else if (Request.Params["cat"] != null)
+                else if (Request.Params["CategoryId"] != null)
                 {
-                    _intEditCategoryID = Convert.ToInt32(Request.Params["cat"]);
-                    ctlPagingControl.QuerystringParams = "cat=" + _intEditCategoryID;
+                    _intEditCategoryID = Convert.ToInt32(Request.Params["CategoryId"]);
+                    ctlPagingControl.QuerystringParams = "CategoryId=" + _intEditCategoryID;
                     ctlPagingControl.UseModalString = GetModuleSettings().UsePageUrls();
 
                     if (this.ctlPagingControl.UseModalString)

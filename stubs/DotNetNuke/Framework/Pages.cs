@@ -55,6 +55,13 @@ namespace DotNetNuke.Framework
             link.Attributes["type"] = "text/css";
             Header.Controls.Add(link);
         }
+
+        public void AddStyleSheet(string id, string href, bool isFirst)
+        {
+            if (Header == null || Header.FindControl(id) != null) return;
+            AddStyleSheet(id, href);
+            if (isFirst) { var link = Header.FindControl(id); Header.Controls.Remove(link); Header.Controls.AddAt(0, link); }
+        }
     }
 
     public class DefaultPage : CDefault

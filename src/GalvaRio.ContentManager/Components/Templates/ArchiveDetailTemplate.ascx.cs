@@ -110,7 +110,7 @@ namespace GalvaRio.ContentManager.Components.Templates
                 ctlPagingControl.PageSize = 1;
                 ctlPagingControl.CurrentPage = intPage;
                 ctlPagingControl.TabID = TabId;
-                ctlPagingControl.QuerystringParams = "ArchiveId=" + Archive.ArcId;
+                ctlPagingControl.QuerystringParams = GUtil.ArchiveId + "=" + Archive.ArcId;
                 ctlPagingControl.UseModalString = GetModuleSettings().UsePageUrls();
 
                 //paging

@@ -102,6 +102,11 @@ namespace GalvaRio.ContentManager.Components.Templates
                 base.OnLoad (e);
                 if (IsPostBack == false)
                 {
+                    if (Archive == null)
+                    {
+                        return;
+                    }
+
                     
                     // get column count from the hidden field
                     intPerPage = Convert.ToInt32(CategoryAccess.ExtractBetween(hidCol.Value, "r2F", "/"));
@@ -123,17 +128,12 @@ namespace GalvaRio.ContentManager.Components.Templates
 
                     //clickpath
                     AddClickPath = DotNetNuke.Common.Globals.NavigateURL(((DotNetNuke.Entities.Tabs.TabInfo)PortalSettings.ActiveTab).TabID, "", 
-                                new String[3] { "ArchiveId=" + Archive.ArcId, "CategoryId=" + PortalId, "ModuleId=" });
+                                new String[3] { GUtil.ArchiveId + "=" + Archive.ArcId, "CategoryId=" + Archive.CategoryId, GUtil.ResourceId + "=" + GUtil.TypeDocument });
                     
                     //fill download links
                     var dataSource = TypeDocumentController.GetDownloadLinksByArchiveId(Archive.ArcId, Archive.CultureCode, PortalId);
                     repMirrorServerList.DataSource = dataSource;
                     repMirrorServerList.DataBind();
-
-                    if (Archive == null)
-                    {
-                        return;
-                    }
 
                     if (CategoryAccess.CanManageArchive(UserId,Archive,PortalId) == false)
                     {

@@ -88,7 +88,7 @@ namespace GalvaRio.ContentManager.Components.Templates
                 var image = (Image)e.Item.FindControl("DisplayImage");             
                 imageLink.NavigateUrl = timg.FileName == UnavailableImagePath() ? UnavailableImagePath() : base.PortalSettings.HomeDirectory + timg.FileName;
                 image.ImageUrl = timg.Thumnail == UnavailableImagePath() ? UnavailableImagePath() : timg.Thumnail;
-                image.Attributes.Add("", "" + timg.OrderIndex);
+                image.Attributes.Add("data-index", "" + timg.OrderIndex);
                 image.Attributes.Add("alt", timg.Title);
                 var pDesc = new Panel { ID = "desc" + timg.OrderIndex };
                 var lit_DescDetail = new Literal();
@@ -155,14 +155,14 @@ namespace GalvaRio.ContentManager.Components.Templates
             ApplyDisplayFormat(timage, tabModuleSettings.ItemCount(), tabModuleSettings.Footer());
             ImageTokenReplace objImageTokenReplace = new ImageTokenReplace(timage);
 
-            var tokenRegex = new Regex("");
+            var tokenRegex = new Regex(@"\[imageinfo:[^\]]+\]", RegexOptions.IgnoreCase);
             foreach (Match match in tokenRegex.Matches(imageDescription))
             {
                 string token = match.Groups[0].ToString();
                 imageDescription = imageDescription.Replace(token, token.ToUpper());
             }
 
-            var fieldRegex = new Regex("");
+            var fieldRegex = new Regex(@"\[FIELD:[^\]]+\]", RegexOptions.IgnoreCase);
             ContentTypeInfo contentType = ContentServices.ContentTypeController.GetContentType(archive.ContentTypeId, archive.PortalID, archive.CultureCode, false);
             foreach (Match match in fieldRegex.Matches(imageDescription))
             {

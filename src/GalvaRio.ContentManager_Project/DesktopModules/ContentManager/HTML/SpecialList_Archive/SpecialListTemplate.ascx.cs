@@ -97,10 +97,10 @@ namespace GalvaRio.ContentManager.Components.Templates
 
                 if (mCurrCat == null || mCurrCat.CategoryID != Convert.ToInt32(((ArchiveInfo)e.Item.DataItem).CategoryId))
                 {
-                    mCategoryController.GetCategory(Convert.ToInt32(((ArchiveInfo)e.Item.DataItem).CategoryId), PortalId, false, PortalController.GetActivePortalLanguage(PortalId));
+                    mCurrCat = mCategoryController.GetCategory(Convert.ToInt32(((ArchiveInfo)e.Item.DataItem).CategoryId), PortalId, false, PortalController.GetActivePortalLanguage(PortalId));
                 }
 
-                int col = Convert.ToInt32(CategoryAccess.ExtractBetween(hidCol.Value, "x", ""));
+                int col = Convert.ToInt32(CategoryAccess.ExtractBetween(hidCol.Value, "x", ";"));
                 if (mValidIndex % col == 0)
                 {
                     Literal lblSplitter = (Literal)e.Item.FindControl("lblSplitter");
