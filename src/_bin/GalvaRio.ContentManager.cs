@@ -75,7 +75,7 @@ namespace GalvaRio.ContentManager
 						{
 							a = new HtmlAnchor();
 							
-							a.HRef = CategoryAccess.BuildTabUrl(PortalId, GetModuleSettings().GetContainerId(), "", t.Slug, new string[] { "&op=list" + "&tid=" + t.TagId });
+							a.HRef = CategoryAccess.BuildTabUrl(PortalId, GetModuleSettings().GetContainerId(), "", t.Slug, new string[] { "&op=list" + "&TagId=" + t.TagId });
 							a.InnerText = t.Tag;
 							a.Title = t.Tag;
 							a.Attributes["class"] = "tag-weight-" + t.Weight;
@@ -92,7 +92,7 @@ namespace GalvaRio.ContentManager
 						{
 							a = new HtmlAnchor();
 							
-							a.HRef = CategoryAccess.BuildTabUrl(PortalId, GetModuleSettings().GetContainerId(), "", t.Slug, new string[] { "&op=list" + "&tid=" + t.TagId });
+							a.HRef = CategoryAccess.BuildTabUrl(PortalId, GetModuleSettings().GetContainerId(), "", t.Slug, new string[] { "&op=list" + "&TagId=" + t.TagId });
 							a.InnerText = t.Tag + " ( " + t.Cnt + " )";
 							a.Title = t.Tag;
 							

@@ -399,7 +399,7 @@ namespace GalvaRio.ContentManager
                 }
                 else
                 {
-                    hasAccess = CategoryAccess.CanEditCategory(UserId, currentCategory, PortalId);
+                    hasAccess = CategoryAccess.CanViewCategory(UserId, currentCategory, PortalId);
                 }
 
                 if (!hasAccess)
