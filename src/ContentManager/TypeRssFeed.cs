@@ -27,8 +27,20 @@ namespace GalvaRio.ContentManager
         {
             _module = module;
             _request = request;
-            _view = view;
+            _view = view == RssViews.None ? ViewOf(request) : view;
             _culture = culture;
+        }
+
+        /// <summary>The view a feed request names by itself (as ArchiveListView reads it) when no list handed one on.</summary>
+        private static RssViews ViewOf(HttpRequest request)
+        {
+            if (request.Params["POST"] != null)
+                return request.Params["POST"] == "0" ? RssViews.RecentEntries : RssViews.BlogEntries;
+            if (request.Params["SingleArchive"] != null)
+                return RssViews.SingleEntry;
+            if (request.Params["RssMode"] != null)
+                return RssViews.ArchivEntries;
+            return RssViews.None;
         }
 
         private int Parameter(string name)

@@ -1,0 +1,288 @@
+using System;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Xml;
+using CategoryData;
+using ContentRendering;
+using ContentServices;
+using DotNetNuke.Common.Utilities;
+using DotNetNuke.Security.Permissions;
+using DotNetNuke.StandIn;
+using GalvaRio.ContentManager.Components.Business;
+using GalvaRio.ContentManager.TypeImages;
+using Xunit;
+
+namespace GalvaRio.ContentManager.Tests
+{
+    /// <summary>
+    /// Article display (D1-D10) through the host, on articles entered through the module's controllers: a public category
+    /// of plain articles, a registered-users category, an image, a document and a video category, tags and comments.
+    /// </summary>
+    public class DisplayTests
+    {
+        /// <summary>Ids of the data (made once per site): tabs of the display definitions, then categories and articles.</summary>
+        public class Data
+        {
+            public int ArticleTab, ListTab, TagsTab, SpecialTab, RssTab, SpecialModule;
+            public int News, Members, Gallery, Docs, Videos;
+            public int First, Second, Paged, Future, Secret, Image, Document, Video, TagId;
+            public string Stamp;
+
+            public static Data Load()
+            {
+                var values = (object[])Site.Run(typeof(DisplayTests), nameof(Seed));
+                var data = new Data();
+                var fields = typeof(Data).GetFields();
+                for (int i = 0; i < fields.Length; i++)
+                    fields[i].SetValue(data, values[i]);
+                return data;
+            }
+        }
+
+        static readonly Lazy<Data> Seeded = new Lazy<Data>(Data.Load);
+        static Data D { get { return Seeded.Value; } }
+        static object[] _seed;
+
+        static int TabOf(string definition)
+        {
+            int defId = Store.Definitions.First(d => d.FriendlyName == definition).ModuleDefID;
+            return Store.Modules.First(m => m.ModuleDefID == defId).TabID;
+        }
+
+        static PermissionInfo Permission(System.Collections.IEnumerable permissions, string key)
+        {
+            return permissions.Cast<PermissionInfo>().Single(p => p.PermissionKey == key);
+        }
+
+        static int NewType(string name, string detail)
+        {
+            var type = new ContentTypeInfo
+            {
+                PortalID = 0, CultureCode = "en-US", DefaultCultureCode = "en-US", TypeName = name, TypeDescription = "", IconFile = "",
+                TemplateDirectory = "Default", HeaderTemplate = "", ListTemplate = "List/ArchiveList.ascx", UnauthorizedListTemplate = "Unauthorized/UnauthorizedList.ascx",
+                DetailTemplate = "Detail/" + detail, UnauthorizedDetailTemplate = "Unauthorized/UnauthorizedDetail.ascx", SpecialListTemplate = "Controls/SpecialList.List.ascx",
+                IsVisible = true, HomepageTabId = -1, ListTabId = -1, DetailTabId = -1, ParentId = -1, Level = 0
+            };
+            type.TypePath = ContentTypeController.BuildTypePath(type, "en-US");
+            var view = Permission(ContentTypePermissionController.GetContentTypePermissions(), "VIEWTYPE");
+            type.ContentTypePermissions.Add(new ContentTypePermissionInfo(view) { RoleID = -3, RoleName = "Unauthenticated Users", AllowAccess = true });
+            type.ContentTypePermissions.Add(new ContentTypePermissionInfo(view) { RoleID = 1, RoleName = "Registered Users", AllowAccess = true });
+            ContentTypeController.AddContentType(type);
+            ContentTypeController.UpdateContentType(type, false);
+            return type.TypeId;
+        }
+
+        static int NewCategory(string name, int typeId, bool everybody, int listTab, int detailTab)
+        {
+            var category = new CategoryInfo
+            {
+                PortalID = 0, CultureCode = "en-US", CategoryName = name, Title = name, IsVisible = true, ParentId = -1, ContentTypeId = typeId,
+                ListTabId = listTab, DetailTabId = detailTab, AllowComments = true, AllowAnonymous = true, Description = name + " articles", KeyWords = name
+            };
+            category.CategoryPath = CategoryController.GetCategoryPath(-1, 0, "en-US", name);
+            var view = Permission(CategoryPermissionController.GetCategoryPermissions(), "VIEWCATEGORY");
+            category.CategoryPermissions.Add(new CategoryPermissionInfo(view) { RoleID = 1, RoleName = "Registered Users", AllowAccess = true });
+            if (everybody)
+                category.CategoryPermissions.Add(new CategoryPermissionInfo(view) { RoleID = -3, RoleName = "Unauthenticated Users", AllowAccess = true });
+            return new CategoryController().CreateCategory(category);
+        }
+
+        static int NewArticle(int categoryId, int typeId, string title, string content, DateTime start, DateTime end, int detailTab)
+        {
+            var controller = new ArchiveController();
+            var archive = new ArchiveInfo
+            {
+                PortalID = 0, CategoryId = categoryId, ContentTypeId = typeId, CultureCode = "en-US", DefaultCultureCode = "en-US", Title = title,
+                ShortTitle = title, SEOTitle = title + " | [PortalName]", Keywords = title, Description = "About " + title, Summary = "", Author = "Ann",
+                ArcContent = content, IsPublished = true, Version = 1, PubDate = start, StartDate = start, EndDate = end, AllowComments = true,
+                Litpic = "", PermaLink = "", Copyright = "", Flag = "", Property = "", DetailTemplate = "", UnauthorizedDetailTemplate = "", SpecialListTemplate = ""
+            };
+            controller.UpdateArchive(archive, 5, false);
+            archive.PermaLink = "/Default.aspx?tabid=" + detailTab + "&ArcId=" + archive.ArcId;
+            controller.UpdateArchive(archive, 5, false);
+            return archive.ArcId;
+        }
+
+        static object[] Seed()
+        {
+            InSite.Context();
+            if (_seed != null) return _seed;
+            var d = new Data
+            {
+                ArticleTab = TabOf("Content Manager Article"), ListTab = TabOf("Content Manager List"), TagsTab = TabOf("Content Manager Tags"),
+                SpecialTab = TabOf("Content Manager Special List"), RssTab = TabOf("Content Manager RSS"), Stamp = Guid.NewGuid().ToString("N").Substring(0, 8)
+            };
+            d.SpecialModule = Store.Modules.First(m => m.TabID == d.SpecialTab).TabModuleID;
+            int general = NewType("General" + d.Stamp, "ArchiveDetail.ascx"), image = NewType("Image" + d.Stamp, "ImageDetail.ascx"),
+                document = NewType("Document" + d.Stamp, "DocumentDetail.ascx"), video = NewType("Video" + d.Stamp, "VideoDetail.ascx");
+
+            // the module's settings: the media content types, the pages of lists, tags and RSS, a page size of 2
+            foreach (var setting in new[] { Tuple.Create("ImageContentTypeId", image), Tuple.Create("DocumentContentTypeId", document), Tuple.Create("VideoContentTypeId", video) })
+                CategoryAccess.SaveBlogModuleSetting(0, -1, setting.Item1, setting.Item2.ToString());
+            DataCache.RemoveCache("IndivCMSModuleSettings_0");
+            var settings = ModuleSettings.SettingsCache.GetOrCreate(0, -1);
+            settings.SetContainerId(d.ListTab);
+            settings.SetModuleOrder(d.RssTab);
+            settings.SetParentId(d.ArticleTab);
+            settings.SetItemsPerRow(2);
+            settings.SetShowSocial(false);
+            settings.UpdateSettings();
+            DataCache.RemoveCache("IndivCMSModuleSettings_0");
+
+            d.News = NewCategory("News" + d.Stamp, general, true, d.ListTab, d.ArticleTab);
+            d.Members = NewCategory("Members" + d.Stamp, general, false, d.ListTab, d.ArticleTab);
+            d.Gallery = NewCategory("Gallery" + d.Stamp, image, true, d.ListTab, d.ArticleTab);
+            d.Docs = NewCategory("Docs" + d.Stamp, document, true, d.ListTab, d.ArticleTab);
+            d.Videos = NewCategory("Videos" + d.Stamp, video, true, d.ListTab, d.ArticleTab);
+
+            DateTime now = DateTime.Now;
+            d.First = NewArticle(d.News, general, "First story " + d.Stamp, "<p>Hello readers</p>", now.AddDays(-3), now.AddDays(30), d.ArticleTab);
+            d.Second = NewArticle(d.News, general, "Second story " + d.Stamp, "<p>More news</p>", now.AddDays(-2), now.AddDays(30), d.ArticleTab);
+            d.Paged = NewArticle(d.News, general, "Long story " + d.Stamp, "<p>Part one</p>" + ArchiveInfo.PageBreaker + "<p>Part two</p>", now.AddDays(-1), now.AddDays(30), d.ArticleTab);
+            d.Future = NewArticle(d.News, general, "Future story " + d.Stamp, "<p>Not yet</p>", now.AddDays(5), now.AddDays(30), d.ArticleTab);
+            d.Secret = NewArticle(d.Members, general, "Members story " + d.Stamp, "<p>For members only</p>", now.AddDays(-1), now.AddDays(30), d.ArticleTab);
+            d.Image = NewArticle(d.Gallery, image, "Gallery story " + d.Stamp, "<p>Pictures</p>", now.AddDays(-1), now.AddDays(30), d.ArticleTab);
+            d.Document = NewArticle(d.Docs, document, "Report " + d.Stamp, "<p>The yearly report</p>", now.AddDays(-1), now.AddDays(30), d.ArticleTab);
+            d.Video = NewArticle(d.Videos, video, "Film " + d.Stamp, "<p>A film</p>", now.AddDays(-1), now.AddDays(30), d.ArticleTab);
+            NewArticle(d.Gallery, image, "Second gallery " + d.Stamp, "<p>More pictures</p>", now.AddDays(-1), now.AddDays(30), d.ArticleTab);
+
+            TypeImageService.AddTypeImage(new TypeImageInfo { PortalID = 0, ArchiveID = d.Image, FileName = "Images/sea.jpg", Thumnail = "/Portals/0/Images/sea_t.jpg", OrderIndex = 1, Title = "Sea", Caption = "The sea at dawn", CultureCode = "en-US", DefaultCultureCode = "en-US", IsDefaultImage = true });
+            TypeImageService.AddTypeImage(new TypeImageInfo { PortalID = 0, ArchiveID = d.Image, FileName = "Images/hill.jpg", Thumnail = "/Portals/0/Images/hill_t.jpg", OrderIndex = 2, Title = "Hill", Caption = "A green hill", CultureCode = "en-US", DefaultCultureCode = "en-US" });
+            TypeDocumentController.AddTypeDocument(d.Document, 0, "Documents/report.pdf", "12 KB", "pdf", 0, now, DateTime.MinValue);
+            TypeDocumentController.AddDownloadLink(new DownloadLinkInfo { ArcID = d.Document, PortalID = 0, LinkText = "Mirror one", LinkUrl = "http://mirror.example.com/report.pdf", OrderIndex = 1, CultureCode = "en-US", DefaultCultureCode = "en-US" });
+            TypeVideoController.AddTypeVideo2(new TypeVideoInfo { PortalID = 0, ArchiveID = d.Video, Path = "", FileName = "", VideoCover = "", ExternalUrl = "http://video.example.com/film", EmbedCode = "", VideoWidth = 640, VideoHeight = 360, HostedOtherServer = true });
+
+            ContentTagHelpers.TagQueries.UpdateArchiveTags(d.First, "alpha" + d.Stamp + ", beta" + d.Stamp, "en-US");
+            ContentTagHelpers.TagQueries.UpdateArchiveTags(d.Second, "alpha" + d.Stamp, "en-US");
+            d.TagId = ContentTagHelpers.TagQueries.ListArchiveTags(d.Second, "en-US").Cast<TagInfo>().Single().TagId;
+            DataProvider.Instance().AddComment(d.First, -1, "First", "Nice story", "Bob", true, "", "", now.AddHours(-1));
+            DataProvider.Instance().AddComment(d.First, -1, "First", "Hidden spam", "Eve", false, "", "", now.AddHours(-1));
+
+            _seed = typeof(Data).GetFields().Select(f => f.GetValue(d)).ToArray();
+            return _seed;
+        }
+
+        static string Page(int tab, string query = "", Browser browser = null)
+        {
+            return (browser ?? new Browser()).Get("/Default.aspx?tabid=" + tab + query).Text;
+        }
+
+        // D1: an anonymous visitor reads a public article: its template, its comments (approved only), its SEO title; the clicks count
+        [Fact]
+        public void AVisitorReadsAnArticleWithItsCommentsAndTheClickIsCounted()
+        {
+            int before = (int)Site.Run(typeof(DisplayTests), nameof(Clicks), D.First);
+            string html = Page(D.ArticleTab, "&ArcId=" + D.First);
+            Assert.Contains("<h1 class=\"cmTitle\">First story " + D.Stamp + "</h1>", html);
+            Assert.Contains("<p>Hello readers</p>", html);
+            Assert.Contains("Nice story", html);
+            Assert.DoesNotContain("Hidden spam", html);
+            Assert.Matches("<title>\\s*First story " + D.Stamp + " \\| GalvaRio\\s*</title>", html);
+            Assert.Equal(before + 1, (int)Site.Run(typeof(DisplayTests), nameof(Clicks), D.First));
+        }
+
+        static int Clicks(int arcId)
+        {
+            InSite.Context();
+            return new ArchiveController().GetArchive(0, arcId, true, "en-US", true).Click;
+        }
+
+        [Fact]
+        public void AnArticleIsShownByTheTemplateOfItsContentType()
+        {
+            string gallery = Page(D.ArticleTab, "&ArcId=" + D.Image);
+            Assert.Contains("cmGallery", gallery);
+            Assert.Contains("/Portals/0/Images/sea_t.jpg", gallery);
+            Assert.Contains("The sea at dawn", gallery);
+            string document = Page(D.ArticleTab, "&ArcId=" + D.Document);
+            Assert.Contains("href=\"/Portals/0/Documents/report.pdf\"", document);
+            Assert.Contains("<a href=\"http://mirror.example.com/report.pdf\">Mirror one</a>", document);
+            string video = Page(D.ArticleTab, "&ArcId=" + D.Video);
+            Assert.Contains("SRC=\"http://video.example.com/film\"", video);
+            Assert.DoesNotContain("[PLAYER]", video);
+        }
+
+        [Fact]
+        public void ALongArticleIsReadPageByPage()
+        {
+            string first = Page(D.ArticleTab, "&ArcId=" + D.Paged);
+            Assert.Contains("Part one", first);
+            Assert.DoesNotContain("Part two", first);
+            var next = Regex.Match(first, "href=\"([^\"]*page=2[^\"]*)\"");
+            Assert.True(next.Success, first);
+            string second = new Browser().Get(System.Net.WebUtility.HtmlDecode(next.Groups[1].Value)).Text;
+            Assert.Contains("Part two", second);
+            Assert.DoesNotContain("Part one", second);
+        }
+
+        [Fact]
+        public void OutsideItsPublishWindowOrWithoutRightsAnArticleIsNotShown()
+        {
+            Assert.DoesNotContain("Not yet", Page(D.ArticleTab, "&ArcId=" + D.Future));
+            Assert.DoesNotContain("Not yet", Page(D.ArticleTab, "&ArcId=" + D.Future, new Browser().SignIn("user", "dnnuser")));
+            // an anonymous visitor gets the preview of an article of the members' category, a member reads it
+            string preview = Page(D.ArticleTab, "&ArcId=" + D.Secret);
+            Assert.Contains("cmPreview", preview);
+            Assert.Contains("About Members story", preview);
+            Assert.DoesNotContain("For members only", preview);
+            Assert.Contains("For members only", Page(D.ArticleTab, "&ArcId=" + D.Secret, new Browser().SignIn("user", "dnnuser")));
+        }
+
+        [Fact]
+        public void ACommentPostedByAVisitorIsShownUnderTheArticle()
+        {
+            var browser = new Browser();
+            browser.Get("/Default.aspx?tabid=" + D.ArticleTab + "&ArcId=" + D.Second);
+            browser.Submit("btnAddComment", new System.Collections.Generic.Dictionary<string, string> { { "txtAuthor", "Carl" }, { "txtComment", "Well said " + D.Stamp } });
+            Assert.Contains("Well said " + D.Stamp, browser.Html);
+            Assert.Contains("Carl", browser.Html);
+        }
+
+        // D2: the document page's counting link adds a download
+        [Fact]
+        public void ADocumentDownloadIsCounted()
+        {
+            string page = Page(D.ArticleTab, "&ArcId=" + D.Document);
+            string count = System.Net.WebUtility.HtmlDecode(Regex.Match(page, "id=\"cmCountDownload\" href=\"([^\"]*)\"").Groups[1].Value);
+            Assert.Contains("ResourceId=Document", count);
+            int before = (int)Site.Run(typeof(DisplayTests), nameof(Downloads), D.Document);
+            string answer = new Browser().Get(count).Text;
+            Assert.DoesNotContain("The yearly report", answer);
+            Assert.Equal(before + 1, (int)Site.Run(typeof(DisplayTests), nameof(Downloads), D.Document));
+        }
+
+        static int Downloads(int arcId)
+        {
+            InSite.Context();
+            return TypeDocumentController.GetTypeDocumentByArchiveId(arcId, 0).Clicks;
+        }
+
+        // D5: the RSS page writes the category's articles as valid RSS
+        [Fact]
+        public void TheFeedListsACategorysPublishedArticlesAsRss()
+        {
+            var response = new Browser().Get("/Default.aspx?tabid=" + D.RssTab + "&rssMode=POST&POST=" + D.News);
+            Assert.StartsWith("application/xml", response.Header("Content-Type"));
+            var xml = new XmlDocument();
+            xml.LoadXml(response.Text.Trim());
+            var titles = xml.SelectNodes("/rss/channel/item/title").Cast<XmlNode>().Select(n => n.InnerText).ToList();
+            Assert.Contains("First story " + D.Stamp, titles);
+            Assert.Contains("Long story " + D.Stamp, titles);
+            Assert.DoesNotContain("Future story " + D.Stamp, titles);
+            Assert.DoesNotContain("Report " + D.Stamp, titles);
+            Assert.Equal("News" + D.Stamp, xml.SelectSingleNode("/rss/channel/title").InnerText);
+            Assert.Contains("ArcId=" + D.First, xml.SelectSingleNode("/rss/channel/item[title='First story " + D.Stamp + "']/link").InnerText);
+        }
+
+        // D6: the tag cloud links each tag to the tag's list
+        [Fact]
+        public void TheTagCloudLinksEachTagToItsList()
+        {
+            string html = Page(D.TagsTab);
+            var link = Regex.Match(html, "<a href=\"([^\"]*)\"[^>]*>alpha" + D.Stamp + "</a>");
+            Assert.True(link.Success, html);
+            Assert.Contains("TagId=" + D.TagId, link.Groups[1].Value);
+            Assert.Contains("tabid=" + D.ListTab, link.Groups[1].Value, StringComparison.OrdinalIgnoreCase);
+        }
+    }
+}
