@@ -284,5 +284,42 @@ namespace GalvaRio.ContentManager.Tests
             Assert.Contains("TagId=" + D.TagId, link.Groups[1].Value);
             Assert.Contains("tabid=" + D.ListTab, link.Groups[1].Value, StringComparison.OrdinalIgnoreCase);
         }
+
+        // D3: a category's list, paged by the module's page size, by tag and by search text; without rights the preview
+        [Fact]
+        public void ACategorysArticlesAreListedPageByPage()
+        {
+            string first = Page(D.ListTab, "&CategoryId=" + D.News);
+            Assert.Contains("Long story " + D.Stamp, first);
+            Assert.Contains("Second story " + D.Stamp, first);
+            Assert.DoesNotContain("First story " + D.Stamp, first);
+            Assert.DoesNotContain("Future story " + D.Stamp, first);
+            var next = Regex.Match(first, "href=\"([^\"]*page=2[^\"]*)\"");
+            Assert.True(next.Success, first);
+            string second = new Browser().Get(System.Net.WebUtility.HtmlDecode(next.Groups[1].Value)).Text;
+            Assert.Contains("First story " + D.Stamp, second);
+            Assert.DoesNotContain("Long story " + D.Stamp, second);
+        }
+
+        [Fact]
+        public void ArticlesAreListedByTagAndBySearchText()
+        {
+            string tagged = Page(D.ListTab, "&TagId=" + D.TagId);
+            Assert.Contains("First story " + D.Stamp, tagged);
+            Assert.Contains("Second story " + D.Stamp, tagged);
+            Assert.DoesNotContain("Long story " + D.Stamp, tagged);
+            string found = Page(D.ListTab, "&searchText=Gallery");
+            Assert.Contains("Gallery story " + D.Stamp, found);
+            Assert.DoesNotContain("Report " + D.Stamp, found);
+        }
+
+        [Fact]
+        public void WithoutRightsAVisitorSeesTheCategorysPreviewAndAMemberItsArticles()
+        {
+            string anonymous = Page(D.ListTab, "&CategoryId=" + D.Members);
+            Assert.Contains("Sign in to see the articles of this category.", anonymous);
+            Assert.DoesNotContain("Members story " + D.Stamp, anonymous);
+            Assert.Contains("Members story " + D.Stamp, Page(D.ListTab, "&CategoryId=" + D.Members, new Browser().SignIn("user", "dnnuser")));
+        }
     }
 }
