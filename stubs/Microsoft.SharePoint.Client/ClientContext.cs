@@ -66,7 +66,6 @@ namespace Microsoft.SharePoint.Client
         object _found;
 
         internal ClientObject(ClientContext context, Func<object> locate) { Ctx = context; _locate = locate; }
-        public ClientContext Context { get { return Ctx; } }
         internal object Found { get { if (_found == null) lock (Store.Gate) _found = _locate(); return _found; } }
         internal object LocateNow() { return _locate(); }
         internal virtual void Refresh() { _found = _locate(); }
@@ -98,7 +97,6 @@ namespace Microsoft.SharePoint.Client
         internal WebData Locate() { return (WebData)LocateNow(); }
 
         public Guid Id { get { return Data.Id; } }
-        public string Title { get { return Data.Title; } }
         public string Url { get { return Data.Url; } }
         public string ServerRelativeUrl { get { return Data.ServerRelativeUrl; } }
         public ListCollection Lists { get { return new ListCollection(this); } }
@@ -126,12 +124,11 @@ namespace Microsoft.SharePoint.Client
         }
     }
 
-    public enum ListTemplateType { GenericList = 100, DocumentLibrary = 101 }
+    public enum ListTemplateType { DocumentLibrary = 101 }
 
     public class ListCreationInformation
     {
         public string Title { get; set; }
-        public string Url { get; set; }
         public int TemplateType { get; set; }
     }
 
@@ -165,14 +162,13 @@ namespace Microsoft.SharePoint.Client
 
         public List Add(ListCreationInformation parameters)
         {
-            string user = Ctx.UserName;
             Ctx.Enqueue(() =>
             {
                 var web = _web.Locate();
                 if (parameters.TemplateType != (int)ListTemplateType.DocumentLibrary) throw new ServerException("Only document libraries can be made here.");
                 if (web.Lists.Any(l => string.Equals(l.Title, parameters.Title, StringComparison.OrdinalIgnoreCase)))
                     throw new ServerException("A list, survey, discussion board, or document library with the specified title already exists in this Web site.  Please choose another title.");
-                string dir = web.Local(parameters.Url ?? parameters.Title);
+                string dir = web.Local(parameters.Title);
                 if (Directory.Exists(dir)) throw new ServerException("A file or folder with the name " + Store.Url(web.HostDir, dir) + " already exists.");
                 Directory.CreateDirectory(Path.Combine(dir, "Forms"));
                 var list = new ListData(web, dir);
@@ -193,7 +189,6 @@ namespace Microsoft.SharePoint.Client
 
         public Guid Id { get { return Data.Id; } }
         public string Title { get { return _title ?? Data.Title; } set { _title = value; } }
-        public int ItemCount { get { return Data.Items().Count; } }
         public Folder RootFolder { get { return new Folder(Ctx, () => { var l = Locate(); return new FolderData(l.Web, l.Dir); }); } }
         public ContentTypeCollection ContentTypes { get { return _contentTypes ?? (_contentTypes = new ContentTypeCollection(this)); } }
 
@@ -269,7 +264,6 @@ namespace Microsoft.SharePoint.Client
 
         public string Name { get { return System.IO.Path.GetFileName(Data.Path); } }
         public string ServerRelativeUrl { get { return Store.Url(Data.Web.HostDir, Data.Path); } }
-        public int ItemCount { get { return Directory.GetFileSystemEntries(Data.Path).Count(p => !Store.Hidden(p) && System.IO.Path.GetFileName(p) != "Forms"); } }
         public Guid UniqueId { get { var item = Data.Web.ItemAt(Data.Path); return item == null ? Data.Web.ListOf(Data.Path).Id : (Guid)item.Meta.Attribute("UniqueId"); } }
         public FileCollection Files { get { return new FileCollection(this); } }
         public FolderCollection Folders { get { return new FolderCollection(this); } }
@@ -342,11 +336,7 @@ namespace Microsoft.SharePoint.Client
     public class File : ClientObject
     {
         internal File(ClientContext context, Func<FolderData> locate) : base(context, locate) { }
-        internal FolderData Data { get { return (FolderData)Found; } }
         internal FolderData Locate() { return (FolderData)LocateNow(); }
-
-        public string Name { get { return System.IO.Path.GetFileName(Data.Path); } }
-        public string ServerRelativeUrl { get { return Store.Url(Data.Web.HostDir, Data.Path); } }
 
         public ListItem ListItemAllFields
         {
@@ -393,7 +383,6 @@ namespace Microsoft.SharePoint.Client
 
     public class FieldUserValue
     {
-        public int LookupId { get; set; }
         public string LookupValue { get; set; }
     }
 
@@ -407,7 +396,6 @@ namespace Microsoft.SharePoint.Client
 
         internal override void Refresh() { base.Refresh(); _values = Data.Fields(); }
 
-        public int Id { get { return Data.Id; } }
         public Dictionary<string, object> FieldValues { get { if (_values == null) lock (Store.Gate) _values = Data.Fields(); return _values; } }
 
         public object this[string fieldName]
@@ -491,7 +479,6 @@ namespace Microsoft.SharePoint.Client
         public string DirName { get { return (string)Data.Attribute("DirName"); } }
         public RecycleBinItemType ItemType { get { return (RecycleBinItemType)Enum.Parse(typeof(RecycleBinItemType), (string)Data.Attribute("ItemType")); } }
         public DateTime DeletedDate { get { return (DateTime)Data.Attribute("DeletedDate"); } }
-        public string DeletedByName { get { return (string)Data.Attribute("DeletedBy"); } }
 
         public void Restore() { Ctx.Enqueue(() => _web.Locate().Restore((Guid)Locate().Attribute("Id"))); }
 

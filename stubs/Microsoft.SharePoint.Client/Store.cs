@@ -88,7 +88,6 @@ namespace Microsoft.SharePoint.Client.Utilities
         }
 
         internal Guid Id { get { return (Guid)_meta.Attribute("Id"); } }
-        internal string Title { get { return (string)_meta.Attribute("Title"); } }
         internal string ServerRelativeUrl { get { return Store.Url(HostDir, Dir); } }
         internal string Url { get { return Authority + ServerRelativeUrl.TrimEnd('/'); } }
         internal string RecycleDir { get { return Path.Combine(Dir, "_recycle"); } }
