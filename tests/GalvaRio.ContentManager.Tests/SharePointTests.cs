@@ -234,6 +234,7 @@ namespace GalvaRio.ContentManager.Tests
 
                 browser.Get("/Default.aspx?tabid=1&mid=1&ctl=SharePointExtension&ExtID=1&FileType=csv&ReturnURL=%2FDefault.aspx");
                 Assert.Contains("value=\"Comma separated\"", browser.Html);
+                Assert.Contains("src=\"/DesktopModules/ContentManager/Images/SharePoint/csv-icon.png\"", browser.Html);
             }
             finally
             {

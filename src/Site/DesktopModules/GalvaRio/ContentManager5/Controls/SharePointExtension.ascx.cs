@@ -118,7 +118,7 @@ namespace GalvaRio.ContentManager.Controls
                     txtSPExtension.Text = Request.Params["FileType"];
 
                     XmlNode wExtNode = wRootNode.SelectSingleNode("//SPExtension[@fileName=" + ToXPathLiteral(Request.Params["FileType"]) + "]");
-                    imSPIcon.ImageUrl = SPBigImage + wExtNode.Attributes["icon"].Value;
+                    imSPIcon.ImageUrl = GetSPFileIcon(wExtNode.Attributes["fileName"].Value);
                     txtSPExtDesc.Text = wExtNode.Attributes["description"].Value;
                     break;
                 };
