@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Cms.Auditing;
@@ -225,6 +226,18 @@ namespace CategoryData
                 ClearCache(category);
                 AuditLogger.LogCategoryEvent(AuditLogger.DeleteCategoryAction, category, PortalController.GetCurrentPortalSettings(), CurrentUserId);
             }
+        }
+
+        /// <summary>Deletes a category for good (the data layer keeps no per-language delete: it goes in every language).</summary>
+        public static void DeleteCategory(CategoryInfo category, PortalSettings portalSettings, int userId, bool allLanguages)
+        {
+            new CategoryController().DeleteCategory(category.CategoryID, portalSettings.PortalId);
+        }
+
+        /// <summary>The children (parentId -1: the top-level categories) that are not in the recycle bin, in their order.</summary>
+        public ArrayList GetCategories(int portalId, int parentId)
+        {
+            return new ArrayList(GetCategoriesByParent(parentId, portalId).Where(c => !c.IsDeleted).ToList());
         }
 
         /// <summary>Swaps the category's place with the sibling before (Up) or after (Down) it.</summary>

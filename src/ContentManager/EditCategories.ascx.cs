@@ -52,19 +52,19 @@ namespace GalvaRio.ContentManager
         {
             if (category.IconFile != null && category.IconFile != "")
             {
-                if (category.IconFile.StartsWith(""))
+                if (category.IconFile.StartsWith("FileID="))
                     return FileManager.Instance.GetUrl(FileManager.Instance.GetFile(Convert.ToInt32(category.IconFile.Substring(7))));
 
-                return category.IconFile.Replace("", "");
+                return category.IconFile.Replace("~/", "");
             }
 
             ContentTypeInfo contentType = ContentServices.ContentTypeController.GetContentType(category.ContentTypeId, category.PortalID, category.CultureCode, false);
             if (contentType.IconFile != null && contentType.IconFile != "")
             {
-                if (contentType.IconFile.StartsWith(""))
+                if (contentType.IconFile.StartsWith("FileID="))
                     return FileManager.Instance.GetUrl(FileManager.Instance.GetFile(Convert.ToInt32(contentType.IconFile.Substring(7))));
 
-                return contentType.IconFile.Replace("", "");
+                return contentType.IconFile.Replace("~/", "");
             }
 
             if (category.ContentTypeId == GetModuleSettings().GetImageContentTypeId())

@@ -52,7 +52,7 @@ namespace GalvaRio.ContentManager
 
             AttributeCollection attributes = ((WebControl)e).Attributes;
 
-            if (attributes[string.Intern(Lookup.StringDecoder.rGmboZA89FE("", 1473842527))] != null && Boolean.Parse(attributes[string.Intern(Lookup.StringDecoder.rGmboZA89FE("", 1234910193))]))
+            if (attributes[string.Intern("isPortalRoot")] != null && Boolean.Parse(attributes[string.Intern("isPortalRoot")]))
             {
                 bState1 = false;
                 bState2 = true;
@@ -65,7 +65,7 @@ namespace GalvaRio.ContentManager
                 bState9 = false;
                 bState10 = false;
             }
-            else if (attributes[string.Intern(Lookup.StringDecoder.rGmboZA89FE("", 1733916898))] != null && Boolean.Parse(attributes[string.Intern(Lookup.StringDecoder.rGmboZA89FE("", 1530112920))]))
+            else if (attributes[string.Intern("IsInRecycle")] != null && Boolean.Parse(attributes[string.Intern("IsInRecycle")]))
             {
                 bState1 = false;
                 bState2 = false;
@@ -78,7 +78,7 @@ namespace GalvaRio.ContentManager
                 bState9 = false;
                 bState10 = false;
             }
-            else if (attributes[string.Intern(Lookup.StringDecoder.rGmboZA89FE("", 335118261))] != null && Boolean.Parse(attributes[string.Intern(Lookup.StringDecoder.rGmboZA89FE("", 1561576981))]))
+            else if (attributes[string.Intern("deleted")] != null && Boolean.Parse(attributes[string.Intern("deleted")]))
             {
                 bState1 = false;
                 bState2 = true;
@@ -91,7 +91,7 @@ namespace GalvaRio.ContentManager
                 bState9 = true;
                 bState10 = false;
             }
-            else if (attributes[string.Intern(Lookup.StringDecoder.rGmboZA89FE("", 1486110321))] != null && Boolean.Parse(attributes[string.Intern(Lookup.StringDecoder.rGmboZA89FE("", 934809652))]))
+            else if (attributes[string.Intern("archive")] != null && Boolean.Parse(attributes[string.Intern("archive")]))
             {
                 bState1 = false;
                 bState2 = true;
@@ -126,16 +126,16 @@ namespace GalvaRio.ContentManager
                 bVisible = false;
             }
 
-            attributes.Add(string.Intern(Lookup.StringDecoder.rGmboZA89FE("", 757711646)), bState1.ToString());
-            attributes.Add(string.Intern(Lookup.StringDecoder.rGmboZA89FE("", 1083890006)), bState2.ToString());
-            attributes.Add(string.Intern(Lookup.StringDecoder.rGmboZA89FE("", 911505804)), bAllowEdit.ToString());
-            attributes.Add(string.Intern(Lookup.StringDecoder.rGmboZA89FE("", 1674369775)), bState4.ToString());
-            attributes.Add(string.Intern(Lookup.StringDecoder.rGmboZA89FE("", 889664496)), bVisible.ToString());
-            attributes.Add(string.Intern(Lookup.StringDecoder.rGmboZA89FE("", 1464035833)), bHidden.ToString());
-            attributes.Add(string.Intern(Lookup.StringDecoder.rGmboZA89FE("", 1570631788)), bState7.ToString());
-            attributes.Add(string.Intern(Lookup.StringDecoder.rGmboZA89FE("", 708175473)), bState8.ToString());
-            attributes.Add(string.Intern(Lookup.StringDecoder.rGmboZA89FE("", 202599049)), bState9.ToString());
-            attributes.Add(string.Intern(Lookup.StringDecoder.rGmboZA89FE("", 1732925404)), bState10.ToString());
+            attributes.Add(string.Intern("edit"), bState1.ToString());
+            attributes.Add(string.Intern("showall"), bState2.ToString());
+            attributes.Add(string.Intern("movetoarchive"), bAllowEdit.ToString());
+            attributes.Add(string.Intern("removealllanguages"), bState4.ToString());
+            attributes.Add(string.Intern("changeview"), bVisible.ToString());
+            attributes.Add(string.Intern("toggleonmenu"), bHidden.ToString());
+            attributes.Add(string.Intern("moveup"), bState7.ToString());
+            attributes.Add(string.Intern("movedown"), bState8.ToString());
+            attributes.Add(string.Intern("remove"), bState9.ToString());
+            attributes.Add(string.Intern("moveonarchive"), bState10.ToString());
             e.AllowEdit = bAllowEdit;
         }
 

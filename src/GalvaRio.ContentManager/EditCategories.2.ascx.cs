@@ -27,32 +27,32 @@ namespace GalvaRio.ContentManager
 
             // recycle bin node
             RadTreeNode nodeBin = new RadTreeNode();
-            nodeBin.Text = Localization.GetString(StringDecoder.rGmboZA89FE("", 634019131), base.LocalResourceFile);
+            nodeBin.Text = Localization.GetString("Bin", base.LocalResourceFile);
             nodeBin.ImageUrl = IconBin;
-            nodeBin.Value = StringDecoder.rGmboZA89FE("", 78549461);
+            nodeBin.Value = "-2";
             nodeBin.Expanded = false;
             nodeBin.AllowEdit = false;
             nodeBin.EnableContextMenu = true;
             nodeBin.AllowDrag = false;
             nodeBin.AllowDrop = true;
-            nodeBin.Attributes.Add(StringDecoder.rGmboZA89FE("", 2083763547), StringDecoder.rGmboZA89FE("", 136005599));
+            nodeBin.Attributes.Add("IsInRecycle", "True");
             ConfigureNode(ref nodeBin, null);
 
-            string parentTaxonomyId = StringDecoder.rGmboZA89FE("", 1113606856);
-            if (base.Settings[StringDecoder.rGmboZA89FE("", 1500985964)] != null)
-                parentTaxonomyId = Convert.ToString(base.Settings[StringDecoder.rGmboZA89FE("", 1317967074)]);
+            string parentTaxonomyId = "-1";
+            if (base.Settings["PortalCategory"] != null)
+                parentTaxonomyId = Convert.ToString(base.Settings["PortalCategory"]);
 
-            if (parentTaxonomyId == StringDecoder.rGmboZA89FE("", 959283486))
+            if (parentTaxonomyId == "-1")
             {   // the portal is the root
                 nodePortal.Text = base.PortalSettings.PortalName;
                 nodePortal.ImageUrl = IconPortal;
-                nodePortal.Value = StringDecoder.rGmboZA89FE("", 995947973);
+                nodePortal.Value = "-1";
                 nodePortal.Expanded = true;
                 nodePortal.AllowEdit = false;
                 nodePortal.EnableContextMenu = true;
                 nodePortal.AllowDrag = false;
                 nodePortal.AllowDrop = true;
-                nodePortal.Attributes.Add(StringDecoder.rGmboZA89FE("", 323596873), StringDecoder.rGmboZA89FE("", 1545206468));
+                nodePortal.Attributes.Add("isPortalRoot", "True");
                 ConfigureNode(ref nodePortal, null);
             }
             else
@@ -103,7 +103,7 @@ namespace GalvaRio.ContentManager
                     nodeCategories.Text = String.Format(EditCategories.Resources.TaxonomyFormat, category.CategoryName, BuildCategoryLabel(category));
                     nodeCategories.Value = category.CategoryID.ToString();
                     nodeCategories.AllowEdit = true;
-                    nodeCategories.ImageUrl = esebQNGNTJT(category);
+                    nodeCategories.ImageUrl = GetCategoryIconUrl(category);
                     nodeCategories.AllowDrag = false;
 
                     nodeCategories.Attributes.Add("allowEdit", "false");
@@ -113,7 +113,7 @@ namespace GalvaRio.ContentManager
                     continue;
                 }
 
-                if (parentTaxonomyId != StringDecoder.rGmboZA89FE("", 860934559))
+                if (parentTaxonomyId != "-1")
                 {
                     if (category.ParentId != Convert.ToInt32(parentTaxonomyId))
                         continue;
@@ -122,7 +122,7 @@ namespace GalvaRio.ContentManager
                     nodeCategories.Text = String.Format(EditCategories.Resources.TaxonomyRestrictedFormat, category.CategoryName, BuildCategoryLabel(category));
                     nodeCategories.Value = category.CategoryID.ToString();
                     nodeCategories.AllowEdit = true;
-                    nodeCategories.ImageUrl = esebQNGNTJT(category);
+                    nodeCategories.ImageUrl = GetCategoryIconUrl(category);
                     ConfigureNode(ref nodeCategories, category);
                     PopulateCategoryNodes(nodeCategories, false);
                     nodePortal.Nodes.Add(nodeCategories);
@@ -136,7 +136,7 @@ namespace GalvaRio.ContentManager
                     nodeCategories.Text = String.Format(EditCategories.Resources.TaxonomyDeletedItemOption, category.CategoryName, BuildCategoryLabel(category));
                     nodeCategories.Value = category.CategoryID.ToString();
                     nodeCategories.AllowEdit = true;
-                    nodeCategories.ImageUrl = esebQNGNTJT(category);
+                    nodeCategories.ImageUrl = GetCategoryIconUrl(category);
                     ConfigureNode(ref nodeCategories, category);
                     if (category.ContentTypeId != GetModuleSettings().GetSharePointContentTypeId() || regenerated)
                         PopulateCategoryNodes(nodeCategories, false);
@@ -178,8 +178,8 @@ namespace GalvaRio.ContentManager
             bool restore = false;
             bool syndicate = true;
 
-            if (e.Attributes[StringDecoder.rGmboZA89FE("", 893992876)] != null
-                && bool.Parse(e.Attributes[StringDecoder.rGmboZA89FE("", 502387255)]))
+            if (e.Attributes["isPortalRoot"] != null
+                && bool.Parse(e.Attributes["isPortalRoot"]))
             {
                 add = false;
                 view = true;
@@ -193,8 +193,8 @@ namespace GalvaRio.ContentManager
                 restore = false;
                 syndicate = false;
             }
-            else if (e.Attributes[StringDecoder.rGmboZA89FE("", 255735591)] != null
-                && bool.Parse(e.Attributes[StringDecoder.rGmboZA89FE("", 670594751)]))
+            else if (e.Attributes["IsInRecycle"] != null
+                && bool.Parse(e.Attributes["IsInRecycle"]))
             {
                 add = false;
                 view = false;
@@ -208,8 +208,8 @@ namespace GalvaRio.ContentManager
                 restore = false;
                 syndicate = false;
             }
-            else if (e.Attributes[StringDecoder.rGmboZA89FE("", 346327759)] != null
-                && bool.Parse(e.Attributes[StringDecoder.rGmboZA89FE("", 1438572630)]))
+            else if (e.Attributes["deleted"] != null
+                && bool.Parse(e.Attributes["deleted"]))
             {
                 add = false;
                 view = true;
@@ -223,8 +223,8 @@ namespace GalvaRio.ContentManager
                 restore = true;
                 syndicate = false;
             }
-            else if (e.Attributes[StringDecoder.rGmboZA89FE("", 771033116)] != null
-                && bool.Parse(e.Attributes[StringDecoder.rGmboZA89FE("", 477856075)]))
+            else if (e.Attributes["archive"] != null
+                && bool.Parse(e.Attributes["archive"]))
             {
                 add = false;
                 view = false;
@@ -261,17 +261,17 @@ namespace GalvaRio.ContentManager
                 hide = false;
             }
 
-            e.Attributes.Add(StringDecoder.rGmboZA89FE("", 1028277650), add.ToString());
-            e.Attributes.Add(StringDecoder.rGmboZA89FE("", 1748383697), view.ToString());
-            e.Attributes.Add(StringDecoder.rGmboZA89FE("", 734884693), edit.ToString());
-            e.Attributes.Add(StringDecoder.rGmboZA89FE("", 1588326357), delete.ToString());
-            e.Attributes.Add(StringDecoder.rGmboZA89FE("", 1082989654), other.ToString());
-            e.Attributes.Add(StringDecoder.rGmboZA89FE("", 845489425), hide.ToString());
-            e.Attributes.Add(StringDecoder.rGmboZA89FE("", 1821710576), show.ToString());
-            e.Attributes.Add(StringDecoder.rGmboZA89FE("", 456428254), rename.ToString());
-            e.Attributes.Add(StringDecoder.rGmboZA89FE("", 1966584254), share.ToString());
-            e.Attributes.Add(StringDecoder.rGmboZA89FE("", 1833071021), restore.ToString());
-            e.Attributes.Add(StringDecoder.rGmboZA89FE("", 2137380248), syndicate.ToString());
+            e.Attributes.Add("CanAdd", add.ToString());
+            e.Attributes.Add("CanView", view.ToString());
+            e.Attributes.Add("CanEdit", edit.ToString());
+            e.Attributes.Add("CanDelete", delete.ToString());
+            e.Attributes.Add("CanPurge", other.ToString());
+            e.Attributes.Add("CanHide", hide.ToString());
+            e.Attributes.Add("CanMakeVisible", show.ToString());
+            e.Attributes.Add("CanRename", rename.ToString());
+            e.Attributes.Add("CanShare", share.ToString());
+            e.Attributes.Add("CanRestore", restore.ToString());
+            e.Attributes.Add("CanSyndicate", syndicate.ToString());
             e.AllowEdit = edit;
         }
 

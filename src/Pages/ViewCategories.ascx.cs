@@ -31,7 +31,7 @@ namespace GalvaRio.ContentManager
             nBin.AllowEdit = false;
             nBin.EnableContextMenu = true;
             nBin.Attributes.Add("CategoryID", "0");
-            ApplyNodeStyling(ref nBin, null);
+            SetNodeState(ref nBin, null);
 
             string portalCategory = "-1"; // store the PortalCategory for the entire portal
             if (base.Settings["PortalCategory"] != null)
@@ -48,7 +48,7 @@ namespace GalvaRio.ContentManager
                 n.AllowEdit = false;
                 n.EnableContextMenu = true;
                 n.Attributes.Add("CategoryID", "0");
-                ApplyNodeStyling(ref n, null);
+                SetNodeState(ref n, null);
             }
             else
             {
@@ -112,7 +112,7 @@ namespace GalvaRio.ContentManager
                     deletedNode.AllowEdit = true;
                     deletedNode.ImageUrl = GetCategoryIconUrl(cat);
                     deletedNode.Attributes.Add("Deleted", "true");
-                    ApplyNodeStyling(ref deletedNode, cat);
+                    SetNodeState(ref deletedNode, cat);
 
                     nBin.Nodes.Add(deletedNode);
                     AddChildCategoryNodes(deletedNode, true);
@@ -130,7 +130,7 @@ namespace GalvaRio.ContentManager
                     pagelistItem.Value = tmpCatId.ToString();
                     pagelistItem.AllowEdit = true;
                     pagelistItem.ImageUrl = GetCategoryIconUrl(cat);
-                    ApplyNodeStyling(ref pagelistItem, cat);
+                    SetNodeState(ref pagelistItem, cat);
 
                     if (cat.ContentTypeId != GetModuleSettings().GetSharePointContentTypeId() || regenerated)
                     {
@@ -147,7 +147,7 @@ namespace GalvaRio.ContentManager
                     childNode.Value = tmpCatId.ToString();
                     childNode.AllowEdit = true;
                     childNode.ImageUrl = GetCategoryIconUrl(cat);
-                    ApplyNodeStyling(ref childNode, cat);
+                    SetNodeState(ref childNode, cat);
 
                     AddChildCategoryNodes(childNode, false);
                     n.Nodes.Add(childNode);
@@ -155,7 +155,6 @@ namespace GalvaRio.ContentManager
             }
 
             ctlPages.Nodes.Add(n);
-            ctlPages.Nodes.Add(nBin);
 
             var nDel = new RadTreeNode();
             {
@@ -168,7 +167,7 @@ namespace GalvaRio.ContentManager
                 withBlock.EnableContextMenu = false;
             }
             nDel.Attributes.Add("CategoryID", "0");
-            ApplyNodeStyling(ref nDel, null);
+            SetNodeState(ref nDel, null);
 
             nBin.Nodes.Add(nDel);
             ctlPages.Nodes.Add(nBin);
@@ -224,7 +223,7 @@ namespace GalvaRio.ContentManager
                     withBlock.AllowEdit = true;
                     withBlock.ImageUrl = GetCategoryIconUrl(cat);
                 }
-                ApplyNodeStyling(ref childNode, cat);
+                SetNodeState(ref childNode, cat);
 
                 if (cat.ChildCategoryCount > 0)
                 {

@@ -41,10 +41,10 @@ namespace GalvaRio.ContentManager
 			cboPositionTab.DataBind();
 			cboPositionTab.SelectedValue = "-1";
 			rbInsertPosition.Items.Clear();
-			rbInsertPosition.Items.Add(new ListItem(Localization.GetString("InsertPositionBeforeEnd", LocalResourceFile), "-3"));
-			rbInsertPosition.Items.Add(new ListItem(Localization.GetString("InsertPositionBeforeBeginning", LocalResourceFile), "-2"));
-			rbInsertPosition.Items.Add(new ListItem(Localization.GetString("InsertPositionBefore", LocalResourceFile), "-1"));
-			rbInsertPosition.SelectedValue = "-3";
+			rbInsertPosition.Items.Add(new ListItem(Localization.GetString("InsertPositionBeforeEnd", LocalResourceFile), ""));
+			rbInsertPosition.Items.Add(new ListItem(Localization.GetString("InsertPositionBeforeBeginning", LocalResourceFile), "After"));
+			rbInsertPosition.Items.Add(new ListItem(Localization.GetString("InsertPositionBefore", LocalResourceFile), "Before"));
+			rbInsertPosition.SelectedValue = "";
 		}
 
 		/// <summary>

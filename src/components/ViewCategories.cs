@@ -179,7 +179,7 @@ namespace GalvaRio.ContentManager
                 #endregion
 
                 int userId = GetEffectiveUserId();
-                SyncLock = FindArchives(PortalId, catID, pageNum, GetModuleSettings().GetPageSize(), sortColumn.Length > 0 ? sortColumn : GetModuleSettings().GetSortOrder(), columnName, false, includeAnalytics, true, userId, "");
+                SyncLock = FindArchives(PortalId, catID, pageNum, GetModuleSettings().GetPageSize(), sortColumn.Length > 0 ? sortColumn : GetModuleSettings().GetSortField(), columnName, false, includeAnalytics, true, userId, "");
                 ctlPages.FindNodeByValue(catID.ToString()).Selected = true;
                 ctlPages.FindNodeByValue(catID.ToString()).ExpandParentNodes();
                 addArchiveLink.Attributes.Remove("onclick");
@@ -235,7 +235,7 @@ namespace GalvaRio.ContentManager
 
             pnlContent.Visible = true;
             int userId = GetEffectiveUserId();
-            SyncLock = FindArchives(PortalId, Null.NullInteger, pageNum, GetModuleSettings().GetPageSize(), "", "", false, false, true, userId, "");
+            SyncLock = FindArchives(PortalId, catID, pageNum, GetModuleSettings().GetPageSize(), GetModuleSettings().GetSortField(), "", true, true, true, userId, "");
             contentGrid.DataSource = SyncLock;
             contentGrid.DataBind();
 
@@ -262,7 +262,7 @@ namespace GalvaRio.ContentManager
             #endregion
 
             ctlPages.FindNodeByValue(catID.ToString()).Selected = true;
-            ctlPagingControl.TotalRecords = CategoryData.CategoryController.GetArchiveCount(PortalId, Null.NullInteger, "", false, false, true, userId);
+            ctlPagingControl.TotalRecords = CategoryData.CategoryController.GetArchiveCount(PortalId, catID, "", true, true, true, userId);
             ctlPagingControl.PageSize = pageSize;
             ctlPagingControl.CurrentPage = pageNum;
         }

@@ -89,7 +89,7 @@ namespace GalvaRio.ContentManager
 				ctlURL.Url = objCategory.PermaLink;
 			}
 			else {
-				ctlURL.UrlType = "F";
+				ctlURL.UrlType = "N";
 			}
 			chkPermanentRedirect.Checked = objCategory.PermanentRedirect;
 			txtCategorySEOLink.Text = objCategory.CategorySEOLink;
@@ -98,23 +98,23 @@ namespace GalvaRio.ContentManager
 			txtDescription.Text = objCategory.Description;
 			if (objCategory.AllowComments) {
 				if (objCategory.MustApproveComments) {
-					rdoUsersComments.Items.FindByValue("Approve").Selected = true;
+					rdoUsersComments.Items.FindByValue("AllowComment").Selected = true;
 				}
 				else {
-					rdoUsersComments.Items.FindByValue("Yes").Selected = true;
+					rdoUsersComments.Items.FindByValue("DirectAllowComment").Selected = true;
 				}
 			}
 			else {
-				rdoUsersComments.Items.FindByValue("No").Selected = true;
+				rdoUsersComments.Items.FindByValue("NotAllowComment").Selected = true;
 			}
 			if (!objCategory.AllowAnonymous) {
-				rdoAnonymousComments.Items.FindByValue("No").Selected = true;
+				rdoAnonymousComments.Items.FindByValue("NotAllowComment").Selected = true;
 			}
 			else if (objCategory.MustApproveAnonymous) {
-				rdoAnonymousComments.Items.FindByValue("Approve").Selected = true;
+				rdoAnonymousComments.Items.FindByValue("AllowComment").Selected = true;
 			}
 			else {
-				rdoAnonymousComments.Items.FindByValue("Yes").Selected = true;
+				rdoAnonymousComments.Items.FindByValue("DirectAllowComment").Selected = true;
 			}
 			chkEmailNotification.Checked = objCategory.EmailNotification;
 			chkSyndicated.Checked = objCategory.Syndicated;
@@ -143,9 +143,9 @@ namespace GalvaRio.ContentManager
 
 		private void CheckPagePermissions()
 		{
-			if (!TabPermissionController.HasTabPermission("TabPermissionKey")) {
-				if (!ModulePermissionController.HasModulePermission(ModuleConfiguration.ModulePermissions, "ModulePermissionKey")) {
-					Response.Redirect(Globals.NavigateURL("AccessDeniedKey"), true);
+			if (!TabPermissionController.HasTabPermission("EDIT")) {
+				if (!ModulePermissionController.HasModulePermission(ModuleConfiguration.ModulePermissions, "EDIT")) {
+					Response.Redirect(Globals.NavigateURL("Access Denied"), true);
 				}
 			}
 		}

@@ -307,7 +307,7 @@ namespace GalvaRio.ContentManager
             hlCancel.NavigateUrl = Globals.NavigateURL();
 
             btnManageArchives.NavigateUrl = Globals.NavigateURL();
-            btnManageCategories.NavigateUrl = EditUrl("", "", "filter_edit_category");
+            btnManageCategories.NavigateUrl = EditUrl("", "", "Categories");
 
             // Administrator Only Check
             if(PortalSecurity.IsInRole(PortalSettings.AdministratorRoleName))
@@ -318,10 +318,10 @@ namespace GalvaRio.ContentManager
                 btnManageLicence.Visible = true;
                 btnSyncronizeCulture.Visible = true;
             
-                btnManageTypes.NavigateUrl = EditUrl("", "", "filter_edit_type");
-                btnManageTemplates.NavigateUrl = EditUrl("", "", "filter_edit_template");
-                btnManageOptions.NavigateUrl = EditUrl("", "", "filter_edit_option");
-                btnSyncronizeCulture.NavigateUrl = EditUrl("", "", "synculture");
+                btnManageTypes.NavigateUrl = EditUrl("", "", "Types");
+                btnManageTemplates.NavigateUrl = EditUrl("", "", "Templates");
+                btnManageOptions.NavigateUrl = EditUrl("", "", "Options");
+                btnSyncronizeCulture.NavigateUrl = EditUrl("", "", "Culture");
                 btnManageLicence.NavigateUrl = EditUrl("", "", "Licence");
             }
             else

@@ -35,14 +35,14 @@ namespace GalvaRio.ContentManager
 
             string menuValue = e.MenuItem.Value.ToLower();
 
-            if (menuValue == StringDecoder.Decode("", 223427087))
+            if (menuValue == "view")
             {
                 if (CategoryAccess.CanAddCategoryContent(UserId, objCategory, PortalId))
                 {
-                    Response.Redirect(CategoryAccess.NavigateUrl(GetModuleSettings().GetDisplayOrder(), "", new string[1] { StringDecoder.Decode("", 979752253) + objCategory.CategoryID }));
+                    Response.Redirect(CategoryAccess.NavigateUrl(GetModuleSettings().GetDisplayOrder(), "", new string[1] { "CategoryId=" + objCategory.CategoryID }));
                 }
             }
-            else if (menuValue == StringDecoder.Decode("", 574618695))
+            else if (menuValue == "edit")
             {
                 if (CategoryAccess.CanEditCategory2(UserId, objCategory, PortalId))
                 {
@@ -60,7 +60,7 @@ namespace GalvaRio.ContentManager
                     BindCategoryToControls(Convert.ToInt32(e.Node.Value));
                 }
             }
-            else if (menuValue == StringDecoder.Decode("", 608863832))
+            else if (menuValue == "delete")
             {
                 if (CategoryAccess.CanPublishCategory(UserId, objCategory, PortalId))
                 {
@@ -106,14 +106,14 @@ namespace GalvaRio.ContentManager
                         pnlDetails.Visible = false;
                     }
 
-                    ShowSuccessMessage(String.Format(Localization.GetString(StringDecoder.Decode("", 1950052042), this.LocalResourceFile), objCategory.CategoryName));
+                    ShowSuccessMessage(String.Format(Localization.GetString("CategoryDeleted", this.LocalResourceFile), objCategory.CategoryName));
                 }
                 else
                 {
-                    ShowErrorMessage(String.Format(Localization.GetString(StringDecoder.Decode("", 295378381), this.LocalResourceFile), objCategory.CategoryName));
+                    ShowErrorMessage(String.Format(Localization.GetString("CategoryDeleteError", this.LocalResourceFile), objCategory.CategoryName));
                 }
             }
-            else if (menuValue == StringDecoder.Decode("", 1177908983))
+            else if (menuValue == "restore")
             {
                 if (CategoryAccess.CanPublishCategory(UserId, objCategory, PortalId))
                 {
@@ -131,14 +131,14 @@ namespace GalvaRio.ContentManager
                         pnlDetails.Visible = false;
                     }
 
-                    ShowSuccessMessage(String.Format(Localization.GetString(StringDecoder.Decode("", 1884438204), this.LocalResourceFile), objCategory.CategoryName));
+                    ShowSuccessMessage(String.Format(Localization.GetString("CategoryRestored", this.LocalResourceFile), objCategory.CategoryName));
                 }
                 else
                 {
-                    ShowErrorMessage(String.Format(Localization.GetString(StringDecoder.Decode("", 1705820273), this.LocalResourceFile), objCategory.CategoryName));
+                    ShowErrorMessage(String.Format(Localization.GetString("CategoryRestoreError", this.LocalResourceFile), objCategory.CategoryName));
                 }
             }
-            else if (menuValue == StringDecoder.Decode("", 1318748530))
+            else if (menuValue == "moveup")
             {
                 if (CategoryAccess.CanApproveCategory(UserId, objCategory, PortalId))
                 {
@@ -146,7 +146,7 @@ namespace GalvaRio.ContentManager
                     LoadCategoryTree();
                 }
             }
-            else if (menuValue == StringDecoder.Decode("", 1866530125))
+            else if (menuValue == "movedown")
             {
                 if (CategoryAccess.CanApproveCategory(UserId, objCategory, PortalId))
                 {
@@ -154,13 +154,13 @@ namespace GalvaRio.ContentManager
                     LoadCategoryTree();
                 }
             }
-            else if (menuValue == StringDecoder.Decode("", 1099883613))
+            else if (menuValue == "add")
             {
                 if (ValidateArchiveUrl(HttpContext.Current.Request.Url, ref FunctionLevel, ref errorMessage)
                     && FunctionLevel.ToLower() == StringDecoder.Decode("", 1752679388)
                     && LoadCategoryList().Count >= 6)
                 {
-                    string limitMessage = Localization.GetString(StringDecoder.Decode("", 496955474), SharedResourceFilePath());
+                    string limitMessage = Localization.GetString("CategoryLimit", SharedResourceFilePath());
                     ShowWarningMessage(String.Format(limitMessage, 6.ToString()));
                     pnlBulk.Visible = false;
                     return;
@@ -186,52 +186,52 @@ namespace GalvaRio.ContentManager
                     ShowErrorMessage(String.Format(Localization.GetString("Category_Create_Error", this.LocalResourceFile), objCategory.CategoryName));
                 }
             }
-            else if (menuValue == StringDecoder.Decode("", 494782871))
+            else if (menuValue == "hide")
             {
                 if (CategoryAccess.CanApproveCategory(UserId, objCategory, PortalId))
                 {
                     objCategory.IsVisible = false;
                     objCategoryController.UpdateCategory(objCategory, true, true);
                     SelectCategoryNode(objCategory.CategoryID);
-                    ShowSuccessMessage(String.Format(Localization.GetString(StringDecoder.Decode("", 1042251186), this.LocalResourceFile), objCategory.CategoryName));
+                    ShowSuccessMessage(String.Format(Localization.GetString("CategoryHidden", this.LocalResourceFile), objCategory.CategoryName));
                 }
             }
-            else if (menuValue == StringDecoder.Decode("", 1397039143))
+            else if (menuValue == "show")
             {
                 if (CategoryAccess.CanApproveCategory(UserId, objCategory, PortalId))
                 {
                     objCategory.IsVisible = true;
                     objCategoryController.UpdateCategory(objCategory, true, true);
                     SelectCategoryNode(objCategory.CategoryID);
-                    ShowSuccessMessage(String.Format(Localization.GetString(StringDecoder.Decode("", 4422072), this.LocalResourceFile), objCategory.CategoryName));
+                    ShowSuccessMessage(String.Format(Localization.GetString("CategoryShown", this.LocalResourceFile), objCategory.CategoryName));
                 }
             }
-            else if (menuValue == StringDecoder.Decode("", 310813974))
+            else if (menuValue == "syndicate")
             {
                 if (CategoryAccess.CanApproveCategory(UserId, objCategory, PortalId))
                 {
                     objCategoryController.UpdateCategory(objCategory, true, true);
                     SelectCategoryNode(objCategory.CategoryID);
-                    ShowSuccessMessage(String.Format(Localization.GetString(StringDecoder.Decode("", 969705098), this.LocalResourceFile), objCategory.CategoryName));
+                    ShowSuccessMessage(String.Format(Localization.GetString("CategorySyndicated", this.LocalResourceFile), objCategory.CategoryName));
                 }
             }
-            else if (menuValue == StringDecoder.Decode("", 890865257))
+            else if (menuValue == "share")
             {
                 if (CategoryAccess.CanApproveCategory(UserId, objCategory, PortalId))
                 {
                     objCategoryController.UpdateCategory(objCategory, true, true);
                     SelectCategoryNode(objCategory.CategoryID);
-                    ShowSuccessMessage(String.Format(Localization.GetString(StringDecoder.Decode("", 693621158), this.LocalResourceFile), objCategory.CategoryName));
+                    ShowSuccessMessage(String.Format(Localization.GetString("CategoryShared", this.LocalResourceFile), objCategory.CategoryName));
                 }
             }
-            else if (menuValue == StringDecoder.Decode("", 935205106))
+            else if (menuValue == "purge")
             {
                 if (CategoryAccess.CanApproveCategory(UserId, objCategory, PortalId))
                 {
                     objCategory.IsDeleted = true;
-                    objCategoryController.UpdateCategory(objCategory, false, false);
+                    objCategoryController.DeleteCategory(objCategory.CategoryID, PortalId);
                     SelectCategoryNode(objCategory.CategoryID);
-                    ShowSuccessMessage(String.Format(Localization.GetString(StringDecoder.Decode("", 1764563777), this.LocalResourceFile), objCategory.CategoryName));
+                    ShowSuccessMessage(String.Format(Localization.GetString("CategoryPurged", this.LocalResourceFile), objCategory.CategoryName));
                 }
             }
         }
@@ -281,7 +281,7 @@ namespace GalvaRio.ContentManager
                             pnlDetails.Visible = false;
                         }
 
-                        ShowSuccessMessage(String.Format(Localization.GetString(StringDecoder.Decode("", 66280719), LocalResourceFile), objSourceCategory.CategoryName));
+                        ShowSuccessMessage(String.Format(Localization.GetString("CategoryDeleted", LocalResourceFile), objSourceCategory.CategoryName));
                         return;
                     }
                 }

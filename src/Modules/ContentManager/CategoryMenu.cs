@@ -128,7 +128,7 @@ namespace GalvaRio.ContentManager
         private void InsertChildNode(List<MenuNode> nodes, MenuNode node, bool disableShowTabId)
         {
             int categoryId = int.Parse(node.CommandArgument);
-            List<CategoryInfo> categories = CategoryData.CategoryController.GetCategories(categoryId, _portalId);
+            List<CategoryInfo> categories = CategoryData.CategoryController.GetCategoriesByParent(categoryId, _portalId);
             foreach (CategoryInfo category in categories)
             {
                 CategoryInfo categoryI = category;

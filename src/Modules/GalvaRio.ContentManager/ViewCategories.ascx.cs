@@ -237,7 +237,7 @@ namespace GalvaRio.ContentManager
                 if (((DnnCheckBox)item.Cells[3].Controls[1]).Checked)
                 {
                     string archiveId = ((Label)item.Cells[2].Controls[1]).Text;
-                    if (objCate.ContentTypeId == GetModuleSettings().GetDocumentContentTypeId())
+                    if (objCate.ContentTypeId == GetModuleSettings().GetSharePointContentTypeId())
                     {
                         SharePointController spController = new SharePointController();
                         string spName = "";

@@ -24,7 +24,7 @@ namespace GalvaRio.ContentManager.Controls
     {
         private int _id;
         private string _parentType = "";
-        private string _arcIdList;
+        private string _arcIdList = "";
 
         private string LocalResourceFile
         {
@@ -142,9 +142,9 @@ namespace GalvaRio.ContentManager.Controls
             if (_id > 0)
             {
                 if (Request.RawUrl.IndexOf("?") == -1)
-                    strURL = Request.RawUrl + "?cid=" + _id.ToString();
-                else if (Request.RawUrl.IndexOf("cid=") == -1)
-                    strURL = Request.RawUrl + "&cid=" + _id.ToString();
+                    strURL = Request.RawUrl + "?CategoryId=" + _id.ToString();
+                else if (Request.RawUrl.IndexOf("CategoryId=") == -1)
+                    strURL = Request.RawUrl + "&CategoryId=" + _id.ToString();
             }
 
             Response.Redirect(strURL);

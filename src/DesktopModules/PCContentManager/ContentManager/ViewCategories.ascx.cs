@@ -157,7 +157,7 @@ namespace GalvaRio.ContentManager
 					StringBuilder sbContentIds = new StringBuilder();
 					foreach (GridDataItem dataItem in contentGrid.Items)
 					{
-						if (((CheckBox)dataItem.FindControl("chkSelected")).Checked)
+						if (((CheckBox)dataItem.FindControl("chkSelection")).Checked)
 						{
 							sbContentIds.Append(((Label)dataItem.FindControl("lblContentId")).Text.Trim() + ",");
 						}

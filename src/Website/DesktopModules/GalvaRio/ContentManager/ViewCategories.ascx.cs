@@ -80,13 +80,13 @@ namespace GalvaRio.ContentManager
         protected LinkButton remoteRecycleBinLink;
         private object SyncLock = new object();
 
-        private readonly ArchiveController archiveController;
+        private readonly ArchiveController archiveController = new ArchiveController();
         private PortalSecurity Security = new PortalSecurity();
 
         private const string DefaultTemplateFileName = "Default.page.template";
 
 
-        private Hashtable LookupTable;
+        private Hashtable LookupTable = new Hashtable();
 
         public ModuleActionCollection ModuleActions
         {
@@ -277,7 +277,7 @@ namespace GalvaRio.ContentManager
             this.ctlPages.NodeExpand += CtlTypesNodeExpand;
 
             delArchiveLink.Click += new EventHandler(PurgeCheckedArchives);
-            removeArchiveLink.Click += new EventHandler(DelArticles);
+            removeArchiveLink.Click += new EventHandler(lnkMove_Click);
             restoreArchiveLink.Click += new EventHandler(RestoreCheckedArchives);
 
             contentGrid.AutoGenerateColumns = false;
