@@ -608,34 +608,6 @@ namespace GalvaRio.ContentManager
             return controller.CreateCategory(category);
         }
 
-        /// <summary>A category name: not empty, and (as ViewCategories.ValidateCategoryName checks it) not made of letters, digits and hyphens only.</summary>
-        internal bool IsValidSeoName(string input)
-        {
-            if (string.IsNullOrEmpty(input) || input.Trim().Length == 0)
-            {
-                ShowWarningMessage(Localization.GetString("NotEmptyInput", LocalResourceFile));
-                return false;
-            }
-            if (Regex.IsMatch(input, @"^[a-zA-Z0-9-]*$", RegexOptions.IgnoreCase))
-            {
-                ShowWarningMessage(string.Format(Localization.GetString("InvalidInput", LocalResourceFile), input));
-                return false;
-            }
-            return true;
-        }
-
-        /// <summary>No other category has the path (as ViewCategories.IsCategoryNameAvailable checks it).</summary>
-        internal bool IsValidCategoryPath(CategoryInfo category, string path)
-        {
-            string cultureCode = string.IsNullOrEmpty(category.CultureCode) ? PortalSettings.DefaultLanguage : category.CultureCode;
-            int existing = CategoryController.GetCategoryParent(category.PortalID, path, cultureCode);
-            if (existing == Null.NullInteger || existing == category.CategoryID)
-                return true;
-            CategoryInfo other = new CategoryController().GetCategory(existing, category.PortalID, false, "");
-            ShowWarningMessage(Localization.GetString(other != null && other.IsDeleted ? "CategoryIsDeleted" : "SameParentError", LocalResourceFile));
-            return false;
-        }
-
         #endregion
 
         #region "Name checks"

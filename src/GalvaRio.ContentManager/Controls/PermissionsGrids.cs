@@ -22,8 +22,9 @@ namespace GalvaRio.ContentManager.Controls
             get { return _itemId; }
             set
             {
+                bool otherItem = value != _itemId;
                 _itemId = value;
-                if (_permissions == null || Page == null || !Page.IsPostBack)
+                if (otherItem || _permissions == null || Page == null || !Page.IsPostBack)
                     _permissions = LoadPermissions(value).ToList();
             }
         }
