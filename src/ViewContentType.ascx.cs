@@ -92,8 +92,8 @@ namespace GalvaRio.ContentManager
 
         private string SelectedTypeId
         {
-            get { return (string)ViewState[Str(1716767618)]; }
-            set { ViewState[Str(2124982841)] = value; }
+            get { return (string)ViewState["SelectedTypeId"]; }
+            set { ViewState["SelectedTypeId"] = value; }
         }
 
         internal List<ContentTypeInfo> GetContentTypes()
@@ -109,7 +109,7 @@ namespace GalvaRio.ContentManager
                 LocalizeContextMenu();
                 BindTree();
                 BindTemplateDirectories();
-                if (Request.Params[Str(1480956313)] != null && int.TryParse(Request.Params[Str(1166605321)], out requestedTypeId))
+                if (Request.Params["ContentTypeID"] != null && int.TryParse(Request.Params["ContentTypeID"], out requestedTypeId))
                 {
                     RadTreeNode node = ctlPages.FindNodeByValue(requestedTypeId.ToString());
                     if (node != null)
@@ -144,12 +144,12 @@ namespace GalvaRio.ContentManager
             cmdUpdate.Click += CmdUpdateClick;
             hlCancel.NavigateUrl = Globals.NavigateURL();
             btnManageArchives.NavigateUrl = Globals.NavigateURL();
-            btnManageCategories.NavigateUrl = EditUrl("", "", Str(1849389399));
-            btnManageTypes.NavigateUrl = EditUrl("", "", Str(1918951752));
-            btnManageTemplates.NavigateUrl = EditUrl("", "", Str(746637276));
-            btnManageOptions.NavigateUrl = EditUrl("", "", Str(1061590896));
-            btnSyncronizeCulture.NavigateUrl = EditUrl("", "", Str(1303115257));
-            btnManageLicence.NavigateUrl = EditUrl("", "", Str(142299676));
+            btnManageCategories.NavigateUrl = EditUrl("", "", "Categories");
+            btnManageTypes.NavigateUrl = EditUrl("", "", "Types");
+            btnManageTemplates.NavigateUrl = EditUrl("", "", "Templates");
+            btnManageOptions.NavigateUrl = EditUrl("", "", "Options");
+            btnSyncronizeCulture.NavigateUrl = EditUrl("", "", "Culture");
+            btnManageLicence.NavigateUrl = EditUrl("", "", "Licence");
             dgPermissions.RegisterScriptsForAjaxPanel();
             ddlTemplateDirectory.SelectedIndexChanged += TemplateDirectorySelectedIndexChanged;
             ListFieldGrid.ItemDataBound += ListFieldGridItemDataBound;
@@ -192,7 +192,7 @@ namespace GalvaRio.ContentManager
             }
             else
             {
-                ddlListTab.SelectedValue = Str(817885461);
+                ddlListTab.SelectedValue = "-1";
             }
             SelectTemplate(ddlListTemplate, contentType.ListTemplate);
             SelectTemplate(ddlUnauthorizedListTemplate, contentType.UnauthorizedListTemplate);
@@ -203,7 +203,7 @@ namespace GalvaRio.ContentManager
             }
             else
             {
-                ddlDetailTab.SelectedValue = Str(934798463);
+                ddlDetailTab.SelectedValue = "-1";
             }
             SelectTemplate(ddlDetailTemplate, contentType.DetailTemplate);
             SelectTemplate(ddlUnauthorizedDetailTemplate, contentType.UnauthorizedDetailTemplate);
@@ -230,22 +230,22 @@ namespace GalvaRio.ContentManager
                     ListItem item = new ListItem(contentType.TypeName, contentType.TypeId.ToString());
                     for (int level = 0; level < contentType.Level; level++)
                     {
-                        item.Text = Str(893206284) + item.Text;
+                        item.Text = "- " + item.Text;
                     }
                     ddlBaseType.Items.Add(item);
                 }
             }
-            ddlBaseType.Items.Add(new ListItem(Str(554909725) + Localization.GetString(Str(1459317212), LocalResourceFile) + Str(1103756185), Str(1572079195)));
-            ddlBaseType.SelectedValue = Str(1596652165);
+            ddlBaseType.Items.Add(new ListItem("<" + Localization.GetString("NoneSpecified", LocalResourceFile) + ">", "-1"));
+            ddlBaseType.SelectedValue = "-1";
         }
 
         private void BindTemplateDirectories()
         {
-            string templatesPath = Server.MapPath(Str(1984406105) + ControlPath + Str(311037223) + TemplatesFolder);
+            string templatesPath = Server.MapPath("~" + ControlPath + "Templates/" + TemplatesFolder);
             string[] directories = Directory.GetDirectories(templatesPath);
             for (int i = 0; i < directories.Length; i++)
             {
-                directories[i] = directories[i].Substring(directories[i].LastIndexOf(Str(801836486)));
+                directories[i] = directories[i].Substring(directories[i].LastIndexOf(Path.DirectorySeparatorChar.ToString()));
             }
             ddlTemplateDirectory.DataSource = directories;
             ddlTemplateDirectory.DataBind();
@@ -263,9 +263,9 @@ namespace GalvaRio.ContentManager
             RadTreeViewDropPosition dropPosition = e.DropPosition;
             ContentTypeInfo contentType = ContentServices.ContentTypeController.GetContentType(int.Parse(sourceNode.Value), PortalId, PortalController.GetActivePortalLanguage(PortalId), false);
 
-            if (sourceNode.Attributes[Str(1060016334)] != null && bool.Parse(sourceNode.Attributes[Str(1687178576)]))
+            if (sourceNode.Attributes["isRoot"] != null && bool.Parse(sourceNode.Attributes["isRoot"]))
             {
-                ShowWarningMessage(Localization.GetString(Str(1671469776), LocalResourceFile));
+                ShowWarningMessage(Localization.GetString("MoveNotAllowed", LocalResourceFile));
                 return;
             }
 
@@ -274,7 +274,7 @@ namespace GalvaRio.ContentManager
                 return;
             }
 
-            if (destNode.Attributes[Str(836874487)] != null && bool.Parse(destNode.Attributes[Str(1721641069)]))
+            if (destNode.Attributes["isBin"] != null && bool.Parse(destNode.Attributes["isBin"]))
             {
                 contentType.IsDeleted = true;
                 ContentServices.ContentTypeController.SetContentTypeDeleted(contentType, PortalSettings, UserId, true);
@@ -290,13 +290,13 @@ namespace GalvaRio.ContentManager
                     ctlPages.FindNodeByValue(SelectedTypeId).ExpandParentNodes();
                     ShowTypeDetails(contentType.ParentId);
                 }
-                ShowSuccessMessage(string.Format(Localization.GetString(Str(1642656726), LocalResourceFile), contentType.TypeName));
+                ShowSuccessMessage(string.Format(Localization.GetString("TypeRecycled", LocalResourceFile), contentType.TypeName));
                 return;
             }
 
-            if (destNode.Attributes[Str(2087036000)] != null && bool.Parse(destNode.Attributes[Str(1660599744)]))
+            if (destNode.Attributes["isDeleted"] != null && bool.Parse(destNode.Attributes["isDeleted"]))
             {
-                ShowWarningMessage(string.Format(Localization.GetString(Str(414200555), LocalResourceFile), contentType.TypeName));
+                ShowWarningMessage(string.Format(Localization.GetString("DropOnDeleted", LocalResourceFile), contentType.TypeName));
                 return;
             }
 
@@ -328,9 +328,9 @@ namespace GalvaRio.ContentManager
 
             string message = "";
             ValidateArchiveUrl(HttpContext.Current.Request.Url, ref FunctionLevel, ref message);
-            if (FunctionLevel.ToLower() == Str(1626496179))
+            if (FunctionLevel.ToLower() == "read")
             {
-                ShowWarningMessage(Localization.GetString(Str(800654264), SharedResourceFilePath()));
+                ShowWarningMessage(Localization.GetString("NotPermission", SharedResourceFilePath()));
                 return;
             }
 
@@ -368,15 +368,15 @@ namespace GalvaRio.ContentManager
             contentType.ModifiedByUser = UserId;
             ContentServices.ContentTypeController.UpdateContentType(contentType, true);
 
-            string templatePath = Server.MapPath(Str(1985795085) + ControlPath + Str(529900622) + TemplatesFolder + contentType.TemplateDirectory);
+            string templatePath = Server.MapPath("~" + ControlPath + "Templates/" + TemplatesFolder + contentType.TemplateDirectory);
             if (!Directory.Exists(templatePath))
             {
                 Directory.CreateDirectory(templatePath);
-                Directory.CreateDirectory(templatePath + Str(562806863));
-                Directory.CreateDirectory(templatePath + Str(2047796200));
-                Directory.CreateDirectory(templatePath + Str(1444949507));
+                Directory.CreateDirectory(templatePath + "/List");
+                Directory.CreateDirectory(templatePath + "/Detail");
+                Directory.CreateDirectory(templatePath + "/Unauthorized");
             }
-            ShowSuccessMessage(string.Format(Localization.GetString(Str(1860178701), LocalResourceFile), contentType.TypeName));
+            ShowSuccessMessage(string.Format(Localization.GetString("TypeUpdated", LocalResourceFile), contentType.TypeName));
 
             BindTree();
             SelectedTypeId = typeId.ToString();
@@ -394,7 +394,7 @@ namespace GalvaRio.ContentManager
             string cultureCode = PortalController.GetActivePortalLanguage(PortalId);
             if (ContentServices.ContentTypeController.GetContentTypeByName(txtTypeName.Text.Trim(), PortalId, cultureCode) != null)
             {
-                ShowWarningMessage("");
+                ShowWarningMessage(Localization.GetString("TypeNameExists", LocalResourceFile));
                 return;
             }
 
@@ -411,7 +411,7 @@ namespace GalvaRio.ContentManager
             newType.DefaultCultureCode = cultureCode;
             newType.IconFile = "";
             newType.IsSystem = false;
-            newType.TemplateDirectory = Str(1075204275);
+            newType.TemplateDirectory = "/Default";
             newType.HomepageTabId = -1;
             newType.HeaderTemplate = "";
             newType.ListTabId = GetModuleSettings().GetDisplayOrder();
@@ -423,7 +423,7 @@ namespace GalvaRio.ContentManager
             newType.IsVisible = true;
             newType.IsDeleted = false;
 
-            if (ddlBaseType.SelectedValue != Str(451635011) && baseType != null)
+            if (ddlBaseType.SelectedValue != "-1" && baseType != null)
             {
                 newType.Level = baseType.Level + 1;
                 newType.ParentId = Convert.ToInt32(ddlBaseType.SelectedValue);
@@ -456,7 +456,7 @@ namespace GalvaRio.ContentManager
                     adminPermission.RoleID = DotNetNuke.Entities.Portals.PortalSettings.Current.AdministratorRoleId;
                     newType.ContentTypePermissions.Add(adminPermission);
 
-                    if (permission.PermissionKey == Str(440689805) || permission.PermissionKey == Str(1992946384))
+                    if (permission.PermissionKey == "VIEWTYPE" || permission.PermissionKey == "VIEWTYPEITEM")
                     {
                         ContentTypePermissionInfo allUsersPermission = new ContentTypePermissionInfo();
                         allUsersPermission.PermissionID = permission.PermissionID;
@@ -491,7 +491,7 @@ namespace GalvaRio.ContentManager
 
         protected void CtlContentTypeNodesClick(object sender, RadTreeNodeEventArgs e)
         {
-            bool isContainer = e.Node.Attributes[Str(2011150943)] != null && bool.Parse(e.Node.Attributes[Str(1544940291)]);
+            bool isContainer = e.Node.Attributes["isRoot"] != null && bool.Parse(e.Node.Attributes["isRoot"]);
             if (!isContainer)
             {
                 ShowTypeDetails(Convert.ToInt32(e.Node.Value));
@@ -511,7 +511,7 @@ namespace GalvaRio.ContentManager
             }
 
             string command = e.MenuItem.Value.ToLower();
-            if (command == Str(1656636621))
+            if (command == "add")
             {
                 if ((contentType != null && ContentTypePermissionController.CanAddChildContentType(contentType)) || PortalSecurity.IsInRole(PortalSettings.AdministratorRoleName))
                 {
@@ -525,11 +525,11 @@ namespace GalvaRio.ContentManager
                     pnlDetails.Visible = false;
                 }
             }
-            else if (command == Str(1777215265))
+            else if (command == "view")
             {
                 if (ContentTypePermissionController.CanManageContentType(contentType))
                 {
-                    if (e.Node.Attributes[Str(2093973475)] != null && bool.Parse(e.Node.Attributes[Str(238897774)]))
+                    if (e.Node.Attributes["isRoot"] != null && bool.Parse(e.Node.Attributes["isRoot"]))
                     {
                         pnlDetails.Visible = false;
                         pnlBulk.Visible = false;
@@ -539,7 +539,7 @@ namespace GalvaRio.ContentManager
                     ShowTypeDetails(Convert.ToInt32(e.Node.Value));
                 }
             }
-            else if (command == Str(464383097))
+            else if (command == "moveup")
             {
                 if (ContentTypePermissionController.CanEditContentType(contentType))
                 {
@@ -547,7 +547,7 @@ namespace GalvaRio.ContentManager
                     BindTree();
                 }
             }
-            else if (command == Str(1906798891))
+            else if (command == "movedown")
             {
                 if (ContentTypePermissionController.CanEditContentType(contentType))
                 {
@@ -555,27 +555,27 @@ namespace GalvaRio.ContentManager
                     BindTree();
                 }
             }
-            else if (command == Str(752404766))
+            else if (command == "hide")
             {
                 if (ContentTypePermissionController.CanEditContentType(contentType))
                 {
                     contentType.IsVisible = false;
                     ContentServices.ContentTypeController.UpdateContentType(contentType, true);
                     SelectTypeNode(contentType.TypeId);
-                    ShowSuccessMessage(string.Format(Localization.GetString(Str(1538809930), LocalResourceFile), contentType.TypeName));
+                    ShowSuccessMessage(string.Format(Localization.GetString("TypeHidden", LocalResourceFile), contentType.TypeName));
                 }
             }
-            else if (command == Str(1452908836))
+            else if (command == "show")
             {
                 if (ContentTypePermissionController.CanEditContentType(contentType))
                 {
                     contentType.IsVisible = true;
                     ContentServices.ContentTypeController.UpdateContentType(contentType, true);
                     SelectTypeNode(contentType.TypeId);
-                    ShowSuccessMessage(string.Format(Localization.GetString(Str(1278955216), LocalResourceFile), contentType.TypeName));
+                    ShowSuccessMessage(string.Format(Localization.GetString("TypeShown", LocalResourceFile), contentType.TypeName));
                 }
             }
-            else if (command == Str(276295026))
+            else if (command == "delete")
             {
                 if (ContentTypePermissionController.CanDeleteContentType(contentType))
                 {
@@ -583,17 +583,17 @@ namespace GalvaRio.ContentManager
                     ContentServices.ContentTypeController.SetContentTypeDeleted(contentType, PortalSettings, UserId, true);
                     BindTree();
                     pnlDetails.Visible = false;
-                    ShowSuccessMessage(string.Format(Localization.GetString(Str(1755994163), LocalResourceFile), contentType.TypeName));
+                    ShowSuccessMessage(string.Format(Localization.GetString("TypeRecycled", LocalResourceFile), contentType.TypeName));
                 }
             }
-            else if (command == Str(1834104589))
+            else if (command == "purge")
             {
                 if (ContentTypePermissionController.CanDeleteContentType(contentType))
                 {
                     SelectedTypeId = contentType.ParentId.ToString();
                     ContentServices.ContentTypeController.DeleteContentType(contentType, PortalSettings, UserId);
                     BindTree();
-                    if (SelectedTypeId != Str(1230284518))
+                    if (SelectedTypeId != "-1")
                     {
                         ctlPages.FindNodeByValue(SelectedTypeId).Selected = true;
                         ctlPages.FindNodeByValue(SelectedTypeId).ExpandParentNodes();
@@ -603,17 +603,17 @@ namespace GalvaRio.ContentManager
                     {
                         pnlDetails.Visible = false;
                     }
-                    ShowSuccessMessage(string.Format(Localization.GetString(Str(704863518), LocalResourceFile), contentType.TypeName));
+                    ShowSuccessMessage(string.Format(Localization.GetString("TypePurged", LocalResourceFile), contentType.TypeName));
                 }
             }
-            else if (command == Str(1521895967))
+            else if (command == "restore")
             {
                 if (ContentTypePermissionController.CanEditContentType(contentType))
                 {
                     contentType.IsDeleted = false;
                     ContentServices.ContentTypeController.SetContentTypeDeleted(contentType, PortalSettings, UserId, false);
                     SelectTypeNode(contentType.TypeId);
-                    ShowSuccessMessage(string.Format(Localization.GetString(Str(2028235609), LocalResourceFile), contentType.TypeName));
+                    ShowSuccessMessage(string.Format(Localization.GetString("TypeRestored", LocalResourceFile), contentType.TypeName));
                 }
             }
         }
@@ -631,9 +631,9 @@ namespace GalvaRio.ContentManager
 
         protected void CtlContentTypeNodesExpand(object sender, RadTreeNodeEventArgs e)
         {
-            if (e.Node.Attributes[Str(1779129128)] != null)
+            if (e.Node.Attributes["isDeleted"] != null)
             {
-                bool.Parse(e.Node.Attributes[Str(1286582536)]);
+                bool.Parse(e.Node.Attributes["isDeleted"]);
             }
         }
 
@@ -678,8 +678,8 @@ namespace GalvaRio.ContentManager
             ctlIcon.ShowLog = false;
             ctlIcon.ShowNewWindow = false;
             ctlIcon.ShowTrack = false;
-            ctlIcon.FileFilter = Str(392514560);
-            ctlIcon.Width = Str(1171480580);
+            ctlIcon.FileFilter = "jpg,jpeg,jpe,gif,bmp,png";
+            ctlIcon.Width = "300px";
             pnlBulk.Visible = false;
             ContentTypeId.Value = typeId.ToString();
             new ContentServices.ContentTypeController();
@@ -703,10 +703,10 @@ namespace GalvaRio.ContentManager
             txtName.Text = contentType.TypeName;
             txtDescription.Text = contentType.TypeDescription;
 
-            List<ListItem> tabItems = CategoryAccess.GetPageTabItems(false, true, true, false, this, Localization.GetString(Str(937793208), LocalResourceFile));
+            List<ListItem> tabItems = CategoryAccess.GetPageTabItems(false, true, true, false, this, Localization.GetString("NoneSpecified", LocalResourceFile));
             ddlListTab.DataSource = tabItems;
-            ddlListTab.DataTextField = Str(1977215463);
-            ddlListTab.DataValueField = Str(2078668060);
+            ddlListTab.DataTextField = "Text";
+            ddlListTab.DataValueField = "Value";
             ddlListTab.DataBind();
             if (contentType.ListTabId > 0)
             {
@@ -714,8 +714,8 @@ namespace GalvaRio.ContentManager
             }
 
             ddlDetailTab.DataSource = tabItems;
-            ddlDetailTab.DataTextField = Str(956122525);
-            ddlDetailTab.DataValueField = Str(498886276);
+            ddlDetailTab.DataTextField = "Text";
+            ddlDetailTab.DataValueField = "Value";
             ddlDetailTab.DataBind();
             if (contentType.DetailTabId > 0)
             {
@@ -743,7 +743,7 @@ namespace GalvaRio.ContentManager
 
             if (contentType.TemplateDirectory.Trim() == "")
             {
-                contentType.TemplateDirectory = Str(2009300145);
+                contentType.TemplateDirectory = "/Default";
             }
             BindTemplates(contentType.TemplateDirectory);
             if (ddlTemplateDirectory.Items.Contains(new ListItem(contentType.TemplateDirectory, contentType.TemplateDirectory)))
@@ -752,10 +752,10 @@ namespace GalvaRio.ContentManager
             }
             SelectTemplates(contentType);
 
-            string returnUrl = ModuleContext.EditUrl(Str(1543716300), typeId.ToString(), Str(2006885859));
-            btnAddField.NavigateUrl = ModuleContext.EditUrl(Str(1874115858), typeId.ToString(), Str(75885057), new string[] { Str(115659453) + returnUrl });
-            btnAddDField.NavigateUrl = ModuleContext.EditUrl(Str(1034485910), typeId.ToString(), Str(1520419601), new string[] { Str(842214671), Str(1621005774) + returnUrl });
-            btnAddIField.NavigateUrl = ModuleContext.EditUrl(Str(573855563), typeId.ToString(), Str(2093066663), new string[] { Str(795997901), Str(1047743547) + returnUrl });
+            string returnUrl = ModuleContext.EditUrl("ContentTypeID", typeId.ToString(), "Types");
+            btnAddField.NavigateUrl = ModuleContext.EditUrl("ContentTypeID", typeId.ToString(), "EditField", new string[] { "return=" + HttpUtility.UrlEncode(returnUrl) });
+            btnAddDField.NavigateUrl = ModuleContext.EditUrl("ContentTypeID", typeId.ToString(), "EditField", new string[] { "FieldType=1", "return=" + HttpUtility.UrlEncode(returnUrl) });
+            btnAddIField.NavigateUrl = ModuleContext.EditUrl("ContentTypeID", typeId.ToString(), "EditField", new string[] { "FieldType=2", "return=" + HttpUtility.UrlEncode(returnUrl) });
             ctlIcon.Url = contentType.IconFile;
         }
 
@@ -777,18 +777,18 @@ namespace GalvaRio.ContentManager
 
         private void BindTemplates(string templateDirectory)
         {
-            string templatePath = Server.MapPath(Str(1808898426) + ControlPath + Str(1498459679) + TemplatesFolder + templateDirectory);
+            string templatePath = Server.MapPath("~" + ControlPath + "Templates/" + TemplatesFolder + templateDirectory);
 
-            BindTemplateList(ddlListTemplate, templatePath + Str(1590711554), templatePath + Str(1485985465), Str(2004372773),
-                Str(1701330208) + Localization.GetString(Str(348723644), LocalResourceFile) + Str(2044982393));
-            BindTemplateList(ddlUnauthorizedListTemplate, templatePath + Str(253518490), templatePath + Str(496786311), Str(1930004410),
-                Str(1810411147) + Localization.GetString(Str(482957315), LocalResourceFile) + Str(491066383));
-            BindTemplateList(ddlDetailTemplate, templatePath + Str(842665121), templatePath + Str(87087616), Str(656428955),
-                Str(825338661) + Localization.GetString(Str(542378325), LocalResourceFile) + Str(1186020938));
-            BindTemplateList(ddlUnauthorizedDetailTemplate, templatePath + Str(232021815), templatePath + Str(1231341391), Str(258357755),
-                Str(164394779) + Localization.GetString(Str(765014069), LocalResourceFile) + Str(1700791955));
-            BindTemplateList(ddlSpecialListTemplate, templatePath + Str(48249498), templatePath + Str(540037548), Str(1867180935),
-                Str(203542080) + Localization.GetString(Str(208579820), LocalResourceFile) + Str(65517525));
+            BindTemplateList(ddlListTemplate, templatePath + "/List", templatePath + "/List", Path.DirectorySeparatorChar.ToString(),
+                "<" + Localization.GetString("NoneSpecified", LocalResourceFile) + ">");
+            BindTemplateList(ddlUnauthorizedListTemplate, templatePath + "/Unauthorized", templatePath + "/Unauthorized", Path.DirectorySeparatorChar.ToString(),
+                "<" + Localization.GetString("NoneSpecified", LocalResourceFile) + ">");
+            BindTemplateList(ddlDetailTemplate, templatePath + "/Detail", templatePath + "/Detail", Path.DirectorySeparatorChar.ToString(),
+                "<" + Localization.GetString("NoneSpecified", LocalResourceFile) + ">");
+            BindTemplateList(ddlUnauthorizedDetailTemplate, templatePath + "/Unauthorized", templatePath + "/Unauthorized", Path.DirectorySeparatorChar.ToString(),
+                "<" + Localization.GetString("NoneSpecified", LocalResourceFile) + ">");
+            BindTemplateList(ddlSpecialListTemplate, templatePath + "/List", templatePath + "/List", Path.DirectorySeparatorChar.ToString(),
+                "<" + Localization.GetString("NoneSpecified", LocalResourceFile) + ">");
         }
 
         private ContentTypeFieldDefInfo GetFieldDefinition(GridCommandEventArgs e)
@@ -812,7 +812,7 @@ namespace GalvaRio.ContentManager
             {
                 ContentTypeFieldDefInfo field = GetFieldDefinition(e);
                 string command = e.CommandName.ToLower();
-                if (command == Str(1386614568) && CanEditFieldType(field))
+                if (command == "delete" && CanEditFieldType(field))
                 {
                     new ContentTypeFieldDefController().DeleteTypeField(field.FieldDefinitionID, PortalId);
                     ShowTypeDetails(field.TypeId);
@@ -832,12 +832,12 @@ namespace GalvaRio.ContentManager
             }
 
             ContentTypeFieldDefInfo field = (ContentTypeFieldDefInfo)e.Item.DataItem;
-            Label lblDisplayName = (Label)e.Item.FindControl(Str(173323903));
-            Label lblFieldName = (Label)e.Item.FindControl(Str(1991346889));
+            Label lblDisplayName = (Label)e.Item.FindControl("lblDisplayName");
+            Label lblFieldName = (Label)e.Item.FindControl("lblFieldName");
             lblDisplayName.Text = CategoryAccess.TruncateWithEllipsis(field.DisplayName, 20);
             lblFieldName.Text = CategoryAccess.TruncateWithEllipsis(field.FieldName, 20);
-            DnnImageButton btnDelete = (DnnImageButton)e.Item.FindControl(Str(1379321521));
-            HyperLink lnkEdit = (HyperLink)e.Item.FindControl(Str(1241871790));
+            DnnImageButton btnDelete = (DnnImageButton)e.Item.FindControl("btnDelete");
+            HyperLink lnkEdit = (HyperLink)e.Item.FindControl("lnkEdit");
 
             if (field.TypeId.ToString() != ctlPages.SelectedValue)
             {
@@ -848,9 +848,9 @@ namespace GalvaRio.ContentManager
 
             lnkEdit.Visible = true;
             btnDelete.Visible = true;
-            string returnUrl = ModuleContext.EditUrl(Str(747748403), field.TypeId.ToString(), Str(507705999));
-            lnkEdit.NavigateUrl = ModuleContext.EditUrl(Str(115101956), field.FieldDefinitionID.ToString(), Str(1373071131), new string[] { Str(21959922), Str(638672591) + returnUrl });
-            btnDelete.Attributes.Add(Str(1412425954), Str(508338038) + field.FieldName + Str(225885728));
+            string returnUrl = ModuleContext.EditUrl("ContentTypeID", field.TypeId.ToString(), "Types");
+            lnkEdit.NavigateUrl = ModuleContext.EditUrl("FieldID", field.FieldDefinitionID.ToString(), "EditField", new string[] { "FieldType=0", "return=" + HttpUtility.UrlEncode(returnUrl) });
+            btnDelete.Attributes.Add("onclick", "return confirm('Delete the field " + field.FieldName + "?');");
             btnDelete.CommandArgument = field.FieldDefinitionID.ToString();
         }
 
@@ -860,7 +860,7 @@ namespace GalvaRio.ContentManager
             {
                 ContentTypeFieldDefInfo field = GetFieldDefinition(e);
                 string command = e.CommandName.ToLower();
-                if (command == Str(2004785345) && CanEditFieldType(field))
+                if (command == "delete" && CanEditFieldType(field))
                 {
                     new ContentTypeFieldDefController().DeleteTypeField(field.FieldDefinitionID, PortalId);
                     ShowTypeDetails(field.TypeId);
@@ -880,12 +880,12 @@ namespace GalvaRio.ContentManager
             }
 
             ContentTypeFieldDefInfo field = (ContentTypeFieldDefInfo)e.Item.DataItem;
-            Label lblDisplayName = (Label)e.Item.FindControl(Str(654733259));
-            Label lblFieldName = (Label)e.Item.FindControl(Str(1864277528));
+            Label lblDisplayName = (Label)e.Item.FindControl("lblDisplayName");
+            Label lblFieldName = (Label)e.Item.FindControl("lblFieldName");
             lblDisplayName.Text = CategoryAccess.TruncateWithEllipsis(field.DisplayName, 20);
             lblFieldName.Text = CategoryAccess.TruncateWithEllipsis(field.FieldName, 20);
-            DnnImageButton btnDelete = (DnnImageButton)e.Item.FindControl(Str(421021317));
-            HyperLink lnkEdit = (HyperLink)e.Item.FindControl(Str(1411372063));
+            DnnImageButton btnDelete = (DnnImageButton)e.Item.FindControl("btnDelete");
+            HyperLink lnkEdit = (HyperLink)e.Item.FindControl("lnkEdit");
 
             if (field.TypeId.ToString() != ctlPages.SelectedValue)
             {
@@ -897,9 +897,9 @@ namespace GalvaRio.ContentManager
             lnkEdit.Visible = true;
             btnDelete.Visible = true;
             btnDelete.CommandArgument = field.FieldDefinitionID.ToString();
-            string returnUrl = ModuleContext.EditUrl(Str(1183961484), field.TypeId.ToString(), Str(2103991598));
-            lnkEdit.NavigateUrl = ModuleContext.EditUrl(Str(1917585234), field.FieldDefinitionID.ToString(), Str(1853935464), new string[] { Str(1320786508), Str(268256913) + returnUrl });
-            btnDelete.Attributes.Add(Str(2057040892), Str(680414197) + field.FieldName + Str(966233305));
+            string returnUrl = ModuleContext.EditUrl("ContentTypeID", field.TypeId.ToString(), "Types");
+            lnkEdit.NavigateUrl = ModuleContext.EditUrl("FieldID", field.FieldDefinitionID.ToString(), "EditField", new string[] { "FieldType=1", "return=" + HttpUtility.UrlEncode(returnUrl) });
+            btnDelete.Attributes.Add("onclick", "return confirm('Delete the field " + field.FieldName + "?');");
         }
 
         private void ItemFieldGridItemCommand(object sender, GridCommandEventArgs e)
@@ -908,7 +908,7 @@ namespace GalvaRio.ContentManager
             {
                 ContentTypeFieldDefInfo field = GetFieldDefinition(e);
                 string command = e.CommandName.ToLower();
-                if (command == Str(1969682189) && CanEditFieldType(field))
+                if (command == "delete" && CanEditFieldType(field))
                 {
                     new ContentTypeFieldDefController().DeleteTypeField(field.FieldDefinitionID, PortalId);
                     ShowTypeDetails(field.TypeId);
@@ -928,12 +928,12 @@ namespace GalvaRio.ContentManager
             }
 
             ContentTypeFieldDefInfo field = (ContentTypeFieldDefInfo)e.Item.DataItem;
-            Label lblDisplayName = (Label)e.Item.FindControl(Str(148090917));
-            Label lblFieldName = (Label)e.Item.FindControl(Str(1584525419));
+            Label lblDisplayName = (Label)e.Item.FindControl("lblDisplayName");
+            Label lblFieldName = (Label)e.Item.FindControl("lblFieldName");
             lblDisplayName.Text = CategoryAccess.TruncateWithEllipsis(field.DisplayName, 20);
             lblFieldName.Text = CategoryAccess.TruncateWithEllipsis(field.FieldName, 20);
-            DnnImageButton btnDelete = (DnnImageButton)e.Item.FindControl(Str(547348347));
-            HyperLink lnkEdit = (HyperLink)e.Item.FindControl(Str(1966399084));
+            DnnImageButton btnDelete = (DnnImageButton)e.Item.FindControl("btnDelete");
+            HyperLink lnkEdit = (HyperLink)e.Item.FindControl("lnkEdit");
 
             if (field.TypeId.ToString() != ctlPages.SelectedValue)
             {
@@ -945,24 +945,24 @@ namespace GalvaRio.ContentManager
             lnkEdit.Visible = true;
             btnDelete.Visible = true;
             btnDelete.CommandArgument = field.FieldDefinitionID.ToString();
-            string returnUrl = ModuleContext.EditUrl(Str(1599751177), field.TypeId.ToString(), Str(520418403));
-            lnkEdit.NavigateUrl = ModuleContext.EditUrl(Str(1942214655), field.FieldDefinitionID.ToString(), Str(43251237), new string[] { Str(825892961), Str(908124943) + returnUrl });
-            btnDelete.Attributes.Add(Str(110080401), Str(992890894) + field.FieldName + Str(143255799));
+            string returnUrl = ModuleContext.EditUrl("ContentTypeID", field.TypeId.ToString(), "Types");
+            lnkEdit.NavigateUrl = ModuleContext.EditUrl("FieldID", field.FieldDefinitionID.ToString(), "EditField", new string[] { "FieldType=2", "return=" + HttpUtility.UrlEncode(returnUrl) });
+            btnDelete.Attributes.Add("onclick", "return confirm('Delete the field " + field.FieldName + "?');");
         }
 
         private void LocalizeContextMenu()
         {
             RadTreeViewContextMenu menu = ctlPages.ContextMenus[0];
-            menu.Items[0].Text = LocalizeString(Str(1882692559));
-            menu.Items[1].Text = LocalizeString(Str(861020909));
-            menu.Items[2].Text = LocalizeString(Str(297010539));
-            menu.Items[3].Text = LocalizeString(Str(726684724));
-            menu.Items[4].Text = LocalizeString(Str(1610827247));
-            menu.Items[5].Text = LocalizeString(Str(992699473));
-            menu.Items[6].Text = LocalizeString(Str(1756680507));
-            menu.Items[7].Text = LocalizeString(Str(1857466966));
-            menu.Items[8].Text = LocalizeString(Str(491421946));
-            menu.Items[9].Text = LocalizeString(Str(2130844031));
+            menu.Items[0].Text = LocalizeString("View");
+            menu.Items[1].Text = LocalizeString("Edit");
+            menu.Items[2].Text = LocalizeString("Delete");
+            menu.Items[3].Text = LocalizeString("MoveUp");
+            menu.Items[4].Text = LocalizeString("MoveDown");
+            menu.Items[5].Text = LocalizeString("Add");
+            menu.Items[6].Text = LocalizeString("Hide");
+            menu.Items[7].Text = LocalizeString("Show");
+            menu.Items[8].Text = LocalizeString("Restore");
+            menu.Items[9].Text = LocalizeString("Purge");
             menu.Items[0].ImageUrl = IconView;
             menu.Items[1].ImageUrl = IconEdit;
             menu.Items[2].ImageUrl = IconDelete;
@@ -981,19 +981,19 @@ namespace GalvaRio.ContentManager
             string cultureCode = PortalController.GetActivePortalLanguage(PortalId);
             RadTreeNode rootNode = new RadTreeNode();
             RadTreeNode binNode = new RadTreeNode();
-            binNode.Text = Localization.GetString(Str(1861529546), LocalResourceFile);
+            binNode.Text = Localization.GetString("RecycleBin", LocalResourceFile);
             binNode.ImageUrl = IconBin;
-            binNode.Value = Str(998455995);
+            binNode.Value = "-2";
             binNode.Expanded = false;
             binNode.AllowEdit = false;
             binNode.EnableContextMenu = true;
-            binNode.Attributes.Add(Str(333746847), Str(63243502));
+            binNode.Attributes.Add("isBin", "True");
             SetNodeAttributes(ref binNode, null);
 
-            string rootTypeId = Str(464454762);
-            if (Settings[Str(553428560)] != null)
+            string rootTypeId = "-1";
+            if (Settings["ParentTypeFilter"] != null)
             {
-                rootTypeId = Convert.ToString(Settings[Str(953017395)]);
+                rootTypeId = Convert.ToString(Settings["ParentTypeFilter"]);
             }
 
             string message = "";
@@ -1003,7 +1003,7 @@ namespace GalvaRio.ContentManager
                 return;
             }
 
-            if (rootTypeId == Str(757692695))
+            if (rootTypeId == "-1")
             {
                 rootNode.Text = PortalSettings.PortalName;
                 rootNode.ImageUrl = IconPortal;
@@ -1011,7 +1011,7 @@ namespace GalvaRio.ContentManager
                 rootNode.Expanded = true;
                 rootNode.AllowEdit = false;
                 rootNode.EnableContextMenu = true;
-                rootNode.Attributes.Add(Str(791544157), Str(403687186));
+                rootNode.Attributes.Add("isRoot", "True");
                 SetNodeAttributes(ref rootNode, null);
             }
             else
@@ -1043,24 +1043,24 @@ namespace GalvaRio.ContentManager
                         continue;
                     }
                     RadTreeNode deletedNode = new RadTreeNode();
-                    deletedNode.Text = string.Format(Str(1582171406), contentType.TypeName, GetPermissionIcon(contentType));
+                    deletedNode.Text = string.Format("{0} {1}", contentType.TypeName, GetPermissionIcon(contentType));
                     deletedNode.Value = contentType.TypeId.ToString();
                     deletedNode.AllowEdit = true;
                     deletedNode.ImageUrl = GetTypeIcon(contentType);
-                    deletedNode.Attributes.Add(Str(1322454641), Str(1477057323));
+                    deletedNode.Attributes.Add("isDeleted", "True");
                     deletedNode.AllowDrag = false;
                     SetNodeAttributes(ref deletedNode, contentType);
                     binNode.Nodes.Add(deletedNode);
                     AddChildNodes(deletedNode, true);
                 }
-                else if (rootTypeId == Str(758071506))
+                else if (rootTypeId == "-1")
                 {
                     if (contentType.Level != 0)
                     {
                         continue;
                     }
                     RadTreeNode typeNode = new RadTreeNode();
-                    typeNode.Text = string.Format(Str(406837826), contentType.TypeName, GetPermissionIcon(contentType));
+                    typeNode.Text = string.Format("{0} {1}", contentType.TypeName, GetPermissionIcon(contentType));
                     typeNode.Value = contentType.TypeId.ToString();
                     typeNode.AllowEdit = true;
                     typeNode.ImageUrl = GetTypeIcon(contentType);
@@ -1071,7 +1071,7 @@ namespace GalvaRio.ContentManager
                 else
                 {
                     RadTreeNode typeNode = new RadTreeNode();
-                    typeNode.Text = string.Format(Str(217651274), contentType.TypeName, GetPermissionIcon(contentType));
+                    typeNode.Text = string.Format("{0} {1}", contentType.TypeName, GetPermissionIcon(contentType));
                     typeNode.Value = contentType.TypeId.ToString();
                     typeNode.AllowEdit = true;
                     typeNode.ImageUrl = GetTypeIcon(contentType);
@@ -1081,7 +1081,7 @@ namespace GalvaRio.ContentManager
                 }
             }
 
-            ddlBaseType.Items.Add(new ListItem(Localization.GetString(Str(1779533648)), Str(683586265)));
+            ddlBaseType.Items.Add(new ListItem(Localization.GetString("NoneSpecified"), "-1"));
             ctlPages.Nodes.Add(rootNode);
             ctlPages.Nodes.Add(binNode);
 
@@ -1115,13 +1115,13 @@ namespace GalvaRio.ContentManager
                 }
 
                 RadTreeNode childNode = new RadTreeNode();
-                childNode.Text = string.Format(Str(1370236887), childType.TypeName, GetPermissionIcon(childType));
+                childNode.Text = string.Format("{0} {1}", childType.TypeName, GetPermissionIcon(childType));
                 childNode.Value = childType.TypeId.ToString();
                 childNode.AllowEdit = true;
                 childNode.ImageUrl = GetTypeIcon(childType);
                 if (deleted)
                 {
-                    childNode.Attributes.Add(Str(1731693954), Str(1583573195));
+                    childNode.Attributes.Add("isDeletedChild", "True");
                 }
                 SetNodeAttributes(ref childNode, childType);
                 if (childType.ChildTypeCount > 0)
@@ -1136,11 +1136,11 @@ namespace GalvaRio.ContentManager
         {
             if (contentType.IconFile != "")
             {
-                if (contentType.IconFile.StartsWith(Str(2035020027)))
+                if (contentType.IconFile.StartsWith("FileID="))
                 {
                     return DotNetNuke.Services.FileSystem.FileManager.Instance.GetUrl(DotNetNuke.Services.FileSystem.FileManager.Instance.GetFile(Convert.ToInt32(contentType.IconFile.Substring(7))));
                 }
-                return contentType.IconFile.Replace(Str(1172695591), "");
+                return contentType.IconFile.Replace("~", "");
             }
 
             if (contentType.TypeId == GetModuleSettings().GetImageContentTypeId())
@@ -1166,21 +1166,21 @@ namespace GalvaRio.ContentManager
         {
             if (contentType.TypeId == 0)
             {
-                return Str(418672590) + IconHome + Str(811824457);
+                return "<img src=\"" + IconHome + "\" alt=\"\" class=\"statusicon\" />";
             }
             if (ContentManagerModuleBase.IsSecuredContentType(contentType))
             {
                 if (IsAdminContentType(contentType))
                 {
-                    return Str(944749940) + AdminOnlyIcon + Str(1372855582);
+                    return "<img src=\"" + AdminOnlyIcon + "\" alt=\"\" class=\"statusicon\" />";
                 }
                 if (IsRegisteredUserContentType(contentType))
                 {
-                    return Str(831215141) + RegisteredUsersIcon + Str(174348333);
+                    return "<img src=\"" + RegisteredUsersIcon + "\" alt=\"\" class=\"statusicon\" />";
                 }
-                return Str(697053813) + SecuredIcon + Str(1502889705);
+                return "<img src=\"" + SecuredIcon + "\" alt=\"\" class=\"statusicon\" />";
             }
-            return Str(1108661280) + AllUsersIcon + Str(1645204116);
+            return "<img src=\"" + AllUsersIcon + "\" alt=\"\" class=\"statusicon\" />";
         }
 
         public string GetEditArchiveUrl(string FieldDefinitionId)
@@ -1213,7 +1213,7 @@ namespace GalvaRio.ContentManager
             bool canRestore = false;
             bool canDelete = true;
 
-            if (node.Attributes[Str(1503931484)] != null && bool.Parse(node.Attributes[Str(860920991)]))
+            if (node.Attributes["isRoot"] != null && bool.Parse(node.Attributes["isRoot"]))
             {
                 canAdd = PortalSecurity.IsInRole(PortalSettings.AdministratorRoleName);
                 canView = true;
@@ -1226,7 +1226,7 @@ namespace GalvaRio.ContentManager
                 canRestore = false;
                 canDelete = false;
             }
-            else if (node.Attributes[Str(1276810602)] != null && bool.Parse(node.Attributes[Str(859010971)]))
+            else if (node.Attributes["isDeletedChild"] != null && bool.Parse(node.Attributes["isDeletedChild"]))
             {
                 canView = false;
                 canEdit = false;
@@ -1239,7 +1239,7 @@ namespace GalvaRio.ContentManager
                 canRestore = false;
                 canDelete = false;
             }
-            else if (node.Attributes[Str(777376047)] != null && bool.Parse(node.Attributes[Str(1693437005)]))
+            else if (node.Attributes["isDeleted"] != null && bool.Parse(node.Attributes["isDeleted"]))
             {
                 canView = true;
                 canEdit = false;
@@ -1252,7 +1252,7 @@ namespace GalvaRio.ContentManager
                 canRestore = true;
                 canDelete = false;
             }
-            else if (node.Attributes[Str(1057398687)] != null && bool.Parse(node.Attributes[Str(658952626)]))
+            else if (node.Attributes["isBin"] != null && bool.Parse(node.Attributes["isBin"]))
             {
                 canView = false;
                 canEdit = false;
@@ -1284,24 +1284,24 @@ namespace GalvaRio.ContentManager
                 canDelete = false;
             }
 
-            node.Attributes.Add(Str(929675164), restricted.ToString());
-            node.Attributes.Add(Str(1666389269), canView.ToString());
-            node.Attributes.Add(Str(1909830544), canEdit.ToString());
-            node.Attributes.Add(Str(329697073), canAdd.ToString());
-            node.Attributes.Add(Str(1208706389), canPurge.ToString());
-            node.Attributes.Add(Str(1504030407), canMoveUp.ToString());
-            node.Attributes.Add(Str(1180838233), canMoveDown.ToString());
-            node.Attributes.Add(Str(1192913351), canHide.ToString());
-            node.Attributes.Add(Str(935109407), canShow.ToString());
-            node.Attributes.Add(Str(1663317218), canRestore.ToString());
-            node.Attributes.Add(Str(708568040), canDelete.ToString());
+            node.Attributes.Add("restricted", restricted.ToString());
+            node.Attributes.Add("view", canView.ToString());
+            node.Attributes.Add("edit", canEdit.ToString());
+            node.Attributes.Add("add", canAdd.ToString());
+            node.Attributes.Add("purge", canPurge.ToString());
+            node.Attributes.Add("moveup", canMoveUp.ToString());
+            node.Attributes.Add("movedown", canMoveDown.ToString());
+            node.Attributes.Add("hide", canHide.ToString());
+            node.Attributes.Add("show", canShow.ToString());
+            node.Attributes.Add("restore", canRestore.ToString());
+            node.Attributes.Add("delete", canDelete.ToString());
             node.AllowEdit = canEdit;
         }
 
         private void HidePanelsForNode(RadTreeNode node)
         {
-            if ((node.Attributes[Str(1891997268)] != null && bool.Parse(node.Attributes[Str(1051431768)]))
-                || (node.Attributes[Str(885117593)] != null && bool.Parse(node.Attributes[Str(1658374321)])))
+            if ((node.Attributes["isRoot"] != null && bool.Parse(node.Attributes["isRoot"]))
+                || (node.Attributes["isBin"] != null && bool.Parse(node.Attributes["isBin"])))
             {
                 pnlDetails.Visible = false;
                 pnlBulk.Visible = false;
@@ -1408,7 +1408,7 @@ namespace GalvaRio.ContentManager
                 contentType.TypePath = ContentServices.ContentTypeController.BuildTypePath(contentType, contentType.CultureCode);
             }
             DataProvider.Instance().UpdateContentTypeOrder(contentType.TypeId, contentType.SortOrder, contentType.Level, contentType.ParentId, UserController.GetCurrentUserInfo().UserID);
-            Cms.Auditing.AuditLogger.LogContentTypeEvent(Str(339398916), contentType, PortalController.GetCurrentPortalSettings(), UserController.GetCurrentUserInfo().UserID);
+            Cms.Auditing.AuditLogger.LogContentTypeEvent("Update ContentType Order", contentType, PortalController.GetCurrentPortalSettings(), UserController.GetCurrentUserInfo().UserID);
         }
 
         private static List<ContentTypeInfo> GetSiblingTypes(ContentTypeInfo contentType)
@@ -1462,7 +1462,7 @@ namespace GalvaRio.ContentManager
             contentType.Level = parentType == null ? 0 : parentType.Level + 1;
             ContentServices.ContentTypeController.UpdateContentType(contentType, true);
             SaveTypeOrder(contentType, true);
-            ShowSuccessMessage(string.Format(Localization.GetString(Str(1553310464), LocalResourceFile), contentType.TypeName));
+            ShowSuccessMessage(string.Format(Localization.GetString("TypeMoved", LocalResourceFile), contentType.TypeName));
             return true;
         }
 
@@ -1503,7 +1503,7 @@ namespace GalvaRio.ContentManager
             }
             SaveTypeOrder(contentType, true);
             ShiftLevels(descendants, contentType.Level - oldLevel);
-            ShowSuccessMessage(string.Format(Localization.GetString(Str(1960426402), LocalResourceFile), contentType.TypeName));
+            ShowSuccessMessage(string.Format(Localization.GetString("TypeMoved", LocalResourceFile), contentType.TypeName));
             return true;
         }
     }

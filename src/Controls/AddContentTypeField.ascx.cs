@@ -114,14 +114,14 @@ namespace GalvaRio.ContentManager
                 divTFSortable.Style.Add("visibility", "hidden");
             }
             VerifyFieldInfoPath = Globals.NavigateURL(PortalSettings.ActiveTab.TabID,
-                                               "",
-                                               "/ContentTypeId/" + ModuleId,
-                                               "/mode/verify",
-                                               "/FieldID/" + FieldDefinitionID,
-                                               "/ContentTypeID/" + ContentTypeId,
-                                               "/PortalID/" + PortalId);
+                                               "EditField",
+                                               "mid=" + ModuleId,
+                                               "mode=verify",
+                                               "FieldID=" + FieldDefinitionID,
+                                               "ContentTypeID=" + ContentTypeId,
+                                               "PortalID=" + PortalId);
             cmdUpdate.Click += new EventHandler(cmdUpdate_OnClick);
-            cmdUpdate.Attributes.Add("OnClientClick", "javascript:radconfirm('UpdateField.Confirm', callBackFunction, 400, 150);  return false;");
+            cmdUpdate.Attributes.Add("onclick", "javascript:radconfirm('UpdateField.Confirm', callBackFunction, 400, 150);  return false;");
             ddlFieldType.Attributes.Add("onchange", "onDDLChange();");
         }
         #endregion
@@ -210,7 +210,7 @@ namespace GalvaRio.ContentManager
                 }
             }
 
-            if (ddlFieldType.SelectedValue == "RichText")
+            if (ddlFieldType.SelectedValue == ArchiveInfo.TrueFalseType)
             {
                 oc.DisplayName = _pSecurity.InputFilter(txtQuestion.Value.Trim(), PortalSecurity.FilterFlag.NoMarkup | PortalSecurity.FilterFlag.NoScripting);
                 oc.FieldName = _pSecurity.InputFilter(txtTFFieldName.Text.Trim(), PortalSecurity.FilterFlag.NoMarkup | PortalSecurity.FilterFlag.NoScripting);
@@ -232,7 +232,7 @@ namespace GalvaRio.ContentManager
                 oc.TemplateToken = BuildTemplateToken(oc.FieldName);
                 switch (ddlFieldType.SelectedValue)
                 {
-                    case "Date":
+                    case ArchiveInfo.DateType:
                         DateTime tm2 = DateTime.Now;
                         if (!DateTime.TryParse(selDate.Value.ToString(), out tm2))
                         {
@@ -240,7 +240,7 @@ namespace GalvaRio.ContentManager
                         }
                         oc.DefaultValue = tm2.Date.ToString();
                         break;
-                    case "DateTime":
+                    case ArchiveInfo.TimeType:
                         DateTime tm = DateTime.Now;
                         if (!DateTime.TryParse(selTime.Value.ToString(), out tm))
                         {
@@ -307,7 +307,7 @@ namespace GalvaRio.ContentManager
 
         private bool IsOptionType(String p_SystemName)
         {
-            return p_SystemName == "Option" || p_SystemName == "CheckBox" || p_SystemName == "CheckBoxs";
+            return p_SystemName == ArchiveInfo.RadioButtonsType || p_SystemName == ArchiveInfo.CheckBoxesType || p_SystemName == ArchiveInfo.DropDownType;
         }
 
         private void SaveFieldOptions(ContentTypeFieldDefInfo _ctfdefinfo, String optionValue, String deletedOption = "")
@@ -337,6 +337,7 @@ namespace GalvaRio.ContentManager
                     else
                     {
                         fo_info = new FieldOptionsInfo();
+                        fo_info.PortalId = PortalId;
                     }
                     if (System.Convert.ToInt32(valuebuilder[i].Substring(0, index)) != 0)
                     {
@@ -511,10 +512,10 @@ namespace GalvaRio.ContentManager
             VerifyResults results = new VerifyResults();
             results.VerifyResult = "OK";
             results.VerifyMsg = "";
-            if (!Regex.IsMatch(e.FieldName, "^[0-9a-zA-z][0-9a-zA-Z]*$"))
+            if (!Regex.IsMatch(e.FieldName, "^[0-9a-zA-Z][0-9a-zA-Z]*$"))
             {
                 results.VerifyResult = "Error";
-                if (e.SystemName != "RichText")
+                if (e.SystemName != ArchiveInfo.TrueFalseType)
                 {
                     results.VerifyProperty = "FieldName";
                 }
@@ -528,7 +529,7 @@ namespace GalvaRio.ContentManager
             if (e.FieldName.Length > 20)
             {
                 results.VerifyResult = "Error";
-                if (e.SystemName != "RichText")
+                if (e.SystemName != ArchiveInfo.TrueFalseType)
                 {
                     results.VerifyProperty = "FieldName";
                 }
@@ -552,7 +553,7 @@ namespace GalvaRio.ContentManager
                 if (f.FieldName == e.FieldName)
                 {
                     results.VerifyResult = "Error";
-                    if (e.SystemName != "RichText")
+                    if (e.SystemName != ArchiveInfo.TrueFalseType)
                     {
                         results.VerifyProperty = "FieldName";
                     }
@@ -568,7 +569,7 @@ namespace GalvaRio.ContentManager
             if (("|RichText|Text|Number|Currency|Date|DateTime|Option|CheckBox|CheckBoxs|File|Files|Image|Video|Audio|Link|Links|").IndexOf("|" + e.FieldName + "|") > -1)
             {
                 results.VerifyResult = "Error";
-                if (e.SystemName != "RichText")
+                if (e.SystemName != ArchiveInfo.TrueFalseType)
                 {
                     results.VerifyProperty = "FieldName";
                 }
@@ -636,15 +637,15 @@ namespace GalvaRio.ContentManager
                 if (FieldDefinitionID != 0)
                 {
                     ddlFieldType.SelectedValue = oc.SystemName;
-                    if (oc.SystemName != "RichText")
+                    if (oc.SystemName != ArchiveInfo.TrueFalseType)
                     {
                         txtFieldName.Text = oc.FieldName;
                         txtDisplayName.Text = oc.DisplayName;
-                        if (ddlFieldType.SelectedValue == "Date")
+                        if (ddlFieldType.SelectedValue == ArchiveInfo.DateType)
                         {
                             selDate.Value = oc.DefaultValue;
                         }
-                        else if (ddlFieldType.SelectedValue == "DateTime")
+                        else if (ddlFieldType.SelectedValue == ArchiveInfo.TimeType)
                         {
                             selTime.Value = oc.DefaultValue;
                         }
@@ -708,7 +709,7 @@ namespace GalvaRio.ContentManager
             }
             if (arrayOptions.Length > 2)
             {
-                OptionValue.Value = arrayOptions.Substring(0, arrayOptions.Length - 2);
+                OptionValue.Value = arrayOptions.Substring(0, arrayOptions.Length - 1);
             }
             else
             {

@@ -399,6 +399,16 @@ namespace GalvaRio.ContentManager
             get { return TemplateBasePath + "Default/List"; }
         }
 
+        /// <summary>The folder below Templates/ holding the template classes TemplateManage edits (List, Grid, ...).</summary>
+        internal const string TEMPLATE_CLASS_DIRECTORRY = "Content";
+
+        /// <summary>The folder below Templates/ holding the content types' template directories: Templates/ itself (a type's
+        /// TemplateDirectory is a folder there, e.g. /Default, with its List, Detail and Unauthorized templates).</summary>
+        internal string TemplatesFolder
+        {
+            get { return ""; }
+        }
+
         private string TemplatePath(string templateDirectory, string templateFile)
         {
             if (string.IsNullOrEmpty(templateFile) || templateFile.StartsWith("~") || templateFile.StartsWith("/"))

@@ -98,8 +98,8 @@ namespace GalvaRio.ContentManager
 
             btnManageArchives.NavigateUrl = Globals.NavigateURL();
             btnManageCategories.NavigateUrl = EditUrl("", "", "ManageCategories");
-            btnManageTypes.NavigateUrl = EditUrl("", "", "ManageTypes");
-            btnManageTemplates.NavigateUrl = EditUrl("", "", "TemplateManage");
+            btnManageTypes.NavigateUrl = EditUrl("", "", "Types");
+            btnManageTemplates.NavigateUrl = EditUrl("", "", "Templates");
             btnManageOptions.NavigateUrl = EditUrl("", "", "ModuleOption");
             btnSyncronizeCulture.NavigateUrl = EditUrl("", "", "Syncronize");
             btnManageLicence.NavigateUrl = EditUrl("", "", "Licence");
@@ -155,7 +155,7 @@ namespace GalvaRio.ContentManager
             string _archiveToken, _itemToken, _styleToken;
             try
             {
-                _fileName = Server.MapPath("DesktopModules/" + this.ControlPath + "Templates/" + TEMPLATE_CLASS_DIRECTORRY + ddlTemplateDirectory.SelectedValue + ddlTemplateSubDirectory.SelectedValue + "/" + ddlTemplate.SelectedValue);
+                _fileName = Server.MapPath("~" + this.ControlPath + "Templates/" + TEMPLATE_CLASS_DIRECTORRY + ddlTemplateDirectory.SelectedValue + ddlTemplateSubDirectory.SelectedValue + "/" + ddlTemplate.SelectedValue);
                 if (!IsInTemplateFolder(_fileName))
                 {
                     ShowErrorMessage(Localization.GetString("AddTemplateFail", this.LocalResourceFile));
@@ -172,7 +172,7 @@ namespace GalvaRio.ContentManager
                         _templateString = sr.ReadToEnd();
                         _archiveToken = CategoryAccess.ExtractBetween(_templateString, "<!--ARCHIVE_TOKEN-->", "<!--ARCHIVE_TOKEN_END-->");
                         _styleToken = CategoryAccess.ExtractBetween(_templateString, "<!--TEMPLATE_STYLE_TOKEN-->", "<!--TEMPLATE_STYLE_TOKEN_END-->");
-                        if ("\\List" == ddlTemplateDirectory.SelectedValue || "\\Grid" == ddlTemplateDirectory.SelectedValue)
+                        if (Path.DirectorySeparatorChar + "List" == ddlTemplateDirectory.SelectedValue || Path.DirectorySeparatorChar + "Grid" == ddlTemplateDirectory.SelectedValue)
                         {
                             _itemToken = CategoryAccess.ExtractBetween(_templateString, "<!--ARCHIVE_ITEM_TOKEN-->", "<!--ARCHIVE_ITEM_TOKEN_END-->");
                         }
@@ -185,14 +185,14 @@ namespace GalvaRio.ContentManager
                 }
                 using (StreamWriter sw = File.CreateText(_fileName))
                 {
-                    _templateString = _templateString.Replace(_archiveToken, txtArchiveTemplate.Text);
-                    _templateString = _templateString.Replace(_styleToken, txtStyleSheet.Text);
+                    _templateString = _templateString.Replace("<!--ARCHIVE_TOKEN-->" + _archiveToken + "<!--ARCHIVE_TOKEN_END-->", "<!--ARCHIVE_TOKEN-->" + txtArchiveTemplate.Text + "<!--ARCHIVE_TOKEN_END-->");
+                    _templateString = _templateString.Replace("<!--TEMPLATE_STYLE_TOKEN-->" + _styleToken + "<!--TEMPLATE_STYLE_TOKEN_END-->", "<!--TEMPLATE_STYLE_TOKEN-->" + txtStyleSheet.Text + "<!--TEMPLATE_STYLE_TOKEN_END-->");
 
-                    if ("\\List" == ddlTemplateDirectory.SelectedValue || "\\Grid" == ddlTemplateDirectory.SelectedValue)
-                        _templateString = _templateString.Replace(_itemToken, txtItemTemplate.Text);
+                    if (Path.DirectorySeparatorChar + "List" == ddlTemplateDirectory.SelectedValue || Path.DirectorySeparatorChar + "Grid" == ddlTemplateDirectory.SelectedValue)
+                        _templateString = _templateString.Replace("<!--ARCHIVE_ITEM_TOKEN-->" + _itemToken + "<!--ARCHIVE_ITEM_TOKEN_END-->", "<!--ARCHIVE_ITEM_TOKEN-->" + txtItemTemplate.Text + "<!--ARCHIVE_ITEM_TOKEN_END-->");
 
                     sw.WriteLine(_templateString);
-                    ShowErrorMessage(Localization.GetString("AddTemplateSuccess", this.LocalResourceFile));
+                    ShowSuccessMessage(Localization.GetString("AddTemplateSuccess", this.LocalResourceFile));
                 }
             }
             catch (Exception exc)
@@ -222,10 +222,10 @@ namespace GalvaRio.ContentManager
         private void TemplateSubDirectoryBind()
         {
             ddlTemplateSubDirectory.Items.Clear();
-            string _path = Server.MapPath("DesktopModules/" + this.ControlPath + "Templates/" + TEMPLATE_CLASS_DIRECTORRY + ddlTemplateDirectory.SelectedValue);
+            string _path = Server.MapPath("~" + this.ControlPath + "Templates/" + TEMPLATE_CLASS_DIRECTORRY + ddlTemplateDirectory.SelectedValue);
             string[] _paths = Directory.GetDirectories(_path);
             for (int i = 0; i < _paths.Length; i++)
-                _paths[i] = _paths[i].Substring(_paths[i].LastIndexOf("\\"));
+                _paths[i] = _paths[i].Substring(_paths[i].LastIndexOf(Path.DirectorySeparatorChar));
 
             ddlTemplateSubDirectory.DataSource = _paths;
             ddlTemplateSubDirectory.DataBind();
@@ -235,12 +235,12 @@ namespace GalvaRio.ContentManager
         private void TemplateBind(string path)
 
         {
-            string _path = Server.MapPath("DesktopModules/" + this.ControlPath + "Templates/" + TEMPLATE_CLASS_DIRECTORRY + path);
+            string _path = Server.MapPath("~" + this.ControlPath + "Templates/" + TEMPLATE_CLASS_DIRECTORRY + path);
             if (Directory.Exists(_path))
             {
                 string[] strs = Directory.GetFiles(_path);
                 for (int i = 0; i < strs.Length; i++)
-                    strs[i] = strs[i].Substring(strs[i].LastIndexOf(@"\") + 1);
+                    strs[i] = strs[i].Substring(strs[i].LastIndexOf(Path.DirectorySeparatorChar) + 1);
 
                 ddlTemplate.DataSource = strs;
                 ddlTemplate.DataBind();
@@ -388,11 +388,11 @@ namespace GalvaRio.ContentManager
         #region load template & style
         private void TemplateBind()
         {
-            string _path = Server.MapPath("DesktopModules/" + this.ControlPath + "Templates/" + TEMPLATE_CLASS_DIRECTORRY);
+            string _path = Server.MapPath("~" + this.ControlPath + "Templates/" + TEMPLATE_CLASS_DIRECTORRY);
             string[] strs = Directory.GetDirectories(_path);
             for (int i = 0; i < strs.Length; i++)
             {
-                strs[i] = strs[i].Substring(strs[i].LastIndexOf(@"\"));
+                strs[i] = strs[i].Substring(strs[i].LastIndexOf(Path.DirectorySeparatorChar));
             }            
             ddlTemplateDirectory.DataSource = strs;
             ddlTemplateDirectory.DataBind();
@@ -400,7 +400,7 @@ namespace GalvaRio.ContentManager
         }
         private void cmdDeleteTemplate_Click(object sender, EventArgs e)
         {
-            string _fileName = Server.MapPath("DesktopModules/" + this.ControlPath + "Templates/" + TEMPLATE_CLASS_DIRECTORRY + ddlTemplateDirectory.SelectedValue + ddlTemplateSubDirectory.SelectedValue + "/" + txtTemplateName.Text.Trim());
+            string _fileName = Server.MapPath("~" + this.ControlPath + "Templates/" + TEMPLATE_CLASS_DIRECTORRY + ddlTemplateDirectory.SelectedValue + ddlTemplateSubDirectory.SelectedValue + "/" + ddlTemplate.SelectedValue);
             if (IsInTemplateFolder(_fileName) && File.Exists(_fileName))
             {
                 try
@@ -418,7 +418,7 @@ namespace GalvaRio.ContentManager
         }
         private void cmdAddTemplate_Click(object sender, EventArgs e)
         {
-            string _fileName = Server.MapPath("DesktopModules/" + this.ControlPath + "Templates/" + TEMPLATE_CLASS_DIRECTORRY + ddlTemplateDirectory.SelectedValue + ddlTemplateSubDirectory.SelectedValue + "/" + ddlTemplate.SelectedValue);
+            string _fileName = Server.MapPath("~" + this.ControlPath + "Templates/" + TEMPLATE_CLASS_DIRECTORRY + ddlTemplateDirectory.SelectedValue + ddlTemplateSubDirectory.SelectedValue + "/" + ddlTemplate.SelectedValue);
             string _archiveString, _templateString;
             _archiveString = "";
             _templateString = "";
@@ -430,14 +430,14 @@ namespace GalvaRio.ContentManager
                     _archiveString = CategoryAccess.ExtractBetween(_templateString, "<!--ARCHIVE_TOKEN-->", "<!--ARCHIVE_TOKEN_END-->");
                 }
             }
-            _fileName = Server.MapPath("DesktopModules/" + this.ControlPath + "Templates/" + TEMPLATE_CLASS_DIRECTORRY + ddlTemplateDirectory.SelectedValue + ddlTemplateSubDirectory.SelectedValue + "/" + txtTemplateName.Text.Trim());
+            _fileName = Server.MapPath("~" + this.ControlPath + "Templates/" + TEMPLATE_CLASS_DIRECTORRY + ddlTemplateDirectory.SelectedValue + ddlTemplateSubDirectory.SelectedValue + "/" + txtTemplateName.Text.Trim());
             try
             {
                 if (IsInTemplateFolder(_fileName))
                 {
                     using (StreamWriter sw = File.CreateText(_fileName))
                     {
-                        _templateString = _templateString.Replace(_archiveString, txtArchiveTemplate.Text);
+                        _templateString = _templateString.Replace("<!--ARCHIVE_TOKEN-->" + _archiveString + "<!--ARCHIVE_TOKEN_END-->", "<!--ARCHIVE_TOKEN-->" + txtArchiveTemplate.Text + "<!--ARCHIVE_TOKEN_END-->");
                         sw.WriteLine(_templateString);
                     }
                 }
@@ -468,7 +468,7 @@ namespace GalvaRio.ContentManager
 
             if (ddlTemplate.SelectedValue.Length > 0)
             {
-                string _fileName = Server.MapPath("DesktopModules/" + this.ControlPath + "Templates/" + TEMPLATE_CLASS_DIRECTORRY + ddlTemplateDirectory.SelectedValue + ddlTemplateSubDirectory.SelectedValue + "/" + ddlTemplate.SelectedValue);
+                string _fileName = Server.MapPath("~" + this.ControlPath + "Templates/" + TEMPLATE_CLASS_DIRECTORRY + ddlTemplateDirectory.SelectedValue + ddlTemplateSubDirectory.SelectedValue + "/" + ddlTemplate.SelectedValue);
                 if (IsInTemplateFolder(_fileName) && File.Exists(_fileName))
                 {
                     using (StreamReader sr = File.OpenText(_fileName))
@@ -484,7 +484,7 @@ namespace GalvaRio.ContentManager
 
 
                         txtArchiveTemplate.Text = CategoryAccess.ExtractBetween(_templateString, "<!--ARCHIVE_TOKEN-->", "<!--ARCHIVE_TOKEN_END-->");
-                        if ("\\List" == ddlTemplateDirectory.SelectedValue || "\\Grid" == ddlTemplateDirectory.SelectedValue)
+                        if (Path.DirectorySeparatorChar + "List" == ddlTemplateDirectory.SelectedValue || Path.DirectorySeparatorChar + "Grid" == ddlTemplateDirectory.SelectedValue)
                             txtItemTemplate.Text = CategoryAccess.ExtractBetween(_templateString, "<!--ARCHIVE_ITEM_TOKEN-->", "<!--ARCHIVE_ITEM_TOKEN_END-->");
                         else
                             txtItemTemplate.Text = "";
@@ -502,7 +502,7 @@ namespace GalvaRio.ContentManager
         }
         private bool IsInTemplateFolder(string fileName)
         {
-            string _base = Path.GetFullPath(Server.MapPath("DesktopModules/" + this.ControlPath + "Templates/" + TEMPLATE_CLASS_DIRECTORRY)).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
+            string _base = Path.GetFullPath(Server.MapPath("~" + this.ControlPath + "Templates/" + TEMPLATE_CLASS_DIRECTORRY)).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
             return Path.GetFullPath(fileName).StartsWith(_base, StringComparison.OrdinalIgnoreCase);
         }
         private string ConvertContentUrls(string input)

@@ -44,129 +44,121 @@ namespace GalvaRio.ContentManager.Components.Business
 		internal const int ColumnWidthSlot28 = 4;
 		internal const int ColumnWidthSlot29 = 4;
 		internal const int ColumnWidthSlot30 = 4;
+		// column families a field falls back to when its own family has no free column left
+		internal const string REGION_CONTENTTEXT = ArchiveInfo.TextLineAKey;
+		internal const string REGION_CONTENTDATE = ArchiveInfo.TextLineBKey;
+		internal const string REGION_CONTENTOPTION = ArchiveInfo.TextLineCKey;
+		internal const string REGION_CONTENTDATECULTURES = TypeImageInfo.Text5HKey;
 		internal const string ReservedFieldNames = ",ArcId,PortalId,CategoryID,ContentTypeId,DetailTabId,DetailTemplate,UnauthorizedDetailTemplate,SpecialListTemplate,PermissionControl,Property,Money,ArcOrder,PubDate,StartDate,EndDate,Flag,Click,IsDeleted,IsPublished,PublishedDate,Litpic,AllowComments,PermaLink,DownloadImage,Copyright,DisplayCopyright,CommentCount,CreateByUser,CultureCode,DefaultCultureCode,Author,Source,Keyword,Description,Summary,ArcContent,Version,StateId,Title,ShortTitle,SEOTitle,History,ItemId,";
 		internal static ArrayList GetLocalizedListItems(string e)
 		{
 			return new ArrayList
 			{
-				new ListItem(Localization.GetString("Txt_Equal", e), "0"),
-				new ListItem(Localization.GetString("Txt_UnEqual", e), "1"),
-				new ListItem(Localization.GetString("Txt_Larger", e), "2"),
-				new ListItem(Localization.GetString("Txt_Less", e), "3"),
-				new ListItem(Localization.GetString("Txt_LargerEqual", e), "4"),
-				new ListItem(Localization.GetString("Txt_LessEqual", e), "5"),
-				new ListItem(Localization.GetString("Txt_StartWith", e), "6"),
-				new ListItem(Localization.GetString("Txt_EndWith", e), "7"),
-				new ListItem(Localization.GetString("Txt_NotStartWith", e), "8"),
-				new ListItem(Localization.GetString("Txt_NotEndWith", e), "9"),
-				new ListItem(Localization.GetString("Txt_Contains", e), "10"),
-				new ListItem(Localization.GetString("Txt_DoNotContain", e), "11"),
-				new ListItem(Localization.GetString("Txt_DenseMatching", e), "12")
+				new ListItem(Localization.GetString(ArchiveInfo.TextSingleLineType, e), ArchiveInfo.TextSingleLineType),
+				new ListItem(Localization.GetString(ArchiveInfo.TextMultipleLineType, e), ArchiveInfo.TextMultipleLineType),
+				new ListItem(Localization.GetString(ArchiveInfo.EmailType, e), ArchiveInfo.EmailType),
+				new ListItem(Localization.GetString(ArchiveInfo.WebsiteType, e), ArchiveInfo.WebsiteType),
+				new ListItem(Localization.GetString(ArchiveInfo.TextHtmlType, e), ArchiveInfo.TextHtmlType),
+				new ListItem(Localization.GetString(ArchiveInfo.IntegerType, e), ArchiveInfo.IntegerType),
+				new ListItem(Localization.GetString(ArchiveInfo.FloatType, e), ArchiveInfo.FloatType),
+				new ListItem(Localization.GetString(ArchiveInfo.DateType, e), ArchiveInfo.DateType),
+				new ListItem(Localization.GetString(ArchiveInfo.TimeType, e), ArchiveInfo.TimeType),
+				new ListItem(Localization.GetString(ArchiveInfo.DropDownType, e), ArchiveInfo.DropDownType),
+				new ListItem(Localization.GetString(ArchiveInfo.CheckBoxesType, e), ArchiveInfo.CheckBoxesType),
+				new ListItem(Localization.GetString(ArchiveInfo.RadioButtonsType, e), ArchiveInfo.RadioButtonsType),
+				new ListItem(Localization.GetString(ArchiveInfo.TrueFalseType, e), ArchiveInfo.TrueFalseType)
 			};
 		}
+		// the column family a field's value is kept in: archive columns (list and detail fields: t 0 or 1; localized: o)
+		// or gallery-image columns (item fields: t 2), by field type
 		internal static string GetFieldTypeKey(string e, bool o, int t)
 		{
 			string result = "";
 			switch (e)
 			{
-			case "TypeDescription":
-				if (t == 0 || t == 1)
-				{
-					if (!o)
-					{
-						result = "ArcContentFTS.";
-					}
-					else
-					{
-						result = "Arcchild_0.";
-					}
-				}
+			case ArchiveInfo.TextSingleLineType:
+			case ArchiveInfo.EmailType:
+			case ArchiveInfo.RadioButtonsType:
+			case ArchiveInfo.DropDownType:
+				result = KeyOf(o, t, ArchiveInfo.TextLineAKey, ArchiveInfo.TextLineAListKey, TypeImageInfo.Text2HKey, TypeImageInfo.LocalizedText2HKey);
 				break;
-			case "TypeName":
-				if (t == 0 || t == 1)
-				{
-					if (!o)
-					{
-						result = "ArcContentFTS.";
-					}
-					else
-					{
-						result = "Arcchild_0.";
-					}
-				}
+			case ArchiveInfo.WebsiteType:
+			case ArchiveInfo.CheckBoxesType:
+				result = KeyOf(o, t, ArchiveInfo.TextLineBKey, ArchiveInfo.TextLineBListKey, TypeImageInfo.Text5HKey, TypeImageInfo.LocalizedText5HKey);
 				break;
-			case "TypePath":
-				if (t == 0 || t == 1)
-				{
-					if (!o)
-					{
-						result = "ArcContentFTS.";
-					}
-					else
-					{
-						result = "Arcchild_0.";
-					}
-				}
+			case ArchiveInfo.TextMultipleLineType:
+				result = KeyOf(o, t, ArchiveInfo.TextLineCKey, ArchiveInfo.TextLineCListKey, TypeImageInfo.Text2KKey, TypeImageInfo.LocalizedText2KKey);
 				break;
-			case "WebCode":
-				if (t == 0 || t == 1)
-				{
-					if (!o)
-					{
-						result = "ArcContentFTS.";
-					}
-					else
-					{
-						result = "Arcchild_0.";
-					}
-				}
+			case ArchiveInfo.TextHtmlType:
+				result = KeyOf(o, t, ArchiveInfo.TextMemoKey, ArchiveInfo.TextMemoListKey, TypeImageInfo.Text2KKey, TypeImageInfo.LocalizedText2KKey);
+				break;
+			case ArchiveInfo.IntegerType:
+				result = KeyOf(o, t, ArchiveInfo.IntValueKey, ArchiveInfo.IntValueListKey, TypeImageInfo.IntSettingKey, TypeImageInfo.LocalizedIntKey);
+				break;
+			case ArchiveInfo.FloatType:
+				result = KeyOf(o, t, ArchiveInfo.FloatValueKey, ArchiveInfo.FloatValueListKey, TypeImageInfo.FloatSettingKey, TypeImageInfo.LocalizedFloatKey);
+				break;
+			case ArchiveInfo.DateType:
+			case ArchiveInfo.TimeType:
+				result = KeyOf(o, t, ArchiveInfo.DateValueKey, ArchiveInfo.DateValueListKey, TypeImageInfo.DateSettingKey, TypeImageInfo.LocalizedDateKey);
+				break;
+			case ArchiveInfo.TrueFalseType:
+				result = KeyOf(o, t, ArchiveInfo.BoolValueKey, ArchiveInfo.BoolValueListKey, TypeImageInfo.BoolSettingKey, TypeImageInfo.LocalizedBoolKey);
 				break;
 			}
 			return result;
+		}
+		static string KeyOf(bool localizable, int fieldType, string archiveKey, string localizedArchiveKey, string imageKey, string localizedImageKey)
+		{
+			if (fieldType == 0 || fieldType == 1)
+			{
+				return localizable ? localizedArchiveKey : archiveKey;
+			}
+			return localizable ? localizedImageKey : imageKey;
 		}
 		internal static Control CreateFieldControl(ContentTypeFieldDefInfo e)
 		{
 			Control control = null;
 			switch (e.SystemName)
 			{
-			case "Content":
-			case "dnnico":
-			case "Doc":
+			case ArchiveInfo.TextSingleLineType:
+			case ArchiveInfo.EmailType:
+			case ArchiveInfo.WebsiteType:
 				control = new TextBox();
 				if (e.IsRequired)
 				{
 					((TextBox)control).CssClass = "reqtxt";
 				}
 				break;
-			case "Flv":
+			case ArchiveInfo.DateType:
 				control = new DateEditControl();
 				if (e.IsRequired)
 				{
 					((DateEditControl)control).CssClass = "reqtxt";
 				}
 				break;
-			case "Img":
+			case ArchiveInfo.TimeType:
 				control = new DateTimeEditControl();
 				if (e.IsRequired)
 				{
 					((DateTimeEditControl)control).CssClass = "reqtxt";
 				}
 				break;
-			case "Media":
+			case ArchiveInfo.IntegerType:
 				control = new TextBox();
 				if (e.IsRequired)
 				{
 					((TextBox)control).CssClass = "numreqtxt";
 				}
 				break;
-			case "None":
+			case ArchiveInfo.FloatType:
 				control = new TextBox();
 				if (e.IsRequired)
 				{
 					((TextBox)control).CssClass = "numtxt";
 				}
 				break;
-			case "Swf":
+			case ArchiveInfo.TextMultipleLineType:
 				control = new TextBox();
 				((TextBox)control).TextMode = TextBoxMode.MultiLine;
 				if (e.IsRequired)
@@ -174,21 +166,21 @@ namespace GalvaRio.ContentManager.Components.Business
 					((TextBox)control).CssClass = "reqtxt";
 				}
 				break;
-			case "TypeDescription":
+			case ArchiveInfo.TextHtmlType:
 				control = new TextEditor();
 				break;
-			case "TypeName":
+			case ArchiveInfo.RadioButtonsType:
 				control = ContentTypeFieldDefController.CreateRadioButtonList(e);
 				((RadioButtonList)control).CssClass = "rdolst";
 				break;
-			case "TypePath":
+			case ArchiveInfo.CheckBoxesType:
 				control = ContentTypeFieldDefController.CreateCheckBoxList(e);
 				((CheckBoxList)control).CssClass = "cklst";
 				break;
-			case "WebCode":
+			case ArchiveInfo.DropDownType:
 				control = ContentTypeFieldDefController.CreateDropDownList(e);
 				break;
-			case "Zip":
+			case ArchiveInfo.TrueFalseType:
 				control = new CheckBox();
 				break;
 			}
@@ -200,9 +192,9 @@ namespace GalvaRio.ContentManager.Components.Business
 			string text = "";
 			switch (o.SystemName)
 			{
-			case "Content":
-			case "dnnico":
-			case "Doc":
+			case ArchiveInfo.TextSingleLineType:
+			case ArchiveInfo.EmailType:
+			case ArchiveInfo.WebsiteType:
 				if (t != null)
 				{
 					((TextBox)e).Text = ContentTypeFieldDefController.GetFieldValue(t, o).ToString();
@@ -212,7 +204,7 @@ namespace GalvaRio.ContentManager.Components.Business
 					((TextBox)e).Text = o.DefaultValue;
 				}
 				break;
-			case "Flv":
+			case ArchiveInfo.DateType:
 			{
 				DateTime dateTime = Convert.ToDateTime(ContentTypeFieldDefController.GetFieldValue(t, o));
 				if (t != null && dateTime > DateTime.MinValue)
@@ -225,7 +217,7 @@ namespace GalvaRio.ContentManager.Components.Business
 				}
 				break;
 			}
-			case "Img":
+			case ArchiveInfo.TimeType:
 			{
 				DateTime dateTime = Convert.ToDateTime(ContentTypeFieldDefController.GetFieldValue(t, o));
 				if (t != null && dateTime > DateTime.MinValue)
@@ -238,19 +230,19 @@ namespace GalvaRio.ContentManager.Components.Business
 				}
 				break;
 			}
-			case "Media":
+			case ArchiveInfo.IntegerType:
 			{
 				int number = Convert.ToInt32(ContentTypeFieldDefController.GetFieldValue(t, o));
 				((TextBox)e).Text = number.ToString();
 				break;
 			}
-			case "None":
+			case ArchiveInfo.FloatType:
 			{
 				double number = Convert.ToDouble(ContentTypeFieldDefController.GetFieldValue(t, o));
 				((TextBox)e).Text = number.ToString();
 				break;
 			}
-			case "Swf":
+			case ArchiveInfo.TextMultipleLineType:
 				((TextBox)e).TextMode = TextBoxMode.MultiLine;
 				if (t != null)
 				{
@@ -261,7 +253,7 @@ namespace GalvaRio.ContentManager.Components.Business
 					((TextBox)e).Text = o.DefaultValue;
 				}
 				break;
-			case "TypeDescription":
+			case ArchiveInfo.TextHtmlType:
 				if (t != null)
 				{
 					((TextEditor)e).Text = CategoryAccess.NormalizeHtmlLinks(ar, ContentTypeFieldDefController.GetFieldValue(t, o).ToString());
@@ -271,7 +263,7 @@ namespace GalvaRio.ContentManager.Components.Business
 					((TextEditor)e).Text = CategoryAccess.NormalizeHtmlLinks(ar, o.DefaultValue);
 				}
 				break;
-			case "TypeName":
+			case ArchiveInfo.RadioButtonsType:
 				if (t != null)
 				{
 					text = ContentTypeFieldDefController.GetFieldValue(t, o).ToString();
@@ -282,7 +274,7 @@ namespace GalvaRio.ContentManager.Components.Business
 				}
 				((RadioButtonList)e).Text = text;
 				break;
-			case "TypePath":
+			case ArchiveInfo.CheckBoxesType:
 				if (t != null)
 				{
 					text = ContentTypeFieldDefController.GetFieldValue(t, o).ToString();
@@ -309,7 +301,7 @@ namespace GalvaRio.ContentManager.Components.Business
 					}
 				}
 				break;
-			case "WebCode":
+			case ArchiveInfo.DropDownType:
 				if (t != null)
 				{
 					text = ContentTypeFieldDefController.GetFieldValue(t, o).ToString();
@@ -320,7 +312,7 @@ namespace GalvaRio.ContentManager.Components.Business
 				}
 				((DropDownList)e).Text = text;
 				break;
-			case "Zip":
+			case ArchiveInfo.TrueFalseType:
 				if (t != null)
 				{
 					((CheckBox)e).Checked = Convert.ToBoolean(ContentTypeFieldDefController.GetFieldValue(t, o));
@@ -379,30 +371,30 @@ namespace GalvaRio.ContentManager.Components.Business
 			object result = null;
 			switch (e)
 			{
-			case "Content":
-			case "dnnico":
-			case "Doc":
-			case "Flv":
-			case "Img":
-			case "Media":
-			case "None":
-			case "Swf":
+			case ArchiveInfo.TextLineAKey:
+			case ArchiveInfo.TextLineBKey:
+			case ArchiveInfo.TextLineCKey:
+			case ArchiveInfo.TextMemoKey:
+			case ArchiveInfo.TextLineAListKey:
+			case ArchiveInfo.TextLineBListKey:
+			case ArchiveInfo.TextLineCListKey:
+			case ArchiveInfo.TextMemoListKey:
 				result = "";
 				break;
-			case "TypeDescription":
-			case "TypeName":
+			case ArchiveInfo.BoolValueKey:
+			case ArchiveInfo.BoolValueListKey:
 				result = false;
 				break;
-			case "TypePath":
-			case "WebCode":
+			case ArchiveInfo.DateValueKey:
+			case ArchiveInfo.DateValueListKey:
 				result = DateTime.MinValue;
 				break;
-			case "Zip":
-			case "IsSearchtoSrc":
+			case ArchiveInfo.FloatValueKey:
+			case ArchiveInfo.FloatValueListKey:
 				result = 0d;
 				break;
-			case "IsParentType":
-			case "LocatorPath":
+			case ArchiveInfo.IntValueKey:
+			case ArchiveInfo.IntValueListKey:
 				result = 0;
 				break;
 			}
@@ -413,9 +405,9 @@ namespace GalvaRio.ContentManager.Components.Business
 			string text = "";
 			switch (o.SystemName)
 			{
-			case "Content":
-			case "dnnico":
-			case "Doc":
+			case ArchiveInfo.TextSingleLineType:
+			case ArchiveInfo.EmailType:
+			case ArchiveInfo.WebsiteType:
 				if (t != null)
 				{
 					((TextBox)e).Text = ContentTypeFieldDefController.GetTypeImageFieldValue(t, o).ToString();
@@ -425,7 +417,7 @@ namespace GalvaRio.ContentManager.Components.Business
 					((TextBox)e).Text = o.DefaultValue;
 				}
 				break;
-			case "Flv":
+			case ArchiveInfo.DateType:
 			{
 				DateTime dateTime = Convert.ToDateTime(ContentTypeFieldDefController.GetTypeImageFieldValue(t, o));
 				if (t != null && dateTime > DateTime.MinValue)
@@ -438,7 +430,7 @@ namespace GalvaRio.ContentManager.Components.Business
 				}
 				break;
 			}
-			case "Img":
+			case ArchiveInfo.TimeType:
 			{
 				DateTime dateTime = Convert.ToDateTime(ContentTypeFieldDefController.GetTypeImageFieldValue(t, o));
 				if (t != null && dateTime > DateTime.MinValue)
@@ -451,19 +443,19 @@ namespace GalvaRio.ContentManager.Components.Business
 				}
 				break;
 			}
-			case "Media":
+			case ArchiveInfo.IntegerType:
 			{
 				int number = Convert.ToInt32(ContentTypeFieldDefController.GetTypeImageFieldValue(t, o));
 				((TextBox)e).Text = number.ToString();
 				break;
 			}
-			case "None":
+			case ArchiveInfo.FloatType:
 			{
 				double number = Convert.ToDouble(ContentTypeFieldDefController.GetTypeImageFieldValue(t, o));
 				((TextBox)e).Text = number.ToString();
 				break;
 			}
-			case "Swf":
+			case ArchiveInfo.TextMultipleLineType:
 				((TextBox)e).TextMode = TextBoxMode.MultiLine;
 				if (t != null)
 				{
@@ -474,7 +466,7 @@ namespace GalvaRio.ContentManager.Components.Business
 					((TextBox)e).Text = o.DefaultValue;
 				}
 				break;
-			case "TypeDescription":
+			case ArchiveInfo.TextHtmlType:
 				if (t != null)
 				{
 					((TextEditor)e).Text = ContentTypeFieldDefController.GetTypeImageFieldValue(t, o).ToString();
@@ -484,7 +476,7 @@ namespace GalvaRio.ContentManager.Components.Business
 					((TextEditor)e).Text = o.DefaultValue;
 				}
 				break;
-			case "TypeName":
+			case ArchiveInfo.RadioButtonsType:
 				if (t != null)
 				{
 					text = ContentTypeFieldDefController.GetTypeImageFieldValue(t, o).ToString();
@@ -495,7 +487,7 @@ namespace GalvaRio.ContentManager.Components.Business
 				}
 				((RadioButtonList)e).Text = text;
 				break;
-			case "TypePath":
+			case ArchiveInfo.CheckBoxesType:
 				if (t != null)
 				{
 					text = ContentTypeFieldDefController.GetTypeImageFieldValue(t, o).ToString();
@@ -522,7 +514,7 @@ namespace GalvaRio.ContentManager.Components.Business
 					}
 				}
 				break;
-			case "WebCode":
+			case ArchiveInfo.DropDownType:
 				if (t != null)
 				{
 					text = ContentTypeFieldDefController.GetTypeImageFieldValue(t, o).ToString();
@@ -533,7 +525,7 @@ namespace GalvaRio.ContentManager.Components.Business
 				}
 				((DropDownList)e).Text = text;
 				break;
-			case "Zip":
+			case ArchiveInfo.TrueFalseType:
 				if (t != null)
 				{
 					((CheckBox)e).Checked = Convert.ToBoolean(ContentTypeFieldDefController.GetTypeImageFieldValue(t, o));
@@ -557,40 +549,40 @@ namespace GalvaRio.ContentManager.Components.Business
 			{
 				switch (text)
 				{
-				case "Content":
-				case "dnnico":
-				case "Doc":
-				case "Flv":
-				case "Img":
-				case "Media":
+				case TypeImageInfo.Text2HKey:
+				case TypeImageInfo.Text5HKey:
+				case TypeImageInfo.Text2KKey:
+				case TypeImageInfo.LocalizedText2HKey:
+				case TypeImageInfo.LocalizedText5HKey:
+				case TypeImageInfo.LocalizedText2KKey:
 					if (obj == null)
 					{
 						obj = "";
 					}
 					break;
-				case "None":
-				case "Swf":
+				case TypeImageInfo.BoolSettingKey:
+				case TypeImageInfo.LocalizedBoolKey:
 					if (obj == null)
 					{
 						obj = false;
 					}
 					break;
-				case "TypeDescription":
-				case "TypeName":
+				case TypeImageInfo.DateSettingKey:
+				case TypeImageInfo.LocalizedDateKey:
 					if (obj == null)
 					{
 						obj = DateTime.MinValue;
 					}
 					break;
-				case "TypePath":
-				case "WebCode":
+				case TypeImageInfo.FloatSettingKey:
+				case TypeImageInfo.LocalizedFloatKey:
 					if (obj == null)
 					{
 						obj = 0d;
 					}
 					break;
-				case "Zip":
-				case "ActiveDate":
+				case TypeImageInfo.IntSettingKey:
+				case TypeImageInfo.LocalizedIntKey:
 					if (obj == null)
 					{
 						obj = 0;
@@ -637,26 +629,26 @@ namespace GalvaRio.ContentManager.Components.Business
 			Control control = null;
 			switch (e.SystemName)
 			{
-			case "Content":
-			case "dnnico":
-			case "Doc":
-			case "Flv":
-			case "Img":
-			case "Media":
-			case "None":
-			case "Swf":
-			case "TypeDescription":
-			case "TypeName":
+			case ArchiveInfo.TextSingleLineType:
+			case ArchiveInfo.TextMultipleLineType:
+			case ArchiveInfo.EmailType:
+			case ArchiveInfo.WebsiteType:
+			case ArchiveInfo.TextHtmlType:
+			case ArchiveInfo.IntegerType:
+			case ArchiveInfo.FloatType:
+			case ArchiveInfo.DropDownType:
+			case ArchiveInfo.CheckBoxesType:
+			case ArchiveInfo.RadioButtonsType:
 				control = new TextBox();
 				break;
-			case "TypePath":
+			case ArchiveInfo.DateType:
 				control = new DateEditControl();
 				break;
-			case "WebCode":
+			case ArchiveInfo.TimeType:
 				control = new DateTimeEditControl();
 				((DateTimeEditControl)control).CssClass = "reqtxt";
 				break;
-			case "Zip":
+			case ArchiveInfo.TrueFalseType:
 				control = new CheckBox();
 				break;
 			}
@@ -668,94 +660,94 @@ namespace GalvaRio.ContentManager.Components.Business
 			int num = 0;
 			switch (e)
 			{
-			case "arcid":
+			case ArchiveInfo.TextLineAKey:
 				num = 10;
 				break;
-			case "archiveid":
+			case ArchiveInfo.TextLineBKey:
 				num = 6;
 				break;
-			case "archivename":
+			case ArchiveInfo.TextLineCKey:
 				num = 6;
 				break;
-			case "arcname":
+			case ArchiveInfo.TextMemoKey:
 				num = 5;
 				break;
-			case "arcpath":
+			case ArchiveInfo.IntValueKey:
 				num = 8;
 				break;
-			case "arctitle":
+			case ArchiveInfo.BoolValueKey:
 				num = 8;
 				break;
-			case "catid":
+			case ArchiveInfo.DateValueKey:
 				num = 8;
 				break;
-			case "click":
+			case ArchiveInfo.FloatValueKey:
 				num = 8;
 				break;
-			case "content":
+			case ArchiveInfo.TextLineAListKey:
 				num = 10;
 				break;
-			case "copyright":
+			case ArchiveInfo.TextLineBListKey:
 				num = 6;
 				break;
-			case "dnnico":
+			case ArchiveInfo.TextLineCListKey:
 				num = 6;
 				break;
-			case "enddate":
+			case ArchiveInfo.TextMemoListKey:
 				num = 5;
 				break;
-			case "fieldid":
+			case ArchiveInfo.IntValueListKey:
 				num = 8;
 				break;
-			case "flag":
+			case ArchiveInfo.BoolValueListKey:
 				num = 8;
 				break;
-			case "ismessage":
+			case ArchiveInfo.DateValueListKey:
 				num = 8;
 				break;
-			case "ispublished":
+			case ArchiveInfo.FloatValueListKey:
 				num = 8;
 				break;
-			case "litpic":
+			case TypeImageInfo.Text2HKey:
 				num = 6;
 				break;
-			case "memberid":
+			case TypeImageInfo.Text5HKey:
 				num = 6;
 				break;
-			case "money":
+			case TypeImageInfo.Text2KKey:
 				num = 6;
 				break;
-			case "note":
+			case TypeImageInfo.IntSettingKey:
 				num = 4;
 				break;
-			case "pubdate":
+			case TypeImageInfo.BoolSettingKey:
 				num = 4;
 				break;
-			case "relativepath":
+			case TypeImageInfo.DateSettingKey:
 				num = 4;
 				break;
-			case "shorttitle":
+			case TypeImageInfo.FloatSettingKey:
 				num = 4;
 				break;
-			case "source":
+			case TypeImageInfo.LocalizedText2HKey:
 				num = 6;
 				break;
-			case "startdate":
+			case TypeImageInfo.LocalizedText5HKey:
 				num = 6;
 				break;
-			case "templatefile":
+			case TypeImageInfo.LocalizedText2KKey:
 				num = 6;
 				break;
-			case "tmplname":
+			case TypeImageInfo.LocalizedIntKey:
 				num = 4;
 				break;
-			case "typeid":
+			case TypeImageInfo.LocalizedBoolKey:
 				num = 4;
 				break;
-			case "typename":
+			case TypeImageInfo.LocalizedDateKey:
 				num = 4;
 				break;
-			case "writer":
+			case TypeImageInfo.LocalizedFloatKey:
 				num = 4;
 				break;
 			}
@@ -763,24 +755,24 @@ namespace GalvaRio.ContentManager.Components.Business
 		}
 		internal static bool IsFlagValue(string e)
 		{
-			return e == "true";
+			return e == ArchiveInfo.IntegerType || e == ArchiveInfo.FloatType;
 		}
 		internal static string GetDisplayNameKey(string e)
 		{
 			string result = "";
 			switch (e)
 			{
-			case "TypeDescription":
-				result = "fld";
+			case ArchiveInfo.IntegerType:
+				result = "^[-+]?[0-9]*$";
 				break;
-			case "TypeName":
-				result = "fld";
+			case ArchiveInfo.FloatType:
+				result = "^[-+]?[0-9]*(\\.[0-9]+)?$";
 				break;
-			case "TypePath":
-				result = "fld";
+			case ArchiveInfo.EmailType:
+				result = "^([\\w.%+-]+@[\\w-]+(\\.[\\w-]+)+)?$";
 				break;
-			case "WebCode":
-				result = "rdo";
+			case ArchiveInfo.WebsiteType:
+				result = "^((https?|ftp)://[^\\s]+)?$";
 				break;
 			}
 			return result;

@@ -296,7 +296,7 @@ namespace GalvaRio.ContentManager.Components.Business
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				if (this.SystemName == "dropdown" || this.SystemName == "multiselect" || this.SystemName == "checkbox")
+				if (this.SystemName == ArchiveInfo.DropDownType || this.SystemName == ArchiveInfo.CheckBoxesType || this.SystemName == ArchiveInfo.RadioButtonsType)
 				{
 					return FieldOptionController.GetFieldOptions(this.FieldDefinitionID, this.TypeId, this.PortalId, this.CultureCode);
 				}
