@@ -321,5 +321,30 @@ namespace GalvaRio.ContentManager.Tests
             Assert.DoesNotContain("Members story " + D.Stamp, anonymous);
             Assert.Contains("Members story " + D.Stamp, Page(D.ListTab, "&CategoryId=" + D.Members, new Browser().SignIn("user", "dnnuser")));
         }
+
+        // D7: the special list shows one tab per stored tab setting, each with its category's articles in its template
+        [Fact]
+        public void TheSpecialListShowsEachTabWithItsCategorysArticles()
+        {
+            Site.Run(typeof(DisplayTests), nameof(SpecialTabs), D.SpecialModule, D.News, D.Gallery);
+            string html = Page(D.SpecialTab);
+            Assert.Contains("<a href='#'>Latest</a><a href='#'>Pictures</a>", html);
+            Assert.Contains("Long story " + D.Stamp, html);
+            Assert.Contains("Gallery story " + D.Stamp, html);
+            Assert.Contains("hiddentabContent", html);
+            Assert.DoesNotContain("Report " + D.Stamp, html);
+        }
+
+        static void SpecialTabs(int tabModuleId, int news, int gallery)
+        {
+            InSite.Context();
+            var cache = ModuleSettingsCache.TabModuleSettingsCache.GetCachedSettings(0, -1, tabModuleId);
+            cache.SerializedTabs = string.Join("|", new[]
+            {
+                new Components.Settings.TabSettingsInfo { TabName = "Latest", OrderIndex = 1, CategoryId = news.ToString(), ListCount = 5, TemplateDirectory = "Default", TemplateFileName = "SpecialList.ascx" }.ToJsonString(),
+                new Components.Settings.TabSettingsInfo { TabName = "Pictures", OrderIndex = 2, CategoryId = gallery.ToString(), ListCount = 5, TemplateDirectory = "Default", TemplateFileName = "SpecialList.ascx" }.ToJsonString()
+            });
+            cache.UpdateSettings();
+        }
     }
 }

@@ -403,7 +403,7 @@ namespace GalvaRio.ContentManager
 			{
 				if (tabSettingObjectArray.Length > 0)
 				{
-					tabSettingObjectArray += ",";
+					tabSettingObjectArray += "|";
 				}
 				tabSettingObjectArray += setting.ToJsonString();
 			}

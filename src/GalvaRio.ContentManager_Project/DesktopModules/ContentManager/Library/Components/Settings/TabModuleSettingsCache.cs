@@ -1,3 +1,4 @@
+using System;
 using ContentManager.Utilities;
 using DotNetNuke.Common.Utilities;
 using DotNetNuke.Entities.Modules;
@@ -38,7 +39,7 @@ namespace ModuleSettingsCache
         internal List<TabSettingsInfo> ParseTabs(string settings)
         {
             List<TabSettingsInfo> ret = new List<TabSettingsInfo>();
-            var ts = settings.Split('|');
+            var ts = settings.Split(new[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
             foreach (var item in ts)
             {
                 var x = item.FromJson<TabSettingsInfo>();
