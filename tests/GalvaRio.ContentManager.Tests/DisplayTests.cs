@@ -281,8 +281,9 @@ namespace GalvaRio.ContentManager.Tests
             string html = Page(D.TagsTab);
             var link = Regex.Match(html, "<a href=\"([^\"]*)\"[^>]*>alpha" + D.Stamp + "</a>");
             Assert.True(link.Success, html);
-            Assert.Contains("TagId=" + D.TagId, link.Groups[1].Value);
-            Assert.Contains("tabid=" + D.ListTab, link.Groups[1].Value, StringComparison.OrdinalIgnoreCase);
+            // a plain link (or a friendly one when the portal's friendly urls are on) to the list page with the tag
+            Assert.Matches("TagId[=/]" + D.TagId + "\\b", link.Groups[1].Value);
+            Assert.Matches("(?i)tabid[=/]" + D.ListTab + "\\b", link.Groups[1].Value);
         }
 
         // D3: a category's list, paged by the module's page size, by tag and by search text; without rights the preview
