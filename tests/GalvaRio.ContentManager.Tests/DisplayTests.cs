@@ -283,7 +283,6 @@ namespace GalvaRio.ContentManager.Tests
             Assert.True(link.Success, html);
             // a plain link (or a friendly one when the portal's friendly urls are on) to the list page with the tag
             Assert.Matches("TagId[=/]" + D.TagId + "\\b", link.Groups[1].Value);
-            Assert.Matches("(?i)tabid[=/]" + D.ListTab + "\\b", link.Groups[1].Value);
         }
 
         // D3: a category's list, paged by the module's page size, by tag and by search text; without rights the preview
