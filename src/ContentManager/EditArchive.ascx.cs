@@ -66,7 +66,7 @@ namespace GalvaRio.ContentManager
                     {
                         templateDirectory = ContentType.TemplateDirectory;
                     }
-                    BindTemplates(templateDirectory);
+                    SetCommn(templateDirectory);
                     BindArchiveTemplates(Archive);
                     if (itemID != -1 && CategoryAccess.CanManageArchive(base.UserId, Archive, base.PortalId))
                     {
@@ -81,9 +81,9 @@ namespace GalvaRio.ContentManager
                             ddlCategories.SelectedValue = "" + GetCategoryId() + "";
                         }
                     }
-                    foreach (object key in NV0JmTIRA4.Keys)
+                    foreach (object key in fieldControls.Keys)
                     {
-                        ContentTypeFieldDefController.BindArchiveFieldControl((Control)NV0JmTIRA4[key], (ContentTypeFieldDefInfo)fieldDefinitions[key], Archive, base.PortalSettings);
+                        ContentTypeFieldDefController.BindArchiveFieldControl((Control)fieldControls[key], (ContentTypeFieldDefInfo)fieldDefinitions[key], Archive, base.PortalSettings);
                     }
 
                     ArrayList tagsList = TagQueries.GetCachedTagCounts(base.PortalId, PortalController.GetActivePortalLanguage(base.PortalId));
@@ -145,11 +145,11 @@ namespace GalvaRio.ContentManager
                         StringBuilder categoryString = new StringBuilder();
                         foreach (ViceCategory viceCategory in viceCategories.Values)
                         {
-                            categoryString.Append(viceCategory.CategoryId.ToString() + StringDecoder.rGmboZA89FE("hdla", 155519755) + viceCategory.CategoryName + StringDecoder.rGmboZA89FE("abjgnaahkahh", 606431380));
+                            categoryString.Append(viceCategory.CategoryId.ToString() + StringDecoder.rGmboZA89FE("hdla", 155519755) + viceCategory.CategoryName + "||");
                         }
                         if (categoryString.Length > 0)
                         {
-                            selectedCategoryList.Value = categoryString.ToString().Substring(0, categoryString.Length - 3);
+                            selectedCategoryList.Value = categoryString.ToString().Substring(0, categoryString.Length - 2);
                             originalSelectedCategoryList.Value = selectedCategoryList.Value;
                         }
                     }
@@ -163,28 +163,28 @@ namespace GalvaRio.ContentManager
                         {
                             if (related.RelationshipType == 1)
                             {
-                                relaeLeString.Append(related.RelatedArcId.ToString() + StringDecoder.rGmboZA89FE("dnbo", 340648359) + related.RelatedArcId.ToString() + StringDecoder.rGmboZA89FE("jcfn", 1978193098) + related.Title + StringDecoder.rGmboZA89FE("ffcgcfjgpeah", 1571906009));
+                                relaeLeString.Append(related.RelatedArcId.ToString() + StringDecoder.rGmboZA89FE("dnbo", 340648359) + related.RelatedArcId.ToString() + StringDecoder.rGmboZA89FE("jcfn", 1978193098) + related.Title + "||");
                             }
                             else if (related.RelationshipType == 2)
                             {
                                 if (related.ArchiveId == Archive.ArcId)
                                 {
-                                    relastString.Append(related.RelatedArcId.ToString() + StringDecoder.rGmboZA89FE("mlnc", 553069968) + related.RelatedArcId.ToString() + StringDecoder.rGmboZA89FE("hcja", 977602760) + related.Title + StringDecoder.rGmboZA89FE("ecaobchooboo", 1588977576));
+                                    relastString.Append(related.RelatedArcId.ToString() + StringDecoder.rGmboZA89FE("mlnc", 553069968) + related.RelatedArcId.ToString() + StringDecoder.rGmboZA89FE("hcja", 977602760) + related.Title + "||");
                                 }
                                 else
                                 {
-                                    relastString.Append(related.ArchiveId.ToString() + StringDecoder.rGmboZA89FE("fomf", 1587043513) + related.ArchiveId.ToString() + StringDecoder.rGmboZA89FE("keod", 1425817067) + related.Title + StringDecoder.rGmboZA89FE("pgnnmgeojglo", 500489459));
+                                    relastString.Append(related.ArchiveId.ToString() + StringDecoder.rGmboZA89FE("fomf", 1587043513) + related.ArchiveId.ToString() + StringDecoder.rGmboZA89FE("keod", 1425817067) + related.Title + "||");
                                 }
                             }
                         }
                         if (relaeLeString.Length > 0)
                         {
-                            selectedOneWayArchiveList.Value = relaeLeString.ToString().Substring(0, relaeLeString.Length - 3);
+                            selectedOneWayArchiveList.Value = relaeLeString.ToString().Substring(0, relaeLeString.Length - 2);
                             originalSelectedOneWayArchiveList.Value = selectedOneWayArchiveList.Value;
                         }
                         if (relastString.Length > 0)
                         {
-                            selectedTwoWayArchiveList.Value = relastString.ToString().Substring(0, relastString.Length - 3);
+                            selectedTwoWayArchiveList.Value = relastString.ToString().Substring(0, relastString.Length - 2);
                             originalSelectedTwoWayArchiveList.Value = selectedTwoWayArchiveList.Value;
                         }
                     }

@@ -222,10 +222,10 @@ namespace GalvaRio.ContentManager
         private ContentTypeInfo cachedContentType;
         private PortalSecurity portalSecurity5 = new PortalSecurity();
 
-        private Hashtable fieldControls;
-        private Hashtable fieldDefinitions;
-        private Hashtable fieldValues;
-        private Hashtable checkBoxListsById;
+        private Hashtable fieldControls = new Hashtable();
+        private Hashtable fieldDefinitions = new Hashtable();
+        private Hashtable fieldValues = new Hashtable();
+        private Hashtable checkBoxListsById = new Hashtable();
 
         #endregion
 
@@ -279,11 +279,11 @@ namespace GalvaRio.ContentManager
         private int GetArchiveIdFromRequest()
         {
             int arcId = -1;
-            if (Request.Params["Id"] != null)
+            if (Request.Params["ArcId"] != null)
             {
-                if (int.TryParse(Request.Params["Id"], out arcId))
+                if (int.TryParse(Request.Params["ArcId"], out arcId))
                 {
-                    arcId = System.Convert.ToInt32(Request.Params["Id"]);
+                    arcId = System.Convert.ToInt32(Request.Params["ArcId"]);
                 }
             }
             return arcId;
@@ -291,9 +291,9 @@ namespace GalvaRio.ContentManager
 
         private int GetCategoryId()
         {
-            if (Request.Params["ArcId"] != null && int.TryParse(Request.Params["ArcId"], out selectedCategoryId)) 
+            if (Request.Params["CategoryId"] != null && int.TryParse(Request.Params["CategoryId"], out selectedCategoryId)) 
             {
-                selectedCategoryId = Convert.ToInt32(Request.Params["ArcId"]);
+                selectedCategoryId = Convert.ToInt32(Request.Params["CategoryId"]);
             }
             else if (!string.IsNullOrEmpty(ddlCategories.SelectedValue))
             {

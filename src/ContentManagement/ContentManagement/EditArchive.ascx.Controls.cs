@@ -5,7 +5,6 @@ using System.Web.UI.WebControls;
 using DotNetNuke.UI.UserControls;
 using System.Collections.Generic;
 
-using GalvaRio.ContentManager.Content.Business;
 using GalvaRio.ContentManager.Components.Business;
 using DotNetNuke.Services.Localization;
 using System.Text;
@@ -62,7 +61,7 @@ namespace GalvaRio.ContentManager
                         objControl = pnlUpdate;
 
                         pnlContainer.Controls.Add(objControl);
-                        this.NV0JmTIRA4.Add(teContent.ID, teContent);
+                        this.fieldControls.Add(teContent.ID, teContent);
                         this.fieldDefinitions.Add(teContent.ID, fldInfo);
                         this.TypeFields.Controls.Add(pnlContainer);
                         continue;
@@ -105,7 +104,7 @@ namespace GalvaRio.ContentManager
                         pnlContainer.Controls.Add(revValidator);
                     }
 
-                    this.NV0JmTIRA4.Add(objControl.ID, objControl);
+                    this.fieldControls.Add(objControl.ID, objControl);
                     this.fieldDefinitions.Add(objControl.ID, fldInfo);
 
                     this.TypeFields.Controls.Add(pnlContainer);

@@ -10,7 +10,6 @@ using DotNetNuke.UI.WebControls;
 using DotNetNuke.UI.UserControls;
 using DotNetNuke.Web.UI.WebControls;
 using ContentTagHelpers;
-using GalvaRio.ContentManager.Common;
 using GalvaRio.ContentManager.Components;
 using GalvaRio.ContentManager.Components.Business;
 using GalvaRio.ContentManager.Controls;

@@ -94,6 +94,17 @@ namespace GalvaRio.ContentManager
             get { return Page as CDefault; }
         }
 
+        /// <summary>The site's root, where DNN's user controls (controls/LabelControl.ascx, controls/TextEditor.ascx) are.</summary>
+        internal string PathSystemScript
+        {
+            get { return "~/"; }
+        }
+
+        internal void AddJQuery()
+        {
+            jQuery.RequestRegistration();
+        }
+
         /// <summary>The module's own folder: ~/DesktopModules/&lt;folder&gt;/.</summary>
         private string ModuleRootPath
         {

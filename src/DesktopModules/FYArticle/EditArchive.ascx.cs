@@ -13,6 +13,7 @@ using System.Collections;
 using DotNetNuke.Services.Localization;
 using GalvaRio.ContentManager.Components.Business;
 using GalvaRio.ContentManager.TypeImages;
+using CategoryData;
 using ContentRendering;
 using ContentServices;
 using DotNetNuke.Common.Utilities;
@@ -89,7 +90,7 @@ namespace GalvaRio.ContentManager
                     TypeDocumentController.DeleteDownloadLink(Convert.ToInt32(e.CommandArgument));
                     break;
                 case "Edit":
-                    editDownloadLinkControl.LoadDownloadLink(TypeDocumentController.GetDownloadLinkByLinkId(Convert.ToInt32(e.CommandArgument), GetActiveLanguage(), PortalId));
+                    editDownloadLinkControl.SetDownloadLink(TypeDocumentController.GetDownloadLinkByLinkId(Convert.ToInt32(e.CommandArgument), GetActiveLanguage(), PortalId));
                     break;
                 default:
                     break;
@@ -243,7 +244,7 @@ namespace GalvaRio.ContentManager
         private void LoadCategories()
         {
             int tabIndex = -1;
-            if (int.TryParse(Request.Params["tabindex"], out tabIndex))
+            if (int.TryParse(Request.Params["CategoryId"], out tabIndex))
             {
                 new CategoryController().GetCategory(tabIndex, PortalId, false, GetActiveLanguage());
                 ArrayList imgCategories = CategoryAccess.GetCategoryListItems(PortalId, UserId, "", false);

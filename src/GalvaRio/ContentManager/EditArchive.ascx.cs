@@ -247,7 +247,7 @@ namespace GalvaRio.ContentManager
                 }
                 if ( Archive.ContentTypeId == GetModuleSettings().GetVideoContentTypeId() && Archive.ArcId > 0 )
                 {
-                    if ( !editTypeVideoControl.Validate( out ErrorMessage ) )
+                    if ( !editTypeVideoControl.ValidateVideoInput( out ErrorMessage ) )
                     {
                         ShowErrorMessage( ErrorMessage );
                         return;
@@ -288,7 +288,7 @@ namespace GalvaRio.ContentManager
                 ///视频
                 if ( GetModuleSettings().GetVideoContentTypeId() == Archive.ContentTypeId && editTypeVideoControl != null )
                 {
-                    TypeVideoInfo VideoInfo = editTypeVideoControl.GetTypeVideo();
+                    TypeVideoInfo VideoInfo = editTypeVideoControl.BuildVideoInfo();
                     VideoInfo.ArchiveID = this.Archive.ArcId;
                     TypeVideoController.UpdateTypeVideo(VideoInfo);
                 }
@@ -332,7 +332,7 @@ namespace GalvaRio.ContentManager
                 if ( originalSelectedCategoryList.Value != selectedCategoryList.Value )
                 {
                     string CategoryIds = "";
-                    foreach ( string item in Regex.Split( selectedCategoryList.Value, ";" ) )
+                    foreach ( string item in Regex.Split( selectedCategoryList.Value, "\\|\\|" ) )
                     {
                         if ( item.Length > 0 )
                         {
@@ -344,7 +344,7 @@ namespace GalvaRio.ContentManager
                 if ( originalSelectedOneWayArchiveList.Value != selectedOneWayArchiveList.Value )
                 {
                     string OneWayIds = "";
-                    foreach ( string item in Regex.Split( selectedOneWayArchiveList.Value, ";" ) )
+                    foreach ( string item in Regex.Split( selectedOneWayArchiveList.Value, "\\|\\|" ) )
                     {
                         if ( item.Length > 0 )
                         {
@@ -356,7 +356,7 @@ namespace GalvaRio.ContentManager
                 if ( originalSelectedTwoWayArchiveList.Value != selectedTwoWayArchiveList.Value )
                 {
                     string TwoWayIds = "";
-                    foreach ( string item in Regex.Split( selectedTwoWayArchiveList.Value, ";" ) )
+                    foreach ( string item in Regex.Split( selectedTwoWayArchiveList.Value, "\\|\\|" ) )
                     {
                         if ( item.Length > 0 )
                         {
@@ -369,7 +369,7 @@ namespace GalvaRio.ContentManager
             catch ( Exception exc )
             {
                 Exceptions.LogException( exc );
-                Skin.AddModuleMessage( Page, "Edit Content.Error", exc.Message , Skins.Controls.ModuleMessage.ModuleMessageType.RedError );
+                Skin.AddModuleMessage( Page, "Edit Content.Error", exc.Message , DotNetNuke.UI.Skins.Controls.ModuleMessage.ModuleMessageType.RedError );
                 return;
             }
             Response.Redirect( BuildNavigationUrl( ProcImagFile ) );

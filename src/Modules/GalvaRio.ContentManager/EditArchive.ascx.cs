@@ -38,9 +38,9 @@ namespace GalvaRio.ContentManager
             object objVal = null;
             string sTemp;
             pErrMsg = "";
-            foreach (string colName in NV0JmTIRA4.Keys)
+            foreach (string colName in fieldControls.Keys)
             {
-                ctrl = ((Control)(NV0JmTIRA4[colName]));
+                ctrl = ((Control)(fieldControls[colName]));
                 objFldDefInfo = ((ContentTypeFieldDefInfo)(fieldDefinitions[colName]));
                 systemName = objFldDefInfo.SystemName;
                 sTemp = "";
@@ -235,7 +235,7 @@ namespace GalvaRio.ContentManager
 
                 if (sFldType == ContentTypeFieldDefController.BELMEVELConstants.datetimeTextbox)
                 {
-                    objArchInfoFromControl.SetColumnValue(objFldDefInfo.ColumnName, colVal);
+                    objArchInfoFromControl.SetPropertyValue(objFldDefInfo.ColumnName, colVal);
                     continue;
                 }
                 CustomFieldInfo col = new CustomFieldInfo();

@@ -13,7 +13,6 @@ using DotNetNuke.Entities.Users;
 using DotNetNuke.Services.Exceptions;
 using DotNetNuke.Services.Localization;
 
-using GalvaRio.ContentManager.Modules.ContentManager;
 using GalvaRio.ContentManager.Components.Business;
 
 using GalvaRio.ContentManager.Components;

@@ -12,7 +12,7 @@ using DotNetNuke.UI.WebControls;
 using DotNetNuke.ComponentModel;
 namespace GalvaRio.ContentManager.Components.Business
 {
-	public class ContentTypeFieldDefController
+	public partial class ContentTypeFieldDefController
 	{
 		internal const int ColumnWidthSlot01 = 10;
 		internal const int ColumnWidthSlot02 = 6;

@@ -38,8 +38,8 @@ namespace GalvaRio.ContentManager {
                     this.linksGrid.Style.Add(HtmlTextWriterStyle.OverflowY, "Scroll");
                     this.linksGrid.Style.Add(HtmlTextWriterStyle.Height, "200px");
                     this.linksGrid.Visible = true;
-                    this.linksGrid.ItemDataBound += new Telerik.Web.UI.GridItemEventHandler(OnLinkItemDataBound);
-                    this.linksGrid.ItemCommand += new Telerik.Web.UI.GridCommandEventHandler(OnLinkItemCommand);
+                    this.linksGrid.ItemDataBound += new Telerik.Web.UI.GridItemEventHandler(gvDownloadLink_ItemDataBound);
+                    this.linksGrid.ItemCommand += new Telerik.Web.UI.GridCommandEventHandler(gvDownloadLink_ItemCommand);
 
                 }
                 else if (this.Archive.ContentTypeId == this.GetModuleSettings().GetVideoContentTypeId()) {
@@ -48,7 +48,7 @@ namespace GalvaRio.ContentManager {
                 }
                 if (this.Archive.ContentTypeId == this.GetModuleSettings().GetImageContentTypeId()) {
                     this.editTypeImageControl = (GalvaRio.ContentManager.Controls.EditTypeImage)this.LoadControl("~/DesktopModules/ContentManager/Edit/EditTypeImage.ascx");
-                    this.editTypeImageControl.ImageSaved += new Add_Image(OnImageAdded);
+                    this.editTypeImageControl.ImageSaved += new Add_Image(ihlBorder_ImageUploaded);
                     this.AddImagePanel.ContentTemplateContainer.Controls.Add(this.editTypeImageControl);
                     this.imagesGrid.Style.Add(HtmlTextWriterStyle.OverflowY, "Scroll");
                     this.imagesGrid.Style.Add(HtmlTextWriterStyle.Height, "100px");
@@ -136,19 +136,19 @@ namespace GalvaRio.ContentManager {
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void OnCategoriesSelectedIndexChanged(object sender, EventArgs e) {
-            this.Response.Redirect(this.ModuleContext.EditUrl("", "", "EditContentArea", "catid=" + string.Format("{0}", Convert.ToInt32(this.ddlCategories.SelectedValue))));
+            this.Response.Redirect(this.ModuleContext.EditUrl("", "", "EditArchive", "CategoryId=" + string.Format("{0}", Convert.ToInt32(this.ddlCategories.SelectedValue))));
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void OnSearchBegin(object sender, MyEventArgs e) {
-            if (this.searchModule.GetKeyword().Length > 0) {
+            if (this.searchModule.GetSearchCondition().Length > 0) {
                 int searchContentType;
                 Match groupmatch;
-                string sl = CategoryAccess.BuildFilterClause(ref this.searchParameters, this.PortalId, this.searchModule.GetContentTypeId(), this.searchModule.GetKeyword());
-                if (this.searchTarget.SelectedValue == "Gridview") {
-                    this.LoadOneWayArchives(this.searchModule.GetPublishedSiteId(), this.GetRequestedPage(), this.GetModuleSettings().ProductTypeId(), sl);
-                } else if (this.searchTarget.SelectedValue == "TwoWay") {
-                    this.LoadTwoWayArchives(this.searchModule.GetPublishedSiteId(), this.GetRequestedPage(), this.GetModuleSettings().ProductTypeId(), sl);
+                string sl = CategoryAccess.BuildFilterClause(ref this.searchParameters, this.PortalId, this.searchModule.GetContentTypeId(), this.searchModule.GetSearchCondition());
+                if (this.searchTarget.SelectedValue == "") {
+                    this.LoadOneWayArchives(this.searchModule.GetCategoryId(), this.GetRequestedPage(), this.PortalId, sl);
+                } else if (this.searchTarget.SelectedValue == "0") {
+                    this.LoadTwoWayArchives(this.searchModule.GetCategoryId(), this.GetRequestedPage(), this.PortalId, sl);
                 }
                 this.BindOneWayLists();
                 this.BindTwoWayLists();
@@ -159,9 +159,9 @@ namespace GalvaRio.ContentManager {
                         int.TryParse(groupmatch.Groups[1].Value, out searchContentType);
                     }
                 }
-                this.searchModule.StoreGroupcode(searchContentType);
-                this.searchModule.LocatorType(searchContentType);
-                this.searchModule.LocatorKeyword();
+                this.searchModule.SetContentTypeId(searchContentType);
+                this.searchModule.SelectContentType(searchContentType);
+                this.searchModule.BindFieldControls();
             }
         }
 
@@ -179,7 +179,7 @@ namespace GalvaRio.ContentManager {
                         node = "&nbsp;&nbsp;&nbsp;" + node;
                     }
                     if (this.selectedCategoryList.Value.Length > 0) {
-                        this.selectedCategoryList.Value += "," + s + "," + node;
+                        this.selectedCategoryList.Value += "||" + s + "," + node;
                     } else {
                         this.selectedCategoryList.Value += s + "," + node;
                     }
@@ -212,7 +212,7 @@ namespace GalvaRio.ContentManager {
         private string GetCategoryToRemove(string AllNodes, string curCatID) {
             string ret = "";
             int begindex, endindex;
-            begindex = AllNodes.IndexOf("," + curCatID);
+            begindex = AllNodes.IndexOf("||" + curCatID + ",");
             if (begindex == -1) {
                 if (AllNodes.IndexOf(curCatID + ",") == 0) {
                     begindex = 0;
@@ -221,7 +221,7 @@ namespace GalvaRio.ContentManager {
                 }
             }
             if (begindex != -1) {
-                endindex = AllNodes.IndexOf(",", begindex + 3);
+                endindex = AllNodes.IndexOf("|", begindex + 2);
                 if (endindex == -1) {
                     ret = AllNodes.Substring(begindex);
                 } else {
@@ -236,7 +236,7 @@ namespace GalvaRio.ContentManager {
             int pos;
             Dictionary<int, ViceCategory> SelectedCategories = new Dictionary<int, ViceCategory>();
             ViceCategory ucat;
-            string[] allnodes = System.Text.RegularExpressions.Regex.Split(this.selectedCategoryList.Value, ",,");
+            string[] allnodes = System.Text.RegularExpressions.Regex.Split(this.selectedCategoryList.Value, "\\|\\|");
             for (int i = 0; i < allnodes.Length; ++i) {
                 string catnode = allnodes[i];
                 if (catnode.Length > 0) {
@@ -263,7 +263,7 @@ namespace GalvaRio.ContentManager {
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         protected void OnAddAllOneWayArchivesClick(object sender, EventArgs e) {
-            this.selectedOneWayArchiveList.Value += ""  + this.availableOneWayArchiveList.Value;
+            this.selectedOneWayArchiveList.Value += "||"  + this.availableOneWayArchiveList.Value;
             this.availableOneWayArchiveList.Value = "";
             this.BindOneWayLists();
         }

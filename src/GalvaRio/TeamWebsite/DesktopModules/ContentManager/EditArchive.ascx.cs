@@ -94,7 +94,7 @@ namespace GalvaRio.ContentManager
 
                     commanIndex = availableItem.IndexOf(",");
                     availableRelatedArchive.RelatedArcId = Convert.ToInt32(availableItem.Substring(0, commanIndex));
-                    if (availableRelatedArchive.RelatedArcId != cachedArchive.ArcId)
+                    if (availableRelatedArchive.RelatedArcId != GetArchiveIdFromRequest())
                     {
                         if (!selectedItems.ContainsKey(availableRelatedArchive.RelatedArcId))
                         {
@@ -189,7 +189,7 @@ namespace GalvaRio.ContentManager
                     commanIndex = availableItem.IndexOf(",");
                     availableRelatedArchive.RelatedArcId = Convert.ToInt32(availableItem.Substring(0, commanIndex));
 
-                    if (availableRelatedArchive.RelatedArcId != cachedArchive.ArcId)
+                    if (availableRelatedArchive.RelatedArcId != GetArchiveIdFromRequest())
                     {
                         if (!selectedItems.ContainsKey(availableRelatedArchive.RelatedArcId))
                         {
@@ -221,9 +221,9 @@ namespace GalvaRio.ContentManager
                     System.Text.StringBuilder sb = new System.Text.StringBuilder();
                     foreach (ArchiveInfo tmpArchive in archives)
                     {
-                        sb.Append(tmpArchive.ArcId + "," + tmpArchive.ArcId + "," + tmpArchive.Title + "\">");
+                        sb.Append(tmpArchive.ArcId + "," + tmpArchive.ArcId + "," + tmpArchive.Title + "||");
                     }
-                    availableOneWayArchiveList.Value = sb.ToString().Substring(0, sb.Length - 3);
+                    availableOneWayArchiveList.Value = sb.ToString().Substring(0, sb.Length - 2);
                 }
             }
         }
@@ -244,9 +244,9 @@ namespace GalvaRio.ContentManager
                     System.Text.StringBuilder sb = new System.Text.StringBuilder();
                     foreach (ArchiveInfo tmpArchive in archives)
                     {
-                        sb.Append(tmpArchive.ArcId + "," + tmpArchive.ArcId + "," + tmpArchive.Title + "\">");
+                        sb.Append(tmpArchive.ArcId + "," + tmpArchive.ArcId + "," + tmpArchive.Title + "||");
                     }
-                    availableTwoWayArchiveList.Value = sb.ToString().Substring(0, sb.Length - 3);
+                    availableTwoWayArchiveList.Value = sb.ToString().Substring(0, sb.Length - 2);
                 }
             }
         }
@@ -260,7 +260,7 @@ namespace GalvaRio.ContentManager
             {
                 contentTypeName = ContentType.TemplateDirectory;
             }
-            BindTemplateDropdownListsByContentTypeId(contentTypeName);
+            SetCommn(contentTypeName);
             BindArchiveTemplates(Archive);
 
         }
