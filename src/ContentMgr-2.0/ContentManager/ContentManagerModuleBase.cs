@@ -100,11 +100,6 @@ namespace GalvaRio.ContentManager
             get { return "~/"; }
         }
 
-        internal void AddJQuery()
-        {
-            jQuery.RequestRegistration();
-        }
-
         /// <summary>The module's own folder: ~/DesktopModules/&lt;folder&gt;/.</summary>
         private string ModuleRootPath
         {

@@ -10,13 +10,6 @@ namespace DotNetNuke.Framework
 {
     public class jQuery
     {
-        public static void RequestRegistration()
-        {
-            var page = HttpContext.Current.Handler as Page;
-            if (page == null) return;
-            Web.Client.ClientResourceManagement.ClientResourceManager.RegisterScript(page, "~/Resources/Shared/Scripts/jquery/jquery.min.js");
-        }
-
         public static void RequestHoverIntentRegistration()
         {
             var page = HttpContext.Current.Handler as Page;
