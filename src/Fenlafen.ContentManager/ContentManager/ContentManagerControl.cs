@@ -360,7 +360,7 @@ namespace ImageManagement
             string strExt = System.IO.Path.GetExtension(oldFileName).Replace(".", "");
 
             LittlePicture littlePic = new LittlePicture(polygonUrl);
-            System.Drawing.Image image = littlePic.GetReducedImage(maxHeight, maxWidth);
+            System.Drawing.Image image = littlePic.GetReducedImage(maxWidth, maxHeight);
 
             using (MemoryStream ms = new MemoryStream())
             {

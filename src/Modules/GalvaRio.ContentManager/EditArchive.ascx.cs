@@ -29,8 +29,8 @@ namespace GalvaRio.ContentManager
         //validates the custom field controls and fills ArchiveInfo.CustomFieldDictionary
         private bool ValidateCustomFields(ArchiveInfo objArchInfoFromControl, out string pErrMsg)
         {
-            string requiredMsg = Localization.GetString("Error1", LocalResourceFile);
-            string invalidFormatMsg = Localization.GetString("IsRequiredMessage", LocalResourceFile);
+            string requiredMsg = Localization.GetString("IsRequiredMessage", LocalResourceFile);
+            string invalidFormatMsg = Localization.GetString("Error1", LocalResourceFile);
             string invalidMsg = Localization.GetString("InvalidEntry", LocalResourceFile);
             Control ctrl;
             ContentTypeFieldDefInfo objFldDefInfo;
@@ -233,7 +233,7 @@ namespace GalvaRio.ContentManager
                 string sFldType = fldType.ToString();
                 colVal = fieldValues[item];
 
-                if (sFldType == ContentTypeFieldDefController.BELMEVELConstants.datetimeTextbox)
+                if (sFldType == "0")
                 {
                     objArchInfoFromControl.SetPropertyValue(objFldDefInfo.ColumnName, colVal);
                     continue;
@@ -251,7 +251,7 @@ namespace GalvaRio.ContentManager
 
                 objArchInfoFromControl.CustomFieldDictionary.Add(col.FieldDefinitionID, col);
             }
-            return true;
+            return pErrMsg.Length == 0;
         }
 
         //builds the page navigation url for the current tab

@@ -1,7 +1,11 @@
 <%@ Control Language="C#" AutoEventWireup="false" Inherits="GalvaRio.ContentManager.Controls.AdvanceSearch" %>
 <%@ Register TagPrefix="dnn" Assembly="DotNetNuke" Namespace="DotNetNuke.Web.UI.WebControls" %>
 <%@ Register TagPrefix="dnnui" Assembly="DotNetNuke" Namespace="DotNetNuke.UI.WebControls" %>
-<dnn:DnnScriptBlock ID="RadScriptBlock1" runat="server" />
+<dnn:DnnScriptBlock ID="RadScriptBlock1" runat="server">
+<script type="text/javascript">
+    function catSelected(id) { document.getElementById('<%= SelectedManaul.ClientID %>').value = document.getElementById(id).value; }
+</script>
+</dnn:DnnScriptBlock>
 <div class="cmSearchPanel">
     <asp:Label ID="Label1" runat="server" CssClass="NormalBold" />
     <div id="txtFields" runat="server">

@@ -41,7 +41,7 @@ namespace GalvaRio.ContentManager.Controls
 
         internal string GetLocalResourceFile()
         {
-            return Decoded(384893138) + Localization.LocalResourceDirectory + Decoded(1004003484) + Localization.LocalSharedResourceFile;
+            return "~/DesktopModules/ContentManager/" + Localization.LocalResourceDirectory + "/" + Localization.LocalSharedResourceFile;
         }
 
         private string CurrentLanguage
@@ -61,11 +61,11 @@ namespace GalvaRio.ContentManager.Controls
             get
             {
                 int categoryId = -1;
-                if (Request.Params[Decoded(213326896)] != null)
+                if (Request.Params["CategoryId"] != null)
                 {
-                    if (int.TryParse(Request.Params[Decoded(689746600)], out categoryId))
+                    if (int.TryParse(Request.Params["CategoryId"], out categoryId))
                     {
-                        categoryId = Convert.ToInt32(Request.Params[Decoded(1709807497)]);
+                        categoryId = Convert.ToInt32(Request.Params["CategoryId"]);
                     }
                 }
                 return categoryId;
@@ -77,11 +77,11 @@ namespace GalvaRio.ContentManager.Controls
             get
             {
                 int archiveId = -1;
-                if (Request.Params[Decoded(2060627286)] != null)
+                if (Request.Params["ArcId"] != null)
                 {
-                    if (int.TryParse(Request.Params[Decoded(2114080433)], out archiveId))
+                    if (int.TryParse(Request.Params["ArcId"], out archiveId))
                     {
-                        archiveId = Convert.ToInt32(Request.Params[Decoded(1131480516)]);
+                        archiveId = Convert.ToInt32(Request.Params["ArcId"]);
                     }
                 }
                 return archiveId;
@@ -92,11 +92,11 @@ namespace GalvaRio.ContentManager.Controls
         {
             get
             {
-                if (Request.Params[Decoded(131063436)] != null)
+                if (Request.Params["ImageId"] != null)
                 {
-                    if (int.TryParse(Request.Params[Decoded(1845164956)], out imageId))
+                    if (int.TryParse(Request.Params["ImageId"], out imageId))
                     {
-                        imageId = Convert.ToInt32(Request.Params[Decoded(1330595264)]);
+                        imageId = Convert.ToInt32(Request.Params["ImageId"]);
                     }
                 }
                 return imageId;
@@ -133,26 +133,26 @@ namespace GalvaRio.ContentManager.Controls
             foreach (ContentTypeFieldDefInfo field in fields)
             {
                 Panel fieldPanel = new Panel();
-                fieldPanel.CssClass = Decoded(634733325);
-                LabelControl fieldLabel = (LabelControl)LoadControl(Decoded(1734151651));
-                fieldLabel.Text = field.DisplayName + Decoded(441427880);
+                fieldPanel.CssClass = "TypeField";
+                LabelControl fieldLabel = (LabelControl)LoadControl(PathSystemScript + "controls/LabelControl.ascx");
+                fieldLabel.Text = field.DisplayName + "：";
                 fieldLabel.HelpText = field.HelpInfo.Trim() == "" ? field.DisplayName : field.HelpInfo;
                 fieldPanel.Controls.Add(fieldLabel);
 
-                if (field.SystemName == Decoded(436695115))
+                if (field.SystemName == DefaultContentField.CONTENT)
                 {
-                    TextEditor editor = (TextEditor)LoadControl(Decoded(562650395));
+                    TextEditor editor = (TextEditor)LoadControl(PathSystemScript + "controls/TextEditor.ascx");
                     editor.HtmlEncode = false;
                     editor.Width = 500;
                     editor.Height = 400;
-                    editor.TextRenderMode = Decoded(1718572975);
+                    editor.TextRenderMode = "Raw";
                     editor.ChooseMode = true;
-                    editor.Mode = Decoded(1340676481);
+                    editor.Mode = "RICH";
 
                     UpdatePanel updatePanel = new UpdatePanel();
                     updatePanel.ChildrenAsTriggers = true;
                     Panel editorPanel = new Panel();
-                    editorPanel.CssClass = Decoded(1225960313);
+                    editorPanel.CssClass = "EditorContainer";
                     editorPanel.Controls.Add(editor);
                     updatePanel.ContentTemplateContainer.Controls.Add(editorPanel);
                     editor.ID = field.FieldDefinitionID.ToString();
@@ -167,33 +167,33 @@ namespace GalvaRio.ContentManager.Controls
                     fieldPanel.Controls.Add(fieldControl);
 
                     string controlTypeName = fieldControl.GetType().Name;
-                    if (field.IsRequired && (controlTypeName == Decoded(1627166249) || controlTypeName == Decoded(2019544519)))
+                    if (field.IsRequired && (controlTypeName == "TextBox" || controlTypeName == "DropDownList"))
                     {
                         RequiredFieldValidator requiredValidator = new RequiredFieldValidator();
                         requiredValidator.ControlToValidate = fieldControl.ID;
-                        requiredValidator.CssClass = Decoded(1902748111);
-                        requiredValidator.Text = Decoded(1534456091);
-                        requiredValidator.ValidationGroup = Decoded(1442675904);
-                        requiredValidator.ErrorMessage = field.DisplayName + Localization.GetString(Decoded(1621281711), LocalResourceFile);
+                        requiredValidator.CssClass = "NormalRed";
+                        requiredValidator.Text = "*";
+                        requiredValidator.ValidationGroup = "SaveImage";
+                        requiredValidator.ErrorMessage = field.DisplayName + Localization.GetString("_RequriedValidatorText.Text", LocalResourceFile);
                         fieldPanel.Controls.Add(requiredValidator);
                     }
-                    else if (field.IsRequired && controlTypeName == Decoded(830267415))
+                    else if (field.IsRequired && controlTypeName == "CheckBoxList")
                     {
                         checkBoxLists.Add(fieldControl.ID, fieldControl);
                     }
 
-                    if (field.SystemName == Decoded(594895297)
-                        || field.SystemName == Decoded(1574840290)
-                        || field.SystemName == Decoded(1251426323)
-                        || field.SystemName == Decoded(1490572546))
+                    if (field.SystemName == DefaultValidationType.URL
+                        || field.SystemName == DefaultValidationType.Email
+                        || field.SystemName == DefaultValidationType.DateTime
+                        || field.SystemName == DefaultValidationType.Number)
                     {
                         RegularExpressionValidator formatValidator = new RegularExpressionValidator();
                         formatValidator.ControlToValidate = fieldControl.ID;
                         formatValidator.ValidationExpression = ContentTypeFieldDefController.GetDisplayNameKey(field.SystemName);
-                        formatValidator.CssClass = Decoded(1402552201);
-                        formatValidator.Text = Decoded(1660687596);
-                        formatValidator.ValidationGroup = Decoded(1181799571);
-                        formatValidator.ErrorMessage = field.DisplayName + Localization.GetString(Decoded(561530398), LocalResourceFile);
+                        formatValidator.CssClass = "NormalRed";
+                        formatValidator.Text = "*";
+                        formatValidator.ValidationGroup = "SaveImage";
+                        formatValidator.ErrorMessage = field.DisplayName + Localization.GetString("_RegularValidatorText.Text", LocalResourceFile);
                         fieldPanel.Controls.Add(formatValidator);
                     }
 
@@ -213,11 +213,11 @@ namespace GalvaRio.ContentManager.Controls
                 CheckBoxList checkBoxList = (CheckBoxList)checkBoxLists[key];
 
                 CustomValidator validator = new CustomValidator();
-                validator.CssClass = Decoded(1101109435);
-                validator.ClientValidationFunction = Decoded(216143341) + checkBoxList.ClientID;
-                validator.Text = Decoded(286532343);
-                validator.ValidationGroup = Decoded(1565342056);
-                validator.ErrorMessage = field.DisplayName + Localization.GetString(Decoded(438149670), LocalResourceFile);
+                validator.CssClass = "NormalRed";
+                validator.ClientValidationFunction = "check" + checkBoxList.ClientID;
+                validator.Text = "*";
+                validator.ValidationGroup = "SaveImage";
+                validator.ErrorMessage = field.DisplayName + Localization.GetString("_MultiListSelectedRequiredValidatorText.Text", LocalResourceFile);
                 checkBoxList.Parent.Controls.Add(validator);
 
                 LiteralControl script = new LiteralControl();
@@ -228,32 +228,32 @@ namespace GalvaRio.ContentManager.Controls
 
         private string BuildCheckBoxListScript(CheckBoxList checkBoxList)
         {
-            string lineBreak = Decoded(1196928818);
+            string lineBreak = "\r\n";
             StringBuilder script = new StringBuilder();
-            script.Append(Decoded(1524320882));
+            script.Append("<script type=\"text/javascript\">");
             script.Append(lineBreak);
-            script.Append(Decoded(1071322726) + checkBoxList.ClientID + Decoded(709394967));
+            script.Append("function check" + checkBoxList.ClientID + "(sender, args){");
             script.Append(lineBreak);
-            script.Append(Decoded(104599700) + lineBreak + Decoded(739528832));
-            script.Append(lineBreak + Decoded(1485480293) + lineBreak);
-            script.Append(lineBreak + Decoded(1280950462));
+            script.Append("args.IsValid=false;" + lineBreak + "var checkedCount=0;");
+            script.Append(lineBreak + "var chkObj=document.getElementById(sender.controltovalidate);" + lineBreak);
+            script.Append(lineBreak + "");
             for (int index = 0; index < checkBoxList.Items.Count; index++)
             {
                 script.Append(lineBreak);
-                script.Append(Decoded(150249274) + checkBoxList.ClientID + Decoded(1013268510) + index.ToString() + Decoded(609289077));
+                script.Append("if(document.getElementById('" + checkBoxList.ClientID + "_" + index.ToString() + "').checked){checkedCount=checkedCount+1;}");
             }
             script.Append(lineBreak);
-            script.Append(Decoded(1311141593));
+            script.Append("if(checkedCount>0){");
             script.Append(lineBreak);
-            script.Append(Decoded(1149640667));
+            script.Append("args.IsValid=true;");
             script.Append(lineBreak);
-            script.Append(Decoded(1072625954));
+            script.Append("}");
             script.Append(lineBreak);
-            script.Append(Decoded(718410357));
+            script.Append("else{");
             script.Append(lineBreak);
-            script.Append(Decoded(608389772));
-            script.Append(lineBreak + Decoded(1083191540) + lineBreak + Decoded(870350668) + lineBreak);
-            script.Append(Decoded(562469235));
+            script.Append(" $(chkObj).parent().siblings('div:eq(0)').children('p:last-child').show();");
+            script.Append(lineBreak + "}" + lineBreak + "}" + lineBreak);
+            script.Append("</script>");
             return script.ToString();
         }
 
@@ -261,17 +261,17 @@ namespace GalvaRio.ContentManager.Controls
         {
             BuildTypeFields();
             base.OnInit(e);
-            LocalResourceFile = string.Format(Decoded(1815884197), ControlPath, Localization.LocalResourceDirectory, Decoded(1222537926));
-            ((LabelControl)lblImageTitle).Text = Localization.GetString(Decoded(80690136), LocalResourceFile);
-            ((LabelControl)lblImageTitle).HelpText = Localization.GetString(Decoded(1841851968), LocalResourceFile);
-            ((LabelControl)lblCaption).Text = Localization.GetString(Decoded(767944869), LocalResourceFile);
-            ((LabelControl)lblCaption).HelpText = Localization.GetString(Decoded(1403737076), LocalResourceFile);
-            ((LabelControl)lblPicture).Text = Localization.GetString(Decoded(855839221), LocalResourceFile);
-            ((LabelControl)lblPicture).HelpText = Localization.GetString(Decoded(888120120), LocalResourceFile);
-            reqTitleValidator.ValidationGroup = Decoded(1560391188);
-            cmdSave.ValidationGroup = Decoded(719950805);
+            LocalResourceFile = string.Format("{0}{1}/{2}.ascx.resx", ControlPath, Localization.LocalResourceDirectory, "EditTypeImage");
+            ((LabelControl)lblImageTitle).Text = Localization.GetString("lblImageTitle", LocalResourceFile);
+            ((LabelControl)lblImageTitle).HelpText = Localization.GetString("lblImageTitle.Help", LocalResourceFile);
+            ((LabelControl)lblCaption).Text = Localization.GetString("lblCaption", LocalResourceFile);
+            ((LabelControl)lblCaption).HelpText = Localization.GetString("lblCaption.Help", LocalResourceFile);
+            ((LabelControl)lblPicture).Text = Localization.GetString("lblPicture", LocalResourceFile);
+            ((LabelControl)lblPicture).HelpText = Localization.GetString("lblPicture.Help", LocalResourceFile);
+            reqTitleValidator.ValidationGroup = "SaveImage";
+            cmdSave.ValidationGroup = "SaveImage";
             AddCheckBoxListValidators();
-            reqTitleValidator.ErrorMessage = Localization.GetString(Decoded(934482136), LocalResourceFile) + Localization.GetString(Decoded(175351406), LocalResourceFile);
+            reqTitleValidator.ErrorMessage = Localization.GetString("lblImageTitle", LocalResourceFile) + Localization.GetString("noValue", LocalResourceFile);
             cmdSave.Click += new EventHandler(cmdSave_Click);
         }
 
@@ -295,7 +295,7 @@ namespace GalvaRio.ContentManager.Controls
             hidArchiveId.Value = image.ArchiveID.ToString();
             hidImageId.Value = image.ImageID.ToString();
             hidOrderIndex.Value = image.OrderIndex.ToString();
-            hidIsDefaultImage.Value = image.IsDefaultImage ? Decoded(308362954) : Decoded(345387057);
+            hidIsDefaultImage.Value = image.IsDefaultImage ? "true" : "false";
             foreach (object key in fieldControls.Keys)
             {
                 ContentTypeFieldDefController.BindImageFieldControl((Control)fieldControls[key], (ContentTypeFieldDefInfo)fieldDefinitions[key], image);
@@ -314,7 +314,7 @@ namespace GalvaRio.ContentManager.Controls
                 int.TryParse(hidOrderIndex.Value, out orderIndex);
             }
             image.OrderIndex = orderIndex;
-            image.IsDefaultImage = hidIsDefaultImage.Value == Decoded(153334359);
+            image.IsDefaultImage = hidIsDefaultImage.Value == "true";
             image.DefaultCultureCode = CurrentLanguage;
             image.CultureCode = CurrentLanguage;
             image.PortalID = CurrentPortalSettings.PortalId;
@@ -322,22 +322,22 @@ namespace GalvaRio.ContentManager.Controls
             string errorMessage = "";
             if (Picture.FilePath == null || Picture.FilePath.Length == 0)
             {
-                errorMessage = Localization.GetString(Decoded(591606518), LocalResourceFile) + Localization.GetString(Decoded(384815424), LocalResourceFile);
+                errorMessage = Localization.GetString("lblPicture", LocalResourceFile) + Localization.GetString("noValue", LocalResourceFile);
                 return;
             }
 
-            string filePath = Picture.FilePath.Replace(Decoded(880206669), Decoded(902871354));
+            string filePath = Picture.FilePath.Replace("\\", "/");
             imageManager = new ImageManagerControl(CurrentPortalSettings.PortalId, CurrentPortalSettings.ActiveTab.TabID);
             image.FileName = filePath;
 
-            string extension = Path.GetExtension(image.FileName).Replace(Decoded(1018776477), "");
-            string thumbnail = image.FileName.Substring(0, image.FileName.LastIndexOf(Decoded(936352979))) + Decoded(2107400394) + extension;
+            string extension = Path.GetExtension(image.FileName).Replace(".", "");
+            string thumbnail = image.FileName.Substring(0, image.FileName.LastIndexOf(".")) + "_thumb." + extension;
             if (!File.Exists(thumbnail))
             {
                 IFileInfo file = FileManager.Instance.GetFile(CurrentPortalSettings.PortalId, filePath);
                 if (file != null)
                 {
-                    thumbnail = imageManager.ResizeImageFile(CurrentPortalSettings.HomeDirectory + filePath, Convert.ToInt32(file.Width * (60d / file.Height)), 60, thumbnail);
+                    thumbnail = imageManager.ResizeImageFile(CurrentPortalSettings.HomeDirectory + filePath, 60, Convert.ToInt32(file.Width * (60d / file.Height)), Path.GetFileName(thumbnail));
                 }
             }
 
@@ -349,7 +349,7 @@ namespace GalvaRio.ContentManager.Controls
 
             if (txtTitle.Text.Trim().Length == 0)
             {
-                errorMessage = Localization.GetString(Decoded(9498234), LocalResourceFile) + Localization.GetString(Decoded(54497505), LocalResourceFile);
+                errorMessage = Localization.GetString("lblImageTitle", LocalResourceFile) + Localization.GetString("noValue", LocalResourceFile);
                 return;
             }
 
@@ -387,9 +387,9 @@ namespace GalvaRio.ContentManager.Controls
         private bool ValidateFields(TypeImageInfo image, out string message)
         {
             message = "";
-            string requiredMessage = Localization.GetString(Decoded(1462156928), LocalResourceFile);
-            string formatMessage = Localization.GetString(Decoded(1568323701), LocalResourceFile);
-            string invalidMessage = Localization.GetString(Decoded(327407971), LocalResourceFile);
+            string requiredMessage = Localization.GetString("IsRequiredMessage", LocalResourceFile);
+            string formatMessage = Localization.GetString("Error1", LocalResourceFile);
+            string invalidMessage = Localization.GetString("InvalidEntry", LocalResourceFile);
 
             foreach (string key in fieldControls.Keys)
             {
@@ -404,19 +404,19 @@ namespace GalvaRio.ContentManager.Controls
                     if (LookupTables.LookupTable02 == null)
                     {
                         Dictionary<string, int> table = new Dictionary<string, int>(13);
-                        table.Add(Decoded(1224653749), 0);
-                        table.Add(Decoded(1307961065), 1);
-                        table.Add(Decoded(1257896090), 2);
-                        table.Add(Decoded(662828925), 3);
-                        table.Add(Decoded(1876238350), 4);
-                        table.Add(Decoded(996509735), 5);
-                        table.Add(Decoded(1624098156), 6);
-                        table.Add(Decoded(1499533854), 7);
-                        table.Add(Decoded(1389990650), 8);
-                        table.Add(Decoded(308808698), 9);
-                        table.Add(Decoded(1195482231), 10);
-                        table.Add(Decoded(363240735), 11);
-                        table.Add(Decoded(1175982347), 12);
+                        table.Add(ContentTypeFieldDefController.BELMEVELConstants.starSingleLineTextBox, 0);
+                        table.Add(ContentTypeFieldDefController.BELMEVELConstants.starSingleLineTextBoxSelection, 1);
+                        table.Add(ContentTypeFieldDefController.BELMEVELConstants.starSingleLineTextBoxOrDropDownListWithEntry, 2);
+                        table.Add(ContentTypeFieldDefController.BELMEVELConstants.starMultipleLineTextBox, 3);
+                        table.Add(ContentTypeFieldDefController.BELMEVELConstants.starMultipleLineRich0TextBox, 4);
+                        table.Add(ContentTypeFieldDefController.BELMEVELConstants.numericTextboxInteger, 5);
+                        table.Add(ContentTypeFieldDefController.BELMEVELConstants.numericTextbox, 6);
+                        table.Add(ContentTypeFieldDefController.BELMEVELConstants.dateTextbox, 7);
+                        table.Add(ContentTypeFieldDefController.BELMEVELConstants.datetimeTextbox, 8);
+                        table.Add(ContentTypeFieldDefController.BELMEVELConstants.starDropdownlist, 9);
+                        table.Add(ContentTypeFieldDefController.BELMEVELConstants.starCheckBoxList, 10);
+                        table.Add(ContentTypeFieldDefController.BELMEVELConstants.starRadioButtonlist, 11);
+                        table.Add(ContentTypeFieldDefController.BELMEVELConstants.starCheckbox, 12);
                         LookupTables.LookupTable02 = table;
                     }
 
@@ -540,7 +540,7 @@ namespace GalvaRio.ContentManager.Controls
                                 {
                                     if (item.Selected)
                                     {
-                                        text = text + item.Text + Decoded(1974889685);
+                                        text = text + item.Text + "||";
                                     }
                                 }
                                 if (text.Length > 0)
@@ -581,12 +581,12 @@ namespace GalvaRio.ContentManager.Controls
                 ContentTypeFieldDefInfo field = (ContentTypeFieldDefInfo)fieldDefinitions[key];
                 string fieldType = field.FieldType.ToString();
                 object value = fieldValues[key];
-                if (fieldType == Decoded(1942008013))
+                if (fieldType == "2")
                 {
                     image.SetValueByName(field.ColumnName, value);
                 }
             }
-            return true;
+            return message.Length == 0;
         }
 
         private static string Decoded(int key)
