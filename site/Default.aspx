@@ -4,6 +4,7 @@
 <head runat="server"><title>GalvaRio</title></head>
 <body>
 <form id="Form" runat="server" enctype="multipart/form-data">
+<asp:ScriptManager ID="ScriptManager" runat="server" EnablePartialRendering="true" />
 <div id="ContentPane" runat="server"></div>
 </form>
 </body>

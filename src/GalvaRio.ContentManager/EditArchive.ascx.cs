@@ -328,7 +328,7 @@ namespace GalvaRio.ContentManager
                     int arcId = GetArchiveIdFromRequest();
                     if (arcId > 0)
                     {
-                        cachedArchive = archiveController.GetArchive(PortalId, arcId, false,
+                        cachedArchive = archiveController.GetArchive(PortalId, arcId, true,
                                                                       GetActiveLanguage(),
                                                                       true);
                     }

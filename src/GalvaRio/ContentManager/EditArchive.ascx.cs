@@ -256,10 +256,11 @@ namespace GalvaRio.ContentManager
 
                 switch ( GetViewStateEditView() )
                 {
-                    case DisplayMode.Add:
+                    case DisplayMode.DirectPublish:
+                        Archive.IsPublished = Archive.StateID == LastStateID;
                         archiveController.UpdateArchive( Archive, archiveController.GetMaxVersions( base.PortalId ), IsSaveArticle );
                         break;
-                    case DisplayMode.Edit:
+                    case DisplayMode.ContentStaging:
                         if ( chkPublish.Checked )
                         {
                             if ( Archive.StateID != LastStateID )
@@ -275,6 +276,7 @@ namespace GalvaRio.ContentManager
                         {
                             Archive.StateID = FirstStateID;
                         }
+                        Archive.IsPublished = Archive.StateID == LastStateID;
                         archiveController.UpdateArchive( Archive, archiveController.GetMaxVersions( base.PortalId ), IsSaveArticle );
                         break;
                 }
@@ -289,13 +291,13 @@ namespace GalvaRio.ContentManager
                 if ( GetModuleSettings().GetVideoContentTypeId() == Archive.ContentTypeId && editTypeVideoControl != null )
                 {
                     TypeVideoInfo VideoInfo = editTypeVideoControl.BuildVideoInfo();
-                    VideoInfo.ArchiveID = this.Archive.ArcId;
+                    VideoInfo.ArchiveID = Archive.ArcId;
                     TypeVideoController.UpdateTypeVideo(VideoInfo);
                 }
                 else if ( GetModuleSettings().GetDocumentContentTypeId() == Archive.ContentTypeId && editTypeDocumentControl != null )
                 {
                     TypeDocumentInfo DocumentInfo = editTypeDocumentControl.GetTypeDocument();
-                    DocumentInfo.ArcID = this.Archive.ArcId;
+                    DocumentInfo.ArcID = Archive.ArcId;
                     if ( DocumentInfo.DocumentID > 0 )
                     {
                         TypeDocumentController.UpdateTypeDocument( DocumentInfo );

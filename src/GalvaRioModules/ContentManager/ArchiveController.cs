@@ -19,94 +19,94 @@ namespace GalvaRio.ContentManager
         {
             switch (e) 
             {
-                case ("Note"): 
+                case ("LS5H1"): 
                     LabelTextGroup5Item1 = o.ToString(); 
                     break;
-                case ("Src"):
+                case ("LS5H2"):
                     LabelTextGroup5Item2 = o.ToString();
                     break;
-                case ("Href"): 
+                case ("LS5H3"): 
                     LabelTextGroup5Item3 = o.ToString(); 
                     break;
-                case ("Alt"): 
+                case ("LS5H4"): 
                     LabelTextGroup5Item4 = o.ToString(); 
                     break;
-                case("Title"): 
+                case("LS5H5"): 
                     LabelTextGroup5Item5 = o.ToString(); 
                     break;
-                case ("Description"): 
+                case ("LS5H6"): 
                     Text1 = o.ToString(); 
                     break;
-                case ("Summary"): 
+                case ("LS2K1"): 
                     Text2 = o.ToString(); 
                     break;
-                case ("Suppliment"): 
+                case ("LS2K2"): 
                     Text3 = o.ToString(); 
                     break;
-                case ("PageTitle"): 
+                case ("LS2K3"): 
                     Text4 = o.ToString(); 
                     break;
-                case ("PageTag"): 
+                case ("LS2K4"): 
                     Text5 = o.ToString(); 
                     break;
-                case ("PageSummary"): 
+                case ("LS2K5"): 
                     Text6 = o.ToString(); 
                     break;
-                case ("PageSuppliment"): 
+                case ("LS2K6"): 
                     Text7 = o.ToString(); 
                     break;
-                case ("PageH1"): 
+                case ("LS2H1"): 
                     LabelTextGroup2Item1 = o.ToString(); 
                     break;
-                case ("PageH2"): 
+                case ("LS2H2"): 
                     LabelTextGroup2Item2 = o.ToString(); 
                     break;
-                case("PageH3"): 
+                case("LS2H3"): 
                     LabelTextGroup2Item3 = o.ToString(); 
                     break;
-                case ("PageH4"): 
+                case ("LS2H4"): 
                     LabelTextGroup2Item4 = o.ToString(); 
                     break;
-                case ("PageH5"): 
+                case ("LS2H5"): 
                     LabelTextGroup2Item5 = o.ToString(); 
                     break;
-                case ("PageH6"): 
+                case ("LS2H6"): 
                     LabelTextGroup2Item6 = o.ToString(); 
                     break;
-                case ("PageH7"): 
+                case ("LS2H7"): 
                     LabelTextGroup2Item7 = o.ToString(); 
                     break;
-                case ("PageH8"): 
+                case ("LS2H8"): 
                     LabelTextGroup2Item8 = o.ToString(); 
                     break;
-                case ("PageH9"): 
+                case ("LS2H9"): 
                     LabelTextGroup2Item9 = o.ToString(); 
                     break;
-                case ("PageH10"): 
+                case ("LS2H10"): 
                     LabelTextGroup2Item10 = o.ToString(); 
                     break;
-                case("S1"): 
+                case("SI1"): 
                     OptionalIntItem1 = Convert.ToInt32(o); 
                     break;
-                case ("S2"): 
+                case ("SI2"): 
                     OptionalIntItem2 = Convert.ToInt32(o); 
                     break;
-                case ("S3"): 
+                case ("SI3"): 
                     OptionalIntItem3 = Convert.ToInt32(o); 
                     break;
-                case ("S4"): 
+                case ("SI4"): 
                     OptionalIntItem4 = Convert.ToInt32(o); 
                     break;
-                case ("S5"): 
+                case ("SI5"): 
                     OptionalIntItem5 = Convert.ToInt32(o); 
                     break;
-                case ("S6"): 
+                case ("SI6"): 
                     OptionalIntItem6 = Convert.ToInt32(o);
                     break;
-                case ("S7"): 
+                case ("SI7"): 
                     OptionalIntItem7 = Convert.ToInt32(o); 
                     break;
-                case ("S8"): 
+                case ("SI8"): 
                     OptionalIntItem8 = Convert.ToInt32(o); 
                     break;
                 case("SB1"): 
@@ -181,100 +181,100 @@ namespace GalvaRio.ContentManager
                 case ("SFl8"): 
                     OptionalDecimalItem8 = Convert.ToDouble(o); 
                     break;
-                case("I1"): 
+                case("LI1"): 
                     IntValue1 = Convert.ToInt32(o); 
                     break;
-                case ("I2"): 
+                case ("LI2"): 
                     IntValue2 = Convert.ToInt32(o); 
                     break;
-                case ("I3"): 
+                case ("LI3"): 
                     IntValue3 = Convert.ToInt32(o);
                     break;
-                case ("I4"): 
+                case ("LI4"): 
                     IntValue4 = Convert.ToInt32(o); 
                     break;
-                case ("I5"): 
+                case ("LI5"): 
                     IntValue5 = Convert.ToInt32(o); 
                     break;
-                case ("I6"): 
+                case ("LI6"): 
                     IntValue6 = Convert.ToInt32(o); 
                     break;
-                case ("I7"): 
+                case ("LI7"): 
                     IntValue7 = Convert.ToInt32(o); 
                     break;
-                case ("I8"): 
+                case ("LI8"): 
                     IntValue8 = Convert.ToInt32(o); 
                     break;
-                case("B1"): 
+                case("LB1"): 
                     BoolValue1 = Convert.ToBoolean(o); 
                     break;
-                case ("B2"): 
+                case ("LB2"): 
                     BoolValue2 = Convert.ToBoolean(o); 
                     break;
-                case ("B3"): 
+                case ("LB3"): 
                     BoolValue3 = Convert.ToBoolean(o); 
                     break;
-                case ("B4"): 
+                case ("LB4"): 
                     BoolValue4 = Convert.ToBoolean(o); 
                     break;
-                case ("B5"): 
+                case ("LB5"): 
                     BoolValue5 = Convert.ToBoolean(o); 
                     break;
-                case ("B6"): 
+                case ("LB6"): 
                     BoolValue6 = Convert.ToBoolean(o); 
                     break;
-                case ("B7"): 
+                case ("LB7"): 
                     BoolValue7 = Convert.ToBoolean(o); 
                     break;
-                case ("B8"): 
+                case ("LB8"): 
                     BoolValue8 = Convert.ToBoolean(o);
                     break;
-                case("DT1"): 
+                case("LDT1"): 
                     Date1 = Convert.ToDateTime(o);
                     break;
-                case ("DT2"):
+                case ("LDT2"):
                     Date2 = Convert.ToDateTime(o); 
                     break;
-                case ("DT3"): 
+                case ("LDT3"): 
                     Date3 = Convert.ToDateTime(o); 
                     break;
-                case ("DT4"): 
+                case ("LDT4"): 
                     Date4 = Convert.ToDateTime(o); 
                     break;
-                case ("DT5"): 
+                case ("LDT5"): 
                     Date5 = Convert.ToDateTime(o); 
                     break;
-                case ("DT6"): 
+                case ("LDT6"): 
                     Date6 = Convert.ToDateTime(o); 
                     break;
-                case ("DT7"): 
+                case ("LDT7"): 
                     Date7 = Convert.ToDateTime(o); 
                     break;
-                case ("DT8"): 
+                case ("LDT8"): 
                     Date8 = Convert.ToDateTime(o); 
                     break;
-                case("Fl1"): 
+                case("LFl1"): 
                     Amount1 = Convert.ToDouble(o); 
                     break;
-                case ("Fl2"): 
+                case ("LFl2"): 
                     Amount2 = Convert.ToDouble(o); 
                     break;
-                case ("Fl3"): 
+                case ("LFl3"): 
                     Amount3 = Convert.ToDouble(o); 
                     break;
-                case ("Fl4"): 
+                case ("LFl4"): 
                     Amount4 = Convert.ToDouble(o); 
                     break;
-                case ("Fl5"): 
+                case ("LFl5"): 
                     Amount5 = Convert.ToDouble(o); 
                     break;
-                case ("Fl6"): 
+                case ("LFl6"): 
                     Amount6 = Convert.ToDouble(o); 
                     break;
-                case ("Fl7"): 
+                case ("LFl7"): 
                     Amount7 = Convert.ToDouble(o); 
                     break;
-                case ("Fl8"): 
+                case ("LFl8"): 
                     Amount8 = Convert.ToDouble(o); 
                     break;
                 case("ST5H1"): 
@@ -325,19 +325,19 @@ namespace GalvaRio.ContentManager
                 case ("ST2H10"): 
                     HeadingTextGroup2Item10 = o.ToString(); 
                     break;
-                case("SM1"): 
+                case("LSM1"): 
                     Text8 = o.ToString(); 
                     break;
-                case ("SM2"): 
+                case ("LSM2"): 
                     Text9 = o.ToString(); 
                     break;
-                case ("SM3"): 
+                case ("LSM3"): 
                     Text10 = o.ToString(); 
                     break;
-                case ("SM4"): 
+                case ("LSM4"): 
                     Text11 = o.ToString(); 
                     break;
-                case ("SM5"):
+                case ("LSM5"):
                     Text12 = o.ToString();
                     break;
                 case ("ST2K1"):

@@ -167,7 +167,7 @@ namespace GalvaRio.ContentManager
 
         #region Constructors
 
-        public ArchiveInfo()
+        public ArchiveInfo() : this(null, null)
         {
         }
 
