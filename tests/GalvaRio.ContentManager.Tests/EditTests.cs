@@ -50,9 +50,15 @@ namespace GalvaRio.ContentManager.Tests
                 if (Behind != null) Behind(this);
             }
 
+            /// <summary>The module messages the editor showed (in its container, or on the page).</summary>
             public string Messages
             {
-                get { return string.Concat(Container.Messages.Controls.OfType<Literal>().Select(l => l.Text)); }
+                get { return string.Concat(All(this).OfType<Literal>().Where(l => l.Text.Contains("dnnFormMessage")).Select(l => l.Text)); }
+            }
+
+            static IEnumerable<Control> All(Control control)
+            {
+                return new[] { control }.Concat(control.Controls.Cast<Control>().SelectMany(All));
             }
 
             public T Find<T>(string id) where T : Control
@@ -159,7 +165,9 @@ namespace GalvaRio.ContentManager.Tests
             });
             Assert.Contains("licence", page.Messages, StringComparison.OrdinalIgnoreCase);
 
-            var article = Assert.Single(Stored(category.CategoryID));
+            var stored = Stored(category.CategoryID);
+            Assert.True(stored.Count == 1, page.Messages);
+            var article = stored[0];
             Assert.Equal(title, article.Title);
             Assert.Equal("<p>Body of the article</p>", System.Web.HttpUtility.HtmlDecode(article.ArcContent));
             Assert.True(article.IsPublished);

@@ -322,8 +322,8 @@ namespace GalvaRio.ContentManager
             }
 
             this.ddlDetailTab.DataSource = CategoryAccess.GetPageTabItems(true, true, false, true, this, Localization.GetString("NoneSpecified", this.LocalResourceFile));
-            this.ddlDetailTab.DataTextField = "TabName";
-            this.ddlDetailTab.DataValueField = "TabID";
+            this.ddlDetailTab.DataTextField = "Text";
+            this.ddlDetailTab.DataValueField = "Value";
             this.ddlDetailTab.DataBind();
         }
 

@@ -73,7 +73,7 @@ namespace GalvaRio.ContentManager
                 }
                 PortalAliasController aliases = new PortalAliasController();
                 IEnumerable<string> languageCodes = from p in aliases.GetPortalAliasByPortalID( PortalSettings.PortalId ).Values.Cast<PortalAliasInfo>( )
-                                                    select p.CultureCode;
+                                                    select p.HTTPAlias;
                 Archive.Summary = portalSecurity5.InputFilter(HtmlUtils.AbsoluteToRelativeUrls(txtSummary.Text, languageCodes), PortalSecurity.FilterFlag.NoScripting);
                 FinalContent = portalSecurity5.InputFilter(HtmlUtils.AbsoluteToRelativeUrls(txtContent.Text, languageCodes), PortalSecurity.FilterFlag.NoScripting);
                 if ( FinalContent.Length > 0 )
