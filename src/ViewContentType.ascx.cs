@@ -779,15 +779,15 @@ namespace GalvaRio.ContentManager
         {
             string templatePath = Server.MapPath("~" + ControlPath + "Templates/" + TemplatesFolder + templateDirectory);
 
-            BindTemplateList(ddlListTemplate, templatePath + "/List", templatePath + "/List", Path.DirectorySeparatorChar.ToString(),
+            BindTemplateList(ddlListTemplate, templatePath + "/List", templatePath + "/List", Path.DirectorySeparatorChar + "List" + Path.DirectorySeparatorChar,
                 "<" + Localization.GetString("NoneSpecified", LocalResourceFile) + ">");
-            BindTemplateList(ddlUnauthorizedListTemplate, templatePath + "/Unauthorized", templatePath + "/Unauthorized", Path.DirectorySeparatorChar.ToString(),
+            BindTemplateList(ddlUnauthorizedListTemplate, templatePath + "/Unauthorized", templatePath + "/Unauthorized", Path.DirectorySeparatorChar + "Unauthorized" + Path.DirectorySeparatorChar,
                 "<" + Localization.GetString("NoneSpecified", LocalResourceFile) + ">");
-            BindTemplateList(ddlDetailTemplate, templatePath + "/Detail", templatePath + "/Detail", Path.DirectorySeparatorChar.ToString(),
+            BindTemplateList(ddlDetailTemplate, templatePath + "/Detail", templatePath + "/Detail", Path.DirectorySeparatorChar + "Detail" + Path.DirectorySeparatorChar,
                 "<" + Localization.GetString("NoneSpecified", LocalResourceFile) + ">");
-            BindTemplateList(ddlUnauthorizedDetailTemplate, templatePath + "/Unauthorized", templatePath + "/Unauthorized", Path.DirectorySeparatorChar.ToString(),
+            BindTemplateList(ddlUnauthorizedDetailTemplate, templatePath + "/Unauthorized", templatePath + "/Unauthorized", Path.DirectorySeparatorChar + "Unauthorized" + Path.DirectorySeparatorChar,
                 "<" + Localization.GetString("NoneSpecified", LocalResourceFile) + ">");
-            BindTemplateList(ddlSpecialListTemplate, templatePath + "/List", templatePath + "/List", Path.DirectorySeparatorChar.ToString(),
+            BindTemplateList(ddlSpecialListTemplate, templatePath + "/List", templatePath + "/List", Path.DirectorySeparatorChar + "List" + Path.DirectorySeparatorChar,
                 "<" + Localization.GetString("NoneSpecified", LocalResourceFile) + ">");
         }
 

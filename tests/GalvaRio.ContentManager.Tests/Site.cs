@@ -50,6 +50,12 @@ namespace GalvaRio.ContentManager.Tests
             return Send("GET", url, null, null);
         }
 
+        /// <summary>Posts a body of its own (a script's request) to a url, with the session's cookies.</summary>
+        public HostResponse Post(string url, byte[] body, string contentType)
+        {
+            return Send("POST", url, body, contentType);
+        }
+
         public Browser SignIn(string user, string password)
         {
             Get("/Default.aspx?ctl=Login");

@@ -13,7 +13,7 @@ namespace DotNetNuke.Entities.Tabs
 
     public class TabInfo : Content.ContentItem
     {
-        public TabInfo() { TabID = -1; ParentId = -1; IsVisible = true; TabPermissions = new TabPermissionCollection(); }
+        public TabInfo() { TabID = -1; ParentId = -1; IsVisible = true; TabPath = ""; TabPermissions = new TabPermissionCollection(); }
         public int PortalID { get; set; }
         public string TabName { get; set; }
         public string Title { get; set; }

@@ -4,7 +4,7 @@
 <%@ Register TagPrefix="dnnui" Assembly="DotNetNuke" Namespace="DotNetNuke.UI.WebControls" %>
 <div class="dnnForm cmField">
     <div class="dnnFormItem"><dnn:Label ID="lblFieldType" runat="server" ControlName="ddlFieldType" Text="Field type" />
-        <asp:DropDownList ID="ddlFieldType" runat="server" /></div>
+        <asp:DropDownList ID="ddlFieldType" runat="server" DataTextField="Text" DataValueField="Value" /></div>
     <div id="divField">
         <div class="dnnFormItem"><dnn:Label ID="labelDisplayName" runat="server" ControlName="txtDisplayName" Text="Display name" />
             <asp:TextBox ID="txtDisplayName" runat="server" MaxLength="100" /></div>
