@@ -161,7 +161,7 @@ namespace GalvaRio.ContentManager
                 ctlPagingControl.PageSize = pageSize;
                 ctlPagingControl.CurrentPage = pageNum;
                 StringBuilder q = new StringBuilder(64);
-                q.Append("CatId=" + catID);
+                q.Append("CategoryId=" + catID);
                 ctlPagingControl.TabID = TabId;
                 ctlPagingControl.QuerystringParams = q.ToString();
                 #endregion
@@ -187,7 +187,7 @@ namespace GalvaRio.ContentManager
                 if (CategoryAccess.CanManageCategory(UserId, category, PortalId))
                 {
                     addArchiveLink.Style.Add("display", "inline-block");
-                    addArchiveLink.NavigateUrl = ModuleContext.EditUrl("ELVONIA.Store.Components.Business.*,ELVONIA.Store.Components.Business", "AddProduct", "ctl", new string[] { string.Format("CatId={0}", catID) });
+                    addArchiveLink.NavigateUrl = ModuleContext.EditUrl("CategoryId", catID.ToString(), "EDIT");
                 }
                 else
                 {
@@ -213,7 +213,7 @@ namespace GalvaRio.ContentManager
                 ctlPagingControl.CurrentPage = pageNum;
                 ctlPagingControl.TabID = TabId;
                 StringBuilder q = new StringBuilder(64);
-                q.Append("CatId=" + catID);
+                q.Append("CategoryId=" + catID);
                 if (columnName.Length > 0)
                 {
                     q.Append("&CN=" + HttpUtility.UrlEncode(columnValue));
@@ -242,7 +242,7 @@ namespace GalvaRio.ContentManager
             if (CategoryAccess.CanManageCategory(UserId, category, PortalId))
             {
                 addArchiveLink.Visible = true;
-                addArchiveLink.NavigateUrl = ModuleContext.EditUrl("ELVONIA.Store.Components.Business.*,ELVONIA.Store.Components.Business", "AddProduct", "ctl", new string[] { string.Format("CatId={0}", catID) });
+                addArchiveLink.NavigateUrl = ModuleContext.EditUrl("CategoryId", catID.ToString(), "EDIT");
             }
             else
             {

@@ -105,7 +105,7 @@ namespace GalvaRio.ContentManager
                 case "edit":
                     if (CategoryAccess.CanEditCategory(UserId, catInfo, PortalId))
                     {
-                        Response.Redirect(CategoryAccess.NavigateUrl(GetModuleSettings().GetModuleOrder(), "", new[] { "id=" + catInfo.CategoryID }));
+                        Response.Redirect(EditUrl("catid", catInfo.CategoryID.ToString(), "Categories"));
                     }
                     break;
                 case "showall":

@@ -133,7 +133,7 @@ namespace GalvaRio.ContentManager
             {
                 CategoryInfo categoryI = category;
 
-                if (!CategoryPermissionController.HasManagePermission(categoryI)) continue;
+                if (!CategoryPermissionController.HasViewPermission(categoryI)) continue;
 
                 if (category.IsDeleted) continue;
 

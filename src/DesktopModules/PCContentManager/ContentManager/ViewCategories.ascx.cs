@@ -78,9 +78,9 @@ namespace GalvaRio.ContentManager
 						UpdateArchiveLinks(ctlPages.SelectedNode);
 						pnlContent.Visible = true;
 
-						if (!string.IsNullOrEmpty(Request.QueryString["contentId"]))
+						if (!string.IsNullOrEmpty(Request.QueryString["page"]))
 						{
-							currentPage = Convert.ToInt32(Request.QueryString["contentId"]);
+							currentPage = Convert.ToInt32(Request.QueryString["page"]);
 						}
 
 						if (!string.IsNullOrEmpty(Request.QueryString["InternalTagId"]))

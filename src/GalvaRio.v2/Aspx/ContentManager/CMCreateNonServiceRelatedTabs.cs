@@ -83,19 +83,19 @@ using GalvaRio.ContentManager;
 
                     tc.AddTab(t);
 
-                    moduleDefId = GetModuleDefinitionId("", "");
+                    moduleDefId = GetModuleDefinitionId("GalvaRio.ContentManager", "Content Manager List");
                     AddModuleToTab(t, moduleDefId, "", "", true);
-                    moduleDefId = GetModuleDefinitionId("", "");
+                    moduleDefId = GetModuleDefinitionId("GalvaRio.ContentManager", "Category List");
                     AddModuleToTab(t, moduleDefId, "", "", true);
-                    moduleDefId = GetModuleDefinitionId("", "");
+                    moduleDefId = GetModuleDefinitionId("GalvaRio.ContentManager", "Content Manager Tags");
                     AddModuleToTab(t, moduleDefId, "", "", true);
-                    moduleDefId = GetModuleDefinitionId("", "");
+                    moduleDefId = GetModuleDefinitionId("GalvaRio.ContentManager", "Content Manager Special List");
                     AddModuleToTab(t, moduleDefId, "", "", true);
-                    moduleDefId = GetModuleDefinitionId("", "");
+                    moduleDefId = GetModuleDefinitionId("GalvaRio.ContentManager", "Content Manager RSS");
                     AddModuleToTab(t, moduleDefId, "", "", true);
-                    moduleDefId = GetModuleDefinitionId("", "");
+                    moduleDefId = GetModuleDefinitionId("GalvaRio.ContentManager", "Content Manager List");
                     AddModuleToTab(t, moduleDefId, "", "", true);
-                    moduleDefId = GetModuleDefinitionId("", "");
+                    moduleDefId = GetModuleDefinitionId("GalvaRio.ContentManager", "Content Manager Article");
                     AddModuleToTab(t, moduleDefId, "", "", true);
 
                     settings.SetDisplayOrder(t.TabID);
@@ -154,15 +154,15 @@ using GalvaRio.ContentManager;
 
                     tc.AddTab(t0);
 
-                    moduleDefId = GetModuleDefinitionId("", "");
+                    moduleDefId = GetModuleDefinitionId("GalvaRio.ContentManager", "Content Manager Article");
                     AddModuleToTab(t0, moduleDefId, "", "", true);
-                    moduleDefId = GetModuleDefinitionId("", "");
+                    moduleDefId = GetModuleDefinitionId("GalvaRio.ContentManager", "Category List");
                     AddModuleToTab(t0, moduleDefId, "", "", true);
-                    moduleDefId = GetModuleDefinitionId("", "");
+                    moduleDefId = GetModuleDefinitionId("GalvaRio.ContentManager", "Content Manager Tags");
                     AddModuleToTab(t0, moduleDefId, "", "", true);
-                    moduleDefId = GetModuleDefinitionId("", "");
+                    moduleDefId = GetModuleDefinitionId("GalvaRio.ContentManager", "Content Manager Special List");
                     AddModuleToTab(t0, moduleDefId, "", "", true);
-                    moduleDefId = GetModuleDefinitionId("", "");
+                    moduleDefId = GetModuleDefinitionId("GalvaRio.ContentManager", "Content Manager RSS");
                     AddModuleToTab(t0, moduleDefId, "", "", true);
 
                     settings.SetParentId(t0.TabID);
@@ -173,7 +173,7 @@ using GalvaRio.ContentManager;
                 t1 = tc.GetTab(Convert.ToInt32(settings.GetContainerId()), pid, false);
                 if (t1 == null)
                 {
-                    t1 = tc.GetTabByName("", pid);
+                    t1 = tc.GetTabByName("Tags", pid);
                     if (t1 != null)
                         tc.DeleteTab(t1.TabID, pid);
 
@@ -186,8 +186,8 @@ using GalvaRio.ContentManager;
                     t1.IsSuperTab = false;
                     t1.IsVisible = false;
                     t1.DisableLink = false;
-                    t1.TabName = "";
-                    t1.Title = "";
+                    t1.TabName = "Tags";
+                    t1.Title = "Tags";
                     t1.Description = "";
                     t1.KeyWords = "";
 
@@ -220,7 +220,7 @@ using GalvaRio.ContentManager;
 
                     tc.AddTab(t1);
 
-                    moduleDefId = GetModuleDefinitionId("", "");
+                    moduleDefId = GetModuleDefinitionId("GalvaRio.ContentManager", "Content Manager List");
                     AddModuleToTab(t1, moduleDefId, "", "", true);
 
                     settings.SetContainerId(t1.TabID);
@@ -230,7 +230,7 @@ using GalvaRio.ContentManager;
                 t2 = tc.GetTab(Convert.ToInt32(settings.GetModuleOrder()), pid, false);
                 if (t2 == null)
                 {
-                    t2 = tc.GetTabByName("", pid);
+                    t2 = tc.GetTabByName("RSS", pid);
                     if (t2 != null)
                         tc.DeleteTab(t2.TabID, pid);
 
@@ -243,8 +243,8 @@ using GalvaRio.ContentManager;
                     t2.IsSuperTab = false;
                     t2.IsVisible = false;
                     t2.DisableLink = false;
-                    t2.TabName = "";
-                    t2.Title = "";
+                    t2.TabName = "RSS";
+                    t2.Title = "RSS";
                     t2.Description = "";
                     t2.KeyWords = "";
 
@@ -277,7 +277,7 @@ using GalvaRio.ContentManager;
 
                     tc.AddTab(t2);
 
-                    moduleDefId = GetModuleDefinitionId("", "");
+                    moduleDefId = GetModuleDefinitionId("GalvaRio.ContentManager", "Content Manager RSS");
                     AddModuleToTab(t2, moduleDefId, "", "", true);
 
                     settings.SetModuleOrder(t2.TabID);
@@ -287,7 +287,7 @@ using GalvaRio.ContentManager;
                 t3 = tc.GetTab(Convert.ToInt32(settings.GetPaneIndex()), pid, false);
                 if (t3 == null)
                 {
-                    t3 = tc.GetTabByName("", pid);
+                    t3 = tc.GetTabByName("Search", pid);
                     if (t3 != null)
                         tc.DeleteTab(t3.TabID, pid);
 
@@ -300,8 +300,8 @@ using GalvaRio.ContentManager;
                     t3.IsSuperTab = false;
                     t3.IsVisible = false;
                     t3.DisableLink = false;
-                    t3.TabName = "";
-                    t3.Title = "";
+                    t3.TabName = "Search";
+                    t3.Title = "Search";
                     t3.Description = "";
                     t3.KeyWords = "";
 
@@ -334,7 +334,7 @@ using GalvaRio.ContentManager;
 
                     tc.AddTab(t3);
 
-                    moduleDefId = GetModuleDefinitionId("", "");
+                    moduleDefId = GetModuleDefinitionId("GalvaRio.ContentManager", "Content Manager List");
                     AddModuleToTab(t3, moduleDefId, "", "", true);
 
                     settings.SetPaneIndex(t3.TabID);

@@ -124,7 +124,7 @@ namespace GalvaRio.ContentManager
         public string CopyArchiveUrl = "";
         public string MoveArchiveUrl = "";
 
-        private int currentPage = 0;
+        private int currentPage = 1;
 
         private string ContentTemplateName = "";
         private string RequestedViewState = "";
@@ -270,8 +270,9 @@ namespace GalvaRio.ContentManager
 
             ctlPages.NodeClick += CtlTypesNodeClick;
             ctlPages.ContextMenuItemClick += CtlTypesContextMenuItemClick;
-            this.ctlPages.EnableDragAndDrop = false;
-            this.ctlPages.EnableDragAndDropBetweenNodes = false;
+            this.ctlPages.EnableDragAndDrop = true;
+            this.ctlPages.EnableDragAndDropBetweenNodes = true;
+            this.ctlPages.NodeDrop += CtlTypesNodeDrop;
             this.cmdExpandTree.Click += OnExpandTreeClick;
 
             this.ctlPages.NodeExpand += CtlTypesNodeExpand;
