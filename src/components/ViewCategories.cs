@@ -179,7 +179,7 @@ namespace GalvaRio.ContentManager
                 #endregion
 
                 int userId = GetEffectiveUserId();
-                SyncLock = FindArchives(PortalId, catID, pageNum, GetModuleSettings().GetPageSize(), sortColumn.Length > 0 ? sortColumn : GetModuleSettings().GetSortField(), columnName, false, includeAnalytics, true, userId, "");
+                SyncLock = FindArchives(PortalId, catID, pageNum, pageSize, sortColumn.Length > 0 ? sortColumn : GetModuleSettings().GetSortField(), columnName, false, includeAnalytics, true, userId, "");
                 ctlPages.FindNodeByValue(catID.ToString()).Selected = true;
                 ctlPages.FindNodeByValue(catID.ToString()).ExpandParentNodes();
                 addArchiveLink.Attributes.Remove("onclick");
@@ -235,7 +235,7 @@ namespace GalvaRio.ContentManager
 
             pnlContent.Visible = true;
             int userId = GetEffectiveUserId();
-            SyncLock = FindArchives(PortalId, catID, pageNum, GetModuleSettings().GetPageSize(), GetModuleSettings().GetSortField(), "", true, true, true, userId, "");
+            SyncLock = FindArchives(PortalId, catID, pageNum, pageSize, GetModuleSettings().GetSortField(), "", true, true, true, userId, "");
             contentGrid.DataSource = SyncLock;
             contentGrid.DataBind();
 

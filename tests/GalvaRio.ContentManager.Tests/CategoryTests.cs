@@ -420,5 +420,372 @@ namespace GalvaRio.ContentManager.Tests
                     .Concat(listModules).ToArray();
             }, portalId);
         }
+
+        static DotNetNuke.Web.UI.WebControls.DnnTreeView Tree(ContentManagerModuleBase manager)
+        {
+            return Field<DotNetNuke.Web.UI.WebControls.DnnTreeView>(manager, "ctlPages");
+        }
+
+        // C9
+        [Fact]
+        public void C9_TheManagersMenuShowsTheGatesMessageAndBehindTheGateItsActionsChangeTheTree()
+        {
+            Data d = Seed();
+            var result = (object[])Read(nameof(ManagerMenu), d);
+            Assert.Contains("licence", ((string)result[0]).ToLowerInvariant());
+            Assert.Equal(false, result[1]);
+            Assert.Equal(new[] { true, false, true, true, false }, (bool[])result[2]);
+            Assert.Null(Read(nameof(CategoryState), d.Film));
+        }
+
+        static object[] ManagerMenu(Data d)
+        {
+            return (object[])ModulePage.Run("EditCategories.ascx", manager =>
+            {
+                Call(manager, "LoadCategoryTree");
+                RadTreeNode local = Tree(manager).FindNodeByValue(d.Local.ToString());
+                Call(manager, "CtlCategoryContextMenuItemClick", Tree(manager), new RadTreeViewContextMenuEventArgs(local, new RadMenuItem { Value = "delete" }));
+                string gate = Messages(manager);
+                bool deletedThroughTheGate = Category(d.Local).IsDeleted;
+
+                // behind the gate, as the menu's branches do: delete to the bin, restore, up, hide, purge
+                var controller = new CategoryController();
+                CategoryInfo category = controller.GetCategory(d.Local, 0, false, "");
+                category.IsDeleted = true;
+                controller.UpdateCategory(category, false, true);
+                Call(manager, "LoadCategoryTree");
+                bool inBin = Nodes(manager).Contains(d.Local + ">-2");
+                CategoryController.ChangeParentCategory(d.Local, DotNetNuke.Entities.Portals.PortalSettings.Current, 2);
+                Call(manager, "SelectCategoryNode", d.Local);
+                bool restored = Nodes(manager).Contains(d.Local + ">" + d.News);
+                controller.MoveCategory(controller.GetCategory(d.Sport, 0, false, ""), CategoryMoveOperation.Up);
+                Call(manager, "SelectCategoryNode", d.Sport);
+                bool sportFirst = Nodes(manager).ToList().IndexOf(d.Sport + ">" + d.News) < Nodes(manager).ToList().IndexOf(d.Local + ">" + d.News);
+                category = controller.GetCategory(d.Sport, 0, false, "");
+                category.IsVisible = false;
+                controller.UpdateCategory(category, true, true);
+                Call(manager, "SelectCategoryNode", d.Sport);
+                bool shownVisible = Field<CheckBox>(manager, "chkVisible").Checked;
+                controller.DeleteCategory(d.Film, 0);
+                return new object[] { gate, deletedThroughTheGate, new[] { inBin, false, restored, sportFirst, shownVisible } };
+            });
+        }
+
+        // C10
+        [Fact]
+        public void C10_NamesAreAddedAsCategoriesUnderTheParentAndAnEmptyListAddsNone()
+        {
+            Data d = Seed();
+            var made = (object[])Read(nameof(BulkCreate), d, "Weather Desk " + d.Stamp + "/>Storm Watch " + d.Stamp);
+            Assert.Equal(d.News, made[0]);
+            Assert.Equal(made[2], made[1]);
+            Assert.Equal(d.Type, made[3]);
+
+            var none = (object[])Read(nameof(BulkCreate), d, "  ");
+            Assert.Contains("Enter a name", (string)none[4]);
+        }
+
+        static object[] BulkCreate(Data d, string names)
+        {
+            return (object[])ModulePage.Run("EditCategories.ascx", manager =>
+            {
+                Call(manager, "LoadCategoryTree");
+                Call(manager, "LoadBaseTypes");
+                var create = Field<LinkButton>(manager, "btnBulkCreate");
+                create.CommandArgument = d.News.ToString();
+                Field<DropDownList>(manager, "ddlBaseType").SelectedValue = d.Type.ToString();
+                Field<TextBox>(manager, "txtBulk").Text = names;
+                Call(manager, "OnCreateCategoryClick", create, EventArgs.Empty);
+                CategoryInfo weather = CategoryController.GetCategories(0, "en-US").FirstOrDefault(c => c.CategoryName == "Weather Desk " + d.Stamp);
+                CategoryInfo storm = CategoryController.GetCategories(0, "en-US").FirstOrDefault(c => c.CategoryName == "Storm Watch " + d.Stamp);
+                return new object[] { weather == null ? 0 : weather.ParentId, storm == null ? 0 : storm.ParentId, weather == null ? -1 : weather.CategoryID,
+                    weather == null ? 0 : weather.ContentTypeId, Messages(manager) };
+            });
+        }
+
+        // C11
+        [Fact]
+        public void C11_CategoriesAreRenamedInPlaceAndMovedByDragging()
+        {
+            Data d = Seed();
+            var renamed = (string[])Read(nameof(Rename), d.Local, "Metro News " + d.Stamp, "Sports Desk " + d.Stamp);
+            Assert.Equal("Metro News " + d.Stamp, renamed[0]);
+            Assert.Equal("/News Room " + d.Stamp + "/Metro News " + d.Stamp, renamed[1]);
+            Assert.Equal("Metro News " + d.Stamp, renamed[2]);
+            Assert.Contains("already exists", renamed[3]);
+
+            var browser = Admin();
+            browser.Get(ContentView);
+            browser.Submit("ctlPages", null, "drop:Over:" + d.Sport + ":" + d.Film);
+            Assert.Equal(d.Film, ((object[])Read(nameof(CategoryState), d.Sport))[3]);
+            Assert.Equal("/Film Reviews " + d.Stamp + "/Sports Desk " + d.Stamp, ((object[])Read(nameof(CategoryState), d.Sport))[6]);
+
+            Assert.Equal(d.News, Read(nameof(DropInManager), d.Sport, d.News));
+        }
+
+        static string[] Rename(int categoryId, string name, string takenName)
+        {
+            return (string[])ModulePage.Run("EditCategories.ascx", manager =>
+            {
+                Call(manager, "LoadCategoryTree");
+                Call(manager, "CtlCategoriesNodeEdit", Tree(manager), new RadTreeNodeEditEventArgs(Tree(manager).FindNodeByValue(categoryId.ToString()), name));
+                CategoryInfo renamed = Category(categoryId);
+                Call(manager, "CtlCategoriesNodeEdit", Tree(manager), new RadTreeNodeEditEventArgs(Tree(manager).FindNodeByValue(categoryId.ToString()), takenName));
+                return new[] { renamed.CategoryName, renamed.CategoryPath, Category(categoryId).CategoryName, Messages(manager) };
+            });
+        }
+
+        static int DropInManager(int categoryId, int targetId)
+        {
+            return (int)ModulePage.Run("EditCategories.ascx", manager =>
+            {
+                Call(manager, "LoadCategoryTree");
+                var tree = Tree(manager);
+                Call(manager, "CtlCategoriesNodeDrop", tree, new RadTreeNodeDragDropEventArgs
+                {
+                    SourceDragNode = tree.FindNodeByValue(categoryId.ToString()), DestDragNode = tree.FindNodeByValue(targetId.ToString()), DropPosition = RadTreeViewDropPosition.Over
+                });
+                return Category(categoryId).ParentId;
+            });
+        }
+
+        // C12
+        [Fact]
+        public void C12_MaintenanceRegeneratesTheLinksAndAsksForTheSharePointSite()
+        {
+            Data d = Seed();
+            var result = (string[])Read(nameof(Maintenance), d);
+            Assert.Contains("CategoryId=" + d.News, result[0]);
+            Assert.Contains("ArcId=" + d.Alpha, result[1]);
+            Assert.Contains("The category links were regenerated", result[2]);
+            Assert.Contains("Choose the SharePoint site first", result[3]);
+        }
+
+        static string[] Maintenance(Data d)
+        {
+            return (string[])ModulePage.Run("EditCategories.ascx", manager =>
+            {
+                Call(manager, "LoadCategoryTree");
+                Call(manager, "SelectCategoryNode", d.News);
+                Call(manager, "RegenerateTreeClick", manager, EventArgs.Empty);
+                Call(manager, "CreateEntryLinksClick", manager, EventArgs.Empty);
+                string done = Messages(manager);
+                Call(manager, "RegenerateCategoriesClick", manager, EventArgs.Empty);
+                return new[] { Category(d.News).PermaLink, Article(d.Alpha).PermaLink, done, Messages(manager) };
+            });
+        }
+
+        // C13
+        [Fact]
+        public void C13_TheCategoryListShowsTheVisibleCategoriesAndOpensTheCurrentOne()
+        {
+            Data d = Seed();
+            Read(nameof(Hide), d.Film);
+            int tab = (int)Read(nameof(TabOf), "Category List");
+            var visitor = new Browser();
+            visitor.Get("/Default.aspx?tabid=" + tab);
+            string list = visitor.Html.Substring(visitor.Html.IndexOf("cmCategoryList"));
+            Assert.Contains("News Room " + d.Stamp + " (2)", list);
+            Assert.DoesNotContain("Film Reviews " + d.Stamp, list);
+            Assert.DoesNotContain("Local News " + d.Stamp, list);
+
+            visitor.Get("/Default.aspx?tabid=" + tab + "&CategoryId=" + d.News);
+            list = visitor.Html.Substring(visitor.Html.IndexOf("cmCategoryList"));
+            Assert.Contains("Local News " + d.Stamp, list);
+            Assert.Contains("Sports Desk " + d.Stamp, list);
+        }
+
+        static void Hide(int categoryId)
+        {
+            InSite.Context();
+            CategoryInfo category = Category(categoryId);
+            category.IsVisible = false;
+            new CategoryController().UpdateCategory(category, false, false);
+        }
+
+        static int TabOf(string name)
+        {
+            InSite.Context();
+            return new DotNetNuke.Entities.Tabs.TabController().GetTabByName(name, 0).TabID;
+        }
+
+        // C14
+        [Fact]
+        public void C14_TheSiteMenuCarriesTheVisibleCategoriesWithTheirChildrenWhereTheyArePlaced()
+        {
+            Data d = Seed();
+            Admin().Get(ContentView);
+            Read(nameof(Place), d.Film, 1, "Before");
+            Read(nameof(Hide), d.Sport);
+            string menu = new Browser().Get("/Default.aspx?tabid=1").Text;
+            menu = menu.Substring(menu.IndexOf("dnnMenu"), menu.IndexOf("<form") - menu.IndexOf("dnnMenu"));
+            Assert.Matches("News Room " + d.Stamp + "</a><ul><li><a[^>]*>Local News " + d.Stamp, menu);
+            Assert.DoesNotContain("Sports Desk " + d.Stamp, menu);
+            Assert.True(menu.IndexOf("Film Reviews " + d.Stamp) < menu.IndexOf(">Home<"));
+        }
+
+        static void Place(int categoryId, int positionTabId, string position)
+        {
+            InSite.Context();
+            CategoryInfo category = Category(categoryId);
+            category.PositionTabId = positionTabId;
+            category.InsertPosition = position;
+            new CategoryController().UpdateCategory(category, false, false);
+        }
+
+        // C15
+        [Fact]
+        public void C15_PermissionsTickedInTheManagerAreSavedAndChecked()
+        {
+            Data d = Seed();
+            Read(nameof(GrantRegisteredUsersOnly), d.Film);
+            Assert.Equal(new[] { false, true, true, false }, (bool[])Read(nameof(FilmRights), d.Film));
+        }
+
+        static void GrantRegisteredUsersOnly(int categoryId)
+        {
+            ModulePage.Run("EditCategories.ascx", manager =>
+            {
+                Call(manager, "LoadCategoryTree");
+                RadTreeNode node = Tree(manager).FindNodeByValue(categoryId.ToString());
+                node.Selected = true;
+                Call(manager, "CtlCategoryNodesClick", Tree(manager), new RadTreeNodeEventArgs(node));
+                var grid = Field<Controls.CategoryPermissionsGrid>(manager, "dgPermissions");
+                PermissionInfo view = CategoryPermissionController.GetCategoryPermissions().Cast<PermissionInfo>().Single(p => p.PermissionKey == "VIEWCATEGORY");
+                Call(grid, "UpdatePermission", view, -1, "All Users", false);
+                Call(grid, "UpdatePermission", view, 1, "Registered Users", true);
+                Call(manager, "CmdUpdateClick", manager, EventArgs.Empty);
+                return null;
+            });
+        }
+
+        static bool[] FilmRights(int categoryId)
+        {
+            InSite.Context(1, null);
+            bool anonymous = CategoryPermissionController.HasViewPermission(Category(categoryId));
+            InSite.Context(1, "user");
+            bool user = CategoryPermissionController.HasViewPermission(Category(categoryId));
+            InSite.Context(1, "admin");
+            bool admin = CategoryPermissionController.HasEditPermission(Category(categoryId));
+            InSite.Context(1, "user");
+            bool userEdits = CategoryPermissionController.HasEditPermission(Category(categoryId));
+            return new[] { anonymous, user, admin, userEdits };
+        }
+
+        // The rules the jobs rest on
+
+        [Fact]
+        public void ManagerRefusesAnEmptyTitleAndKeepsACategoryWithoutRedirectUnredirected()
+        {
+            Data d = Seed();
+            string message = (string)Read(nameof(SaveWithTitle), d.Film, "");
+            Assert.Contains("Title is required", message);
+            Assert.Equal("Film Reviews " + d.Stamp, ((object[])Read(nameof(CategoryState), d.Film))[5]);
+
+            Read(nameof(SaveWithTitle), d.Film, "Films " + d.Stamp);
+            Assert.Equal(new object[] { "Films " + d.Stamp, false }, Read(nameof(TitleAndRedirect), d.Film));
+        }
+
+        static string SaveWithTitle(int categoryId, string title)
+        {
+            return (string)ModulePage.Run("EditCategories.ascx", manager =>
+            {
+                Call(manager, "SelectCategoryNode", categoryId);
+                Field<TextBox>(manager, "txtTitle").Text = title;
+                Call(manager, "CmdUpdateClick", manager, EventArgs.Empty);
+                return Messages(manager);
+            });
+        }
+
+        static object[] TitleAndRedirect(int categoryId)
+        {
+            InSite.Context();
+            CategoryInfo category = Category(categoryId);
+            return new object[] { category.Title, category.PermanentRedirect };
+        }
+
+        [Fact]
+        public void TheContentViewPagesByItsPageSizeAndItsPagerLinksOpenTheOtherPage()
+        {
+            Data d = Seed();
+            Read(nameof(MoreArticles), d, 22);
+            var browser = Admin();
+            browser.Get(ContentView + "&CategoryId=" + d.News);
+            Assert.Contains("Page 1 of 2", browser.Html);
+            Assert.Contains("Alpha " + d.Stamp, browser.Html);
+            Assert.DoesNotContain("Extra 01 " + d.Stamp, browser.Html);
+            Assert.Matches("href=\"[^\"]*CategoryId=" + d.News + "&amp;page=2\"", browser.Html);
+
+            browser.Get(ContentView + "&CategoryId=" + d.News + "&page=2");
+            Assert.Contains("Page 2 of 2", browser.Html);
+            Assert.Contains("Extra 01 " + d.Stamp, browser.Html);
+            Assert.DoesNotContain("Alpha " + d.Stamp, browser.Html);
+        }
+
+        static void MoreArticles(Data d, int count)
+        {
+            InSite.Context();
+            for (int i = 1; i <= count; i++)
+                NewArticle("Extra " + i.ToString("00") + " " + d.Stamp, d.News, d.Type, new DateTime(2025, 1, 1).AddDays(i));
+        }
+
+        [Fact]
+        public void BatchEditWithNothingCheckedChangesNoArticle()
+        {
+            Data d = Seed();
+            var browser = Admin();
+            browser.Get(ContentView);
+            browser.Submit("ctlPages", null, "click:" + d.News);
+            browser.Submit("cmdOperate", new Dictionary<string, string> { { "batchModule$cblProperty$0", "top" }, { "batchModule$ddlCategories", d.Film.ToString() } });
+            Assert.Equal(200, browser.Last.Status);
+            Assert.Equal(new object[] { "Alpha " + d.Stamp, false, d.News, "" }, Read(nameof(ArticleState), d.Alpha));
+        }
+
+        [Fact]
+        public void ACategoryDeletedFromTheContentViewIsGoneAndOneInTheBinLeavesTheCategoryList()
+        {
+            Data d = Seed();
+            var browser = Admin();
+            browser.Get(ContentView);
+            browser.Submit("ctlPages", null, "menu:remove:" + d.Local);
+            Assert.Null(Read(nameof(CategoryState), d.Local));
+            Assert.Contains("Local News " + d.Stamp + " was deleted", browser.Html);
+
+            browser.Submit("ctlPages", null, "menu:movetoarchive:" + d.Film);
+            string list = new Browser().Get("/Default.aspx?tabid=" + Read(nameof(TabOf), "Category List")).Text;
+            Assert.Contains("News Room " + d.Stamp, list);
+            Assert.DoesNotContain("Film Reviews " + d.Stamp, list);
+        }
+
+        [Fact]
+        public void ACategoryDroppedOnTheManagersBinGoesToTheBin()
+        {
+            Data d = Seed();
+            Assert.Equal(true, Read(nameof(DropOnBin), d.Sport));
+        }
+
+        static bool DropOnBin(int categoryId)
+        {
+            return (bool)ModulePage.Run("EditCategories.ascx", manager =>
+            {
+                Call(manager, "LoadCategoryTree");
+                var tree = Tree(manager);
+                Call(manager, "CtlCategoriesNodeDrop", tree, new RadTreeNodeDragDropEventArgs
+                {
+                    SourceDragNode = tree.FindNodeByValue(categoryId.ToString()), DestDragNode = tree.FindNodeByValue("-2"), DropPosition = RadTreeViewDropPosition.Over
+                });
+                return Category(categoryId).IsDeleted;
+            });
+        }
+
+        [Fact]
+        public void TheSiteMenuShowsAChildCategoryOnlyToThoseWhoMayViewIt()
+        {
+            Data d = Seed();
+            Admin().Get(ContentView);
+            Read(nameof(GrantRegisteredUsersOnly), d.Local);
+            Assert.DoesNotContain("Local News " + d.Stamp, new Browser().Get("/Default.aspx?tabid=1").Text);
+            Assert.Contains("Local News " + d.Stamp, new Browser().SignIn("user", "dnnuser").Get("/Default.aspx?tabid=1").Text);
+        }
     }
 }

@@ -106,7 +106,7 @@ namespace GalvaRio.ContentManager
 
         private object GetNull(int Field)
         {
-            if (Field.ToString() == "-1") return DBNull.Value;
+            if (Field.ToString() == "-4") return DBNull.Value;
             return Field;
         }
 
