@@ -11,7 +11,7 @@ using GalvaRio.ContentManager;
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static bool CanManageCategory2(int userId, CategoryInfo category, int portalId)
         {
-            if (PortalSecurity.IsInRole(string.Intern(global::Lookup.StringDecoder.rGmboZA89FE("mT9vSZ8J", 17543258))))
+            if (PortalSecurity.IsInRole(string.Intern("Administrators")))
             {
                 return true;
             }
@@ -33,7 +33,7 @@ using GalvaRio.ContentManager;
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static bool CanViewCategory2(int userId, CategoryInfo category, int portalId)
         {
-            if (PortalSecurity.IsInRole(string.Intern(global::Lookup.StringDecoder.rGmboZA89FE("", 1266060679))))
+            if (PortalSecurity.IsInRole(string.Intern("Administrators")))
                 return true;
             ContentTypeInfo contentType;
             if (category != null)
@@ -56,7 +56,7 @@ using GalvaRio.ContentManager;
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static bool CanAddCategoryContent(int userId, CategoryInfo category, int portalId)
         {
-            if (PortalSecurity.IsInRole(string.Intern(global::Lookup.StringDecoder.rGmboZA89FE("", 1230602541))))
+            if (PortalSecurity.IsInRole(string.Intern("Administrators")))
             {
                 return true;
             }
@@ -78,7 +78,7 @@ using GalvaRio.ContentManager;
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static bool CanDeleteCategory(int userId, CategoryInfo category, int portalId)
         {
-            if (PortalSecurity.IsInRole(string.Intern(global::Lookup.StringDecoder.rGmboZA89FE("", 1381992058))))
+            if (PortalSecurity.IsInRole(string.Intern("Administrators")))
             {
                 return true;
             }
@@ -100,7 +100,7 @@ using GalvaRio.ContentManager;
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static bool CanEditCategory2(int userId, CategoryInfo category, int portalId)
         {
-            if (PortalSecurity.IsInRole(string.Intern(global::Lookup.StringDecoder.rGmboZA89FE("", 861106584))))
+            if (PortalSecurity.IsInRole(string.Intern("Administrators")))
             {
                 return true;
             }
@@ -122,7 +122,7 @@ using GalvaRio.ContentManager;
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static bool CanPublishCategory(int userId, CategoryInfo category, int portalId)
         {
-            if (PortalSecurity.IsInRole(string.Intern(global::Lookup.StringDecoder.rGmboZA89FE("", 439804290))))
+            if (PortalSecurity.IsInRole(string.Intern("Administrators")))
             {
                 return true;
             }
@@ -144,7 +144,7 @@ using GalvaRio.ContentManager;
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static bool CanApproveCategory(int userId, CategoryInfo category, int portalId)
         {
-            if (PortalSecurity.IsInRole(string.Intern(global::Lookup.StringDecoder.rGmboZA89FE("", 1912426185))))
+            if (PortalSecurity.IsInRole(string.Intern("Administrators")))
             {
                 return true;
             }
@@ -166,7 +166,7 @@ using GalvaRio.ContentManager;
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static bool CanSubmitCategory(int userId, CategoryInfo category, int portalId)
         {
-            if (PortalSecurity.IsInRole(string.Intern(global::Lookup.StringDecoder.rGmboZA89FE("", 270176548))))
+            if (PortalSecurity.IsInRole(string.Intern("Administrators")))
             {
                 return true;
             }

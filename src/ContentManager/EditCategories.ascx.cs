@@ -59,7 +59,7 @@ namespace GalvaRio.ContentManager
             }
 
             ContentTypeInfo contentType = ContentServices.ContentTypeController.GetContentType(category.ContentTypeId, category.PortalID, category.CultureCode, false);
-            if (contentType.IconFile != null && contentType.IconFile != "")
+            if (contentType != null && contentType.IconFile != null && contentType.IconFile != "")
             {
                 if (contentType.IconFile.StartsWith("FileID="))
                     return FileManager.Instance.GetUrl(FileManager.Instance.GetFile(Convert.ToInt32(contentType.IconFile.Substring(7))));

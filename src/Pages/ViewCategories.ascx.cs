@@ -247,7 +247,7 @@ namespace GalvaRio.ContentManager
             }
 
             ContentTypeInfo contentType = ContentServices.ContentTypeController.GetContentType(cat.ContentTypeId, cat.PortalID, cat.CultureCode, false);
-            if (contentType.IconFile != null && contentType.IconFile != "")
+            if (contentType != null && contentType.IconFile != null && contentType.IconFile != "")
             {
                 if (contentType.IconFile.StartsWith("FileID="))
                 {
