@@ -91,7 +91,7 @@ namespace GalvaRio.ContentManager.Controls
             newDoc.UploadTime = DateTime.Now;
             if (txtLastDownloadTime.Text.Trim().Length > 0)
             {
-                newDoc.UploadTime = Convert.ToDateTime(txtLastDownloadTime.Text.Trim());
+                newDoc.LastDownloadTime = Convert.ToDateTime(txtLastDownloadTime.Text.Trim());
             }
 
             if (hidDocumentId.Value.Trim().Length > 0)

@@ -142,6 +142,138 @@ namespace GalvaRio.ContentManager.Tests
                 .Select(a => new ArchiveController().GetArchive(0, a.ArcId, true, "en-US", true)).ToList();
         }
 
+        static readonly byte[] Png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAgAAAAECAIAAAA8r+mnAAAAEUlEQVR4nGM4ISeHFTFQTwIAbv4ggUBHKgEAAAAASUVORK5CYII=");
+
+        /// <summary>The content type the module treats as pictures, videos or documents (a module setting): the one set, else a new one.</summary>
+        static int MediaType(string setting)
+        {
+            int typeId = new[] { "ImageContentTypeId", "VideoContentTypeId", "DocumentContentTypeId" }.Contains(setting)
+                ? (setting == "ImageContentTypeId" ? ModuleSettings.SettingsCache.GetOrCreate(0, -1).GetImageContentTypeId()
+                : setting == "VideoContentTypeId" ? ModuleSettings.SettingsCache.GetOrCreate(0, -1).GetVideoContentTypeId()
+                : ModuleSettings.SettingsCache.GetOrCreate(0, -1).GetDocumentContentTypeId()) : -1;
+            if (typeId > 0)
+                return typeId;
+            typeId = NewType(setting.Replace("ContentTypeId", "") + Ids.Next(100000, 999999));
+            CategoryAccess.SaveBlogModuleSetting(0, -1, setting, typeId.ToString());
+            DotNetNuke.Common.Utilities.DataCache.RemoveCache("IndivCMSModuleSettings_0");
+            return typeId;
+        }
+
+        /// <summary>An article of the media type a setting names, in a new category: its id and the category's.</summary>
+        static int[] MediaArticle(string setting)
+        {
+            InSite.Context();
+            int typeId = MediaType(setting);
+            var category = NewCategory("Media" + Ids.Next(100000, 999999), typeId);
+            var archive = new ArchiveInfo
+            {
+                PortalID = 0, CategoryId = category.CategoryID, ContentTypeId = typeId, CultureCode = "en-US", DefaultCultureCode = "en-US",
+                Title = "Media of " + category.CategoryName, ArcContent = "<p>media</p>", IsPublished = true, Version = 1, StateID = 1,
+                StartDate = DateTime.Now.AddDays(-1), EndDate = DateTime.Now.AddDays(30), PubDate = DateTime.Now
+            };
+            new ArchiveController().UpdateArchive(archive, 1, false);
+            return new[] { archive.ArcId, category.CategoryID };
+        }
+
+        static string EditorUrl(int[] article)
+        {
+            return "/Default.aspx?tabid=1&mid=1&ctl=EditArchive&ArcId=" + article[0] + "&CategoryId=" + article[1];
+        }
+
+        static string[] Pictures(int arcId)
+        {
+            InSite.Context();
+            return GalvaRio.ContentManager.TypeImages.TypeImageService.GetTypeImagesByArchiveId(arcId, 0, "en-US").OrderBy(i => i.OrderIndex)
+                .Select(i => i.Title + "|" + i.FileName + "|" + i.Thumnail).ToArray();
+        }
+
+        static string[] Links(int arcId)
+        {
+            InSite.Context();
+            return TypeDocumentController.GetDownloadLinksByArchiveId(arcId, "en-US", 0).OrderBy(l => l.OrderIndex).Select(l => l.LinkText + "|" + l.LinkUrl).ToArray();
+        }
+
+        [Fact]
+        public void TwoPicturesAddedInThePictureEditorOfAGalleryArticleAreStoredWithThumbnails()
+        {
+            var article = (int[])Site.Run(typeof(EditTests), nameof(MediaArticle), "ImageContentTypeId");
+            var browser = new Browser().SignIn("admin", "dnnadmin");
+            browser.Get(EditorUrl(article));
+            Assert.Contains("No licence is installed", browser.Html);
+            foreach (var title in new[] { "Harbour", "Lighthouse" })
+                browser.Upload("cmdSave", new Dictionary<string, string> { { "txtTitle", title } },
+                    new Dictionary<string, KeyValuePair<string, byte[]>> { { "Picture$Upload", new KeyValuePair<string, byte[]>(title + ".png", Png) } });
+            var pictures = (string[])Site.Run(typeof(EditTests), nameof(Pictures), article[0]);
+            Assert.Equal(new[] { "Harbour", "Lighthouse" }, pictures.Select(p => p.Split('|')[0]));
+            Assert.EndsWith("Harbour.png", pictures[0].Split('|')[1]);
+            Assert.Matches("^/Portals/0/.*Harbour_thumb\\.png$", pictures[0].Split('|')[2]);
+            Assert.Contains(">Lighthouse</span>", browser.Html);
+        }
+
+        [Fact]
+        public void DownloadLinksAddedInTheLinkEditorOfADocumentArticleAreStoredAndMoveUp()
+        {
+            var article = (int[])Site.Run(typeof(EditTests), nameof(MediaArticle), "DocumentContentTypeId");
+            var browser = new Browser().SignIn("admin", "dnnadmin");
+            browser.Get(EditorUrl(article));
+            browser.Submit("cmdSave", new Dictionary<string, string> { { "txtLinkText", "Mirror A" }, { "txtLinkUrl", "http://a.example.com/doc.pdf" } });
+            browser.Submit("cmdSave", new Dictionary<string, string> { { "txtLinkText", "Mirror B" }, { "txtLinkUrl", "http://b.example.com/doc.pdf" } });
+            Assert.Equal(new[] { "Mirror A|http://a.example.com/doc.pdf", "Mirror B|http://b.example.com/doc.pdf" }, (string[])Site.Run(typeof(EditTests), nameof(Links), article[0]));
+            browser.Submit("i1$btnMoveUp");
+            Assert.Equal(new[] { "Mirror B", "Mirror A" }, ((string[])Site.Run(typeof(EditTests), nameof(Links), article[0])).Select(l => l.Split('|')[0]));
+        }
+
+        static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+        }
+
+        [Fact]
+        public void TheVideoAndTheDocumentOfTheirArticlesAreStoredWhenTheArticleIsSaved()
+        {
+            Site.Run(typeof(EditTests), nameof(VideoAndDocument));
+        }
+
+        static void VideoAndDocument()
+        {
+            var video = MediaArticle("VideoContentTypeId");
+            Edit("ArcId=" + video[0] + "&CategoryId=" + video[1], p =>
+            {
+                p.PastTheGate();
+                var editor = p.Find<GalvaRio.ContentManager.Controls.EditTypeVideo>("editTypeVideoControl");
+                Field<RadioButtonList>(editor, "videoTypeList").SelectedValue = "2";
+                Field<TextBox>(editor, "txtVideoUrl").Text = "http://video.example.com/clip.mp4";
+                Field<TextBox>(editor, "txtVideoWidth").Text = "320";
+                Field<TextBox>(editor, "txtVideoHeight").Text = "240";
+                p.Call("OnSaveClick", p, EventArgs.Empty);
+            });
+            InSite.Context();
+            var stored = TypeVideoController.GetTypeVideo(0, video[0]);
+            Assert.True(stored.HostedOtherServer);
+            Assert.Equal("http://video.example.com/clip.mp4", stored.ExternalUrl);
+            Assert.Equal(320, stored.VideoWidth);
+            Assert.Equal(240, stored.VideoHeight);
+
+            var document = MediaArticle("DocumentContentTypeId");
+            var folder = DotNetNuke.Services.FileSystem.FolderManager.Instance.GetFolder(0, "") ?? DotNetNuke.Services.FileSystem.FolderManager.Instance.AddFolder(
+                DotNetNuke.Services.FileSystem.FolderMappingController.Instance.GetDefaultFolderMapping(0), "");
+            var file = DotNetNuke.Services.FileSystem.FileManager.Instance.AddFile(folder, "manual" + document[0] + ".txt", new System.IO.MemoryStream(new byte[2500]), true);
+            Edit("ArcId=" + document[0] + "&CategoryId=" + document[1], p =>
+            {
+                p.PastTheGate();
+                var editor = p.Find<GalvaRio.ContentManager.Controls.EditTypeDocument>("editTypeDocumentControl");
+                Field<DotNetNuke.Web.UI.WebControls.DnnFilePicker>(editor, "documentPicker").FilePath = file.RelativePath;
+                Field<TextBox>(editor, "txtLastDownloadTime").Text = "2026-05-04 10:00";
+                p.Call("OnSaveClick", p, EventArgs.Empty);
+            });
+            InSite.Context();
+            var doc = TypeDocumentController.GetTypeDocumentByArchiveId(document[0], 0);
+            Assert.Equal(file.RelativePath, doc.FileName);
+            Assert.Equal("txt", doc.FileType);
+            Assert.Equal("2KB", doc.Size);
+            Assert.Equal(new DateTime(2026, 5, 4, 10, 0, 0), doc.LastDownloadTime);
+        }
+
         [Fact]
         public void AnArticleWithCustomFieldsAndTagsIsSavedAndReadsBackAsSaved()
         {

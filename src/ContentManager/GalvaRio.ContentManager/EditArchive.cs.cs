@@ -123,7 +123,7 @@ namespace GalvaRio.ContentManager
 
             if (Archive.ContentTypeId == GetModuleSettings().GetVideoContentTypeId())
             {
-                var typeVideo = TypeVideoController.GetTypeVideo(archive.ArcId, PortalId);
+                var typeVideo = TypeVideoController.GetTypeVideo(PortalId, archive.ArcId);
                 if (typeVideo != null)
                     editTypeVideoControl.BindVideoInfo(typeVideo);
             }

@@ -34,7 +34,7 @@ namespace GalvaRio.ContentManager
 
             switch (e.CommandName)
             {
-                case "MoveUp":
+                case "MoveDown":
                     DownloadLinkInfo MainValue;
 
                     MainValue = GetDownloadLinks()[GetDownloadLinks().Count - 1];
@@ -63,7 +63,7 @@ namespace GalvaRio.ContentManager
                         }
                     }
                     break;
-                case "MoveDown":
+                case "MoveUp":
                     DownloadLinkInfo zMainValue = GetDownloadLinks()[0];
 
                     foreach (DownloadLinkInfo z in GetDownloadLinks().OrderBy(c => c.OrderIndex))
@@ -198,6 +198,7 @@ namespace GalvaRio.ContentManager
                 if (e.image.ImageID <= 0)
                 {
                     e.image.ArchiveID = GetArchiveIdFromRequest(); //外键
+                    e.image.OrderIndex = TypeImageService.GetTypeImagesByArchiveId(GetArchiveIdFromRequest(), PortalId, GetActiveLanguage()).Count + 1;
                     e.image.ImageID = TypeImageService.AddTypeImage(e.image); //插入
                 }
                 else

@@ -292,7 +292,14 @@ namespace GalvaRio.ContentManager
                 {
                     TypeVideoInfo VideoInfo = editTypeVideoControl.BuildVideoInfo();
                     VideoInfo.ArchiveID = Archive.ArcId;
-                    TypeVideoController.UpdateTypeVideo(VideoInfo);
+                    if ( TypeVideoController.GetTypeVideo( PortalId, Archive.ArcId ) == null )
+                    {
+                        TypeVideoController.AddTypeVideo2( VideoInfo );
+                    }
+                    else
+                    {
+                        TypeVideoController.UpdateTypeVideo( VideoInfo );
+                    }
                 }
                 else if ( GetModuleSettings().GetDocumentContentTypeId() == Archive.ContentTypeId && editTypeDocumentControl != null )
                 {

@@ -10,7 +10,7 @@ namespace GalvaRio.ContentManager.Components.Business
 		internal static TypeVideoInfo GetTypeVideo(int PortalID, int ArchiveID)
 		{
 			// Retrieve the generic IDataReader from the database
-			IDataReader reader = DataProvider.Instance().GetTypeVideoByArchiveId(PortalID, ArchiveID);
+			IDataReader reader = DataProvider.Instance().GetTypeVideoByArchiveId(ArchiveID, PortalID);
 
 			// fill the object
 			var typeVideoInfo = (TypeVideoInfo)CBO.FillObject(reader, typeof(TypeVideoInfo));

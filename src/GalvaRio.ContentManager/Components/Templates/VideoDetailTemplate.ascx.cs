@@ -129,7 +129,7 @@ namespace GalvaRio.ContentManager.Components.Templates
             {
                 ArchiveDetail.Text = ProcessCustomFields(ArchiveDetail.Text, archiveInfo, currentModule, 1);
 
-                TypeVideoInfo videoInfo = TypeVideoController.GetTypeVideo(archiveInfo.ArcId, PortalId);
+                TypeVideoInfo videoInfo = TypeVideoController.GetTypeVideo(PortalId, archiveInfo.ArcId);
                 if (videoInfo != null)
                 {
                     PlayerHTML = "";

@@ -125,6 +125,7 @@ namespace GalvaRio.ContentManager {
                     TypeDocumentController.UpdateDownloadLink(e.link);
                 } else {
                     e.link.ArcID = this.GetArchiveIdFromRequest();
+                    e.link.OrderIndex = this.GetDownloadLinks().Count + 1;
                     int linkID = TypeDocumentController.AddDownloadLink(e.link);
                     e.link.LinkID = linkID;
                 }
