@@ -221,14 +221,14 @@ namespace GalvaRio.ContentManager.Tests
             int arcId = Ids.Next(1000, 900000);
             var video = new TypeVideoInfo { PortalID = 0, ArchiveID = arcId, Path = "Videos/", FileName = "clip.mp4", VideoWidth = 640, VideoHeight = 360, HostedLocally = true };
             Assert.True(TypeVideoController.AddTypeVideo2(video) > 0);
-            video = TypeVideoController.GetTypeVideo(arcId, 0);
+            video = TypeVideoController.GetTypeVideo(0, arcId);
             Assert.Equal("clip.mp4", video.FileName);
             Assert.True(video.HostedLocally);
             video.HostedLocally = false;
             video.HostedElsewhere = true;
             video.ExternalUrl = "http://video.example.com/clip";
             TypeVideoController.UpdateTypeVideo(video);
-            video = TypeVideoController.GetTypeVideo(arcId, 0);
+            video = TypeVideoController.GetTypeVideo(0, arcId);
             Assert.False(video.HostedLocally);
             Assert.Equal("http://video.example.com/clip", video.ExternalUrl);
             Assert.Equal(640, video.VideoWidth);
