@@ -63,7 +63,7 @@ namespace GalvaRio.ContentManager
             base.OnInit(e);
 
             btnManageArchives.NavigateUrl = Globals.NavigateURL();
-            btnManageCategories.NavigateUrl = EditUrl("", "", "ViewCategories");
+            btnManageCategories.NavigateUrl = EditUrl("", "", "Categories");
             btnManageTypes.NavigateUrl = EditUrl("", "", "Types");
             btnManageTemplates.NavigateUrl = EditUrl("", "", "Templates");
             btnManageOptions.NavigateUrl = EditUrl("", "", "Availability");

@@ -97,7 +97,7 @@ namespace GalvaRio.ContentManager
             txtArchiveTemplate.Mode = "RICH";
 
             btnManageArchives.NavigateUrl = Globals.NavigateURL();
-            btnManageCategories.NavigateUrl = EditUrl("", "", "ManageCategories");
+            btnManageCategories.NavigateUrl = EditUrl("", "", "Categories");
             btnManageTypes.NavigateUrl = EditUrl("", "", "Types");
             btnManageTemplates.NavigateUrl = EditUrl("", "", "Templates");
             btnManageOptions.NavigateUrl = EditUrl("", "", "ModuleOption");
