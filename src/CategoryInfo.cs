@@ -58,14 +58,14 @@ namespace GalvaRio.ContentManager
         {
             _localizedCategoryNameDictionary = new SharedDictionary<string, string>();
             _fullUrlDictionary = new SharedDictionary<string, string>();
-            _settingsCache = ModuleSettings.SettingsCache.GetOrCreate(PortalID, 0);
+            _settingsCache = ModuleSettings.SettingsCache.GetOrCreate(PortalID, Null.NullInteger);
         }
 
         private CategoryInfo(SharedDictionary<string, string> localizedCategoryNameDictionary, SharedDictionary<string, string> fullUrlDictionary)
         {
             _localizedCategoryNameDictionary = new SharedDictionary<string, string>();
             _fullUrlDictionary = new SharedDictionary<string, string>();
-            _settingsCache = ModuleSettings.SettingsCache.GetOrCreate(PortalID, 0);
+            _settingsCache = ModuleSettings.SettingsCache.GetOrCreate(PortalID, Null.NullInteger);
 
             _localizedCategoryNameDictionary = localizedCategoryNameDictionary;
             _fullUrlDictionary = fullUrlDictionary;

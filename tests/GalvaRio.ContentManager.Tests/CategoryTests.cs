@@ -401,10 +401,12 @@ namespace GalvaRio.ContentManager.Tests
         [Fact]
         public void C6_TheFirstViewOfAPortalMakesTheDefaultContentTypesAndTheModulesPages()
         {
-            var made = (string[])Read(nameof(FirstRun), 40 + Ids.Next(0, 1000000));
+            int portalId = 40 + Ids.Next(0, 1000000);
+            var made = (string[])Read(nameof(FirstRun), portalId);
             Assert.Equal(new[] { "Events", "FAQs", "Film", "General Content", "News" }, made.Take(5).ToArray());
-            Assert.Equal(new[] { "Content Manager", "Site Management", "Tags", "RSS", "Search" }, made.Skip(5).Take(5).ToArray());
+            Assert.Equal(new[] { "Content Manager", "Site Management", "Tags", "RSS", "Search" }, made.Skip(5).Take(5).Select(t => t.Split('#')[0]).ToArray());
             Assert.Contains("Content Manager List", made.Skip(10));
+            Assert.Equal(made, (string[])Read(nameof(FirstRun), portalId));
         }
 
         static string[] FirstRun(int portalId)
@@ -416,7 +418,7 @@ namespace GalvaRio.ContentManager.Tests
                 int[] pages = { settings.GetDisplayOrder(), settings.GetParentId(), settings.GetContainerId(), settings.GetModuleOrder(), settings.GetPaneIndex() };
                 var listModules = new ModuleController().GetTabModules(pages[0]).Values.Select(m => m.ModuleDefinition.FriendlyName);
                 return ContentTypeController.GetContentTypeCollection(portalId, "").Select(t => t.TypeName).OrderBy(n => n)
-                    .Concat(pages.Select(id => tabs.GetTab(id, portalId, false)).Select(t => t == null ? "" : t.TabName))
+                    .Concat(pages.Select(id => tabs.GetTab(id, portalId, false)).Select(t => t == null ? "" : t.TabName + "#" + t.TabID))
                     .Concat(listModules).ToArray();
             }, portalId);
         }

@@ -20,7 +20,7 @@ namespace GalvaRio.ContentManager
     public class CategoryMenu : ContentManagerModuleBase, DotNetNuke.Web.DDRMenu.INodeManipulator
     {
         static int _portalId = PortalController.GetCurrentPortalSettings().PortalId;
-        ModuleSettings.SettingsCache langAttrib = ModuleSettings.SettingsCache.GetOrCreate(_portalId, 0);
+        ModuleSettings.SettingsCache langAttrib = ModuleSettings.SettingsCache.GetOrCreate(_portalId, Null.NullInteger);
 
         public List<MenuNode> ManipulateNodes(List<MenuNode> nodes,
             PortalSettings portalSettings)
