@@ -69,7 +69,7 @@ namespace GalvaRio.ContentManager.Tests
         {
             string action;
             var fields = Form(trigger, values, argument, out action);
-            var body = string.Join("&", fields.Select(f => Uri.EscapeDataString(f.Key) + "=" + Uri.EscapeDataString(f.Value ?? "")));
+            var body = string.Join("&", fields.Select(f => WebUtility.UrlEncode(f.Key) + "=" + WebUtility.UrlEncode(f.Value ?? "")));
             return Send("POST", action, Encoding.UTF8.GetBytes(body), "application/x-www-form-urlencoded");
         }
 
