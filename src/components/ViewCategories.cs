@@ -187,7 +187,7 @@ namespace GalvaRio.ContentManager
                 if (CategoryAccess.CanManageCategory(UserId, category, PortalId))
                 {
                     addArchiveLink.Style.Add("display", "inline-block");
-                    addArchiveLink.NavigateUrl = ModuleContext.EditUrl("CategoryId", catID.ToString(), "EDIT");
+                    addArchiveLink.NavigateUrl = ModuleContext.EditUrl("CategoryId", catID.ToString(), "EditArchive");
                 }
                 else
                 {
@@ -242,7 +242,7 @@ namespace GalvaRio.ContentManager
             if (CategoryAccess.CanManageCategory(UserId, category, PortalId))
             {
                 addArchiveLink.Visible = true;
-                addArchiveLink.NavigateUrl = ModuleContext.EditUrl("CategoryId", catID.ToString(), "EDIT");
+                addArchiveLink.NavigateUrl = ModuleContext.EditUrl("CategoryId", catID.ToString(), "EditArchive");
             }
             else
             {

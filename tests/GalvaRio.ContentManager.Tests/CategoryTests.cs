@@ -223,6 +223,9 @@ namespace GalvaRio.ContentManager.Tests
             Assert.Contains("Alpha " + d.Stamp, browser.Html);
             Assert.Contains("Beta " + d.Stamp, browser.Html);
             Assert.DoesNotContain("Gamma " + d.Stamp, browser.Html);
+            string html = System.Net.WebUtility.HtmlDecode(browser.Html);
+            Assert.Matches("href=\"[^\"]*ctl=EditArchive[^\"]*ArcId=" + d.Alpha + "[&\"]", html);
+            Assert.Matches("href=\"[^\"]*ctl=EditArchive[^\"]*CategoryId=" + d.News + "[&\"]", html);
         }
 
         const string Manager = "/Default.aspx?tabid=1&mid=1&ctl=Categories";
