@@ -90,6 +90,8 @@ namespace GalvaRio.ContentManager.Tests
                     Call("ResetEditForm", states[0]);
                     Find<DropDownList>("ddlCategories").SelectedValue = Editor.CategoryObj.CategoryID.ToString();
                 }
+                Find<RadioButtonList>("searchTarget").Items.Add(new ListItem("One way", ""));
+                Find<RadioButtonList>("searchTarget").Items.Add(new ListItem("Both ways", "0"));
             }
         }
 
@@ -272,6 +274,157 @@ namespace GalvaRio.ContentManager.Tests
             Assert.Equal("txt", doc.FileType);
             Assert.Equal("2KB", doc.Size);
             Assert.Equal(new DateTime(2026, 5, 4, 10, 0, 0), doc.LastDownloadTime);
+        }
+
+        static int NewArticle(CategoryInfo category, string title)
+        {
+            var archive = new ArchiveInfo
+            {
+                PortalID = 0, CategoryId = category.CategoryID, ContentTypeId = category.ContentTypeId, CultureCode = "en-US", DefaultCultureCode = "en-US",
+                Title = title, ArcContent = "<p>" + title + "</p>", IsPublished = true, Version = 1, StateID = 1,
+                StartDate = DateTime.Now.AddDays(-1), EndDate = DateTime.Now.AddDays(30), PubDate = DateTime.Now
+            };
+            new ArchiveController().UpdateArchive(archive, 1, false);
+            return archive.ArcId;
+        }
+
+        [Fact]
+        public void ArticlesFoundByTheSearchAreRelatedOneWayAndBothWaysAndSecondaryCategoriesAdded()
+        {
+            Site.Run(typeof(EditTests), nameof(Relations));
+        }
+
+        static void Relations()
+        {
+            InSite.Context();
+            string name = "Rel" + Ids.Next(100000, 999999);
+            int typeId = NewType(name);
+            var category = NewCategory(name, typeId);
+            var other = NewCategory(name + "Other", typeId);
+            int edited = NewArticle(category, "Edited " + name), first = NewArticle(category, "Found one " + name), second = NewArticle(category, "Found two " + name);
+            NewArticle(category, "Unrelated");
+            var search = new GalvaRio.ContentManager.Controls.MyEventArgs { condition = " @[Keyword]=Found" };
+
+            Edit("ArcId=" + edited + "&CategoryId=" + category.CategoryID, p =>
+            {
+                p.PastTheGate();
+                var searchModule = p.Find<GalvaRio.ContentManager.Controls.AdvanceSearch>("searchModule");
+                searchModule.SetCategoryId(category.CategoryID);
+                searchModule.SetSearchCondition(search.condition);
+                p.Call("OnSearchBegin", searchModule, search);
+                p.Call("OnAddOneWayArchiveClick", p, new DotNetNuke.UI.WebControls.DualListBoxEventArgs(new List<string> { first.ToString() }));
+                p.Find<RadioButtonList>("searchTarget").SelectedValue = "0";
+                p.Call("OnSearchBegin", searchModule, search);
+                p.Call("OnAddTwoWayArchiveClick", p, new DotNetNuke.UI.WebControls.DualListBoxEventArgs(new List<string> { second.ToString() }));
+                p.Call("OnAddCategoryClick", p, new DotNetNuke.UI.WebControls.DualListBoxEventArgs(new List<string> { other.CategoryID.ToString() }));
+                Assert.Equal(new[] { second + "_Found two " + name }, Field<IEnumerable<RelatedArchive>>(p.Find<DotNetNuke.UI.WebControls.DualListBox>("ctlTwoWayRelatedArchives"), "<SelectedDataSource>k__BackingField").Select(a => a.Title));
+                p.Call("OnSaveClick", p, EventArgs.Empty);
+            });
+            InSite.Context();
+            var related = new ArchiveController().GetRelatedArchives(edited, false, "en-US");
+            Assert.Equal(new[] { first + ":1", second + ":2" }, related.OrderBy(r => r.RelationshipType).Select(r => r.RelatedArcId + ":" + r.RelationshipType));
+            Assert.Contains(new ArchiveController().GetRelatedArchives(second, false, "en-US"), r => r.ArchiveId == edited && r.RelationshipType == 2);
+            Assert.Equal(new[] { other.CategoryID }, new ArchiveController().GetViceCategories(edited, "en-US").Keys);
+        }
+
+        static int[] SearchData()
+        {
+            InSite.Context();
+            string name = "Find" + Ids.Next(100000, 999999);
+            var category = NewCategory(name, NewType(name));
+            int edited = NewArticle(category, "Edited " + name);
+            return new[] { edited, category.CategoryID, NewArticle(category, "Harbour walk " + name), NewArticle(category, "Harbour lights " + name), NewArticle(category, "Mountain " + name) };
+        }
+
+        [Fact]
+        public void TheAdvancedSearchOfTheEditorRaisesItsConditionAndListsTheArticlesFound()
+        {
+            var data = (int[])Site.Run(typeof(EditTests), nameof(SearchData));
+            var browser = new Browser().SignIn("admin", "dnnadmin");
+            browser.Get(EditorUrl(data));
+            browser.Submit("cmdSearch", new Dictionary<string, string> { { "SelectedManaul", data[1].ToString() }, { "txtKeyword", "Harbour" } });
+            var available = System.Text.RegularExpressions.Regex.Match(browser.Html, "<select[^>]*ctlOneWayRelatedArchives\\$Available\"[^>]*>(.*?)</select>", System.Text.RegularExpressions.RegexOptions.Singleline).Groups[1].Value;
+            Assert.Contains("value=\"" + data[2] + "\"", available);
+            Assert.Contains("value=\"" + data[3] + "\"", available);
+            Assert.DoesNotContain("value=\"" + data[4] + "\"", available);
+            Assert.DoesNotContain("value=\"" + data[0] + "\"", available);
+        }
+
+        /// <summary>Runs work with the portal's module options for the article workflow (DNN HTML module's workflow id) and the
+        /// versions kept, then puts them back.</summary>
+        static void WithWorkflow(int workflowId, int versionsKept, Action work)
+        {
+            var settings = ModuleSettings.SettingsCache.GetOrCreate(0, -1);
+            var before = new[] { settings.GetIsDirty().ToString(), settings.GetMaxRetries().ToString(), settings.GetDisplayMode().ToString() };
+            Action<string, string, string> set = (keep, count, workflow) =>
+            {
+                CategoryAccess.SaveBlogModuleSetting(0, -1, "AllowUserReaction", keep);
+                CategoryAccess.SaveBlogModuleSetting(0, -1, "VoteLimit", count);
+                CategoryAccess.SaveBlogModuleSetting(0, -1, "MenuStyle", workflow);
+                DotNetNuke.Common.Utilities.DataCache.RemoveCache("IndivCMSModuleSettings_0");
+            };
+            set("True", versionsKept.ToString(), workflowId.ToString());
+            try { work(); }
+            finally { set(before[0], before[1], before[2]); }
+        }
+
+        [Fact]
+        public void StagedVersionsAreListedPreviewedWithTheirApprovalHistoryAndRolledBack()
+        {
+            Site.Run(typeof(EditTests), nameof(Versions));
+        }
+
+        static void Versions()
+        {
+            InSite.Context();
+            string name = "Staged" + Ids.Next(100000, 999999);
+            var category = NewCategory(name, NewType(name));
+            WithWorkflow(2, 5, () =>
+            {
+                Edit("CategoryId=" + category.CategoryID, p => { p.PastTheGate(); Save(p, name, "<p>First draft</p>"); });
+                int arcId = Stored(category.CategoryID).Single().ArcId;
+                Edit("ArcId=" + arcId + "&CategoryId=" + category.CategoryID, p =>
+                {
+                    p.PastTheGate();
+                    p.Find<CheckBox>("chkPublish").Checked = true;
+                    Save(p, name, "<p>Approved text</p>");
+                });
+                InSite.Context();
+                var versions = new ArchiveController().GetArchives(0, arcId, "en-US");
+                Assert.Equal(new[] { "2:3", "1:2" }, versions.Select(v => v.Version + ":" + v.StateID));
+                Assert.True(new ArchiveController().GetArchive(0, arcId, false, "en-US", true).IsPublished);
+
+                Edit("ArcId=" + arcId + "&CategoryId=" + category.CategoryID, p =>
+                {
+                    p.PastTheGate();
+                    p.Call("BindVersions", arcId, "en-US");
+                    p.Call("ShowArchivePreview", p.Editor.Archive);
+                    var grid = p.Find<DotNetNuke.Web.UI.WebControls.DnnGrid>("dgVersions");
+                    Assert.Equal(2, grid.Items.Count);
+                    Assert.Contains("Approved text", p.Find<Literal>("litPreview").Text);
+                    var history = p.Find<DotNetNuke.Web.UI.WebControls.DnnGrid>("dgHistory");
+                    Assert.Equal("Published", Assert.Single(history.Items).Cells[2].Text);
+
+                    // the first version previewed, with its own history
+                    var first = grid.Items[1].Cells[5].Controls.OfType<ImageButton>().Single(b => b.CommandName == "preview");
+                    p.Call("OnVersionsGridItemCommand", grid, new Telerik.Web.UI.GridCommandEventArgs(grid.Items[1], first, new CommandEventArgs("preview", first.CommandArgument)));
+                    Assert.Contains("First draft", p.Find<Literal>("litPreview").Text);
+                    Assert.Equal("Draft", Assert.Single(history.Items).Cells[2].Text);
+
+                    // typed text previewed as it will read
+                    p.Find<DotNetNuke.UI.UserControls.TextEditor>("txtContent").Text = "<b>Typed</b>";
+                    p.Call("OnPreviewClick", p, EventArgs.Empty);
+                    Assert.Equal("<b>Typed</b>", p.Find<Literal>("litPreview").Text);
+
+                    // rolled back: the first version's text becomes the newest version, back in the first state
+                    p.Call("OnVersionsGridItemCommand", grid, new Telerik.Web.UI.GridCommandEventArgs(grid.Items[1], first, new CommandEventArgs("rollback", first.CommandArgument)));
+                });
+                InSite.Context();
+                var rolledBack = new ArchiveController().GetArchive(0, arcId, true, "en-US", true);
+                Assert.Equal(3, rolledBack.Version);
+                Assert.Equal(2, rolledBack.StateID);
+                Assert.Equal("<p>First draft</p>", System.Web.HttpUtility.HtmlDecode(rolledBack.ArcContent));
+            });
         }
 
         [Fact]

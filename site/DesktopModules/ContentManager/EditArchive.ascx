@@ -144,9 +144,9 @@
             <dnn:DnnGrid ID="dgHistory" runat="server">
                 <MasterTableView>
                     <Columns>
-                        <telerik:GridBoundColumn DataField="CreatedOnDate" HeaderText="Date" UniqueName="Date" />
                         <telerik:GridBoundColumn DataField="StateName" HeaderText="State" UniqueName="State" />
                         <telerik:GridBoundColumn DataField="Approved" HeaderText="Approved" UniqueName="Approved" />
+                        <telerik:GridBoundColumn DataField="CreatedOnDate" HeaderText="Date" UniqueName="Date" />
                         <telerik:GridBoundColumn DataField="Comment" HeaderText="Comment" UniqueName="Comment" />
                     </Columns>
                 </MasterTableView>

@@ -278,6 +278,11 @@ namespace GalvaRio.ContentManager
                         }
                         Archive.IsPublished = Archive.StateID == LastStateID;
                         archiveController.UpdateArchive( Archive, archiveController.GetMaxVersions( base.PortalId ), IsSaveArticle );
+                        ArchiveLogModels.ArchiveLogInfo stateLog = new ArchiveLogModels.ArchiveLogInfo();
+                        stateLog.SetItemId( Archive.ItemId );
+                        stateLog.SetVersionNumber( Archive.StateID );
+                        stateLog.SetIsArchived( Archive.IsPublished );
+                        historyRepository.AddArchiveLog2( stateLog );
                         break;
                 }
                 if ( GetModuleSettings().GetIsReadOnly() )

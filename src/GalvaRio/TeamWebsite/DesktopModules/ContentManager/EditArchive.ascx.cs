@@ -221,7 +221,7 @@ namespace GalvaRio.ContentManager
                     System.Text.StringBuilder sb = new System.Text.StringBuilder();
                     foreach (ArchiveInfo tmpArchive in archives)
                     {
-                        sb.Append(tmpArchive.ArcId + "," + tmpArchive.ArcId + "," + tmpArchive.Title + "||");
+                        sb.Append(tmpArchive.ArcId + "," + tmpArchive.ArcId + "_" + tmpArchive.Title + "||");
                     }
                     availableOneWayArchiveList.Value = sb.ToString().Substring(0, sb.Length - 2);
                 }
@@ -244,7 +244,7 @@ namespace GalvaRio.ContentManager
                     System.Text.StringBuilder sb = new System.Text.StringBuilder();
                     foreach (ArchiveInfo tmpArchive in archives)
                     {
-                        sb.Append(tmpArchive.ArcId + "," + tmpArchive.ArcId + "," + tmpArchive.Title + "||");
+                        sb.Append(tmpArchive.ArcId + "," + tmpArchive.ArcId + "_" + tmpArchive.Title + "||");
                     }
                     availableTwoWayArchiveList.Value = sb.ToString().Substring(0, sb.Length - 2);
                 }
