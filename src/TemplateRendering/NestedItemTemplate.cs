@@ -25,13 +25,13 @@ namespace TemplateRendering
 
         public NestedItemTemplate(ListItemType type)
         {
-            TitleToken = Decode(1565154104);
-            ValueToken = Decode(2144551837);
-            LinkToken = Decode(1165501264);
-            LinkSuffix = Decode(124900600);
-            ChildrenToken = Decode(1766836561);
+            TitleToken = "[TITLE]";
+            ValueToken = "[VALUE]";
+            LinkToken = "[LINK]";
+            LinkSuffix = "xml.gif";
+            ChildrenToken = "[CHILDREN]";
             Output = "";
-            MarkerToken = Decode(1102137470);
+            MarkerToken = "[MARKER]";
             itemType = type;
         }
 
@@ -45,7 +45,7 @@ namespace TemplateRendering
             Literal literal = new Literal();
             if (itemType == ListItemType.Item)
             {
-                literal.Text = Decode(675618877) + LinkToken + Decode(737461334) + ValueToken + Decode(1702253122) + TitleToken + Decode(166521969) + MarkerToken + Decode(1414835850) + ChildrenToken + Decode(1430821914);
+                literal.Text = "<img src=\"" + LinkToken + "\" alt=\"\" /> <a href=\"" + ValueToken + "\" class=\"cmCategoryLink\">" + TitleToken + "</a>" + MarkerToken + "" + ChildrenToken + "";
                 literal.DataBinding += new EventHandler(OnDataBinding);
             }
             container.Controls.Add(literal);
@@ -57,23 +57,24 @@ namespace TemplateRendering
             Literal literal = (Literal)sender;
             DataListItem container = (DataListItem)literal.NamingContainer;
 
-            if (DataBinder.Eval(container.DataItem, Decode(1272536174)).ToString().IndexOf(ParentKey) == 0
-                && Convert.ToInt32(DataBinder.Eval(container.DataItem, Decode(1147400295))) < ThresholdValue)
+            if (DataBinder.Eval(container.DataItem, "CategoryPath").ToString().IndexOf(ParentKey) == 0
+                && Convert.ToInt32(DataBinder.Eval(container.DataItem, "Level")) < ThresholdValue)
             {
                 DataList childList = new DataList();
                 NestedItemTemplate childTemplate = new NestedItemTemplate(ListItemType.Item);
                 childList.ItemTemplate = childTemplate;
                 childTemplate.ValueFormat = ValueFormat;
-                childTemplate.ParentKey = DataBinder.Eval(container.DataItem, Decode(252109863)).ToString();
+                childTemplate.ParentKey = DataBinder.Eval(container.DataItem, "CategoryPath").ToString();
                 childTemplate.StartLevel = StartLevel;
+                childTemplate.SelectedId = SelectedId;
                 childTemplate.PageSize = PageSize;
                 childTemplate.ThresholdValue = ThresholdValue;
                 childTemplate.BaseUrl = BaseUrl;
-                childList.DataSource = CategoryData.CategoryController.GetCategoriesByParent(Convert.ToInt32(DataBinder.Eval(container.DataItem, Decode(720284640))), PageSize);
+                childList.DataSource = CategoryData.CategoryController.GetCategoriesByParent(Convert.ToInt32(DataBinder.Eval(container.DataItem, "CategoryID")), PageSize);
                 childList.DataBind();
 
                 if (childTemplate.Output.Trim() != "")
-                    literal.Text = literal.Text.Replace(ChildrenToken, Decode(1659353809) + childTemplate.Output + Decode(1246573390));
+                    literal.Text = literal.Text.Replace(ChildrenToken, "<div class=\"cmChildren\">" + childTemplate.Output + "</div>");
                 else
                     literal.Text = literal.Text.Replace(ChildrenToken, "");
             }
@@ -82,31 +83,31 @@ namespace TemplateRendering
                 literal.Text = literal.Text.Replace(ChildrenToken, "");
             }
 
-            literal.Text = literal.Text.Replace(TitleToken, string.Format(ValueFormat, DataBinder.Eval(container.DataItem, Decode(759962140)), DataBinder.Eval(container.DataItem, Decode(221296809))));
-            literal.Text = literal.Text.Replace(ValueToken, DataBinder.Eval(container.DataItem, Decode(1106334906)).ToString());
+            literal.Text = literal.Text.Replace(TitleToken, string.Format(ValueFormat, DataBinder.Eval(container.DataItem, "CategoryName"), DataBinder.Eval(container.DataItem, "ChildCategoryCount")));
+            literal.Text = literal.Text.Replace(ValueToken, DataBinder.Eval(container.DataItem, "PermaLink").ToString());
 
             string linkUrl = "";
-            if (Convert.ToInt32(DataBinder.Eval(container.DataItem, Decode(866912621))) <= 0)
+            if (Convert.ToInt32(DataBinder.Eval(container.DataItem, "ChildCategoryCount")) <= 0)
             {
-                linkUrl = BaseUrl + Decode(1611156001);
+                linkUrl = BaseUrl + "/images/bbox.gif";
             }
-            else if (ParentKey.IndexOf(DataBinder.Eval(container.DataItem, Decode(49080368)).ToString()) == 0
-                || Convert.ToInt32(DataBinder.Eval(container.DataItem, Decode(1509309510))) >= ThresholdValue)
+            else if (ParentKey.IndexOf(DataBinder.Eval(container.DataItem, "CategoryPath").ToString()) == 0
+                || Convert.ToInt32(DataBinder.Eval(container.DataItem, "Level")) >= ThresholdValue)
             {
-                linkUrl = BaseUrl + Decode(791148010);
+                linkUrl = BaseUrl + "/images/plus.gif";
             }
-            else if (Convert.ToInt32(DataBinder.Eval(container.DataItem, Decode(1416428103))) < ThresholdValue)
+            else if (Convert.ToInt32(DataBinder.Eval(container.DataItem, "Level")) < ThresholdValue)
             {
-                linkUrl = BaseUrl + Decode(880968697);
+                linkUrl = BaseUrl + "/images/minus.gif";
             }
             literal.Text = literal.Text.Replace(LinkToken, linkUrl);
 
-            if (Convert.ToBoolean(DataBinder.Eval(container.DataItem, Decode(384564393)))
-                && Convert.ToBoolean(DataBinder.Eval(container.DataItem, Decode(578594239))))
+            if (Convert.ToBoolean(DataBinder.Eval(container.DataItem, "Syndicated"))
+                && Convert.ToBoolean(DataBinder.Eval(container.DataItem, "SyndicateIndependant")))
             {
-                literal.Text = literal.Text.Replace(MarkerToken, Decode(1993210666)
-                    + CategoryAccess.NavigateUrl(SelectedId, "", new string[] { Decode(1781875536) + DataBinder.Eval(container.DataItem, Decode(1555225120)).ToString() })
-                    + Decode(549245182) + BaseUrl + Decode(910931248) + LinkSuffix + Decode(372878372));
+                literal.Text = literal.Text.Replace(MarkerToken, " <a href=\""
+                    + CategoryAccess.NavigateUrl(SelectedId, "", new string[] { "rssCate" + DataBinder.Eval(container.DataItem, "CategoryID").ToString() })
+                    + "\"><img src=\"" + BaseUrl + "/images/" + LinkSuffix + "\" alt=\"RSS\" /></a>");
             }
             else
             {

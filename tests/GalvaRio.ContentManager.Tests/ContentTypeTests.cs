@@ -506,6 +506,73 @@ namespace GalvaRio.ContentManager.Tests
             Assert.Equal("", controller.GetColumnName(ids[1], 0, 0, "en-US", "SI", false));
         }
 
+        // ---- item tokens and the nested category template ----
+
+        [Fact]
+        public void AGalleryImagesNumberAndAVideosFlagsAreGivenAsTokens()
+        {
+            Site.Run(typeof(ContentTypeTests), nameof(ItemTokens));
+        }
+
+        static void ItemTokens()
+        {
+            InSite.Context();
+            var culture = System.Globalization.CultureInfo.GetCultureInfo("en-US");
+            bool notFound = true;
+            var image = new TypeImageInfo { FloatSetting1 = 2.5, LocalizedFloat2 = 7.25, IntSetting1 = 3 };
+            Assert.Equal("2.5", image.GetProperty("item_isfl1", "", culture, null, DotNetNuke.Services.Tokens.Scope.DefaultSettings, ref notFound));
+            Assert.False(notFound);
+            Assert.Equal("7.25", image.GetProperty("item_ilfl2", "", culture, null, DotNetNuke.Services.Tokens.Scope.DefaultSettings, ref notFound));
+            Assert.Equal("3", image.GetProperty("item_isi1", "", culture, null, DotNetNuke.Services.Tokens.Scope.DefaultSettings, ref notFound));
+            Assert.Equal(2.5, image.GetValueByName(ContentTypeFieldDefController.GetFieldTypeKey("Float", false, 2) + "1"));
+
+            var video = new TypeVideoInfo { HostedLocally = true, HostedElsewhere = false };
+            string yes = DotNetNuke.Services.Tokens.PropertyAccess.Boolean2LocalizedYesNo(true, culture);
+            Assert.Equal(yes, video.GetProperty("hostedlocally", "", culture, null, DotNetNuke.Services.Tokens.Scope.DefaultSettings, ref notFound));
+            Assert.False(notFound);
+            Assert.NotEqual(DotNetNuke.Services.Tokens.PropertyAccess.ContentLocked, video.GetProperty("hostedelsewhere", "", culture, null, DotNetNuke.Services.Tokens.Scope.DefaultSettings, ref notFound));
+            Assert.Equal(DotNetNuke.Services.Tokens.PropertyAccess.ContentLocked, video.GetProperty("hostedlocally", "", culture, null, DotNetNuke.Services.Tokens.Scope.NoSettings, ref notFound));
+        }
+
+        [Fact]
+        public void NestedCategoryTemplateListsChildrenWithTheirStateImagesLinksAndFeeds()
+        {
+            Site.Run(typeof(ContentTypeTests), nameof(Nested));
+        }
+
+        static CategoryInfo Category(string name, CategoryInfo parent, bool feed)
+        {
+            var category = new CategoryInfo
+            {
+                PortalID = 0, CultureCode = "en-US", CategoryName = name, Title = name, IsVisible = true, ContentTypeId = -1, PermaLink = "http://x/" + name,
+                ParentId = parent == null ? -1 : parent.CategoryID, Level = parent == null ? 0 : parent.Level + 1, Syndicated = feed, SyndicateIndependant = feed
+            };
+            category.CategoryPath = CategoryData.CategoryController.GetCategoryPath(category.ParentId, 0, "en-US", name);
+            new CategoryData.CategoryController().CreateCategory(category);
+            return new CategoryData.CategoryController().GetCategory(category.CategoryID, 0, true, "en-US");
+        }
+
+        static void Nested()
+        {
+            InSite.Context();
+            CategoryInfo top = Category(Unique("Top"), null, false);
+            CategoryInfo open = Category("Open", top, false), leaf = Category("Leaf", top, false);
+            CategoryInfo inner = Category("Inner", open, true);
+            Category("Deep", inner, false);
+            var template = new TemplateRendering.NestedItemTemplate(ListItemType.Item)
+            {
+                ValueFormat = "{0} ({1})", ParentKey = top.CategoryPath, SelectedId = 1, PageSize = 0, ThresholdValue = top.Level + 2, BaseUrl = "http://x"
+            };
+            var list = new DataList { ItemTemplate = template, DataSource = CategoryData.CategoryController.GetCategoriesByParent(top.CategoryID, 0) };
+            list.DataBind();
+            Assert.Contains("<img src=\"http://x/images/minus.gif\" alt=\"\" /> <a href=\"http://x/Open\" class=\"cmCategoryLink\">Open (1)</a>", template.Output);
+            Assert.Contains("<img src=\"http://x/images/bbox.gif\" alt=\"\" /> <a href=\"http://x/Leaf\" class=\"cmCategoryLink\">Leaf (0)</a>", template.Output);
+            // the open category's children are nested below it, a child deeper than the threshold closed, with its feed
+            Assert.Matches("Open \\(1\\)</a><div class=\"cmChildren\"><img src=\"http://x/images/plus.gif\"[^<]*<a href=\"http://x/Inner\"[^>]*>Inner \\(1\\)</a> <a href=\"[^\"]*rssCate" + inner.CategoryID, template.Output);
+            Assert.DoesNotContain("Deep", template.Output);
+            Assert.DoesNotContain("[", template.Output);
+        }
+
         // ---- the template manager through the host ----
 
         [Fact]

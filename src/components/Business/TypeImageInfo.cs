@@ -17,14 +17,14 @@ namespace GalvaRio.ContentManager.Components.Business
 		internal const string IntSettingKey = "ISI";
 		internal const string BoolSettingKey = "ISB";
 		internal const string DateSettingKey = "ISDT";
-		internal const string FloatSettingKey = "ISFl";
+		internal const string FloatSettingKey = "ISFL";
 		internal const string LocalizedText2HKey = "ILT2H";
 		internal const string LocalizedText5HKey = "ILT5H";
 		internal const string LocalizedText2KKey = "ILT2K";
 		internal const string LocalizedIntKey = "ILI";
 		internal const string LocalizedBoolKey = "ILB";
 		internal const string LocalizedDateKey = "ILDT";
-		internal const string LocalizedFloatKey = "ILFl";
+		internal const string LocalizedFloatKey = "ILFL";
 
 		#region " Lokalizace "
 		private int _TimeZone = 0;

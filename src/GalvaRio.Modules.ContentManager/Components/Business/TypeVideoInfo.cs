@@ -237,12 +237,10 @@ namespace GalvaRio.ContentManager.Components.Business
                                     retValue = VideoHeight.ToString(OutputFormat, formatProvider);
                                     break;
                                 case 8:
-                                    canContinue = false;
                                     propertyNotFound = false;
                                     retValue = PropertyAccess.Boolean2LocalizedYesNo(HostedLocally, formatProvider);
                                     break;
                                 case 9:
-                                    canContinue = false;
                                     propertyNotFound = false;
                                     retValue = PropertyAccess.Boolean2LocalizedYesNo(HostedElsewhere, formatProvider);
                                     break;
@@ -250,7 +248,6 @@ namespace GalvaRio.ContentManager.Components.Business
                                     propertyNotFound = false;
                                     return ExternalUrl.ToString();
                                 case 11:
-                                    canContinue = false;
                                     propertyNotFound = false;
                                     retValue = PropertyAccess.Boolean2LocalizedYesNo(HostedOtherServer, formatProvider);
                                     break;
