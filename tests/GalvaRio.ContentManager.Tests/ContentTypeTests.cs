@@ -463,7 +463,7 @@ namespace GalvaRio.ContentManager.Tests
             Assert.Equal("ILT2H", ContentTypeFieldDefController.GetFieldTypeKey("DropDown", true, 2));
             Assert.Equal("STM", ContentTypeFieldDefController.GetFieldTypeKey("TextHTML", false, 0));
             Assert.Equal("SDT", ContentTypeFieldDefController.GetFieldTypeKey("Time", false, 1));
-            Assert.Equal("ISFl", ContentTypeFieldDefController.GetFieldTypeKey("Float", false, 2));
+            Assert.Equal("ISFL", ContentTypeFieldDefController.GetFieldTypeKey("Float", false, 2));
             foreach (string type in types)
             {
                 foreach (int kind in new[] { 0, 2 })
@@ -474,7 +474,7 @@ namespace GalvaRio.ContentManager.Tests
                 Assert.Equal(type == "RadioButtons" || type == "CheckBoxes" || type == "DropDown", field.FieldOptions != null);
             }
             Assert.Equal(10, ContentTypeFieldDefController.GetDataTypeSize("ST2H"));
-            Assert.Equal(4, ContentTypeFieldDefController.GetDataTypeSize("ILFl"));
+            Assert.Equal(4, ContentTypeFieldDefController.GetDataTypeSize("ILFL"));
             Assert.IsType<DotNetNuke.UI.WebControls.DateTimeEditControl>(ContentTypeFieldDefController.CreateFieldControl(new ContentTypeFieldDefInfo { SystemName = "Time" }));
             Assert.IsType<CheckBox>(ContentTypeFieldDefController.CreateFieldControl(new ContentTypeFieldDefInfo { SystemName = "TrueFalse" }));
             Assert.IsType<DotNetNuke.UI.WebControls.DateEditControl>(ContentTypeFieldDefController.CreateTypedFieldControl(new ContentTypeFieldDefInfo { SystemName = "Date" }));
@@ -540,11 +540,11 @@ namespace GalvaRio.ContentManager.Tests
             Site.Run(typeof(ContentTypeTests), nameof(Nested));
         }
 
-        static CategoryInfo Category(string name, CategoryInfo parent, bool feed)
+        static CategoryInfo Category(string name, CategoryInfo parent, bool feed, int typeId)
         {
             var category = new CategoryInfo
             {
-                PortalID = 0, CultureCode = "en-US", CategoryName = name, Title = name, IsVisible = true, ContentTypeId = -1, PermaLink = "http://x/" + name,
+                PortalID = 0, CultureCode = "en-US", CategoryName = name, Title = name, IsVisible = true, ContentTypeId = typeId, PermaLink = "http://x/" + name,
                 ParentId = parent == null ? -1 : parent.CategoryID, Level = parent == null ? 0 : parent.Level + 1, Syndicated = feed, SyndicateIndependant = feed
             };
             category.CategoryPath = CategoryData.CategoryController.GetCategoryPath(category.ParentId, 0, "en-US", name);
@@ -554,23 +554,30 @@ namespace GalvaRio.ContentManager.Tests
 
         static void Nested()
         {
-            InSite.Context();
-            CategoryInfo top = Category(Unique("Top"), null, false);
-            CategoryInfo open = Category("Open", top, false), leaf = Category("Leaf", top, false);
-            CategoryInfo inner = Category("Inner", open, true);
-            Category("Deep", inner, false);
-            var template = new TemplateRendering.NestedItemTemplate(ListItemType.Item)
+            int typeId = NewTypes(Unique("Menu"), Unique("MenuChild"))[0];
+            CategoryInfo top = Category(Unique("Top"), null, false, typeId);
+            CategoryInfo open = Category("Open", top, false, typeId), leaf = Category("Leaf", top, false, typeId);
+            CategoryInfo inner = Category("Inner", open, true, typeId), deep = Category("Deep", inner, false, typeId);
+            try
             {
-                ValueFormat = "{0} ({1})", ParentKey = top.CategoryPath, SelectedId = 1, PageSize = 0, ThresholdValue = top.Level + 2, BaseUrl = "http://x"
-            };
-            var list = new DataList { ItemTemplate = template, DataSource = CategoryData.CategoryController.GetCategoriesByParent(top.CategoryID, 0) };
-            list.DataBind();
-            Assert.Contains("<img src=\"http://x/images/minus.gif\" alt=\"\" /> <a href=\"http://x/Open\" class=\"cmCategoryLink\">Open (1)</a>", template.Output);
-            Assert.Contains("<img src=\"http://x/images/bbox.gif\" alt=\"\" /> <a href=\"http://x/Leaf\" class=\"cmCategoryLink\">Leaf (0)</a>", template.Output);
-            // the open category's children are nested below it, a child deeper than the threshold closed, with its feed
-            Assert.Matches("Open \\(1\\)</a><div class=\"cmChildren\"><img src=\"http://x/images/plus.gif\"[^<]*<a href=\"http://x/Inner\"[^>]*>Inner \\(1\\)</a> <a href=\"[^\"]*rssCate" + inner.CategoryID, template.Output);
-            Assert.DoesNotContain("Deep", template.Output);
-            Assert.DoesNotContain("[", template.Output);
+                var template = new TemplateRendering.NestedItemTemplate(ListItemType.Item)
+                {
+                    ValueFormat = "{0} ({1})", ParentKey = top.CategoryPath, SelectedId = 1, PageSize = 0, ThresholdValue = top.Level + 2, BaseUrl = "http://x"
+                };
+                var list = new DataList { ItemTemplate = template, DataSource = CategoryData.CategoryController.GetCategoriesByParent(top.CategoryID, 0) };
+                list.DataBind();
+                Assert.Contains("<img src=\"http://x/images/minus.gif\" alt=\"\" /> <a href=\"http://x/Open\" class=\"cmCategoryLink\">Open (1)</a>", template.Output);
+                Assert.Contains("<img src=\"http://x/images/bbox.gif\" alt=\"\" /> <a href=\"http://x/Leaf\" class=\"cmCategoryLink\">Leaf (0)</a>", template.Output);
+                // the open category's children are nested below it, a child deeper than the threshold closed, with its feed
+                Assert.Matches("Open \\(1\\)</a><div class=\"cmChildren\"><img src=\"http://x/images/plus.gif\"[^<]*<a href=\"http://x/Inner\"[^>]*>Inner \\(1\\)</a> <a href=\"[^\"]*rssCate" + inner.CategoryID, template.Output);
+                Assert.DoesNotContain("Deep", template.Output);
+                Assert.DoesNotContain("[", template.Output);
+            }
+            finally
+            {
+                foreach (CategoryInfo category in new[] { deep, inner, leaf, open, top })
+                    new CategoryData.CategoryController().DeleteCategory(category.CategoryID, 0);
+            }
         }
 
         // ---- the template manager through the host ----
