@@ -6,7 +6,7 @@ namespace GalvaRio.ContentManager.Upgrade
     {
 		public static bool isForumBlogInstalled(int PortalID, int TabID, bool checkNew)
                         {
-                            ModuleSettings.SettingsCache objSetting = ModuleSettings.SettingsCache.GetOrCreate(PortalID, TabID);
+                            ModuleSettings.SettingsCache objSetting = ModuleSettings.SettingsCache.GetOrCreate(PortalID, DotNetNuke.Common.Utilities.Null.NullInteger);
                             if ((checkNew == false))
                             {
                                 if (objSetting.GetTemplate() == "YES")

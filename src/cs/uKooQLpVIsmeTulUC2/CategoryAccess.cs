@@ -118,7 +118,7 @@ using Licensing;
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static string BuildTabUrl(int portalId, int tabId, string controlKey, string pageName, params string[] cultureCode)
         {
-            if (ModuleSettings.SettingsCache.GetOrCreate(portalId, tabId)
+            if (ModuleSettings.SettingsCache.GetOrCreate(portalId, DotNetNuke.Common.Utilities.Null.NullInteger)
                 .GetIsReadOnly())
             {
                 TabInfo tab = new TabController().GetTab(tabId, portalId, false);

@@ -93,7 +93,7 @@ internal partial class CategoryAccess
             }
         }
 
-        ModuleSettings.SettingsCache objSettings = ModuleSettings.SettingsCache.GetOrCreate(iPortalId, iModuleId);
+        ModuleSettings.SettingsCache objSettings = ModuleSettings.SettingsCache.GetOrCreate(iPortalId, DotNetNuke.Common.Utilities.Null.NullInteger);
         bool bReadOnly = objSettings.GetIsReadOnly();
 
         if (sTitle == null | sTitle == string.Empty)
