@@ -100,8 +100,8 @@ namespace GalvaRio.ContentManager
             btnManageCategories.NavigateUrl = EditUrl("", "", "Categories");
             btnManageTypes.NavigateUrl = EditUrl("", "", "Types");
             btnManageTemplates.NavigateUrl = EditUrl("", "", "Templates");
-            btnManageOptions.NavigateUrl = EditUrl("", "", "ModuleOption");
-            btnSyncronizeCulture.NavigateUrl = EditUrl("", "", "Syncronize");
+            btnManageOptions.NavigateUrl = EditUrl("", "", "Options");
+            btnSyncronizeCulture.NavigateUrl = EditUrl("", "", "Culture");
             btnManageLicence.NavigateUrl = EditUrl("", "", "Licence");
         }
         private void ContentType_SelectedIndexChanged(object sender, EventArgs e)
