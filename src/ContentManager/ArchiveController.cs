@@ -160,6 +160,7 @@ namespace ContentRendering
                     a.Amount1, a.Amount2, a.Amount3, a.Amount4, a.Amount5, a.Amount6, a.Amount7, a.Amount8);
                 AuditLogger.LogArchiveEvent(AuditLogger.EditArchiveAction, a, PortalController.GetCurrentPortalSettings(), userId);
             }
+            ArchivePermissionProvider.Instance().SaveArchivePermissions(a);
             DataCache.RemoveCache(CacheKey(a.PortalID, a.ArcId, a.CultureCode));
         }
 

@@ -209,6 +209,8 @@ namespace GalvaRio.ContentManager.Tests
             Assert.Equal(new[] { "Harbour", "Lighthouse" }, pictures.Select(p => p.Split('|')[0]));
             Assert.EndsWith("Harbour.png", pictures[0].Split('|')[1]);
             Assert.Matches("^/Portals/0/.*Harbour_thumb\\.png$", pictures[0].Split('|')[2]);
+            using (var thumbnail = System.Drawing.Image.FromFile(System.IO.Path.Combine(Site.Root, pictures[0].Split('|')[2].TrimStart('/'))))
+                Assert.Equal("120x60", thumbnail.Width + "x" + thumbnail.Height);
             Assert.Contains(">Lighthouse</span>", browser.Html);
         }
 
@@ -425,6 +427,109 @@ namespace GalvaRio.ContentManager.Tests
                 Assert.Equal(2, rolledBack.StateID);
                 Assert.Equal("<p>First draft</p>", System.Web.HttpUtility.HtmlDecode(rolledBack.ArcContent));
             });
+        }
+
+        [Fact]
+        public void AnArticlesOwnPermissionsTickedInItsGridAreSavedAndDecideWhoMayViewAndEditIt()
+        {
+            Site.Run(typeof(EditTests), nameof(Permissions));
+        }
+
+        static void Permissions()
+        {
+            InSite.Context();
+            string name = "Perm" + Ids.Next(100000, 999999);
+            var category = NewCategory(name, NewType(name));
+            Edit("CategoryId=" + category.CategoryID, p =>
+            {
+                p.PastTheGate();
+                p.Find<CheckBox>("cbPermissionControl").Checked = true;
+                var grid = p.Find<GalvaRio.ContentManager.Controls.ArchivePermissionsGrid>("dgPermissions");
+                // the grid's postback: View ticked for registered users, Edit for administrators
+                grid.LoadPostData(grid.UniqueID, new System.Collections.Specialized.NameValueCollection
+                {
+                    { grid.UniqueID, "1" }, { grid.UniqueID + "$p201r1", "on" }, { grid.UniqueID + "$p202r0", "on" }
+                });
+                Save(p, name, "<p>Members only</p>");
+            });
+            var article = Stored(category.CategoryID).Single();
+            Assert.True(article.PermissionControl);
+            Assert.Equal(new[] { "VIEW:1", "EDIT:0" }, ArchivePermissionController.GetArchivePermissions(article.ArcId, 0).Cast<ArchivePermissionInfo>()
+                .Select(x => x.PermissionKey + ":" + x.RoleID));
+
+            InSite.Context(1, "user");
+            article = new ArchiveController().GetArchive(0, article.ArcId, true, "en-US", true);
+            Assert.True(ArchivePermissionController.HasViewPermission(article));
+            Assert.False(ArchivePermissionProvider.Instance().CanEditArchive(article));
+            InSite.Context(1, null);
+            Assert.False(ArchivePermissionController.HasViewPermission(article));
+        }
+
+        static readonly byte[] Photo = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAGQAAABQCAIAAABga0e4AAAAh0lEQVR42u3QAQ0AAAgDoCcxmImNZYUHYCMBmT1KUSBLlixZsmQpkCVLlixZshTIkiVLlixZCmTJkiVLliwFsmTJkiVLlgJZsmTJkiVLgSxZsmTJkqVAlixZsmTJUiBLlixZsmQpkCVLlixZshTIkiVLlixZCmTJkiVLliwFsmTJkiVLloLeA8gBEkoWwCKzAAAAAElFTkSuQmCC");
+
+        [Fact]
+        public void PicturesOfAnotherSiteInTheTextAreCopiedIntoThePortalAndTheFirstMadeTheListPicture()
+        {
+            Site.Run(typeof(EditTests), nameof(ExternalPictures));
+        }
+
+        static void ExternalPictures()
+        {
+            InSite.Context();
+            var free = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((System.Net.IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            var web = new System.Net.HttpListener();
+            web.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            web.Start();
+            int served = 0;
+            System.Threading.ThreadPool.QueueUserWorkItem(_ =>
+            {
+                while (web.IsListening)
+                {
+                    try
+                    {
+                        var context = web.GetContext();
+                        served++;
+                        context.Response.ContentType = "image/png";
+                        context.Response.OutputStream.Write(Photo, 0, Photo.Length);
+                        context.Response.Close();
+                    }
+                    catch (Exception) { return; }
+                }
+            });
+            try
+            {
+                string name = "Pics" + Ids.Next(100000, 999999);
+                var category = NewCategory(name, NewType(name));
+                string url = "http://127.0.0.1:" + port + "/photos/sea.png";
+                Edit("CategoryId=" + category.CategoryID, p =>
+                {
+                    p.PastTheGate();
+                    p.Find<TextBox>("arcTitle").Text = name;
+                    p.Find<DotNetNuke.UI.UserControls.TextEditor>("txtContent").Text = "<p><img src=\"" + url + "\" /></p>";
+                    p.Find<CheckBox>("chkDownloadImage").Checked = true;
+                    p.Call("OnSaveClick", p, EventArgs.Empty);
+                });
+                var article = Stored(category.CategoryID).Single();
+                string content = System.Web.HttpUtility.HtmlDecode(article.ArcContent);
+                Assert.Equal(1, served);
+                Assert.DoesNotContain(url, content);
+                string copy = System.Text.RegularExpressions.Regex.Match(content, "src=\"(/Portals/0/[^\"]+\\.png)\"").Groups[1].Value;
+                Assert.True(System.IO.File.Exists(System.Web.Hosting.HostingEnvironment.MapPath(copy)), content);
+                Assert.Equal(Photo.Length, new System.IO.FileInfo(System.Web.Hosting.HostingEnvironment.MapPath(copy)).Length);
+                // the list picture: a 60 x 60 copy of the first picture
+                Assert.NotEqual("", article.Litpic);
+                using (var thumbnail = System.Drawing.Image.FromFile(System.Web.Hosting.HostingEnvironment.MapPath("~/Portals/0/" + article.Litpic)))
+                    Assert.Equal("60x60", thumbnail.Width + "x" + thumbnail.Height);
+                var images = DotNetNuke.Common.Utilities.CBO.FillCollection<ImageInfo>(DataProvider.Instance().GetArchiveImages(0, article.ArcId));
+                Assert.Equal(url, Assert.Single(images).ImageUrl);
+            }
+            finally
+            {
+                web.Stop();
+            }
         }
 
         [Fact]

@@ -169,6 +169,7 @@ namespace DotNetNuke.Services.FileSystem
             if (overwrite || !File.Exists(path))
             {
                 Directory.CreateDirectory(folder.PhysicalPath);
+                if (fileContent.CanSeek) fileContent.Position = 0; // as DNN's AddFile (it hashes the content first)
                 using (var output = File.Create(path)) fileContent.CopyTo(output);
             }
             return GetFile(folder, fileName);
