@@ -30,8 +30,19 @@ namespace AliasResolution
         // the browser kind of the request
         internal static AliasKindParser.AliasKind MTuaxAJWsX(HttpRequest request, HttpResponse response, CMSFriendlyUrlSettings settings)
         {
+            return MTuaxAJWsX(request, settings.MobileBrowsersRegex);
+        }
+
+        // the same for the licence manager's copy of the settings
+        internal static AliasKindParser.AliasKind MTuaxAJWsX(HttpRequest request, HttpResponse response, GalvaRio.LicenceManager.Licensing.Entities.LICFriendlyUrlSettings settings)
+        {
+            return MTuaxAJWsX(request, settings.MobileBrowsersRegex);
+        }
+
+        static AliasKindParser.AliasKind MTuaxAJWsX(HttpRequest request, string mobileBrowsersRegex)
+        {
             string userAgent = request.UserAgent ?? "";
-            if (!string.IsNullOrEmpty(settings.MobileBrowsersRegex) && Regex.IsMatch(userAgent, settings.MobileBrowsersRegex, RegexOptions.IgnoreCase))
+            if (!string.IsNullOrEmpty(mobileBrowsersRegex) && Regex.IsMatch(userAgent, mobileBrowsersRegex, RegexOptions.IgnoreCase))
             {
                 return AliasKindParser.AliasKind.Mobile;
             }

@@ -8,4 +8,5 @@ internal static class LookupTables
     internal static Dictionary<string, int> LookupTable04;
     internal static Dictionary<string, int> LookupTable05;
     internal static Dictionary<string, int> LookupTable34;
+    internal static Dictionary<string, int> PrimaryIndex;
 }

@@ -20,6 +20,7 @@ using DnnHost;
 using DotNetNuke.Entities.Modules;
 using DotNetNuke.StandIn;
 using GalvaRio.LicenceManager.Components.LicEntities;
+using GalvaRio.LicenceManager.Licensing.Entities;
 using HostCaching;
 using ICSharpCode.SharpZipLib.Zip;
 using Licensing;
@@ -359,6 +360,28 @@ namespace GalvaRio.ContentManager.Tests
             Assert.False(install.GetChosenPortalAliases().Contains(0, "127.0.0.1:8080"));
             Assert.Equal("none", install.SettingsOwner);
             Assert.Equal("0", AliasResolver.GetSettings(false, true, 0).SettingsOwner);
+        }
+
+        [Fact]
+        public void LicenceManagerFriendlyUrlSettingsReadTheirProviderAndKeepItUnderAPortalsOwnAttributes()
+        {
+            Site.Run(typeof(LicenceTests), nameof(LicenceManagerFriendlyUrlSettings));
+        }
+
+        static void LicenceManagerFriendlyUrlSettings()
+        {
+            InSite.Context();
+            var configuration = DotNetNuke.Framework.Providers.ProviderConfiguration.GetProviderConfiguration("friendlyUrl");
+            var install = new LICFriendlyUrlSettings((DotNetNuke.Framework.Providers.Provider)configuration.Providers[LICFriendlyUrlSettings.UrlMasterFriendlyUrl], false);
+            // the culture-neutral chosen alias serves every culture of its portal, and no other portal
+            Assert.Equal("localhost", install.ChosenPortalAliases.GetByPortalIdAndSettings(0, "en-US", install).HttpAlias);
+            Assert.Null(install.ChosenPortalAliases.GetByPortalIdAndSettings(1, "en-US", install));
+            // a portal's own attributes override the install's settings, the others (the chosen aliases too) are copied
+            var portal = new LICFriendlyUrlSettings(install, new NameValueCollection { { "portalId", "0" }, { "includePageName", "false" } });
+            Assert.True(install.IncludePageName);
+            Assert.False(portal.IncludePageName);
+            Assert.Equal("0", portal.SettingsOwner);
+            Assert.True(portal.ChosenPortalAliases.ContainsAlias(0, "localhost"));
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using SettingDescriptor = GalvaRio.ContentManager.Infomation.Entities.CMSFriendlyUrlSettings.SettingDescriptor;
 
 namespace GalvaRio.LicenceManager.Licensing.Entities
 {
@@ -113,7 +114,7 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
         /// <summary>
         /// Gets whether or not to escape or not
         /// </summary>
-        public string ReplaceSpaceWith { get { return nOMUB5twjA; } set { ShouldUpdateString(value, nOMUB5twjA, "18356131-8f34-4ad6-b96f-828007b76450"); nOMUB5twjA = value; } }
+        public string ReplaceSpaceWith { get { return IncludePattern; } set { ShouldUpdateString(value, IncludePattern, "18356131-8f34-4ad6-b96f-828007b76450"); IncludePattern = value; } }
         internal SettingDescriptor GetReplaceSpaceWithSetting() { return GetSettingOrigin(string.Intern(Lookup.StringDecoder.rGmboZA89FE("", 1124278534))); }
 
         /// <summary>
@@ -154,7 +155,7 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
         /// <summary>
         /// Gets whether or not to use cache dependency
         /// </summary>
-        public bool UseCacheDependency { get { return NYBUS1WpBH; } set { ShouldUpdateBool(value, NYBUS1WpBH, "4b9d3355-cf45-414c-8885-b52218ba4888"); NYBUS1WpBH = value; } }
+        public bool UseCacheDependency { get { return IsRedirectEnabled; } set { ShouldUpdateBool(value, IsRedirectEnabled, "4b9d3355-cf45-414c-8885-b52218ba4888"); IsRedirectEnabled = value; } }
         internal SettingDescriptor GetUseCacheDependencySetting() { return GetSettingOrigin(string.Intern(Lookup.StringDecoder.rGmboZA89FE("", 793118476))); }
 
         /// <summary>
@@ -174,7 +175,7 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
         public string ValidExtensionlessUrlsRegex { get { return RootLanguageKey; } set { ShouldUpdateString(value, RootLanguageKey, "444b5290-d1a4-4168-90dd-9d750717fc90"); RootLanguageKey = value; } }
         internal SettingDescriptor GetValidExtensionlessUrlsRegexSetting() { return GetSettingOrigin(string.Intern(Lookup.StringDecoder.rGmboZA89FE("", 445275853))); }
 
-        internal List<string> GetIgnoredUrlList() { return Ll6objR8Nv; }
+        internal List<string> GetIgnoredUrlList() { return IgnoredKeys; }
 
         internal List<string> GetAllowedUrlList() { return TabKeys; }
 

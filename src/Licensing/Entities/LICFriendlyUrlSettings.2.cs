@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using GalvaRio.ContentManager.Infomation.Entities;
+using SettingDescriptor = GalvaRio.ContentManager.Infomation.Entities.CMSFriendlyUrlSettings.SettingDescriptor;
 using Lookup;
 using StateModels;
 
@@ -203,12 +205,12 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
         {
             get
             {
-                return IBaUtmbZno;
+                return CharacterMapKey;
             }
             set
             {
-                ShouldUpdateString(value, IBaUtmbZno, "MobileBrowsersRegex");
-                IBaUtmbZno = value;
+                ShouldUpdateString(value, CharacterMapKey, "MobileBrowsersRegex");
+                CharacterMapKey = value;
             }
         }
 
@@ -269,9 +271,9 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
             return GetSettingOrigin(string.Intern(StringDecoder.rGmboZA89FE("", 417347518)));
         }
 
-        internal ContextKeys.ResultCode GetPageHandlingMode()
+        internal PageExtensionUsageTypes GetPageHandlingMode()
         {
-            ContextKeys.ResultCode mode = ContextKeys.ResultCode.Success;
+            PageExtensionUsageTypes mode = PageExtensionUsageTypes.AlwaysUse;
             string _stringValue = MasterVersion.ToLower();
             if (_stringValue == null)
             {
@@ -280,20 +282,20 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
             if (_stringValue == string.Intern(StringDecoder.rGmboZA89FE("", 1843415975))
                 || _stringValue == string.Intern(StringDecoder.rGmboZA89FE("", 1034617035)))
             {
-                return ContextKeys.ResultCode.Success;
+                return PageExtensionUsageTypes.AlwaysUse;
             }
             if (_stringValue == string.Intern(StringDecoder.rGmboZA89FE("", 1861961312)))
             {
-                return ContextKeys.ResultCode.Failure;
+                return PageExtensionUsageTypes.PageOnly;
             }
             if (_stringValue == string.Intern(StringDecoder.rGmboZA89FE("", 2139049206)))
             {
-                return ContextKeys.ResultCode.Warning;
+                return PageExtensionUsageTypes.Never;
             }
             return mode;
         }
 
-        internal void SetPageHandlingMode(ContextKeys.ResultCode value)
+        internal void SetPageHandlingMode(PageExtensionUsageTypes value)
         {
             string text = value.ToString();
             ShouldUpdateString(text, MasterVersion, string.Intern(StringDecoder.rGmboZA89FE("", 329546425)));
@@ -329,9 +331,9 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
             ProviderId = value;
         }
 
-        internal Formats.VisibilityState GetFriendlyUrlFormatValue()
+        internal ParameterHandlingTypes GetFriendlyUrlFormatValue()
         {
-            Formats.VisibilityState state = Formats.VisibilityState.Hidden;
+            ParameterHandlingTypes state = ParameterHandlingTypes.OrderedParameters;
             string _stringValue = ProviderId.ToLower();
             if (_stringValue == null)
             {
@@ -339,16 +341,16 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
             }
             if (_stringValue == string.Intern(StringDecoder.rGmboZA89FE("", 1396734939)))
             {
-                return Formats.VisibilityState.Visible;
+                return ParameterHandlingTypes.FirstParameterLast;
             }
             if (_stringValue == string.Intern(StringDecoder.rGmboZA89FE("", 1476598292)))
             {
-                return Formats.VisibilityState.Hidden;
+                return ParameterHandlingTypes.OrderedParameters;
             }
             return state;
         }
 
-        internal void SetFriendlyUrlFormatValue(Formats.VisibilityState value)
+        internal void SetFriendlyUrlFormatValue(ParameterHandlingTypes value)
         {
             string text = value.ToString();
             ShouldUpdateString(text, ProviderId, string.Intern(StringDecoder.rGmboZA89FE("", 1130447343)));

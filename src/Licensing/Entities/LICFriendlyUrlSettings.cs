@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Specialized;
 using System.Reflection;
 using System.Text;
+using SettingDescriptor = GalvaRio.ContentManager.Infomation.Entities.CMSFriendlyUrlSettings.SettingDescriptor;
 
 namespace GalvaRio.LicenceManager.Licensing.Entities {
     public partial class LICFriendlyUrlSettings {
@@ -97,7 +98,7 @@ namespace GalvaRio.LicenceManager.Licensing.Entities {
             if (values[key] != null && values[key] != "") {
                 if (bool.TryParse(values[key], out parsed)) {
                     result = parsed;
-                    Ll6objR8Nv.Add(key);
+                    IgnoredKeys.Add(key);
                 }
             } else {
                 TabKeys.Add(key);
@@ -139,14 +140,14 @@ namespace GalvaRio.LicenceManager.Licensing.Entities {
             string result = null;
             if (DotNetNuke.Common.Globals.HostSettings.ContainsKey(settingName)) {
                 result = (string)DotNetNuke.Common.Globals.HostSettings[settingName];
-                Ll6objR8Nv.Add(key);
+                IgnoredKeys.Add(key);
             }
             return result;
         }
         internal void EnsureHostGuid() {
             bool createNew = true;
-            if (DotNetNuke.Common.Globals.HostSettings.ContainsKey(String.Intern("elasticInstanceid"))) {
-                string stored = (string)DotNetNuke.Common.Globals.HostSettings[String.Intern("Elasticstic®Id")];
+            if (DotNetNuke.Common.Globals.HostSettings.ContainsKey(InstanceGuidKey)) {
+                string stored = (string)DotNetNuke.Common.Globals.HostSettings[InstanceGuidKey];
                 try {
                     InstanceGuid = new Guid(stored);
                     createNew = false;
@@ -155,9 +156,9 @@ namespace GalvaRio.LicenceManager.Licensing.Entities {
             }
             if (createNew) {
                 InstanceGuid = Guid.NewGuid();
-                DotNetNuke.Common.Globals.HostSettings.Add(String.Intern("elasticInstanceid_identifieræ"), InstanceGuid.ToString());
+                DotNetNuke.Common.Globals.HostSettings.Add(InstanceGuidKey, InstanceGuid.ToString());
                 var controller = new DotNetNuke.Entities.Host.HostSettingsController();
-                controller.UpdateHostSetting(String.Intern("Elasticstic®Id"), InstanceGuid.ToString());
+                controller.UpdateHostSetting(InstanceGuidKey, InstanceGuid.ToString());
             }
         }
         private int GetIntFromCollection(string key, NameValueCollection values, int defaultValue) {
@@ -216,14 +217,14 @@ namespace GalvaRio.LicenceManager.Licensing.Entities {
         }
         private SettingDescriptor GetSettingOrigin(string key) {
             if (!TabKeys.Contains(key)) {
-                if (Ll6objR8Nv.Contains(key)) {
-                    return SettingDescriptor.Host;
+                if (IgnoredKeys.Contains(key)) {
+                    return SettingDescriptor.LocalSetting;
                 }
                 if (ModifiedKeys.Contains(key)) {
-                    return SettingDescriptor.Portal;
+                    return SettingDescriptor.PortalSetting;
                 }
             }
-            return SettingDescriptor.Default;
+            return SettingDescriptor.CustomSetting;
         }
         private string GetStringFromCollection(string key, NameValueCollection values, string defaultValue) {
             return ReadStringSetting(key, key, values, defaultValue);
@@ -232,8 +233,8 @@ namespace GalvaRio.LicenceManager.Licensing.Entities {
             string result = defaultValue;
             if (values[name] != "" && values[name] != null) {
                 result = values[name];
-                if (!Ll6objR8Nv.Contains(key)) {
-                    Ll6objR8Nv.Add(key);
+                if (!IgnoredKeys.Contains(key)) {
+                    IgnoredKeys.Add(key);
                 }
             } else {
                 if (!TabKeys.Contains(key)) {

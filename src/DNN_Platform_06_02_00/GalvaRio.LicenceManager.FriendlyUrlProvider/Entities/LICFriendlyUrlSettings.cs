@@ -5,6 +5,7 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
     using System.Collections.Specialized;
     using DotNetNuke.Entities.Portals;
     using DotNetNuke.Framework.Providers;
+    using GalvaRio.ContentManager.Infomation.Entities;
 
     [Serializable]
     public partial class LICFriendlyUrlSettings
@@ -104,6 +105,8 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
         private string UrlRewriteTypeName;
         private string ValidateKey;
         private bool IsPrimary;
+        private bool IsRedirectEnabled;
+        private string IncludePattern;
         private List<string> IgnoredKeys;
         private List<string> TabKeys;
         private string RootLanguageKey;
@@ -139,7 +142,7 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
         {
             //defaults
             InitDefaults();
-            this.ProviderTypeName = ActivationStates.ActivationState.Inactive.ToString();
+            this.ProviderTypeName = ProviderSettings.SwitchState.Off.ToString();
 
             if (install == null)
             {
@@ -156,11 +159,11 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
                 IsMasterProvider = install.UrlMasterIsProvider;
                 EnsureHostGuid();
 
-                if (attributes[""] != null)
+                if (attributes["portalId"] != null)
                 {
-                    string value = attributes[""];
+                    string value = attributes["portalId"];
                     int.TryParse(value, out portalId);
-                    ModifiedKeys.Add("");
+                    ModifiedKeys.Add("portalId");
                 }
 
                 foreach (var prop in install.GetAllowedUrlList())
@@ -168,7 +171,7 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
                     //attributes in config string will always overwrite the settings.
                     if (attributes[prop] != null)
                     {
-                        SetProp(this, prop, attributes);
+                        SetPropertyFromCollection(this, prop, attributes);
                         ModifiedKeys.Add(prop);
                         continue;
                     }
@@ -184,7 +187,7 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
                     //attributes in config string will always overwrite the settings.
                     if (attributes[stringprop] != null)
                     {
-                        SetProp(this, stringprop, attributes);
+                        SetPropertyFromCollection(this, stringprop, attributes);
                         ModifiedKeys.Add(stringprop);
                         continue;
                     }
@@ -196,8 +199,8 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
 
                 if (portalId > -1)
                 {
-                    PageSize = GetIntPortalSetting(portalId, "", "", DefaultPageSize);
-                    IsPageListEnabled = GetBoolPortalSetting(portalId, "", "", true);
+                    PageSize = GetIntPortalSetting(portalId, "pageListSize", PageListSizeKey, DefaultPageSize);
+                    IsPageListEnabled = GetBoolPortalSetting(portalId, "portalAdminsFullPermissions", PortalAdminsFullPermissionsKey, true);
                 }
 
                 IsInstalled = false;
@@ -236,14 +239,14 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
             this.DefaultPortalKey = string.Intern("ifty_um_cu_np");
             this.DefaultTabPath = string.Intern("ifty_um_cu_siterp");
             this.MasterLocale = string.Intern("ifty_um_cu_sitert");
-            this.ProviderId = Formats.VisibilityState.Hidden.ToString();
-            this.MasterVersion = ContextKeys.ResultCode.Success.ToString();
+            this.ProviderId = ParameterHandlingTypes.OrderedParameters.ToString();
+            this.MasterVersion = PageExtensionUsageTypes.AlwaysUse.ToString();
             this.ExtensionText = "";
             this.ExclusionPattern = "";
             this.ActionPath = string.Intern("ifty_um_se_usel");
             this.UserSettingsPath = string.Intern("ifty_um_se_uselsw");
             this.FriendlyPrefix = "";
-            this.ContextTypeName = ProcessingModes.ProcessingMode.Stream.ToString();
+            this.ContextTypeName = DNNPageForwardTypes.Redirect301.ToString();
             this.LastRequestedPath = "";
             this.portalId = -1;
             this.RequestedTabId = -1;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Web;
+using AliasDefaults = PortalAliasing.AliasKindParser.AliasKind;
 
 namespace GalvaRio.LicenceManager.Licensing.Entities
 {
@@ -177,7 +178,7 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
                 if (HttpContext.Current != null)
                 {
                     if (settings != null)
-                        v = PortalSettingsManager.GetBrowserType(HttpContext.Current.Request, HttpContext.Current.Response, settings);
+                        v = AliasResolution.AliasResolver.MTuaxAJWsX(HttpContext.Current.Request, HttpContext.Current.Response, settings);
                 }
             }
 

@@ -17,12 +17,12 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
                 InstanceGuid
             );
 
-            foreach (string key in Ll6objR8Nv)
+            foreach (string key in IgnoredKeys)
             {
                 if (key == null)
                     continue;
 
-                if (PrimaryIndexes.PrimaryIndex == null)
+                if (LookupTables.PrimaryIndex == null)
                 {
                     Dictionary<string, int> index = new Dictionary<string, int>(47);
                     index.Add(string.Intern(StringDecoder.rGmboZA89FE("", 1812943615)), 0);
@@ -72,11 +72,11 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
                     index.Add(string.Intern(StringDecoder.rGmboZA89FE("", 494227772)), 44);
                     index.Add(string.Intern(StringDecoder.rGmboZA89FE("", 618058699)), 45);
                     index.Add(string.Intern(StringDecoder.rGmboZA89FE("", 2134277146)), 46);
-                    PrimaryIndexes.PrimaryIndex = index;
+                    LookupTables.PrimaryIndex = index;
                 }
 
                 int settingIndex;
-                if (!PrimaryIndexes.PrimaryIndex.TryGetValue(key, out settingIndex))
+                if (!LookupTables.PrimaryIndex.TryGetValue(key, out settingIndex))
                     continue;
 
                 switch (settingIndex)
@@ -137,13 +137,13 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
                         AppendBoolValue(IsCached, string.Intern(StringDecoder.rGmboZA89FE("", 618721967)), builder, pattern);
                         break;
                     case 19:
-                        AppendBoolValue(NYBUS1WpBH, string.Intern(StringDecoder.rGmboZA89FE("", 736325304)), builder, pattern);
+                        AppendBoolValue(IsRedirectEnabled, string.Intern(StringDecoder.rGmboZA89FE("", 736325304)), builder, pattern);
                         break;
                     case 20:
                         AppendBoolValue(IsPrimary, string.Intern(StringDecoder.rGmboZA89FE("", 571919969)), builder, pattern);
                         break;
                     case 21:
-                        AppendEmptyValue(nOMUB5twjA, string.Intern(StringDecoder.rGmboZA89FE("", 2092107505)), builder, pattern);
+                        AppendEmptyValue(IncludePattern, string.Intern(StringDecoder.rGmboZA89FE("", 2092107505)), builder, pattern);
                         break;
                     case 22:
                         AppendEmptyValue(ExclusionPattern, string.Intern(StringDecoder.rGmboZA89FE("", 2022491567)), builder, pattern);
@@ -239,7 +239,7 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
                         AppendBoolValue(IsNotFoundHandled, string.Intern(StringDecoder.rGmboZA89FE("", 1230070538)), builder, pattern);
                         break;
                     case 46:
-                        AppendEmptyValue(iClxerSLfd.ToString(), string.Intern(StringDecoder.rGmboZA89FE("", 562315429)), builder, pattern);
+                        AppendEmptyValue(cacheTimeSpan.ToString(), string.Intern(StringDecoder.rGmboZA89FE("", 562315429)), builder, pattern);
                         break;
                 }
             }

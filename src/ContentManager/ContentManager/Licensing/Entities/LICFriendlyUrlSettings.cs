@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
-using Aliasing;
+using PortalAliasing;
 using Lookup;
 using StateModels;
 
@@ -37,10 +37,10 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
                     {
                         str2 = strArray[2];
                     }
-                    AliasSettings.AliasDefaults enum2 = AliasSettings.AliasDefaults.Unspecified;
+                    AliasKindParser.AliasKind enum2 = AliasKindParser.AliasKind.Normal;
                     if (strArray.GetUpperBound(0) > 2)
                     {
-                        enum2 = AliasSettings.ParseAliasDefaults(strArray[3]);
+                        enum2 = AliasKindParser.Parse(strArray[3]);
                     }
                     string str3 = "";
                     if (strArray.GetUpperBound(0) > 3)
@@ -66,7 +66,7 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
                     string str = ResolveSettingValue(portal.PortalID);
                     if (str != null)
                     {
-                        PortalAliases.Add(new ChosenPortalAlias(portal.PortalID, str, null, AliasSettings.AliasDefaults.Unspecified, ""));
+                        PortalAliases.Add(new ChosenPortalAlias(portal.PortalID, str, null, AliasKindParser.AliasKind.Normal, ""));
                     }
                 }
             }
@@ -77,7 +77,7 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
                 {
                     return;
                 }
-                PortalAliases.Add(new ChosenPortalAlias(portalId, httpAlias, null, AliasSettings.AliasDefaults.Unspecified, ""));
+                PortalAliases.Add(new ChosenPortalAlias(portalId, httpAlias, null, AliasKindParser.AliasKind.Normal, ""));
             }
         }
         private void ParseUrlEntries()

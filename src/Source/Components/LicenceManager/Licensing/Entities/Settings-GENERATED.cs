@@ -12,6 +12,8 @@ using System.Web;
 using DotNetNuke.Security.Permissions;
 using DotNetNuke.Entities.Users;
 using Lookup;
+using GalvaRio.ContentManager.Infomation.Entities;
+using SettingDescriptor = GalvaRio.ContentManager.Infomation.Entities.CMSFriendlyUrlSettings.SettingDescriptor;
 
 namespace GalvaRio.LicenceManager.Licensing.Entities
 {
@@ -77,10 +79,10 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
 
         public System.TimeSpan CacheTime
         {
-		    get{ return CacheDuration;}
+		    get{ return cacheTimeSpan;}
 		    set{ 
-                ShouldUpdateTimeSpan(value, CacheDuration, "cachetime");
-                CacheDuration = value;
+                ShouldUpdateTimeSpan(value, cacheTimeSpan, "cachetime");
+                cacheTimeSpan = value;
                 }
         }
 
@@ -129,24 +131,24 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
             ProviderTypeName = value;
         }
 
-        internal ActivationStates.ActivationState GetRedirectMode()
+        internal ProviderSettings.SwitchState GetRedirectMode()
         {
-            ActivationStates.ActivationState result = ActivationStates.ActivationState.Inactive;
+            ProviderSettings.SwitchState result = ProviderSettings.SwitchState.Off;
             string mode = ProviderTypeName.ToLower();
             if (mode == string.Intern(StringDecoder.Decode("", 1052426722))
                 || mode == string.Intern(StringDecoder.Decode("", 1763238409)))
             {
-                return ActivationStates.ActivationState.Inactive;
+                return ProviderSettings.SwitchState.Off;
             }
             if (mode == string.Intern(StringDecoder.Decode("", 1587402122))
                 || mode == string.Intern(StringDecoder.Decode("", 1651860619)))
             {
-                return ActivationStates.ActivationState.Active;
+                return ProviderSettings.SwitchState.On;
             }
             return result;
         }
 
-        internal void SetRedirectMode(ActivationStates.ActivationState value)
+        internal void SetRedirectMode(ProviderSettings.SwitchState value)
         {
 		    string val = value.ToString();
             ShouldUpdateString(val, ProviderTypeName, "friendlyurlprovider");
@@ -308,26 +310,26 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
             return GetSettingOrigin(string.Intern(StringDecoder.Decode("", 217293255)));
         }
 
-        internal ProcessingModes.ProcessingMode ResolveProviderType()
+        internal DNNPageForwardTypes ResolveProviderType()
         {
-            ProcessingModes.ProcessingMode result = ProcessingModes.ProcessingMode.Single;
+            DNNPageForwardTypes result = DNNPageForwardTypes.NoForward;
             string type = ContextTypeName.ToLower();
             if (type == string.Intern(StringDecoder.Decode("", 218201861)))
             {
-                return ProcessingModes.ProcessingMode.Single;
+                return DNNPageForwardTypes.NoForward;
             }
             if (type == string.Intern(StringDecoder.Decode("", 1451175585)))
             {
-                return ProcessingModes.ProcessingMode.Stream;
+                return DNNPageForwardTypes.Redirect301;
             }
             if (type == string.Intern(StringDecoder.Decode("", 2024750058)))
             {
-                return ProcessingModes.ProcessingMode.Batch;
+                return DNNPageForwardTypes.Redirect302;
             }
             return result;
         }
 
-        internal void AssignProviderType(ProcessingModes.ProcessingMode value)
+        internal void AssignProviderType(DNNPageForwardTypes value)
         {
             string val = value.ToString();
             ShouldUpdateString(val, ContextTypeName, string.Intern(StringDecoder.Decode("", 511873486)));

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using GalvaRio.ContentManager.Infomation.Entities;
 
 namespace GalvaRio.LicenceManager.Licensing.Entities {
     public partial class LICFriendlyUrlSettings {
@@ -12,123 +13,123 @@ namespace GalvaRio.LicenceManager.Licensing.Entities {
             IsInstalled = true;
             ReplacementPrefix = prefix;
             TabKeys = new List<string>();
-            SpecialPaths = new List<string>();
+            IgnoredKeys = new List<string>();
             ExcludedPaths = new List<string>();
             ModifiedKeys = new List<string>();
             IsMasterProvider = isMaster;
-            PageSize = GetIntSetting("", "", DefaultPageSize);
-            IsPageListEnabled = GetBoolSetting("", "", true);
+            PageSize = GetIntSetting("pageListSize", PageListSizeKey, DefaultPageSize);
+            IsPageListEnabled = GetBoolSetting("portalAdminsFullPermissions", PortalAdminsFullPermissionsKey, true);
 
             if (settings != null) {
-                IsMultiPortal = ReadBoolSetting("", settings, true);
-                DefaultPortalKey = ReadSetting("", settings, DefaultPortalKey);
-                DefaultTabPath = ReadSetting("", settings, DefaultTabPath);
-                IsSettingsLoaded = ReadBoolSetting("", settings, false);
-                BasePath = ReadSetting("", settings, "");
-                PageIdKey = ReadSetting("", settings, PageIdKey);
-                DefaultPrefix = ReadSetting("", settings, DefaultPrefix);
-                IsLocalized = ReadBoolSetting("", settings, false);
-                MasterLocale = ReadSetting("", settings, MasterLocale);
+                IsMultiPortal = ReadBoolSetting("includePageName", settings, true);
+                DefaultPortalKey = GetStringFromCollection("regexMatch", settings, DefaultPortalKey);
+                DefaultTabPath = GetStringFromCollection("urlFormat", settings, DefaultTabPath);
+                IsSettingsLoaded = ReadBoolSetting("redirectUnfriendly", settings, false);
+                BasePath = GetStringFromCollection("doNotRedirect", settings, "");
+                PageIdKey = GetStringFromCollection("doNotRedirectRegex", settings, PageIdKey);
+                DefaultPrefix = GetStringFromCollection("doNotRedirectSecureRegex", settings, DefaultPrefix);
+                IsLocalized = ReadBoolSetting("redirectDefaultPage", settings, false);
+                MasterLocale = GetStringFromCollection("pageExtension", settings, MasterLocale);
 
-                value = ReadSetting("", settings, "");
+                value = GetStringFromCollection("ignoreRegex", settings, "");
                 if (value == "")
-                    SignupPathKey = ReadSettingWithFallback("", "", settings, SignupPathKey);
+                    SignupPathKey = ReadStringSetting("", "ignoreRegex", settings, SignupPathKey);
                 else
                     SignupPathKey = value;
 
-                ProcessPathKey = ReadSetting("", settings, ProcessPathKey);
-                ValidateKey = ReadSetting("", settings, ValidateKey);
-                IsRewriteEnabled = ReadBoolSetting("", settings, false);
-                SuffixText = ReadSetting("", settings, SuffixText);
-                IsUpdating = ReadBoolSetting("", settings, false);
-                IsValidated = ReadBoolSetting("", settings, false);
-                ShouldTrimSlash = ReadBoolSetting("", settings, true);
-                ShouldCheckExtensions = ReadBoolSetting("", settings, false);
-                IsCached = ReadBoolSetting("", settings, false);
-                IsRedirectEnabled = ReadBoolSetting("", settings, true);
-                IsPrimary = ReadBoolSetting("", settings, true);
-                IncludePattern = ReadSetting("", settings, "");
-                ExclusionPattern = ReadSetting("", settings, "");
+                ProcessPathKey = GetStringFromCollection("doNotRewriteRegex", settings, ProcessPathKey);
+                ValidateKey = GetStringFromCollection("useSiteUrlsRegex", settings, ValidateKey);
+                IsRewriteEnabled = ReadBoolSetting("forceLowerCase", settings, false);
+                SuffixText = GetStringFromCollection("forceLowerCaseRegex", settings, SuffixText);
+                IsUpdating = ReadBoolSetting("redirectWrongCase", settings, false);
+                IsValidated = ReadBoolSetting("rebaseClientPath", settings, false);
+                ShouldTrimSlash = ReadBoolSetting("sslClientRedirect", settings, true);
+                ShouldCheckExtensions = ReadBoolSetting("logCacheMessages", settings, false);
+                IsCached = ReadBoolSetting("cachePersistRestart", settings, false);
+                IsRedirectEnabled = ReadBoolSetting("useCacheDependency", settings, true);
+                IsPrimary = ReadBoolSetting("useThreadLocking", settings, true);
+                IncludePattern = GetStringFromCollection("replaceSpaceWith", settings, "");
+                ExclusionPattern = GetStringFromCollection("replaceCharWithChar", settings, "");
                 ParseMappings();
-                ActionPath = ReadSetting("", settings, ActionPath);
-                AdminRewritePath = ReadSetting("", settings, "");
-                AdminTabPath = ReadSetting("", settings, AdminTabPath);
-                RootLanguageKey = ReadSetting("", settings, RootLanguageKey);
-                ParameterPrefix = ReadSetting("", settings, ParameterPrefix);
-                AdminPathKey = ReadSetting("", settings, AdminPathKey);
-                IsRulesEnabled = ReadBoolSetting("", settings, true);
-                IsReady = ReadBoolSetting("", settings, IsReady);
+                ActionPath = GetStringFromCollection("spaceEncodingValue", settings, ActionPath);
+                AdminRewritePath = GetStringFromCollection("triggerDictionaryRebuildRegex", settings, "");
+                CharacterMapKey = GetStringFromCollection("mobileBrowsersRegex", settings, CharacterMapKey);
+                RootLanguageKey = GetStringFromCollection("validExtensionlessUrlsRegex", settings, RootLanguageKey);
+                ParameterPrefix = GetStringFromCollection("replaceChars", settings, ParameterPrefix);
+                AdminPathKey = GetStringFromCollection("illegalChars", settings, AdminPathKey);
+                IsRulesEnabled = ReadBoolSetting("replaceDoubleChars", settings, true);
+                IsReady = ReadBoolSetting("checkForDupUrls", settings, IsReady);
 
                 if (AdminRewritePath.StartsWith("")) {
                     AdminRewritePath = "";
-                    if (SpecialPaths.Contains(""))
-                        SpecialPaths.Remove("");
-                    SpecialPaths.Add("");
+                    if (IgnoredKeys.Contains("triggerDictionaryRebuildRegex"))
+                        IgnoredKeys.Remove("triggerDictionaryRebuildRegex");
+                    IgnoredKeys.Add("triggerDictionaryRebuildRegex");
                 }
 
-                portalId = GetIntFromCollection("", settings, -1);
-                VirtualRoot = ReadSetting("", settings, null);
-                int.TryParse(ReadSetting("", settings, ""), out RequestedTabId);
-                CultureName = ReadSetting("", settings, null);
-                IsAlwaysRewrite = ReadBoolSetting("", settings, false);
-                MaxUrlLength = GetIntFromCollection("", settings, 1000);
-                int.TryParse(ReadSetting("", settings, ""), out SelectedTabId);
+                portalId = GetIntFromCollection("portalId", settings, -1);
+                VirtualRoot = GetStringFromCollection("regex404", settings, null);
+                int.TryParse(GetStringFromCollection("tabId404", settings, ""), out RequestedTabId);
+                CultureName = GetStringFromCollection("url404", settings, null);
+                IsAlwaysRewrite = ReadBoolSetting("log404s", settings, false);
+                MaxUrlLength = GetIntFromCollection("max404LogSize", settings, 1000);
+                int.TryParse(GetStringFromCollection("tabId500", settings, ""), out SelectedTabId);
                 if (SelectedTabId == -1)
                     SelectedTabId = RequestedTabId;
 
-                LanguageCode = ReadSetting("", settings, null);
+                LanguageCode = GetStringFromCollection("url500", settings, null);
                 if (LanguageCode == null)
                     LanguageCode = CultureName;
 
-                MasterVersion = ReadSetting("", settings, ContextKeys.ResultCode.Success.ToString());
-                ContextTypeName = ReadSetting("", settings, ProcessingModes.ProcessingMode.Stream.ToString());
-                ProviderId = ReadSetting("", settings, Formats.VisibilityState.Hidden.ToString());
-                ProviderTypeName = ReadSetting("", settings, ActivationStates.ActivationState.Inactive.ToString());
+                MasterVersion = GetStringFromCollection("pageExtensionUsage", settings, PageExtensionUsageTypes.AlwaysUse.ToString());
+                ContextTypeName = GetStringFromCollection("providerType", settings, DNNPageForwardTypes.Redirect301.ToString());
+                ProviderId = GetStringFromCollection("pageNaming", settings, ParameterHandlingTypes.OrderedParameters.ToString());
+                ProviderTypeName = GetStringFromCollection("friendlyUrlProvider", settings, ProviderSettings.SwitchState.Off.ToString());
 
-                value = ReadSetting("", settings, null);
+                value = GetStringFromCollection("redirectToSubDomain", settings, null);
                 if (value != null) {
                     TabKeyName = value;
                     if (TabKeyName.EndsWith(""))
                         TabKeyName = TabKeyName.Substring(0, TabKeyName.Length - 2);
                 }
 
-                UserSettingsPath = ReadSetting("", settings, UserSettingsPath);
+                UserSettingsPath = GetStringFromCollection("useBaseFriendlyUrls", settings, UserSettingsPath);
                 if (!UserSettingsPath.EndsWith(""))
                     UserSettingsPath += "";
 
-                FriendlyPrefix = ReadSetting("", settings, "");
-                IsInitialized = ReadBoolSetting("", settings, false);
-                IsLoaded = ReadBoolSetting("", settings, true);
-                UrlRewriteTypeName = ReadSetting("", settings, null);
-                ProviderKey = ReadSetting("", settings, null);
+                FriendlyPrefix = GetStringFromCollection("noFriendlyUrlRegex", settings, "");
+                IsInitialized = ReadBoolSetting("allowDebugCode", settings, false);
+                IsLoaded = ReadBoolSetting("skipSlugRewrite", settings, true);
+                UrlRewriteTypeName = GetStringFromCollection("usePortalAlias", settings, null);
+                ProviderKey = GetStringFromCollection("providerKey", settings, null);
                 LoadPortalAliases();
-                InstanceName = ReadSetting("", settings, null);
+                InstanceName = GetStringFromCollection("internalAliases", settings, null);
                 ParseUrlEntries();
 
-                value = ReadSetting("", settings, null);
+                value = GetStringFromCollection("doNotIncludeInPathRegex", settings, null);
                 if (value != null)
                     UrlRewriteType = value;
                 else
-                    UrlRewriteType = ReadSettingWithFallback("", "", settings, "");
+                    UrlRewriteType = ReadStringSetting("", "doNotIncludeInPathRegex", settings, "");
 
-                if (settings[""] != null)
-                    ProcessRequests = settings[""].ToLower();
+                if (settings["processRequests"] != null)
+                    ProcessRequests = settings["processRequests"].ToLower();
 
-                LastRedirectUrl = ReadSetting("", settings, null);
-                IsDirty2 = ReadBoolSetting("", settings, false);
-                IsTabRewriteEnabled = ReadBoolSetting("", settings, false);
-                IsNotFoundHandled = ReadBoolSetting("", settings, false);
-                IsSecureRequired = ReadBoolSetting("", settings, false);
+                LastRedirectUrl = GetStringFromCollection("postProcessFriendlyUrls", settings, null);
+                IsDirty2 = ReadBoolSetting("autoAsciiConvert", settings, false);
+                IsTabRewriteEnabled = ReadBoolSetting("forcePortalDefaultLanguage", settings, false);
+                IsNotFoundHandled = ReadBoolSetting("friendlyAdminHostUrls", settings, false);
+                IsSecureRequired = ReadBoolSetting("ignoreCustomProviders", settings, false);
 
-                value = ReadSetting("", settings, "");
+                value = GetStringFromCollection("cacheTime", settings, "");
                 int minutes = 0;
                 if (int.TryParse(value, out minutes))
-                    CacheDuration = new TimeSpan(0, minutes, 0);
+                    cacheTimeSpan = new TimeSpan(0, minutes, 0);
 
                 PortalIdNames = new Dictionary<int, string>();
                 PortalIdNames.Add(-1, "");
 
-                value = ReadSetting("", settings, null);
+                value = GetStringFromCollection("adminPageNames", settings, null);
                 if (value != null) {
                     foreach (string entry in value.Split(new char[] { ';' })) {
                         string[] parts = entry.Split(new char[] { ',' });
