@@ -12,7 +12,6 @@ using GalvaRio.ContentManager.Components.Settings;
 
 namespace GalvaRio.ContentManager.Controls
 {
-    public delegate void Add_FlashImage(object sender, FlashImageEventArgs e);
 
     public class EditFlashImage : ContentManagerModuleBase
     {

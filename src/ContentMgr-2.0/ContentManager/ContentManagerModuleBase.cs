@@ -415,6 +415,12 @@ namespace GalvaRio.ContentManager
             get { return ""; }
         }
 
+        /// <summary>The folder under Templates/ holding the article list templates (the options' search template is one of them).</summary>
+        internal string TemplateList
+        {
+            get { return "Default/List"; }
+        }
+
         private string TemplatePath(string templateDirectory, string templateFile)
         {
             if (string.IsNullOrEmpty(templateFile) || templateFile.StartsWith("~") || templateFile.StartsWith("/"))
