@@ -59,7 +59,7 @@ namespace GalvaRio.ContentManager
                         id = -1;
                     }
                     List<ArchiveInfo> archiveList = (List<ArchiveInfo>)FindArchives(PortalId, id, 1, flashViewSettings.ArchiveCount, "",
-                        "Recommand", false, false,
+                        "flag like '%" + ArchiveInfo.Recommend_Flag + "%'", false, false,
                         PortalSecurity.IsInRole(PortalSettings.AdministratorRoleId.ToString()), -1, "");
                     if (archiveList.Count > 0)
                     {
@@ -86,16 +86,16 @@ namespace GalvaRio.ContentManager
                             {
                                 pic = flashImage.PermaLink; 
                             }
-                            uri = new Uri(pic);
+                            uri = new Uri(Request.Url, pic);
                             if (uri.Host != PortalSettings.PortalAlias.HTTPAlias)
                             {
                                 url = new string[7];
                                 url[0] = ControlPath;
-                                url[1] = "dispatch/FlashBannerHandler.ashx?portalId=";
+                                url[1] = "BannerClickStatics.aspx?p=";
                                 url[2] = flashImage.PortalID.ToString();
-                                url[3] = "&tabModuleId=";
+                                url[3] = "&m=";
                                 url[4] = flashImage.TabModuleID.ToString();
-                                url[5] = "&imageId=";
+                                url[5] = "&k=";
                                 url[6] = flashImage.ImageID.ToString();
                                 pic = string.Concat(url);
                             }

@@ -70,6 +70,7 @@ namespace GalvaRio.ContentManager
                     //new record
                     if (e.image.ImageID <= 0)
                     {
+                        e.image.OrderIndex = FlashBannerController.GetFlashBannerImagesByTabModuleId(this.PortalId, this.TabModuleId, this.GetCultureCode()).Count + 1;
                         resValue = FlashBannerController.AddFlashBannerImage(e.image);
                         e.image.ImageID = resValue;
 

@@ -86,7 +86,7 @@ namespace GalvaRio.ContentManager.Controls
 
         internal string LocalResourcePath
         {
-            get { return (this.ControlPath + "App_LocalResources" + DotNetNuke.Services.Localization.Localization.LocalResourceDirectory + "/" + DotNetNuke.Services.Localization.Localization.LocalSharedResourceFile); }
+            get { return (this.ControlPath + DotNetNuke.Services.Localization.Localization.LocalResourceDirectory + "/" + DotNetNuke.Services.Localization.Localization.LocalSharedResourceFile); }
         }
 
         #endregion
@@ -293,7 +293,7 @@ namespace GalvaRio.ContentManager.Controls
                     RetrieveImageByImageId(GetCurrentFlashImage());
 
                 if (rbLinkArchiveID.SelectedValue == "")
-                    rbLinkArchiveID.SelectedValue = "-1";
+                    rbLinkArchiveID.SelectedValue = AvailableLinkType.LinkUrl.ToString();
 
                 this.BindCategories();
 
@@ -318,6 +318,7 @@ namespace GalvaRio.ContentManager.Controls
             }
             cmdAdd.Text = Localization.GetString("cmdUpdate.Value", this.LocalResourceFile);
             hidImageId.Value = image.ImageID.ToString();
+            txtLinkUrl.Text = image.LinkUrl;
             hidArcId.Value = image.LinkArchiveID.ToString();
             hidOrderIndex.Value = image.OrderIndex.ToString();
             startDate.Value = image.StartDate;
@@ -470,11 +471,11 @@ namespace GalvaRio.ContentManager.Controls
 
             ddlCategory.DataSource = archiveCategory;
             ddlCategory.DataBind();
-            ddlCategory.Items.Insert(0, new ListItem(Localization.GetString("OptAll_None.Text", this.LocalResourceFile), "-1"));
+            ddlCategory.Items.Insert(0, new ListItem(Localization.GetString("OptAll_None.Text", this.LocalResourceFile), "-2"));
 
             ddlFlashCategory.DataSource = archiveCategory;
             ddlFlashCategory.DataBind();
-            ddlFlashCategory.Items.Insert(0, new ListItem(Localization.GetString("OptAll_None.Text", this.LocalResourceFile), "-1"));
+            ddlFlashCategory.Items.Insert(0, new ListItem(Localization.GetString("OptAll_None.Text", this.LocalResourceFile), "-2"));
             ddlFlashCategory.Items.Insert(0, new ListItem(Localization.GetString("OptAll_Hidden.Text", this.LocalResourceFile), "0"));
         }
 

@@ -131,7 +131,7 @@ namespace GalvaRio.ContentManager
 
         private void lbDeleteExtension_Click(object e, EventArgs o)
         {
-            string text = base.Server.MapPath("~/DesktopModules/FY_ContentManager") + "/App_Data/config.xml";
+            string text = base.Server.MapPath("~/DesktopModules/ContentManager") + "/App_Data/config.xml";
             XmlDocument xmlDocument = new XmlDocument();
             xmlDocument.XmlResolver = null;
             xmlDocument.Load(text + ".resources");
@@ -326,7 +326,7 @@ namespace GalvaRio.ContentManager
             this.ddlFileExtension.Items.Clear();
             XmlDocument xmlDocument = new XmlDocument();
             xmlDocument.XmlResolver = null;
-            xmlDocument.Load(base.Server.MapPath("~/DesktopModules/FY_ContentManager") + "/App_Data/config.xml.resources");
+            xmlDocument.Load(base.Server.MapPath("~/DesktopModules/ContentManager") + "/App_Data/config.xml.resources");
             XmlNodeList xmlNodeList = xmlDocument.SelectNodes("/root/languages/language");
             for (int i = 0; i < xmlNodeList.Count; i++)
             {
@@ -469,6 +469,8 @@ namespace GalvaRio.ContentManager
                 }
                 contentManagerSettings.SetCssClass(scripts);
                 contentManagerSettings.SetShowSearch(this.chkAddJQuery.Checked);
+                contentManagerSettings.SetShowSocial(this.chkUseCaptcha.Checked);
+                contentManagerSettings.SetLayout(this.ddlSearchTemplate.SelectedValue);
                 contentManagerSettings.UpdateSettings();
                 base.Response.Redirect(DotNetNuke.Common.Globals.NavigateURL(), true);
             }

@@ -122,12 +122,12 @@ namespace GalvaRio.ContentManager.Components.Settings
                     _LinkType = (AvailableLinkType)Enum.Parse(typeof(AvailableLinkType), _ModuleSettings["FlashViewLinkType"].ToString());
                 }
 
-                if (_LinkType == AvailableLinkType.LinkFlag)
+                if (_LinkType == AvailableLinkType.LinkFlag || _LinkType == AvailableLinkType.LinkArchive)
                 {
                     SettingsHelper.ReadInt(ref _ModuleSettings, "FlashViewSelectedCategory", ref _SelectedCategory);
                     SettingsHelper.ReadInt(ref _ModuleSettings, "FlashViewArchiveCount", ref _ArchiveCount);
                 }
-                else if (_LinkType == AvailableLinkType.LinkArchive || _LinkType == AvailableLinkType.LinkUrl)
+                if (_LinkType == AvailableLinkType.LinkArchive || _LinkType == AvailableLinkType.LinkUrl)
                 {
                     _ImageList = FlashBannerController.GetFlashBannerImagesByTabModuleId(PortalId, TabModuleId, CultureCode);
                 }

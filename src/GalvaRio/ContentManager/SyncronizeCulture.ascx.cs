@@ -179,8 +179,10 @@ namespace GalvaRio.ContentManager
                 while (categoryCount < archiveTotalCount)
                 {
                     //Get the archives
-                    List<ArchiveInfo> archives = (List<ArchiveInfo>)FindArchives(0, category.CategoryID, pageIndex, transferSpeed, string.Empty, string.Empty, true, true, true, userId, cultureCode);
+                    List<ArchiveInfo> archives = (List<ArchiveInfo>)FindArchives(PortalId, category.CategoryID, pageIndex, transferSpeed, string.Empty, string.Empty, true, true, true, userId, cultureCode);
                     pageIndex++;
+                    if (archives.Count == 0)
+                        break;
 
                     foreach (ArchiveInfo archiveInfo in archives)
                     {

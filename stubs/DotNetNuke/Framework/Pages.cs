@@ -1,6 +1,8 @@
 // Stand-in for DotNetNuke.Framework.PageBase / CDefault and DNN's Default.aspx: loads the control named
 // by ctl for module mid on tab tabid from the module manifests (the tab's modules' default views
 // without ctl), wraps each in a container, and serves the stand-in's sign-in page (ctl=Login, ctl=Logoff).
+// A ModuleSettingsBase control is shown as on DNN's module settings page: LoadSettings, and an Update button
+// that calls UpdateSettings.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -120,6 +122,15 @@ namespace DotNetNuke.Framework
                     moduleControl.LocalResourceFile = moduleControl.TemplateSourceDirectory + "/App_LocalResources/" + System.IO.Path.GetFileName(definition.ControlSrc);
                 }
                 container.Controls.Add(control);
+                var settingsControl = control as ModuleSettingsBase;
+                if (settingsControl != null)
+                {
+                    // DNN's module settings page: loads the module's settings on the first request, saves them on Update and goes back to the tab
+                    Load += (s, e) => { if (!IsPostBack) settingsControl.LoadSettings(); };
+                    var update = new LinkButton { ID = "cmdUpdate", Text = "Update", CssClass = "dnnPrimaryAction" };
+                    update.Click += (s, e) => { settingsControl.UpdateSettings(); Response.Redirect(Globals.NavigateURL(), true); };
+                    container.Controls.Add(update);
+                }
                 var actionable = control as IActionable;
                 if (actionable != null) container.PreRender += (s, e) => container.Messages.Controls.AddAt(0, new Literal { Text = ActionLinks(actionable, module) });
             }
