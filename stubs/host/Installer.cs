@@ -94,16 +94,21 @@ namespace DnnHost
                 yield return current.ToString().Trim();
         }
 
-        /// <summary>Called inside the application domain: DNN's installer calling IUpgradeable.</summary>
+        /// <summary>Called inside the application domain: DNN's installer calling IUpgradeable. DNN runs the
+        /// modules' upgrades in the site's first request, whose portal (here portal 0's home page) is in the context.</summary>
         public static string Upgrade()
         {
             var log = new StringBuilder();
+            var portal = DotNetNuke.StandIn.Store.Portals[0];
+            System.Web.HttpContext.Current = new System.Web.HttpContext(new System.Web.Hosting.SimpleWorkerRequest("Default.aspx", "", new StringWriter()));
+            System.Web.HttpContext.Current.Items["PortalSettings"] = new DotNetNuke.Entities.Portals.PortalSettings(portal.HomeTabId, portal);
             foreach (var desktop in DotNetNuke.StandIn.Store.DesktopModules.Where(d => !string.IsNullOrEmpty(d.BusinessControllerClass)))
             {
                 var type = Type.GetType(desktop.BusinessControllerClass, false);
                 var upgradeable = type == null ? null : Activator.CreateInstance(type) as IUpgradeable;
                 if (upgradeable != null) log.AppendLine(desktop.ModuleName + " " + desktop.Version + ": " + upgradeable.UpgradeModule(desktop.Version));
             }
+            System.Web.HttpContext.Current = null;
             return log.ToString();
         }
     }

@@ -118,7 +118,7 @@ namespace GalvaRio.ContentManager.Components.Business
                 _pInfo.RoleID = _portal.AdministratorRoleId;
                 _tabCate.TabPermissions.Add(_pInfo);
                 tabController.AddTab(_tabCate);
-                int moduleDefId = CategoryAccess.GetModuleDefinitionId(string.Intern("GalvaRio.ContentManager"), string.Intern("ContentManager"));
+                int moduleDefId = CategoryAccess.GetModuleDefinitionId(string.Intern("GalvaRio.ContentManager"), string.Intern("Content Manager"));
                 CategoryAccess.AddModuleToTab(_tabCate, moduleDefId, string.Intern("Content Manager"), "", true);
             }
             CategoryAccess.ProvisionTabs(settingsCache, eBook_portal);
