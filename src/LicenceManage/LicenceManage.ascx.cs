@@ -66,7 +66,7 @@ namespace GalvaRio.ContentManager
             btnManageCategories.NavigateUrl = EditUrl("", "", "Categories");
             btnManageTypes.NavigateUrl = EditUrl("", "", "Types");
             btnManageTemplates.NavigateUrl = EditUrl("", "", "Templates");
-            btnManageOptions.NavigateUrl = EditUrl("", "", "Availability");
+            btnManageOptions.NavigateUrl = EditUrl("", "", "Options");
             btnSyncronizeCulture.NavigateUrl = EditUrl("", "", "Culture");
             btnManageLicence.NavigateUrl = EditUrl("", "", "Licence");
         }

@@ -139,7 +139,7 @@ namespace GalvaRio.ContentManager
             XmlNode xmlNode2 = xmlNode.SelectSingleNode("languages/language[@Name='" + this.ddlFileExtension.SelectedValue + "']");
             if (xmlNode2 != null)
             {
-                xmlNode.RemoveChild(xmlNode2);
+                xmlNode2.ParentNode.RemoveChild(xmlNode2);
                 xmlDocument.Save(text + ".resources");
                 this.LoadEditorExtensions();
             }

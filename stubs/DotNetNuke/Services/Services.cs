@@ -58,7 +58,7 @@ namespace DotNetNuke.Services.Search
             foreach (var module in modules)
             {
                 var desktop = module.DesktopModule;
-                var type = desktop == null || string.IsNullOrEmpty(desktop.BusinessControllerClass) ? null : BuildManager.GetType(desktop.BusinessControllerClass, false);
+                var type = desktop == null || string.IsNullOrEmpty(desktop.BusinessControllerClass) ? null : (Type.GetType(desktop.BusinessControllerClass, false) ?? BuildManager.GetType(desktop.BusinessControllerClass, false));
                 var searchable = type != null && typeof(ISearchable).IsAssignableFrom(type) ? (ISearchable)Activator.CreateInstance(type) : null;
                 if (searchable == null || words == "") continue;
                 foreach (SearchItemInfo item in searchable.GetSearchItems(module))

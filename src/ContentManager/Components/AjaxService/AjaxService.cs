@@ -27,7 +27,7 @@ namespace GalvaRio.ContentManager
             VerifyResults result = new VerifyResults();
             if (verifyz.FieldType == "lo_l")
             {
-                if (Regex.IsMatch(verifyz.FieldValue, ContentTypeFieldDefController.GetDisplayNameKey("VerifyExpEmail")))
+                if (Regex.IsMatch(verifyz.FieldValue, ContentTypeFieldDefController.GetDisplayNameKey(ArchiveInfo.EmailType)))
                 {
                     result.VerifyResult = "Right";
                     result.VerifyMsg = "";

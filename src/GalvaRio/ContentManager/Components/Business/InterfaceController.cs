@@ -77,7 +77,7 @@ namespace GalvaRio.ContentManager.Components.Business
             PortalController objPortals = new PortalController();
             PortalInfo _portal = null;
             var eBook_portal = Host.HostPortalID;
-            var settingsCache = new ModuleSettings.SettingsCache(eBook_portal, 0);
+            var settingsCache = new ModuleSettings.SettingsCache(eBook_portal, Null.NullInteger);
             _portal = objPortals.GetPortal(eBook_portal);
             int _permisionId = TabController.GetTabByTabPath(eBook_portal,
                 string.Intern("//Admin//ContentManager"),
