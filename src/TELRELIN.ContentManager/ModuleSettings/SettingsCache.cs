@@ -228,7 +228,7 @@ namespace ModuleSettings
             SettingsCache cached = (SettingsCache)DataCache.GetCache(cacheKey);
             if (cached == null)
             {
-                cached = new SettingsCache(moduleId, tabModuleId);
+                cached = new SettingsCache(moduleId, Null.NullInteger);
                 DataCache.SetCache(cacheKey, cached);
             }
             return cached;
