@@ -126,10 +126,7 @@ namespace GalvaRio.ContentManager
                 progress.TimeEstimated = (totalCategories-updatedIndex) * 100;
                                 
                 //Sync Categories
-                foreach (CategoryInfo category in categories)
-                {
-                    CategoryData.CategoryController.SyncronizeCategory(category, false);
-                }
+                CategoryData.CategoryController.SyncronizeCategory(info, false);
 
                 //Pause to allow for UI Progress to catch up
                 Thread.Sleep(500);

@@ -30,7 +30,8 @@ namespace GalvaRio.ContentManager.Components.Providers
                 if (listTabId <= 0)
                 {
                     var cti = ContentTypeController.GetContentType(ci.ContentTypeId, ci.PortalID, ci.CultureCode, false);
-                    listTabId = cti.ListTabId;
+                    if (cti != null)
+                        listTabId = cti.ListTabId;
                 }
 
                 var rssUrl = new SitemapUrl();
