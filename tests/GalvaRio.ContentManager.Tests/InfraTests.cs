@@ -457,7 +457,7 @@ namespace GalvaRio.ContentManager.Tests
         static HostResponse Verify(Browser browser, string value)
         {
             string json = "{\"FunctionName\":\"OperateVerify\",\"FieldType\":\"lo_l\",\"FieldValue\":\"" + value + "\"}";
-            return browser.Get("/DesktopModules/ContentManager/AjaxService.ashx?content=" + Uri.EscapeDataString(json));
+            return browser.Get("/DesktopModules/ContentManager/dispatch/AjaxService.ashx?content=" + Uri.EscapeDataString(json));
         }
 
         #endregion

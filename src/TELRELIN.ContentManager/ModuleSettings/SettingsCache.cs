@@ -228,7 +228,7 @@ namespace ModuleSettings
             SettingsCache cached = (SettingsCache)DataCache.GetCache(cacheKey);
             if (cached == null)
             {
-                cached = new SettingsCache(moduleId, Null.NullInteger);
+                cached = new SettingsCache(moduleId, tabModuleId);
                 DataCache.SetCache(cacheKey, cached);
             }
             return cached;
