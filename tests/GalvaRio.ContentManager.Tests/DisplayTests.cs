@@ -27,6 +27,7 @@ namespace GalvaRio.ContentManager.Tests
             public int News, Members, Gallery, Docs, Videos;
             public int First, Second, Paged, Future, Secret, Image, Document, Video, TagId;
             public string Stamp;
+            public int Open, OpenStory;
 
             public static Data Load()
             {
@@ -54,7 +55,7 @@ namespace GalvaRio.ContentManager.Tests
             return permissions.Cast<PermissionInfo>().Single(p => p.PermissionKey == key);
         }
 
-        static int NewType(string name, string detail)
+        static int NewType(string name, string detail, int everybody = -3)
         {
             var type = new ContentTypeInfo
             {
@@ -65,14 +66,14 @@ namespace GalvaRio.ContentManager.Tests
             };
             type.TypePath = ContentTypeController.BuildTypePath(type, "en-US");
             var view = Permission(ContentTypePermissionController.GetContentTypePermissions(), "VIEWTYPE");
-            type.ContentTypePermissions.Add(new ContentTypePermissionInfo(view) { RoleID = -3, RoleName = "Unauthenticated Users", AllowAccess = true });
+            type.ContentTypePermissions.Add(new ContentTypePermissionInfo(view) { RoleID = everybody, RoleName = Store.RoleName(everybody), AllowAccess = true });
             type.ContentTypePermissions.Add(new ContentTypePermissionInfo(view) { RoleID = 1, RoleName = "Registered Users", AllowAccess = true });
             ContentTypeController.AddContentType(type);
             ContentTypeController.UpdateContentType(type, false);
             return type.TypeId;
         }
 
-        static int NewCategory(string name, int typeId, bool everybody, int listTab, int detailTab)
+        static int NewCategory(string name, int typeId, bool everybody, int listTab, int detailTab, int everybodyRole = -3)
         {
             var category = new CategoryInfo
             {
@@ -83,7 +84,7 @@ namespace GalvaRio.ContentManager.Tests
             var view = Permission(CategoryPermissionController.GetCategoryPermissions(), "VIEWCATEGORY");
             category.CategoryPermissions.Add(new CategoryPermissionInfo(view) { RoleID = 1, RoleName = "Registered Users", AllowAccess = true });
             if (everybody)
-                category.CategoryPermissions.Add(new CategoryPermissionInfo(view) { RoleID = -3, RoleName = "Unauthenticated Users", AllowAccess = true });
+                category.CategoryPermissions.Add(new CategoryPermissionInfo(view) { RoleID = everybodyRole, RoleName = Store.RoleName(everybodyRole), AllowAccess = true });
             return new CategoryController().CreateCategory(category);
         }
 
@@ -145,6 +146,10 @@ namespace GalvaRio.ContentManager.Tests
             d.Document = NewArticle(d.Docs, document, "Report " + d.Stamp, "<p>The yearly report</p>", now.AddDays(-1), now.AddDays(30), d.ArticleTab);
             d.Video = NewArticle(d.Videos, video, "Film " + d.Stamp, "<p>A film</p>", now.AddDays(-1), now.AddDays(30), d.ArticleTab);
             NewArticle(d.Gallery, image, "Second gallery " + d.Stamp, "<p>More pictures</p>", now.AddDays(-1), now.AddDays(30), d.ArticleTab);
+            // a category and a content type every visitor may view: "All Users" (role -1)
+            int open = NewType("Open" + d.Stamp, "ArchiveDetail.ascx", -1);
+            d.Open = NewCategory("Open" + d.Stamp, open, true, d.ListTab, d.ArticleTab, -1);
+            d.OpenStory = NewArticle(d.Open, open, "Open story " + d.Stamp, "<p>For everybody</p>", now.AddDays(-1), now.AddDays(30), d.ArticleTab);
 
             TypeImageService.AddTypeImage(new TypeImageInfo { PortalID = 0, ArchiveID = d.Image, FileName = "Images/sea.jpg", Thumnail = "/Portals/0/Images/sea_t.jpg", OrderIndex = 1, Title = "Sea", Caption = "The sea at dawn", CultureCode = "en-US", DefaultCultureCode = "en-US", IsDefaultImage = true });
             TypeImageService.AddTypeImage(new TypeImageInfo { PortalID = 0, ArchiveID = d.Image, FileName = "Images/hill.jpg", Thumnail = "/Portals/0/Images/hill_t.jpg", OrderIndex = 2, Title = "Hill", Caption = "A green hill", CultureCode = "en-US", DefaultCultureCode = "en-US" });
@@ -345,6 +350,95 @@ namespace GalvaRio.ContentManager.Tests
                 new Components.Settings.TabSettingsInfo { TabName = "Pictures", OrderIndex = 2, CategoryId = gallery.ToString(), ListCount = 5, TemplateDirectory = "Default", TemplateFileName = "SpecialList.ascx" }.ToJsonString()
             });
             cache.UpdateSettings();
+        }
+
+        // A list request naming one article (SingleArchive) answers with that article's feed
+        [Fact]
+        public void AListRequestForOneArticleAnswersWithItsFeed()
+        {
+            var response = new Browser().Get("/Default.aspx?tabid=" + D.ListTab + "&SingleArchive=" + D.First);
+            Assert.StartsWith("application/xml", response.Header("Content-Type"));
+            var xml = new XmlDocument();
+            xml.LoadXml(response.Text.Trim());
+            Assert.Equal(new[] { "First story " + D.Stamp }, xml.SelectNodes("/rss/channel/item/title").Cast<XmlNode>().Select(n => n.InnerText).ToArray());
+        }
+
+        // D4: a SharePoint library's documents are listed with their file type's picture, and a document's link downloads it
+        [Fact]
+        public void ALibrarysDocumentsAreListedAndEachDownloadsFromTheList()
+        {
+            var library = SharePointTests.Make("dl");
+            int kept = (int)Site.Run(typeof(DisplayTests), nameof(ListedLibrary), library.LibCat, D.Stamp);
+            try
+            {
+                string list = Page(D.ListTab, "&CategoryId=" + library.LibCat);
+                Assert.Contains("b.docx", list);
+                Assert.Contains("a.txt", list);
+                Assert.Contains("/DesktopModules/ContentManager/Images/SharePoint/docx.png", list);
+                var link = Regex.Match(list, "href=\"([^\"]*mode=download[^\"]*b.docx)\"");
+                Assert.True(link.Success, list);
+                var file = new Browser().Get(System.Net.WebUtility.HtmlDecode(link.Groups[1].Value));
+                Assert.StartsWith("application/octet-stream", file.Header("Content-Type"));
+                Assert.Contains("filename=b.docx", file.Header("Content-Disposition"));
+                Assert.Equal("bravo", file.Text);
+            }
+            finally
+            {
+                Site.Run(typeof(DisplayTests), nameof(SharePointType), kept);
+            }
+        }
+
+        /// <summary>Makes the library's category one of the module's SharePoint content type, listed by the library template; returns the setting before.</summary>
+        static int ListedLibrary(int libraryCategory, string stamp)
+        {
+            InSite.Context();
+            int kept = ModuleSettings.SettingsCache.GetOrCreate(0, -1).GetSharePointContentTypeId();
+            int type = NewType("Library" + stamp, "ArchiveDetail.ascx");
+            var controller = new CategoryController();
+            var category = controller.GetCategory(libraryCategory, 0, true, "en-US");
+            category.ContentTypeId = type;
+            category.ListTemplate = "List/LibraryList.ascx";
+            controller.UpdateCategory(category, false, false);
+            SharePointType(type);
+            return kept;
+        }
+
+        static void SharePointType(int typeId)
+        {
+            CategoryAccess.SaveBlogModuleSetting(0, -1, "SharePointContentTypeId", typeId.ToString());
+            DataCache.RemoveCache("IndivCMSModuleSettings_0");
+        }
+
+        // "All Users" (role -1) may view the category and its content type: an anonymous visitor reads and lists its articles
+        [Fact]
+        public void AnAllUsersViewRightLetsAnAnonymousVisitorRead()
+        {
+            string article = Page(D.ArticleTab, "&ArcId=" + D.OpenStory);
+            Assert.Contains("<p>For everybody</p>", article);
+            Assert.DoesNotContain("cmPreview", article);
+            Assert.Contains("Open story " + D.Stamp, Page(D.ListTab, "&CategoryId=" + D.Open));
+        }
+
+        [Fact]
+        public void AllUsersPermissionsOfCategoriesContentTypesAndArticlesReadBackAsAllUsers()
+        {
+            Assert.Equal(new[] { "-1 All Users", "-1 All Users", "-1 All Users" }, (string[])Site.Run(typeof(DisplayTests), nameof(AllUsers), D.Open, D.OpenStory));
+        }
+
+        static string[] AllUsers(int categoryId, int arcId)
+        {
+            InSite.Context();
+            var archive = new ArchiveController().GetArchive(0, arcId, true, "en-US", true);
+            var view = Permission(CBO.FillCollection(ArchivePermissionProvider.Instance().GetPermissionsByArchive(), typeof(PermissionInfo)), "VIEW");
+            archive.ArchivePermissions.Add(new ArchivePermissionInfo(view) { RoleID = -1, RoleName = "All Users", AllowAccess = true });
+            ArchivePermissionProvider.Instance().SaveArchivePermissions(archive);
+            Func<PermissionInfoBase, string> role = p => p.RoleID + " " + p.RoleName;
+            return new[]
+            {
+                role(CategoryPermissionController.GetCategoryPermissions(categoryId, 0).Cast<CategoryPermissionInfo>().Single(p => p.RoleID != 1)),
+                role(ContentTypePermissionController.GetContentTypePermissions(archive.ContentTypeId, 0).Cast<ContentTypePermissionInfo>().Single(p => p.RoleID != 1)),
+                role(ArchivePermissionController.GetArchivePermissions(arcId, 0).Cast<ArchivePermissionInfo>().Single())
+            };
         }
     }
 }

@@ -29,7 +29,7 @@ namespace GalvaRio.ContentManager.Tests
             public string Page(string control, string query) { return "/Default.aspx?tabid=1&mid=1&ctl=" + control + "&" + query; }
         }
 
-        static Library Make(string web)
+        internal static Library Make(string web)
         {
             string dir = Path.Combine(Store, web);
             if (Directory.Exists(dir)) Directory.Delete(dir, true);

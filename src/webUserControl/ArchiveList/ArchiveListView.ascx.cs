@@ -180,9 +180,9 @@ namespace GalvaRio.ContentManager
             string viewMode = SetRssView(Request.Params);
             if (viewMode == "SingleArchive")
             {
-                ArchiveFeed archiveFeed = (ArchiveFeed)LoadControl(ModulePath + "ArchivFeed.ascx");
+                ArchiveFeed archiveFeed = (ArchiveFeed)LoadControl(ModulePath + "ArchiveFeed.ascx");
                 archiveFeed.SetModuleConfiguration(this.ModuleConfiguration);
-                archiveFeed.ID = System.IO.Path.GetFileNameWithoutExtension(ModulePath + "ArchivFeed.ascx");
+                archiveFeed.ID = System.IO.Path.GetFileNameWithoutExtension(ModulePath + "ArchiveFeed.ascx");
                 Controls.Add(archiveFeed);
                 ModuleConfiguration = archiveFeed.ModuleConfiguration;
             }
@@ -260,7 +260,7 @@ namespace GalvaRio.ContentManager
                 string mode = Request.Params["mode"];
                 if (mode.ToLower() == "download")
                 {
-                    int downloadCategoryId = Convert.ToInt16(Request.Params["CategoryId"]);
+                    int downloadCategoryId = Convert.ToInt32(Request.Params["CategoryId"]);
                     SharePointController spController = new SharePointController();
                     string SPName = "";
                     string SPPassword = "";
@@ -369,7 +369,7 @@ namespace GalvaRio.ContentManager
 
                 if (GetModuleSettings().GetShowHeader() && category != null)
                 {
-                    FillCategorySEOKeywords(category, CategoryId);
+                    FillCategorySEOKeywords(category, pageNumber);
                     BasePage.Title = ReplaceKeywords(searchText + " -- " + ReplaceKeywords(category.Title));
                     BasePage.KeyWords = ReplaceKeywords(searchText + " -- " + ReplaceKeywords(category.KeyWords));
                     BasePage.Description = ReplaceKeywords(searchText + " -- " + ReplaceKeywords(category.Description));
@@ -422,7 +422,7 @@ namespace GalvaRio.ContentManager
                 {
                     try
                     {
-                        List<ArchiveInfo> listMyArchive = spController.GetFileCollection(currentCategory.SharePointSubSite, currentCategory.CategoryName, currentCategory.ServerRelativeUrl, currentCategory.ServerRelativeUrl, currentCategory, spName, spPassword, CategoryId, GetModuleSettings().GetItemsPerRow(), ref recordCount);
+                        List<ArchiveInfo> listMyArchive = spController.GetFileCollection(currentCategory.SharePointSubSite, currentCategory.CategoryName, currentCategory.ServerRelativeUrl, currentCategory.ServerRelativeUrl, currentCategory, spName, spPassword, pageNumber, GetModuleSettings().GetItemsPerRow(), ref recordCount);
                         archiveList = new ArrayList(listMyArchive);
                     }
                     catch (Exception)
@@ -463,7 +463,7 @@ namespace GalvaRio.ContentManager
                 if (currentCategory != null)
                 {
                     //Code for SEO data
-                    FillCategorySEOKeywords(currentCategory, CategoryId);
+                    FillCategorySEOKeywords(currentCategory, pageNumber);
                     BasePage.Title = ReplaceKeywords(currentCategory.Title);
                     BasePage.KeyWords = ReplaceKeywords(currentCategory.KeyWords);
                     BasePage.Description = ReplaceKeywords(currentCategory.Description);
