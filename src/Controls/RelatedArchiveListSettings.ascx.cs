@@ -140,7 +140,7 @@ namespace GalvaRio.ContentManager
                 }
 
                 //Settings
-                tsi = this.mTabSettings.Tabs[0];
+                tsi = this.mTabSettings.Tabs.FirstOrDefault() ?? new TabSettingsInfo();
                 if (tsi.DateFormat != "")
                 {
                     this.LoadDateTimeValues(tsi.TimeZone, tsi.Culture, tsi.DateFormat);
@@ -184,7 +184,7 @@ namespace GalvaRio.ContentManager
                 items = Directory.GetFiles(sControlPath + "/");
                 for (int i = 0; i < items.Length; ++i)
                 {
-                    items[i] = items[i].Substring(items[i].LastIndexOf("\\") + 1);
+                    items[i] = items[i].Substring(items[i].LastIndexOf(Path.DirectorySeparatorChar) + 1);
                 }
 
                 ddlTemplate.DataSource = items;
@@ -207,7 +207,7 @@ namespace GalvaRio.ContentManager
                 this.mTabSettings = ModuleSettingsCache.TabModuleSettingsCache.GetCachedSettings(this.PortalId, this.TabId, this.TabModuleId);
                 this.TabSettings.Value = this.mTabSettings.SerializedTabs;
 
-                TabSettingsInfo tsi = this.mTabSettings.Tabs[0];
+                TabSettingsInfo tsi = this.mTabSettings.Tabs.FirstOrDefault();
 
                 //"Template Directories".
                 BindTemplateDirectories();
@@ -327,7 +327,7 @@ namespace GalvaRio.ContentManager
             directories = Directory.GetDirectories(sControlPath);
             for (int i = 0; i < directories.Length; ++i)
             {
-                directories[i] = directories[i].Substring(directories[i].LastIndexOf("\\"));
+                directories[i] = directories[i].Substring(directories[i].LastIndexOf(Path.DirectorySeparatorChar));
             }
             ddlTemplateDirectory.DataSource = directories;
             ddlTemplateDirectory.DataBind();
@@ -352,7 +352,12 @@ namespace GalvaRio.ContentManager
                 this.TabSettings.Value = tsi.ToJsonString();
                 this.mTabSettings.SerializedTabs = this.TabSettings.Value;
                 this.mTabSettings.UpdateSettings();
-                this.Server.MapPath(this.ControlPath + ContentManagerSettings.SCHEMA_CSS_FILE);
+                string schemaFile = this.Server.MapPath(this.ControlPath + ContentManagerSettings.SCHEMA_CSS_FILE);
+                if (System.IO.File.Exists(schemaFile))
+                {
+                    string css = System.IO.File.ReadAllText(schemaFile);
+                    System.IO.File.WriteAllText(schemaFile, css.Replace("/* BEGIN TEMPLATE STYLE */" + CategoryAccess.ExtractBetween(css, "/* BEGIN TEMPLATE STYLE */", "/* END TEMPLATE STYLE */"), "/* BEGIN TEMPLATE STYLE */" + txtStyleSheet.Text.Trim()));
+                }
             }
             catch (Exception ex)
             {

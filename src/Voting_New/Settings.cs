@@ -52,8 +52,8 @@ namespace GalvaRio.ContentManager
             Localization.LoadTimeZoneDropDownList(cboTimeZone, ((PageBase)Page).PageCulture.Name, base.PortalSettings.TimeZoneOffset.ToString());
             Localization.LoadCultureDropDownList(cboCulture, CultureDropDownTypes.NativeName, ((PageBase)Page).PageCulture.Name);
 
-            if (base.Settings[string.Intern(StringDecoder.rGmboZA89FE("njemhllmhmcnfljndjaojlhojlooblfpckmpclda", 229688409))] != null
-                && base.Settings[string.Intern(StringDecoder.rGmboZA89FE("ijgkclnkcmelallloicmeljmelanmkhnnjonnkfo", 1834133076))].ToString() != "")
+            if (base.Settings["filterTags"] != null
+                && base.Settings["filterTags"].ToString() != "")
             {
                 SelectValues(tabModuleSettings.ItemCount(), tabModuleSettings.Header(), tabModuleSettings.Footer());
                 return;
@@ -98,12 +98,12 @@ namespace GalvaRio.ContentManager
         private void BindTemplates(string directory)
         {
             string path = Server.MapPath(string.Intern(StringDecoder.rGmboZA89FE("bgpo", 1190588210)) + ControlPath + string.Intern(StringDecoder.rGmboZA89FE("feko", 181004822)) + resourceKey + directory);
-            if (!Directory.Exists(path + string.Intern(StringDecoder.rGmboZA89FE("diipajppkigabjnapieb", 11401255))))
+            if (!Directory.Exists(path + Path.DirectorySeparatorChar + "List"))
                 return;
 
-            string[] files = Directory.GetFiles(path + string.Intern(StringDecoder.rGmboZA89FE("lkaaalhaokoaklfbekmbjkdcjkkc", 2060386383)));
+            string[] files = Directory.GetFiles(path + Path.DirectorySeparatorChar + "Detail");
             for (int i = 0; i < files.Length; i++)
-                files[i] = files[i].Substring(files[i].LastIndexOf(string.Intern(StringDecoder.rGmboZA89FE("adcg", 854483412))) + 1);
+                files[i] = files[i].Substring(files[i].LastIndexOf(Path.DirectorySeparatorChar) + 1);
             ddlTemplate.DataSource = files;
             ddlTemplate.DataBind();
             ddlTemplate.Items.Add(new ListItem(string.Intern(StringDecoder.rGmboZA89FE("neih", 710768657)) + Localization.GetString(string.Intern(StringDecoder.rGmboZA89FE("cjgpdmnppleahllajjcbhkjbmkacmkhcfkochjfdhkmdfjde", 1771304529)), base.LocalResourceFile) + string.Intern(StringDecoder.rGmboZA89FE("hjkb", 1591876185)), ""));
@@ -113,7 +113,7 @@ namespace GalvaRio.ContentManager
             string e = Server.MapPath(string.Intern(StringDecoder.rGmboZA89FE("jomo", 1614343354)) + ControlPath + string.Intern(StringDecoder.rGmboZA89FE("lecj", 1865388572)) + resourceKey);
             string[] o = Directory.GetDirectories(e);
             for (int t = 0; t < o.Length; t++)
-                o[t] = o[t].Substring(o[t].LastIndexOf(string.Intern(StringDecoder.rGmboZA89FE("khei", 2047181854))));
+                o[t] = o[t].Substring(o[t].LastIndexOf(Path.DirectorySeparatorChar));
             ddlTemplateDirectory.DataSource = o;
             ddlTemplateDirectory.DataBind();
             ddlTemplateDirectory.Items.Add(new ListItem(string.Intern(StringDecoder.rGmboZA89FE("ajol", 522436180)) + Localization.GetString(string.Intern(StringDecoder.rGmboZA89FE("kgooljfphjmppidabhkaphbbeiibeipbnhgcpgncphedngld", 47967785)), base.LocalResourceFile) + string.Intern(StringDecoder.rGmboZA89FE("llnc", 1179921789)), ""));
@@ -124,6 +124,8 @@ namespace GalvaRio.ContentManager
             {
                 tabModuleSettings = global::ContentManager.TabModules.TabModuleSettings.GetMySettings(base.PortalId, base.TabId, base.TabModuleId);
                 tabModuleSettings.SetTemplate("");
+                tabModuleSettings.SetTitle(ddlTemplateDirectory.SelectedValue);
+                tabModuleSettings.SetDescription(ddlTemplate.SelectedValue);
                 if (cboDateFormat.SelectedValue != null)
                 {
                     tabModuleSettings.SetFooter(cboDateFormat.SelectedValue);

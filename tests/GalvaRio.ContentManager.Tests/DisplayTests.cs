@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Xml;
@@ -439,6 +440,185 @@ namespace GalvaRio.ContentManager.Tests
                 role(ContentTypePermissionController.GetContentTypePermissions(archive.ContentTypeId, 0).Cast<ContentTypePermissionInfo>().Single(p => p.RoleID != 1)),
                 role(ArchivePermissionController.GetArchivePermissions(arcId, 0).Cast<ArchivePermissionInfo>().Single())
             };
+        }
+
+        // D8 (its screen behind the licence gate): the special list's settings add a tab, saved on Update, whose articles the special list shows
+        [Fact]
+        public void SpecialListSettingsAddATabTheSpecialListShows()
+        {
+            string styles = System.IO.Path.Combine(Site.Root, "DesktopModules", "ContentManager", "TemplateEditor", "additional.css"), kept = System.IO.File.ReadAllText(styles);
+            try { AddSpecialTab(); } finally { System.IO.File.WriteAllText(styles, kept); }
+        }
+
+        void AddSpecialTab()
+        {
+            Site.Run(typeof(DisplayTests), nameof(NoTabs), D.SpecialModule);
+            var browser = new Browser().SignIn("admin", "dnnadmin");
+            browser.Get("/Default.aspx?tabid=" + D.SpecialTab + "&mid=" + D.SpecialModule + "&ctl=Settings");
+            Assert.StartsWith(LicenceTests.NoLicence, browser.Html);
+            string folder = System.IO.Path.DirectorySeparatorChar + "Default";
+            browser.Submit("ddlTemplateDirectory", Fields("ddlTemplateDirectory", folder));
+            Assert.Contains("<option value=\"SpecialList.ascx\">", browser.Html);
+            browser.Submit("cboTimeZone", Fields("cboTimeZone", "60"));
+            string dateFormat = FirstDateFormat(browser.Html);
+            browser.Submit("btnAddTab", Fields("txtTabName", "Top", "txtListCount", "3", "ddlFrontOrderField", "publishdate", "ddlFrontOrderMethod", "DESC",
+                "ddlType", D.News.ToString(), "ddlTemplate", "SpecialList.ascx", "cboDateFormat", dateFormat));
+            Assert.Contains(">Top</td>", browser.Html);
+            browser.Submit("cmdUpdate");
+
+            Assert.Equal("Top 3 publishdate DESC " + D.News + " " + folder + " SpecialList.ascx 60 " + dateFormat, (string)Site.Run(typeof(DisplayTests), nameof(Tabs), D.SpecialModule));
+            string list = Page(D.SpecialTab);
+            Assert.Contains("Long story " + D.Stamp, list);
+            Assert.Contains("First story " + D.Stamp, list);
+            Assert.DoesNotContain("Gallery story " + D.Stamp, list);
+        }
+
+        static Dictionary<string, string> Fields(params string[] pairs)
+        {
+            var fields = new Dictionary<string, string>();
+            for (int i = 0; i < pairs.Length; i += 2)
+                fields[pairs[i]] = pairs[i + 1];
+            return fields;
+        }
+
+        static string FirstDateFormat(string html)
+        {
+            var format = Regex.Match(html, "id=\"ModuleContent_cboDateFormat\">\\s*<option[^>]*value=\"([^\"]+)\"");
+            Assert.True(format.Success, html);
+            return System.Net.WebUtility.HtmlDecode(format.Groups[1].Value);
+        }
+
+        static void NoTabs(int tabModuleId)
+        {
+            InSite.Context();
+            var cache = ModuleSettingsCache.TabModuleSettingsCache.GetCachedSettings(0, -1, tabModuleId);
+            cache.SerializedTabs = "";
+            cache.UpdateSettings();
+        }
+
+        static string Tabs(int tabModuleId)
+        {
+            InSite.Context();
+            return string.Join(" | ", ModuleSettingsCache.TabModuleSettingsCache.GetCachedSettings(0, -1, tabModuleId).Tabs.Select(t => string.Join(" ",
+                t.TabName, t.ListCount, t.Order, t.CategoryId, t.TemplateDirectory, t.TemplateFileName, t.TimeZone, t.DateFormat)));
+        }
+
+        // D9 (its screen behind the licence gate): the list's settings save the list's count, order, window, template, date format and style
+        [Fact]
+        public void RelatedListSettingsSaveTheListsFormatAndStyle()
+        {
+            string schema = System.IO.Path.Combine(Site.Root, "DesktopModules", "ContentManager", "TemplateEditor", "schema.css"), kept = System.IO.File.ReadAllText(schema);
+            try
+            {
+                Site.Run(typeof(DisplayTests), nameof(NoTabs), D.ListTab);
+                var browser = new Browser().SignIn("admin", "dnnadmin");
+                string settings = "/Default.aspx?tabid=" + D.ListTab + "&mid=" + D.ListTab + "&ctl=Settings";
+                browser.Get(settings);
+                Assert.StartsWith(LicenceTests.NoLicence, browser.Html);
+                Assert.Contains(".cmRelated li { margin: 0 0 4px; }", browser.Html);
+                string folder = System.IO.Path.DirectorySeparatorChar + "Default";
+                browser.Submit("ddlTemplateDirectory", Fields("ddlTemplateDirectory", folder));
+                Assert.Contains("<option value=\"RelatedList.ascx\">", browser.Html);
+                browser.Submit("cboTimeZone", Fields("cboTimeZone", "60"));
+                string dateFormat = FirstDateFormat(browser.Html);
+                browser.Submit("cmdUpdate", Fields("txtListCount", "4", "ddlFrontOrderField", "title", "ddlFrontOrderMethod", "ASC", "chkNewWindow", "on",
+                    "ddlTemplate", "RelatedList.ascx", "cboDateFormat", dateFormat, "txtStyleSheet", ".cmRelated li { color: green; }"));
+
+                Assert.Equal(" 4 title ASC -1 " + folder + " RelatedList.ascx 60 " + dateFormat, (string)Site.Run(typeof(DisplayTests), nameof(Tabs), D.ListTab));
+                Assert.Contains("/* BEGIN TEMPLATE STYLE */.cmRelated li { color: green; }/* END TEMPLATE STYLE */", System.IO.File.ReadAllText(schema));
+                Assert.Contains(".cmRelated li { color: green; }", browser.Get(settings).Text);
+            }
+            finally
+            {
+                System.IO.File.WriteAllText(schema, kept);
+            }
+        }
+
+        // D10 (behind the licence gate): the article page's settings save the time zone, culture, date format and template the article page uses
+        [Fact]
+        public void ArticleSettingsSaveTheDateFormatTheArticlePageShows()
+        {
+            var browser = new Browser().SignIn("admin", "dnnadmin");
+            Assert.StartsWith(LicenceTests.NoLicence, browser.Get("/Default.aspx?tabid=" + D.ArticleTab + "&mid=" + D.ArticleTab + "&ctl=Settings").Text);
+            var kept = (System.Collections.Hashtable)Site.Run(typeof(DisplayTests), nameof(ArticleSettings), D.ArticleTab, null);
+            try
+            {
+                var saved = (System.Collections.Hashtable)Site.Run(typeof(DisplayTests), nameof(ArticleSettings), D.ArticleTab, new[] { "60", "en-US", "s", "Default", "ArchiveDetail.ascx" });
+                string folder = System.IO.Path.DirectorySeparatorChar + "Default";
+                Assert.Equal(new[] { "60", "en-US", "s", folder, "ArchiveDetail.ascx" }, new[] { "tabId", "displayTab", "filterTags", "archiveTitle", "archiveLink" }.Select(k => (string)saved[k]).ToArray());
+                var published = (DateTime)Site.Run(typeof(DisplayTests), nameof(Published), D.First);
+                Assert.Contains(published.ToUniversalTime().AddMinutes(60).ToString("s"), Page(D.ArticleTab, "&ArcId=" + D.First));
+            }
+            finally
+            {
+                Site.Run(typeof(DisplayTests), nameof(RestoreSettings), D.ArticleTab, kept);
+            }
+        }
+
+        static DateTime Published(int arcId)
+        {
+            InSite.Context();
+            return new ArchiveController().GetArchive(0, arcId, true, "en-US", true).PubDate;
+        }
+
+        /// <summary>Without values: the tab-module settings as they are. With values (time zone, culture, date format, template folder and
+        /// file): the article settings' code once the gate has passed (its time zones and cultures, then the date formats of the chosen ones)
+        /// fills its form with them and saves it; returns the tab-module settings after.</summary>
+        static System.Collections.Hashtable ArticleSettings(int tab, string[] values)
+        {
+            InSite.Context(tab);
+            if (values != null)
+                new SettingsPage { Work = page => SaveArticleSettings(page, tab, values) }.ProcessRequest(InSite.Context(tab));
+            return new System.Collections.Hashtable(DotNetNuke.Entities.Modules.ModuleController.Instance.GetTabModuleSettings(tab));
+        }
+
+        static void SaveArticleSettings(System.Web.UI.Page page, int tab, string[] values)
+        {
+            var settings = (ArchiveSettings)page.LoadControl("~/DesktopModules/ContentManager/ArchiveSettings.ascx");
+            settings.ModuleConfiguration = DotNetNuke.Entities.Modules.ModuleController.Instance.GetModule(tab, tab);
+            settings.Page = page;
+            settings.LoadSettings();
+            Func<string, System.Web.UI.WebControls.DropDownList> list = id => (System.Web.UI.WebControls.DropDownList)settings.FindControl(id);
+            DotNetNuke.Services.Localization.Localization.LoadTimeZoneDropDownList(list("cboTimeZone"), "en-US", values[0]);
+            DotNetNuke.Services.Localization.Localization.LoadCultureDropDownList(list("cboCulture"), DotNetNuke.Services.Localization.CultureDropDownTypes.NativeName, values[1]);
+            Call(settings, "BindDateFormats");
+            list("cboDateFormat").SelectedValue = values[2];
+            list("ddlTemplateDirectory").SelectedValue = System.IO.Path.DirectorySeparatorChar + values[3];
+            Call(settings, "ddlTemplateDirectory_SelectedIndexChanged", null, EventArgs.Empty);
+            list("ddlTemplate").SelectedValue = values[4];
+            settings.UpdateSettings();
+        }
+
+        static void RestoreSettings(int tab, System.Collections.Hashtable kept)
+        {
+            InSite.Context(tab);
+            var current = DotNetNuke.Entities.Modules.ModuleController.Instance.GetTabModuleSettings(tab);
+            current.Clear();
+            foreach (System.Collections.DictionaryEntry entry in kept)
+                current[entry.Key] = entry.Value;
+            DataCache.RemoveCache("CM_Settings_" + tab);
+        }
+
+        static void Call(object control, string method, params object[] arguments)
+        {
+            for (Type type = control.GetType(); type != null; type = type.BaseType)
+            {
+                var found = type.GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly);
+                if (found != null) { found.Invoke(control, arguments); return; }
+            }
+            throw new MissingMethodException(control.GetType().Name, method);
+        }
+
+        /// <summary>A page that runs Work when it loads.</summary>
+        public class SettingsPage : System.Web.UI.Page
+        {
+            public Action<System.Web.UI.Page> Work;
+
+            protected override void OnLoad(EventArgs e)
+            {
+                base.OnLoad(e);
+                Work(this);
+            }
         }
     }
 }

@@ -38,7 +38,7 @@ namespace GalvaRio.ContentManager.Tests
     {
         const string ManagePage = "/Default.aspx?tabid=1&mid=1&ctl=Licence";
         const string SharedResources = "~/DesktopModules/ContentManager/App_LocalResources/SharedResources.resx";
-        const string NoLicence = "No licence is installed for the Content Manager: upload the licence file on the Licence page.";
+        internal const string NoLicence = "No licence is installed for the Content Manager: upload the licence file on the Licence page.";
         const string InvalidLicence = "The licence file is not valid: it could not be verified.";
         const string MadeUpLicence = "<Licence><Data><Id>made-up</Id><Identifier>ContentManager</Identifier><Email>ann@example.com</Email>"
             + "<Major>9</Major><Domains><Domain>localhost</Domain></Domains></Data><Signature>QUJD</Signature></Licence>";

@@ -81,8 +81,8 @@ namespace GalvaRio.ContentManager
 
 			ddlFrontOrderField.Items.Add(new System.Web.UI.WebControls.ListItem(Localization.GetString("OrderByAuthor", LocalResourceFilePath()), "author"));
 			ddlFrontOrderField.Items.Add(new System.Web.UI.WebControls.ListItem(Localization.GetString("OrderByPublishDate", LocalResourceFilePath()), "publishdate"));
-			ddlFrontOrderMethod.Items.Add(new System.Web.UI.WebControls.ListItem(Localization.GetString("Ascending", LocalResourceFilePath()), "ascending"));
-			ddlFrontOrderMethod.Items.Add(new System.Web.UI.WebControls.ListItem(Localization.GetString("Descending", LocalResourceFilePath()), "descending"));
+			ddlFrontOrderMethod.Items.Add(new System.Web.UI.WebControls.ListItem(Localization.GetString("Ascending", LocalResourceFilePath()), "ASC"));
+			ddlFrontOrderMethod.Items.Add(new System.Web.UI.WebControls.ListItem(Localization.GetString("Descending", LocalResourceFilePath()), "DESC"));
 
 			cblProperty.Items.Clear();
 			cblProperty.Items.Add(new System.Web.UI.WebControls.ListItem(Localization.GetString("Hot", LocalResourceFilePath()), "hot"));
@@ -228,7 +228,7 @@ namespace GalvaRio.ContentManager
 					return;
 				}
 
-				TabSettingsInfo settingInfo = mTabSettings.Tabs[0];
+				TabSettingsInfo settingInfo = mTabSettings.Tabs.FirstOrDefault() ?? new TabSettingsInfo();
 				if (settingInfo.DateFormat == "")
 				{
 					ModuleSettings.SettingsCache dateSetting = new ModuleSettings.SettingsCache(PortalId, TabId);
@@ -265,7 +265,7 @@ namespace GalvaRio.ContentManager
 				string[] templateArray = Directory.GetFiles(strTemplateDir + "/Templates");
 				for (int i = 0; i < templateArray.Length; i++)
 				{
-					templateArray[i] = templateArray[i].Substring(templateArray[i].LastIndexOf("\\") + 1);
+					templateArray[i] = templateArray[i].Substring(templateArray[i].LastIndexOf(Path.DirectorySeparatorChar) + 1);
 				}
 
 				ddlTemplate.DataSource = templateArray;
@@ -287,7 +287,7 @@ namespace GalvaRio.ContentManager
 					BindSearchCategory();
 					TabSettings.Value = mTabSettings.SerializedTabs;
 
-					TabSettingsInfo settingInfo = mTabSettings.Tabs[0];
+					TabSettingsInfo settingInfo = mTabSettings.Tabs.FirstOrDefault();
 					FillThemeListBox();
 
 					ddlTemplateDirectory.SelectedValue = "";
@@ -494,7 +494,7 @@ namespace GalvaRio.ContentManager
 
 			for (int i = 0; i < directoryArray.Length; i++)
 			{
-				directoryArray[i] = directoryArray[i].Substring(directoryArray[i].LastIndexOf("\\"));
+				directoryArray[i] = directoryArray[i].Substring(directoryArray[i].LastIndexOf(Path.DirectorySeparatorChar));
 			}
 
 			ddlTemplateDirectory.DataSource = directoryArray;
@@ -569,16 +569,16 @@ namespace GalvaRio.ContentManager
 				var box = cboDateFormat;
 				//clears the existing items
 				box.Items.Clear();
-				box.Items.Add(new ListItem(now.ToString(formatInfo.ShortDatePattern + " " + formatInfo.ShortTimePattern, formatInfo), ""));
-				box.Items.Add(new ListItem(now.ToString(formatInfo.ShortDatePattern + " " + formatInfo.ShortTimePattern, formatInfo), ""));
-				box.Items.Add(new ListItem(now.ToString(formatInfo.ShortDatePattern + " " + formatInfo.LongTimePattern, formatInfo), ""));
-				box.Items.Add(new ListItem(now.ToString(formatInfo.LongDatePattern + " " + formatInfo.ShortTimePattern, formatInfo), ""));
-				box.Items.Add(new ListItem(now.ToString(formatInfo.LongDatePattern + " " + formatInfo.LongTimePattern, formatInfo), ""));
-				box.Items.Add(new ListItem(now.ToString(formatInfo.ShortDatePattern + " " + formatInfo.ShortTimePattern, formatInfo), ""));
-				box.Items.Add(new ListItem(now.ToString(formatInfo.ShortDatePattern + " " + formatInfo.LongTimePattern, formatInfo), ""));
-				box.Items.Add(new ListItem(now.ToString(formatInfo.LongDatePattern + " " + formatInfo.ShortTimePattern, formatInfo), ""));
-				box.Items.Add(new ListItem(now.ToString(formatInfo.LongDatePattern + " " + formatInfo.LongTimePattern, formatInfo), ""));
-				box.Items.Add(new ListItem(now.ToString(formatInfo.FullDateTimePattern, formatInfo), ""));
+				box.Items.Add(new ListItem(now.ToString(formatInfo.ShortDatePattern + " " + formatInfo.ShortTimePattern, formatInfo), formatInfo.ShortDatePattern + " " + formatInfo.ShortTimePattern));
+				box.Items.Add(new ListItem(now.ToString(formatInfo.ShortDatePattern + " " + formatInfo.ShortTimePattern, formatInfo), formatInfo.ShortDatePattern + " " + formatInfo.ShortTimePattern));
+				box.Items.Add(new ListItem(now.ToString(formatInfo.ShortDatePattern + " " + formatInfo.LongTimePattern, formatInfo), formatInfo.ShortDatePattern + " " + formatInfo.LongTimePattern));
+				box.Items.Add(new ListItem(now.ToString(formatInfo.LongDatePattern + " " + formatInfo.ShortTimePattern, formatInfo), formatInfo.LongDatePattern + " " + formatInfo.ShortTimePattern));
+				box.Items.Add(new ListItem(now.ToString(formatInfo.LongDatePattern + " " + formatInfo.LongTimePattern, formatInfo), formatInfo.LongDatePattern + " " + formatInfo.LongTimePattern));
+				box.Items.Add(new ListItem(now.ToString(formatInfo.ShortDatePattern + " " + formatInfo.ShortTimePattern, formatInfo), formatInfo.ShortDatePattern + " " + formatInfo.ShortTimePattern));
+				box.Items.Add(new ListItem(now.ToString(formatInfo.ShortDatePattern + " " + formatInfo.LongTimePattern, formatInfo), formatInfo.ShortDatePattern + " " + formatInfo.LongTimePattern));
+				box.Items.Add(new ListItem(now.ToString(formatInfo.LongDatePattern + " " + formatInfo.ShortTimePattern, formatInfo), formatInfo.LongDatePattern + " " + formatInfo.ShortTimePattern));
+				box.Items.Add(new ListItem(now.ToString(formatInfo.LongDatePattern + " " + formatInfo.LongTimePattern, formatInfo), formatInfo.LongDatePattern + " " + formatInfo.LongTimePattern));
+				box.Items.Add(new ListItem(now.ToString(formatInfo.FullDateTimePattern, formatInfo), formatInfo.FullDateTimePattern));
 				//reselect the previously selected item
 				box.SelectedIndex = selected;
 			}
