@@ -533,6 +533,34 @@ namespace GalvaRio.ContentManager.Tests
         }
 
         [Fact]
+        public void AnArticleMissingARequiredFieldOrWithAFieldOfTheWrongKindIsNotSavedAndTheEditorSaysWhy()
+        {
+            Site.Run(typeof(EditTests), nameof(Refused));
+        }
+
+        static void Refused()
+        {
+            InSite.Context();
+            string name = "Refused" + Ids.Next(100000, 999999);
+            int typeId = NewType(name);
+            int subtitle = NewField(typeId, 0, "Subtitle", ArchiveInfo.TextSingleLineType, "ST2H1", true);
+            int pages = NewField(typeId, 1, "Pages", ArchiveInfo.IntegerType, "SI1", false);
+            var category = NewCategory(name, typeId);
+            Func<string, string, string, string> attempt = (title, subtitleText, pagesText) => Edit("CategoryId=" + category.CategoryID, p =>
+            {
+                p.PastTheGate();
+                Save(p, title, "<p>Text</p>", new Dictionary<string, string> { { subtitle.ToString(), subtitleText }, { pages.ToString(), pagesText } });
+            }).Messages;
+
+            Assert.Contains("Subtitle is required.", attempt(name, "", "3"));
+            Assert.Contains("Pages is not a valid value.", attempt(name, "A subtitle", "three"));
+            Assert.Contains("Title is required.", attempt("", "A subtitle", "3"));
+            Assert.Empty(Stored(category.CategoryID));
+            attempt(name, "A subtitle", "");
+            Assert.Single(Stored(category.CategoryID));
+        }
+
+        [Fact]
         public void AnArticleWithCustomFieldsAndTagsIsSavedAndReadsBackAsSaved()
         {
             Site.Run(typeof(EditTests), nameof(CreateArticle));

@@ -181,7 +181,7 @@ namespace GalvaRio.ContentManager.Components.Templates
                     if (CategoryAccess.CanManageArchive(UserId, dataitem, PortalId) && hypEditArchive != null)
                     {
                         hypEditArchive.Visible = true;
-                        hypEditArchive.NavigateUrl = ModuleContext.EditUrl("ArcId", dataitem.ArcId.ToString(), "ArchiveManagement", string.Format("cat={0}", dataitem.CategoryId.ToString()), string.Format("page={0}", _intCurPageID.ToString()));
+                        hypEditArchive.NavigateUrl = ModuleContext.EditUrl("ArcId", dataitem.ArcId.ToString(), "EditArchive", string.Format("CategoryId={0}", dataitem.CategoryId.ToString()), string.Format("page={0}", _intCurPageID.ToString()));
                     }
                     else if (hypEditArchive != null)
                     {

@@ -562,7 +562,7 @@ namespace GalvaRio.ContentManager
                 if (CategoryAccess.CanManageArchive(base.UserId, currentArchive, base.PortalId) && currentHyperLink != null)
                 {
                     currentHyperLink.Visible = true;
-                    currentHyperLink.NavigateUrl = base.EditUrl("ArchiveID", currentArchive.ArcId.ToString(), "ctl=Archive", string.Format("CategoryId={0}", currentArchive.CategoryId.ToString()), string.Format("ReturnCategoryId={0}", this.CategoryId.ToString()));
+                    currentHyperLink.NavigateUrl = base.EditUrl("ArcId", currentArchive.ArcId.ToString(), "EditArchive", string.Format("CategoryId={0}", currentArchive.CategoryId.ToString()), string.Format("ReturnCategoryId={0}", this.CategoryId.ToString()));
                 }
                 else if (currentHyperLink != null)
                 {

@@ -312,7 +312,7 @@ namespace GalvaRio.ContentManager
 
         private void EditButton_Click(object sender, EventArgs e)
         {
-            Response.Redirect(EditUrl(GalvaRio.ContentManager.Components.Business.GUtil.ArchiveId, Archive.ArcId.ToString(), GalvaRio.ContentManager.Components.Business.GUtil.EditArchive), true);
+            Response.Redirect(EditUrl(GalvaRio.ContentManager.Components.Business.GUtil.ArchiveId, Archive.ArcId.ToString(), GalvaRio.ContentManager.Components.Business.GUtil.EditArchive, "CategoryId=" + Archive.CategoryId), true);
         }
         private void Button_Click_back(object sender, EventArgs e)
         {

@@ -46,7 +46,7 @@ namespace GalvaRio.ContentManager
                         {
                             strReferer = ctlPages.SelectedValue;
                         }
-                        sEditUrl = this.ModuleContext.EditUrl("ArcId", ArcId, "EditArchive", String.Format("refer={0}", strReferer), String.Format("CurrentPage={0}", ctlPagingControl.CurrentPage));
+                        sEditUrl = this.ModuleContext.EditUrl("ArcId", ArcId, "EditArchive", String.Format("refer={0}", strReferer), String.Format("CurrentPage={0}", ctlPagingControl.CurrentPage), String.Format("CategoryId={0}", oArchive.CategoryId));
                         break;
                     }
                 }

@@ -99,7 +99,7 @@ namespace GalvaRio.ContentManager.Components.Templates
                     else
                     {
                         lnkEditArchive.Visible = true;
-                        lnkEditArchive.NavigateUrl = EditUrl("ArchiveId", Archive.ArcId.ToString(), "Edit", new[] { String.Format("CategoryId={0}", Archive.CategoryId) });
+                        lnkEditArchive.NavigateUrl = EditUrl("ArcId", Archive.ArcId.ToString(), "EditArchive", new[] { String.Format("CategoryId={0}", Archive.CategoryId) });
                     }
                 }
 

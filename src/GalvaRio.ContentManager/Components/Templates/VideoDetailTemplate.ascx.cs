@@ -168,7 +168,7 @@ namespace GalvaRio.ContentManager.Components.Templates
                     if (CategoryAccess.CanManageArchive(base.UserId, archiveInfo, this.PortalId))
                     {
                         lnkEditArchive.Visible = true;
-                        lnkEditArchive.NavigateUrl = EditUrl("ArcId", archiveInfo.ArcId.ToString(), "ArchiveAdd", new string[] { string.Format("CatId={0}", archiveInfo.CategoryId) });
+                        lnkEditArchive.NavigateUrl = EditUrl("ArcId", archiveInfo.ArcId.ToString(), "EditArchive", new string[] { string.Format("CategoryId={0}", archiveInfo.CategoryId) });
                     }
                     else
                     {

@@ -133,7 +133,7 @@ namespace GalvaRio.ContentManager.Components.Templates
                         if (CategoryAccess.CanManageArchive(UserId, archive, PortalId))
                         {
                             lnkEditArchive.Visible = true;
-                            lnkEditArchive.NavigateUrl = EditUrl("ArcID", Convert.ToString(archive.ArcId), "EditArchive", String.Format("CategoryId={0}", archive.CategoryId));
+                            lnkEditArchive.NavigateUrl = EditUrl("ArcId", Convert.ToString(archive.ArcId), "EditArchive", String.Format("CategoryId={0}", archive.CategoryId));
                         }
                         else
                         {
