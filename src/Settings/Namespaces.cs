@@ -1,2 +1,7 @@
-// Namespace FlashBannerViewSettings imports; no type of the first commit is left in it.
+// Namespaces first-commit files import (FlashBannerViewSettings, Business/MMToken.cs) with no type of the first commit left in them.
 namespace GalvaRio.ContentManager.Models.Settings { }
+namespace GalvaRio.ContentManager.Models.AdvertisementSettings { }
+namespace GalvaRio.ContentManager.Models.BannerSettings { }
+namespace GalvaRio.ContentManager.Models.ConstantString { }
+namespace GalvaRio.ContentManager.Models.HtmlTemplateSettings { }
+namespace GalvaRio.ContentManager.Components.Controls { }
