@@ -102,7 +102,7 @@ namespace GalvaRio.ContentManager.Controls
         {
             get
             {
-                return "~/" + DotNetNuke.Services.Localization.Localization.LocalResourceDirectory + "/" +
+                return "~/DesktopModules/ContentManager/" +
                        GetSharedResourceFile();
             }
         }
@@ -423,7 +423,7 @@ namespace GalvaRio.ContentManager.Controls
                 ContentTypeFieldDefInfo contentTypeFieldDef, System.Web.UI.Control ctrl, string strType)
         {
             System.Web.UI.WebControls.BaseValidator retValidator = null;            
-            if (strType == "TextBox" || strType == "RichTextBox" || strType == "Integer" || strType == "Decimal")
+            if (strType == ArchiveInfo.EmailType || strType == ArchiveInfo.WebsiteType || strType == ArchiveInfo.IntegerType || strType == ArchiveInfo.FloatType)
             {
                 retValidator = new System.Web.UI.WebControls.RegularExpressionValidator();
                 retValidator.ControlToValidate = ctrl.ID;
@@ -460,11 +460,11 @@ namespace GalvaRio.ContentManager.Controls
             this.lblCreatedDate.Text =
               DotNetNuke.Services.Localization.Localization.GetString("cselectCreatedDate.Text", GetResourceFilePath);
             this.lblCreatedDateLater.Text =
-              DotNetNuke.Services.Localization.Localization.GetString("Option.Itm.StartDateLater  ", GetResourceFilePath);
+              DotNetNuke.Services.Localization.Localization.GetString("Option.Itm.StartDateLater", GetResourceFilePath);
             this.lblCreatedDateEalier.Text =
               DotNetNuke.Services.Localization.Localization.GetString("Option.Itm.StartDateEarlier", GetResourceFilePath);
             this.lblPublishedDateLater.Text =
-              DotNetNuke.Services.Localization.Localization.GetString("Option.Itm.EndDateLater  ", GetResourceFilePath);
+              DotNetNuke.Services.Localization.Localization.GetString("Option.Itm.EndDateLater", GetResourceFilePath);
             this.lblPublishedDateEalier.Text =
               DotNetNuke.Services.Localization.Localization.GetString("Option.Itm.EndDateEarlier", GetResourceFilePath);
 
@@ -587,8 +587,8 @@ namespace GalvaRio.ContentManager.Controls
                     #region dynamicAssignWebControl
                     switch (attr.SystemName)
                     {
-                        case "Date":
-                        case "DateTime":
+                        case ArchiveInfo.DateType:
+                        case ArchiveInfo.TimeType:
                             {
                                 Label lbl = new Label();
                                 lbl.Text = attr.DisplayName;
@@ -630,8 +630,8 @@ namespace GalvaRio.ContentManager.Controls
                                 shFields.Add(attr.FieldDefinitionID.ToString(), attr);
                                 break;
                             }
-                        case "Integer":
-                        case "Decimal":
+                        case ArchiveInfo.IntegerType:
+                        case ArchiveInfo.FloatType:
                             {
                                 Control ctrlStart = ContentTypeFieldDefController.CreateTypedFieldControl(attr);
                                 Control ctrlEnd = ContentTypeFieldDefController.CreateTypedFieldControl(attr);
@@ -662,7 +662,7 @@ namespace GalvaRio.ContentManager.Controls
                                 shFields.Add(attr.FieldDefinitionID.ToString(), attr);
                                 break;
                             }
-                        case "Restrict":
+                        case ArchiveInfo.TrueFalseType:
                             {
                                 Control cbx = ContentTypeFieldDefController.CreateTypedFieldControl(attr);
                                 Label lbl = new Label();
