@@ -85,7 +85,7 @@ namespace GalvaRio.ContentManager
                 propertyNotFound = false;
                 displayString = Convert.ToString(fieldValue, formatProvider);
             }
-            else if (fieldName == StringDecoder.Decode("jipimkgjmknjljeklklk", 1745719107))
+            else if (fieldName == FloatTypeUpper)
             {
                 propertyNotFound = false;
                 if (format == string.Empty)
@@ -99,7 +99,7 @@ namespace GalvaRio.ContentManager
                 || fieldName == StringDecoder.Decode("bpaopnhopoooiofpjnmpcodainkaenbb", 680583325)
                 || fieldName == StringDecoder.Decode("mbaciahciaockafdnamdnpcenakejabfgaifopofkpfgmpmg", 228073418)
                 || fieldName == StringDecoder.Decode("bcbddcidnbpdibgenbnebbeflblfbccglajggbah", 740372702)
-                || fieldName == StringDecoder.Decode("npificagcchgacogbpehjbmhobdicbki", 1945589945)
+                || fieldName == DropDownTypeUpper
                 || fieldName == StringDecoder.Decode("hehjfdojfefkodmkkddlncklpcbmfcimhcpmnbgnbcnnlbeonblobbcp", 1227003635)
                 || fieldName == StringDecoder.Decode("jahpoaopppeaeamaeadb", 1423046340)
                 || fieldName == StringDecoder.Decode("jlkeekbfojifmkpfpjgghkngfjeh", 1477200482))
