@@ -212,6 +212,7 @@ namespace GalvaRio.ContentManager.Tests
             using (var thumbnail = System.Drawing.Image.FromFile(System.IO.Path.Combine(Site.Root, pictures[0].Split('|')[2].TrimStart('/'))))
                 Assert.Equal("120x60", thumbnail.Width + "x" + thumbnail.Height);
             Assert.Contains(">Lighthouse</span>", browser.Html);
+            Assert.DoesNotContain("Error:", browser.Html);
         }
 
         [Fact]
@@ -223,6 +224,7 @@ namespace GalvaRio.ContentManager.Tests
             browser.Submit("cmdSave", new Dictionary<string, string> { { "txtLinkText", "Mirror A" }, { "txtLinkUrl", "http://a.example.com/doc.pdf" } });
             browser.Submit("cmdSave", new Dictionary<string, string> { { "txtLinkText", "Mirror B" }, { "txtLinkUrl", "http://b.example.com/doc.pdf" } });
             Assert.Equal(new[] { "Mirror A|http://a.example.com/doc.pdf", "Mirror B|http://b.example.com/doc.pdf" }, (string[])Site.Run(typeof(EditTests), nameof(Links), article[0]));
+            Assert.DoesNotContain("Error:", browser.Html);
             browser.Submit("i1$btnMoveUp");
             Assert.Equal(new[] { "Mirror B", "Mirror A" }, ((string[])Site.Run(typeof(EditTests), nameof(Links), article[0])).Select(l => l.Split('|')[0]));
         }
@@ -350,6 +352,7 @@ namespace GalvaRio.ContentManager.Tests
             Assert.Contains("value=\"" + data[3] + "\"", available);
             Assert.DoesNotContain("value=\"" + data[4] + "\"", available);
             Assert.DoesNotContain("value=\"" + data[0] + "\"", available);
+            Assert.DoesNotContain("Error:", browser.Html);
         }
 
         /// <summary>Runs work with the portal's module options for the article workflow (DNN HTML module's workflow id) and the
