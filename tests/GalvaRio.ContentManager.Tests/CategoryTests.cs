@@ -32,6 +32,7 @@ namespace GalvaRio.ContentManager.Tests
         {
             public string Stamp;
             public int Type, News, Local, Sport, Film, Alpha, Beta, Gamma;
+            public int[] Fields;
         }
 
         static Data Seed()
@@ -64,6 +65,24 @@ namespace GalvaRio.ContentManager.Tests
             data.Alpha = NewArticle("Alpha " + stamp, data.News, type.TypeId, new DateTime(2026, 1, 3));
             data.Beta = NewArticle("Beta " + stamp, data.News, type.TypeId, new DateTime(2026, 1, 2));
             data.Gamma = NewArticle("Gamma " + stamp, data.Film, type.TypeId, new DateTime(2026, 1, 1));
+            return data;
+        }
+
+        /// <summary>The data with list fields on the type (edition text, pages, issue date, boxed yes/no), filled in on Alpha and Beta.</summary>
+        static Data MakeFieldData(string stamp)
+        {
+            Data data = MakeData(stamp);
+            var fields = new ContentTypeFieldDefController();
+            var defs = new[] { new[] { "Edition", ArchiveInfo.TextSingleLineType, "ST2H1" }, new[] { "Pages", ArchiveInfo.IntegerType, "SI1" }, new[] { "Issued", ArchiveInfo.DateType, "SDT1" }, new[] { "Boxed", ArchiveInfo.TrueFalseType, "SB1" } };
+            data.Fields = defs.Select(f => fields.AddTypeField(data.Type, 0, f[0], "", f[0], "en-US", "en-US", f[2], false, false, true, true, false, "", "", f[0], f[1], "", 0)).ToArray();
+            var values = new Dictionary<int, object[]> { { data.Alpha, new object[] { "First edition", 120, new DateTime(2025, 3, 1), true } }, { data.Beta, new object[] { "Second printing", 40, new DateTime(2025, 9, 1), false } } };
+            foreach (var article in values)
+            {
+                ArchiveInfo archive = Article(article.Key);
+                for (int i = 0; i < defs.Length; i++)
+                    archive.SetPropertyValue(defs[i][2], article.Value[i]);
+                new ArchiveController().UpdateArchive(archive, 5, false);
+            }
             return data;
         }
 
@@ -377,6 +396,31 @@ namespace GalvaRio.ContentManager.Tests
             browser.Submit("cmdSearch", new Dictionary<string, string> { { "searchModule$ddlCategories", d.News.ToString() }, { "txtKeyword", "Beta " + d.Stamp } });
             Assert.Contains("Beta " + d.Stamp, browser.Html);
             Assert.DoesNotContain("Alpha " + d.Stamp, browser.Html);
+        }
+
+        [Fact]
+        public void C4_TheContentListIsSearchedAndSortedByTheTypesListFields()
+        {
+            var d = (Data)Site.Run(typeof(CategoryTests), nameof(MakeFieldData), "F" + Ids.Next(100000, 999999));
+            var browser = Admin();
+            browser.Get(ContentView + "&CategoryId=" + d.News);
+            browser.Submit("cmdSort", new Dictionary<string, string> { { "ddlSortOne", "SI1" }, { "ddlMethodOne", "asc" } });
+            Assert.True(browser.Html.IndexOf("Beta " + d.Stamp) < browser.Html.IndexOf("Alpha " + d.Stamp));
+
+            Func<int, string, string, string, string> found = (field, value, end, endValue) =>
+            {
+                var form = new Dictionary<string, string> { { "searchModule$ddlCategories", d.News.ToString() }, { "searchModule$" + d.Fields[field] + value, end } };
+                if (endValue != null) form["searchModule$" + d.Fields[field] + endValue.Split('=')[0]] = endValue.Split('=')[1];
+                browser.Submit("cmdSearch", form);
+                Assert.DoesNotContain("Error:", browser.Html);
+                return (browser.Html.Contains("Alpha " + d.Stamp) ? "A" : "") + (browser.Html.Contains("Beta " + d.Stamp) ? "B" : "");
+            };
+            Assert.Equal("A", found(0, "", "edition", null));
+            Assert.Equal("A", found(1, "_start", "100", null));
+            Assert.Equal("B", found(1, "_start", "10", "_end=100"));
+            Assert.Equal("B", found(2, "_start", "2025-08-01", "_end=2025-12-31"));
+            Assert.Equal("B", found(3, "", "on", "_DDL=0"));
+            Assert.Equal("A", found(3, "", "on", "_DDL=1"));
         }
 
         // C5

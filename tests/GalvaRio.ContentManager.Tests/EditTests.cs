@@ -355,6 +355,43 @@ namespace GalvaRio.ContentManager.Tests
             Assert.DoesNotContain("Error:", browser.Html);
         }
 
+        [Fact]
+        public void TheEditorsAdvancedSearchFindsArticlesByAListFieldOfTheirType()
+        {
+            Site.Run(typeof(EditTests), nameof(FieldSearch));
+        }
+
+        static void FieldSearch()
+        {
+            InSite.Context();
+            string name = "Pages" + Ids.Next(100000, 999999);
+            int typeId = NewType(name);
+            int pages = NewField(typeId, 0, "Pages", ArchiveInfo.IntegerType, "SI1", false);
+            var category = NewCategory(name, typeId);
+            int edited = NewArticle(category, "Edited " + name);
+            var found = new[] { 300, 40, 90 }.ToDictionary(count => count, count =>
+            {
+                var archive = new ArchiveController().GetArchive(0, NewArticle(category, count + " pages " + name), true, "en-US", true);
+                archive.SetPropertyValue("SI1", count);
+                new ArchiveController().UpdateArchive(archive, 5, false);
+                return archive.ArcId;
+            });
+
+            Edit("ArcId=" + edited + "&CategoryId=" + category.CategoryID, p =>
+            {
+                p.PastTheGate();
+                var searchModule = p.Find<GalvaRio.ContentManager.Controls.AdvanceSearch>("searchModule");
+                searchModule.SetContentTypeId(typeId);
+                searchModule.BindFieldControls();
+                Field<DropDownList>(searchModule, "ddlCategories").SelectedValue = category.CategoryID.ToString();
+                ((TextBox)searchModule.FindControl(pages + "_start")).Text = "30";
+                ((TextBox)searchModule.FindControl(pages + "_end")).Text = "100";
+                searchModule.BuildSearchCondition();
+                p.Call("OnSearchBegin", searchModule, new GalvaRio.ContentManager.Controls.MyEventArgs { condition = searchModule.GetSearchCondition() });
+                Assert.Equal(new[] { found[40], found[90] }, p.Find<HtmlInputHidden>("availableOneWayArchiveList").Value.Split(new[] { "||" }, StringSplitOptions.None).Select(a => int.Parse(a.Split(',')[0])).OrderBy(i => i));
+            });
+        }
+
         /// <summary>Runs work with the portal's module options for the article workflow (DNN HTML module's workflow id) and the
         /// versions kept, then puts them back.</summary>
         static void WithWorkflow(int workflowId, int versionsKept, Action work)

@@ -284,12 +284,16 @@ namespace GalvaRio.ContentManager.Controls
             {
                 string attrID = ctrAttr.FieldDefinitionID.ToString();
 
-                switch (ContentTypeFieldDefController.GetFieldTypeKey(ctrAttr.SystemName, ctrAttr.IsLocalizable, ctrAttr.FieldType))
+                switch (ctrAttr.SystemName)
                 {
-                    case "TextBox":
-                    case "RichTextBox":
-                    case "Title":
-                    case "Keyword":
+                    case ArchiveInfo.TextSingleLineType:
+                    case ArchiveInfo.TextMultipleLineType:
+                    case ArchiveInfo.TextHtmlType:
+                    case ArchiveInfo.EmailType:
+                    case ArchiveInfo.WebsiteType:
+                    case ArchiveInfo.DropDownType:
+                    case ArchiveInfo.CheckBoxesType:
+                    case ArchiveInfo.RadioButtonsType:
                         {
                             TextBox txt = (TextBox)this.shCtrl[attrID];
                             if (txt.Text.Trim().Length > 0)
@@ -298,9 +302,10 @@ namespace GalvaRio.ContentManager.Controls
                             }
                             break;
                         }
-                    case "Date":
+                    case ArchiveInfo.DateType:
+                    case ArchiveInfo.TimeType:
                         {
-                            if (ctrAttr.SystemName == "Date")
+                            if (ctrAttr.SystemName == ArchiveInfo.DateType)
                             {
                                 DateTime condDate = DateTime.MinValue.Date;
                                 DotNetNuke.UI.WebControls.DateEditControl dtStart = (DotNetNuke.UI.WebControls.DateEditControl)this.shCtrl[attrID + "_start"];
@@ -320,7 +325,7 @@ namespace GalvaRio.ContentManager.Controls
                                     }
                                 }
                             }
-                            else if (ctrAttr.SystemName == "DateTime")
+                            else if (ctrAttr.SystemName == ArchiveInfo.TimeType)
                             {
                                 DateTime condDate = DateTime.MinValue;
                                 DotNetNuke.UI.WebControls.DateEditControl dtStart = (DotNetNuke.UI.WebControls.DateEditControl)this.shCtrl[attrID + "_start"];
@@ -342,7 +347,7 @@ namespace GalvaRio.ContentManager.Controls
                             }
                             break;
                         }
-                    case "Decimal":
+                    case ArchiveInfo.FloatType:
                         {
                             double condDouble = 0d;
                             TextBox txtStart = (TextBox)this.shCtrl[attrID + "_start"];
@@ -384,7 +389,7 @@ namespace GalvaRio.ContentManager.Controls
                             }
                             break;
                         }
-                    case "CheckBox":
+                    case ArchiveInfo.TrueFalseType:
                         {
                             CheckBox cbx = (CheckBox)this.shCtrl[attrID];
                             if (cbx.Checked)

@@ -159,9 +159,9 @@ namespace GalvaRio.ContentManager.Controls
                 {
                     if (c.IsSortable == true)
                     {
-                        ddlSortOne.Items.Add(new ListItem(CategoryAccess.TruncateWithEllipsis(c.DisplayName, 20), c.FieldName));
-                        ddlSortTwo.Items.Add(new ListItem(CategoryAccess.TruncateWithEllipsis(c.DisplayName, 20), c.FieldName));
-                        ddlSortThree.Items.Add(new ListItem(CategoryAccess.TruncateWithEllipsis(c.DisplayName, 20), c.FieldName));
+                        ddlSortOne.Items.Add(new ListItem(CategoryAccess.TruncateWithEllipsis(c.DisplayName, 20), c.ColumnName));
+                        ddlSortTwo.Items.Add(new ListItem(CategoryAccess.TruncateWithEllipsis(c.DisplayName, 20), c.ColumnName));
+                        ddlSortThree.Items.Add(new ListItem(CategoryAccess.TruncateWithEllipsis(c.DisplayName, 20), c.ColumnName));
                     }
                 }
             }

@@ -9,6 +9,7 @@ using System.Web;
 using DotNetNuke.Entities.Portals;
 using DotNetNuke.Security;
 
+using GalvaRio.ContentManager;
 using GalvaRio.ContentManager.Components.Business;
 
 using Lookup;
@@ -216,14 +217,23 @@ internal partial class CategoryAccess
                 if (LookupTables.LookupTable05 == null)
                 {
                     var FieldKinds = new Dictionary<string, int>(8);
-                    FieldKinds.Add(StringDecoder.rGmboZA89FE("", 561746318), 0);
-                    FieldKinds.Add(StringDecoder.rGmboZA89FE("", 1566786597), 1);
-                    FieldKinds.Add(StringDecoder.rGmboZA89FE("", 1420050926), 2);
-                    FieldKinds.Add(StringDecoder.rGmboZA89FE("", 1140943774), 3);
-                    FieldKinds.Add(StringDecoder.rGmboZA89FE("", 221410798), 4);
-                    FieldKinds.Add(StringDecoder.rGmboZA89FE("", 1901257874), 5);
-                    FieldKinds.Add(StringDecoder.rGmboZA89FE("", 21697420), 6);
-                    FieldKinds.Add(StringDecoder.rGmboZA89FE("", 1268078738), 7);
+                    FieldKinds.Add(ArchiveInfo.TextLineAKey, 0);
+                    FieldKinds.Add(ArchiveInfo.TextLineBKey, 1);
+                    FieldKinds.Add(ArchiveInfo.TextLineCKey, 2);
+                    FieldKinds.Add(ArchiveInfo.TextMemoKey, 3);
+                    FieldKinds.Add(ArchiveInfo.DateValueKey, 4);
+                    FieldKinds.Add(ArchiveInfo.FloatValueKey, 5);
+                    FieldKinds.Add(ArchiveInfo.IntValueKey, 6);
+                    FieldKinds.Add(ArchiveInfo.BoolValueKey, 7);
+                    // localized list fields: the same kinds in the article version's columns
+                    FieldKinds.Add(ArchiveInfo.TextLineAListKey, 0);
+                    FieldKinds.Add(ArchiveInfo.TextLineBListKey, 1);
+                    FieldKinds.Add(ArchiveInfo.TextLineCListKey, 2);
+                    FieldKinds.Add(ArchiveInfo.TextMemoListKey, 3);
+                    FieldKinds.Add(ArchiveInfo.DateValueListKey, 4);
+                    FieldKinds.Add(ArchiveInfo.FloatValueListKey, 5);
+                    FieldKinds.Add(ArchiveInfo.IntValueListKey, 6);
+                    FieldKinds.Add(ArchiveInfo.BoolValueListKey, 7);
                     LookupTables.LookupTable05 = FieldKinds;
                 }
 
@@ -240,52 +250,52 @@ internal partial class CategoryAccess
                     case 1:
                     case 2:
                     case 3:
-                        Query.Append(" AND cf_" + Field.ColumnName + " LIKE '%" + Sec.InputFilter(Convert.ToString(theList[FieldId]), Filter) + "%'");
+                        Query.Append(" AND " + Field.ColumnName + " LIKE '%" + Sec.InputFilter(Convert.ToString(theList[FieldId]), Filter) + "%'");
                         break;
                     case 4:
-                        TempExpr = Convert.ToString(theList[FieldId]).Trim().Split('|');
+                        TempExpr = Convert.ToString(theList[FieldId]).Trim().Split('~');
                         if (DateTime.TryParse(TempExpr[0], out TempDate))
                         {
-                            Query.Append(" AND fs_" + Field.ColumnName + ">'|N:" + TempExpr[0] + "'");
+                            Query.Append(" AND " + Field.ColumnName + ">'" + TempDate.ToString("yyyy-MM-dd HH:mm:ss") + "'");
                         }
 
                         if (TempExpr.Length == 2 && DateTime.TryParse(TempExpr[1], out TempDate))
                         {
-                            Query.Append(" AND fs_" + Field.ColumnName + "<'|N:" + TempExpr[1] + "'");
+                            Query.Append(" AND " + Field.ColumnName + "<'" + TempDate.ToString("yyyy-MM-dd HH:mm:ss") + "'");
                         }
                         break;
                     case 5:
-                        TempExpr = Convert.ToString(theList[FieldId]).Trim().Split('|');
+                        TempExpr = Convert.ToString(theList[FieldId]).Trim().Split('~');
                         if (double.TryParse(TempExpr[0], out Amount))
                         {
-                            Query.Append(" AND fs_" + Field.ColumnName + ">" + TempExpr[0]);
+                            Query.Append(" AND " + Field.ColumnName + ">" + TempExpr[0]);
                         }
 
                         if (TempExpr.Length == 2 && double.TryParse(TempExpr[1], out Amount))
                         {
-                            Query.Append(" AND fs_" + Field.ColumnName + "<" + TempExpr[1]);
+                            Query.Append(" AND " + Field.ColumnName + "<" + TempExpr[1]);
                         }
                         break;
                     case 6:
-                        TempExpr = Convert.ToString(theList[FieldId]).Trim().Split('|');
+                        TempExpr = Convert.ToString(theList[FieldId]).Trim().Split('~');
                         if (int.TryParse(TempExpr[0], out QPos))
                         {
-                            Query.Append(" AND fs_" + Field.ColumnName + ">" + TempExpr[0]);
+                            Query.Append(" AND " + Field.ColumnName + ">" + TempExpr[0]);
                         }
 
                         if (TempExpr.Length == 2 && int.TryParse(TempExpr[1], out QPos))
                         {
-                            Query.Append(" AND fs_" + Field.ColumnName + "<" + TempExpr[1]);
+                            Query.Append(" AND " + Field.ColumnName + "<" + TempExpr[1]);
                         }
                         break;
                     case 7:
-                        if (Convert.ToString(theList[FieldId]) == StringDecoder.rGmboZA89FE("", 2107597515))
+                        if (Convert.ToString(theList[FieldId]) == "1")
                         {
-                            Query.Append(StringDecoder.rGmboZA89FE("", 1639098147) + Field.ColumnName + StringDecoder.rGmboZA89FE("", 1319108056));
+                            Query.Append(" AND IFNULL(" + Field.ColumnName + ", 0)=1");
                         }
-                        else if (Convert.ToString(theList[FieldId]) == StringDecoder.rGmboZA89FE("", 1346074099))
+                        else if (Convert.ToString(theList[FieldId]) == "0")
                         {
-                            Query.Append(StringDecoder.rGmboZA89FE("", 1090254660) + Field.ColumnName + StringDecoder.rGmboZA89FE("", 603697346));
+                            Query.Append(" AND IFNULL(" + Field.ColumnName + ", 0)=0");
                         }
                         break;
                 }
