@@ -21,22 +21,22 @@ namespace GalvaRio.ContentManager
             string displayType = lowerPropertyName.Substring(0, 2).ToUpper();
             switch (displayType)
             {
-                case "CR":
-                case "LR":
+                case "ST":
+                case "LS":
                     propertyNotFound = false;
                     displayString = PropertyAccess.FormatString(fieldValue.ToString(), format);
                     break;
-                case "CS":
-                case "LS":
+                case "SI":
+                case "LI":
                     propertyNotFound = false;
                     displayString = Convert.ToString(fieldValue, formatProvider);
                     break;
-                case "CB":
+                case "SB":
                 case "LB":
                     propertyNotFound = false;
                     displayString = PropertyAccess.Boolean2LocalizedYesNo(Convert.ToBoolean(fieldValue), formatProvider);
                     break;
-                case "CD":
+                case "SD":
                 case "LD":
                     propertyNotFound = false;
                     if (Convert.ToDateTime(fieldValue) > DateTime.MinValue)
@@ -44,8 +44,8 @@ namespace GalvaRio.ContentManager
                         displayString = CategoryAccess.FormatLocalDate(Convert.ToDateTime(fieldValue), formatProvider.Name, format.Length > 0 ? format : DateFormat, TimeZone, true);
                     }
                     break;
-                case "CP":
-                case "LP":
+                case "SF":
+                case "LF":
                     propertyNotFound = false;
                     if (format == string.Empty)
                     {

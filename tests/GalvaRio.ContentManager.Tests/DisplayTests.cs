@@ -291,6 +291,44 @@ namespace GalvaRio.ContentManager.Tests
             Assert.Matches("TagId[=/]" + D.TagId + "\\b", link.Groups[1].Value);
         }
 
+        // D3, D1: the tokens of a content type's list fields show their values, formatted by the field's type, in the list and on the article page
+        [Fact]
+        public void ListFieldTokensShowTheirValuesInTheListAndOnTheArticlePage()
+        {
+            var ids = (int[])Site.Run(typeof(DisplayTests), nameof(FieldStory), D.ListTab, D.ArticleTab, D.Stamp);
+            const string shown = "<span class=\"cmFields\">First edition | 120 | 12.5 | 2025-03-01 | Yes</span>";
+            Assert.Contains(shown, Page(D.ListTab, "&CategoryId=" + ids[0]));
+            Assert.Contains(shown, Page(D.ArticleTab, "&ArcId=" + ids[1]));
+        }
+
+        /// <summary>A category of a type with list fields whose list and detail templates (the default ones, kept with the site's
+        /// files) show the fields' tokens, and an article with the fields filled in.</summary>
+        static int[] FieldStory(int listTab, int articleTab, string stamp)
+        {
+            InSite.Context();
+            const string tokens = "<span class=\"cmFields\">[archive:st2h1] | [archive:si1] | [archive:sfl1] | [archive:sdt1|yyyy-MM-dd] | [archive:sb1]</span>";
+            string folder = System.Web.Hosting.HostingEnvironment.MapPath("~/Portals/0/FieldTemplates/");
+            System.IO.Directory.CreateDirectory(folder);
+            foreach (var template in new[] { "List/ArchiveList.ascx", "Detail/ArchiveDetail.ascx" })
+                System.IO.File.WriteAllText(folder + System.IO.Path.GetFileName(template), System.IO.File.ReadAllText(System.Web.Hosting.HostingEnvironment.MapPath("~/DesktopModules/ContentManager/Templates/Default/" + template))
+                    .Replace("[archive:title]</a></h3>", "[archive:title]</a></h3>" + tokens).Replace("[archive:title]</h1>", "[archive:title]</h1>" + tokens));
+            var type = ContentTypeController.GetContentType(NewType("Fields" + stamp, "ArchiveDetail.ascx", -1), 0, "en-US", true);
+            type.ListTemplate = "~/Portals/0/FieldTemplates/ArchiveList.ascx";
+            type.DetailTemplate = "~/Portals/0/FieldTemplates/ArchiveDetail.ascx";
+            ContentTypeController.UpdateContentType(type, false);
+            var defs = new[] { new[] { "Edition", ArchiveInfo.TextSingleLineType, "ST2H1" }, new[] { "Pages", ArchiveInfo.IntegerType, "SI1" }, new[] { "Price", ArchiveInfo.FloatType, "SFl1" }, new[] { "Issued", ArchiveInfo.DateType, "SDT1" }, new[] { "Boxed", ArchiveInfo.TrueFalseType, "SB1" } };
+            var values = new object[] { "First edition", 120, 12.5, new DateTime(2025, 3, 1, 12, 0, 0), true };
+            int category = NewCategory("Fields" + stamp, type.TypeId, true, listTab, articleTab, -1);
+            var archive = new ArchiveController().GetArchive(0, NewArticle(category, type.TypeId, "Field story " + stamp, "<p>Fields</p>", DateTime.Now.AddDays(-1), DateTime.Now.AddDays(30), articleTab), true, "en-US", true);
+            for (int i = 0; i < defs.Length; i++)
+            {
+                new ContentTypeFieldDefController().AddTypeField(type.TypeId, 0, defs[i][0], "", defs[i][0], "en-US", "en-US", defs[i][2], false, false, true, true, false, "", "", defs[i][0], defs[i][1], "", 0);
+                archive.SetPropertyValue(defs[i][2], values[i]);
+            }
+            new ArchiveController().UpdateArchive(archive, 5, false);
+            return new[] { category, archive.ArcId };
+        }
+
         // D3: a category's list, paged by the module's page size, by tag and by search text; without rights the preview
         [Fact]
         public void ACategorysArticlesAreListedPageByPage()
