@@ -20,12 +20,6 @@ namespace GalvaRio.ContentManager
         /// <summary>The parameters BuildFilterClause collects from the related-article search.</summary>
         private Hashtable searchParameters = new Hashtable();
 
-        /// <summary>The folder of the skin's templates under the module's Template folder.</summary>
-        private string SkinDirectory
-        {
-            get { return GetModuleSettings().GetSkinPath(); }
-        }
-
         private void LoadActionControls()
         {
             cmdSave.Text = Localization.GetString("cmdSave", LocalResourceFile);

@@ -392,6 +392,30 @@ namespace GalvaRio.ContentManager.Tests
             });
         }
 
+        [Fact]
+        public void TheEditorListsTheDetailUnauthorizedAndSpecialListTemplatesOfTheTypesTemplateFolder()
+        {
+            Site.Run(typeof(EditTests), nameof(TemplateLists));
+        }
+
+        static void TemplateLists()
+        {
+            InSite.Context();
+            string name = "Tpl" + Ids.Next(100000, 999999);
+            var type = ContentTypeController.GetContentType(NewType(name), 0, "en-US", true);
+            type.TemplateDirectory = "/Default";
+            ContentTypeController.UpdateContentType(type, false);
+            var category = NewCategory(name, type.TypeId);
+            Edit("CategoryId=" + category.CategoryID, p =>
+            {
+                p.PastTheGate();
+                Func<string, string[]> files = list => p.Find<DropDownList>(list).Items.Cast<ListItem>().Select(i => i.Value).Where(v => v != "").ToArray();
+                Assert.Equal(new[] { "ArchiveDetail.ascx", "DocumentDetail.ascx", "ImageDetail.ascx", "VideoDetail.ascx" }, files("ddlDetailTemplate").OrderBy(f => f));
+                Assert.Equal(new[] { "UnauthorizedDetail.ascx", "UnauthorizedList.ascx" }, files("ddlUnauthorizedDetailTemplate").OrderBy(f => f));
+                Assert.Contains("ArchiveList.ascx", files("ddlSpecialListTemplate"));
+            });
+        }
+
         /// <summary>Runs work with the portal's module options for the article workflow (DNN HTML module's workflow id) and the
         /// versions kept, then puts them back.</summary>
         static void WithWorkflow(int workflowId, int versionsKept, Action work)

@@ -284,14 +284,14 @@ namespace GalvaRio.ContentManager
         /// </summary>
         private void SetCommn(string PassSkiDir)
         {
-            string templatePath = Server.MapPath("~" + this.ControlPath + "../Template/" + SkinDirectory + PassSkiDir);
+            string templatePath = Server.MapPath("~" + this.ControlPath + "Templates/" + TemplatesFolder + PassSkiDir);
 
             if (System.IO.Directory.Exists(templatePath + "/Detail/"))
             {
                 string[] objFileInfos = Directory.GetFiles(templatePath + "/Detail/");
                 for (int iIndex = 0; iIndex < objFileInfos.Length; iIndex++)
                 {
-                    objFileInfos[iIndex] = objFileInfos[iIndex].Substring(objFileInfos[iIndex].LastIndexOf("\\") + 1);
+                    objFileInfos[iIndex] = objFileInfos[iIndex].Substring(objFileInfos[iIndex].LastIndexOf(Path.DirectorySeparatorChar) + 1);
                 }
                 this.ddlDetailTemplate.DataSource = objFileInfos;
                 this.ddlDetailTemplate.DataBind();
@@ -303,7 +303,7 @@ namespace GalvaRio.ContentManager
                 string[] unauthorizedFiles = Directory.GetFiles(templatePath + "/Unauthorized/");
                 for (int iIndex = 0; iIndex < unauthorizedFiles.Length; iIndex++)
                 {
-                    unauthorizedFiles[iIndex] = unauthorizedFiles[iIndex].Substring(unauthorizedFiles[iIndex].LastIndexOf("\\") + 1);
+                    unauthorizedFiles[iIndex] = unauthorizedFiles[iIndex].Substring(unauthorizedFiles[iIndex].LastIndexOf(Path.DirectorySeparatorChar) + 1);
                 }
                 this.ddlUnauthorizedDetailTemplate.DataSource = unauthorizedFiles;
                 this.ddlUnauthorizedDetailTemplate.DataBind();
@@ -315,7 +315,7 @@ namespace GalvaRio.ContentManager
                 string[] listFiles = Directory.GetFiles(templatePath + "/List/");
                 for (int iIndex = 0; iIndex < listFiles.Length; iIndex++)
                 {
-                    listFiles[iIndex] = listFiles[iIndex].Substring(listFiles[iIndex].LastIndexOf("\\") + 1);
+                    listFiles[iIndex] = listFiles[iIndex].Substring(listFiles[iIndex].LastIndexOf(Path.DirectorySeparatorChar) + 1);
                 }
                 this.ddlSpecialListTemplate.DataSource = listFiles;
                 this.ddlSpecialListTemplate.DataBind();
