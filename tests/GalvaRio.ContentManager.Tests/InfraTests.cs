@@ -113,23 +113,23 @@ namespace GalvaRio.ContentManager.Tests
             DotNetNuke.Data.DataProvider.Instance().ExecuteSQL(sql).Close();
         }
 
-        static int NewType(string name, int listTabId = -1)
+        static int NewType(string name, int listTabId = -1, int portalId = 0)
         {
-            return ContentTypeController.AddContentType(new ContentTypeInfo { TypeName = name, PortalID = 0, CultureCode = "en-US", ParentId = -1, TypePath = "/" + name + "/", IsVisible = true, ListTabId = listTabId });
+            return ContentTypeController.AddContentType(new ContentTypeInfo { TypeName = name, PortalID = portalId, CultureCode = "en-US", ParentId = -1, TypePath = "/" + name + "/", IsVisible = true, ListTabId = listTabId });
         }
 
-        static CategoryInfo NewCategory(string name, int typeId, int listTabId = -1)
+        static CategoryInfo NewCategory(string name, int typeId, int listTabId = -1, int portalId = 0)
         {
-            var category = new CategoryInfo { CategoryName = name, PortalID = 0, ContentTypeId = typeId, ParentId = -1, IsVisible = true, CultureCode = "en-US", CategoryPath = "/" + name, ListTabId = listTabId, SiteMapPriority = 0.7 };
+            var category = new CategoryInfo { CategoryName = name, PortalID = portalId, ContentTypeId = typeId, ParentId = -1, IsVisible = true, CultureCode = "en-US", CategoryPath = "/" + name, ListTabId = listTabId, SiteMapPriority = 0.7 };
             new CategoryController().CreateCategory(category);
             return category;
         }
 
-        static ArchiveInfo NewArticle(int categoryId, int typeId, string title, bool published = true, string flag = "", string permaLink = "")
+        static ArchiveInfo NewArticle(int categoryId, int typeId, string title, bool published = true, string flag = "", string permaLink = "", int portalId = 0)
         {
             var archive = new ArchiveInfo
             {
-                PortalID = 0, CategoryId = categoryId, ContentTypeId = typeId, Title = title, ShortTitle = title, ArcContent = "<p>" + title + " text</p>",
+                PortalID = portalId, CategoryId = categoryId, ContentTypeId = typeId, Title = title, ShortTitle = title, ArcContent = "<p>" + title + " text</p>",
                 Description = title + " in short", Keywords = title, IsPublished = published, CultureCode = "en-US", DefaultCultureCode = "en-US",
                 StartDate = new DateTime(2020, 1, 1), EndDate = new DateTime(9999, 12, 31), PubDate = new DateTime(2026, 1, 1), PublishedDate = new DateTime(2026, 1, 1),
                 Flag = flag, Litpic = "Banners/spring.png", PermaLink = permaLink
@@ -393,45 +393,40 @@ namespace GalvaRio.ContentManager.Tests
         [Fact]
         public void M6_TypesCategoriesAndArticlesAreSyncronizedToTheOtherEnabledCulture()
         {
-            var made = (int[])Site.Run(typeof(InfraTests), nameof(ContentToSync));
-            Site.Run(typeof(InfraTests), nameof(EnableCulture), true);
-            try
-            {
-                var admin = new Browser().SignIn("admin", "dnnadmin");
-                admin.Get("/Default.aspx?tabid=1&mid=1&ctl=Culture");
-                admin.Submit("btnSyncTypes");
-                Assert.Contains("Synchronizing the content types", admin.Html);
-                admin.Submit("btnSyncCategories");
-                admin.Submit("btnSyncArchives");
-                Assert.Contains("Synchronizing the articles", admin.Html);
-                Assert.Equal(new[] { "nl-NL", "nl-NL", "nl-NL", "Synced article" }, (string[])Site.Run(typeof(InfraTests), nameof(SyncedCopies), made));
-            }
-            finally
-            {
-                Site.Run(typeof(InfraTests), nameof(EnableCulture), false);
-            }
+            // the screen syncs every type, category and article of its module's portal (pausing after each): a module of a portal
+            // of its own, holding only this content, with a second language enabled
+            int portalId = 1000 + Ids.Next(0, 1000000);
+            var made = (int[])Site.Run(typeof(InfraTests), nameof(ContentToSync), portalId);
+            var admin = new Browser().SignIn("admin", "dnnadmin");
+            admin.Get("/Default.aspx?tabid=" + made[3] + "&mid=" + made[4] + "&ctl=Culture");
+            admin.Submit("btnSyncTypes");
+            Assert.Contains("Synchronizing the content types", admin.Html);
+            admin.Submit("btnSyncCategories");
+            admin.Submit("btnSyncArchives");
+            Assert.Contains("Synchronizing the articles", admin.Html);
+            Assert.Equal(new[] { "nl-NL", "nl-NL", "nl-NL", "Synced article" }, (string[])Site.Run(typeof(InfraTests), nameof(SyncedCopies), portalId, made));
         }
 
-        static int[] ContentToSync()
+        static int[] ContentToSync(int portalId)
         {
             InSite.Context();
-            int typeId = NewType("Synced" + Ids.Next(1000, 900000));
-            var category = NewCategory("Synced" + Ids.Next(1000, 900000), typeId);
-            var article = NewArticle(category.CategoryID, typeId, "Synced article");
-            return new[] { typeId, category.CategoryID, article.ArcId };
+            int typeId = NewType("Synced" + Ids.Next(1000, 900000), -1, portalId);
+            var category = NewCategory("Synced" + Ids.Next(1000, 900000), typeId, -1, portalId);
+            var article = NewArticle(category.CategoryID, typeId, "Synced article", portalId: portalId);
+            Sql("INSERT INTO FY_CMS_PortalLanguage (PortalID, CultureCode) VALUES (" + portalId + ", 'en-US'), (" + portalId + ", 'nl-NL')");
+            ModuleInfo main = ModuleController.Instance.GetModule(1, 1);
+            var tab = new TabInfo { PortalID = portalId, TabName = "Languages" + portalId, Title = "Languages", ParentId = -1 };
+            new TabController().AddTab(tab);
+            var module = new ModuleInfo { ModuleID = -1, PortalID = portalId, TabID = tab.TabID, ModuleDefID = main.ModuleDefID, DesktopModuleID = main.DesktopModuleID, PaneName = "ContentPane", ModuleTitle = "Content Manager", ModuleOrder = -1 };
+            new ModuleController().AddModule(module);
+            return new[] { typeId, category.CategoryID, article.ArcId, tab.TabID, module.ModuleID };
         }
 
-        static void EnableCulture(bool enable)
+        static string[] SyncedCopies(int portalId, int[] made)
         {
             InSite.Context();
-            Sql(enable ? "INSERT INTO FY_CMS_PortalLanguage (PortalID, CultureCode) VALUES (0, 'nl-NL')" : "DELETE FROM FY_CMS_PortalLanguage WHERE CultureCode = 'nl-NL'");
-        }
-
-        static string[] SyncedCopies(int[] made)
-        {
-            InSite.Context();
-            var article = new ArchiveController().GetArchive(0, made[2], false, "nl-NL", true);
-            return new[] { ContentTypeController.GetContentType(made[0], 0, "nl-NL", true).CultureCode, new CategoryController().GetCategory(made[1], 0, true, "nl-NL").CultureCode,
+            var article = new ArchiveController().GetArchive(portalId, made[2], false, "nl-NL", true);
+            return new[] { ContentTypeController.GetContentType(made[0], portalId, "nl-NL", true).CultureCode, new CategoryController().GetCategory(made[1], portalId, true, "nl-NL").CultureCode,
                 article.CultureCode, article.Title };
         }
 
