@@ -418,6 +418,7 @@ namespace GalvaRio.ContentManager.Tests
             Assert.Equal("A", found(0, "", "edition", null));
             Assert.Equal("A", found(1, "_start", "100", null));
             Assert.Equal("B", found(1, "_start", "10", "_end=100"));
+            Assert.Equal("B", found(1, "_end", "100", null));
             Assert.Equal("B", found(2, "_start", "2025-08-01", "_end=2025-12-31"));
             Assert.Equal("B", found(3, "", "on", "_DDL=0"));
             Assert.Equal("A", found(3, "", "on", "_DDL=1"));

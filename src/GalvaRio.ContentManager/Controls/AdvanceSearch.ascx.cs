@@ -321,7 +321,7 @@ namespace GalvaRio.ContentManager.Controls
                                 {
                                     if (DateTime.TryParse(dtEnd.Value.ToString(), out condDate))
                                     {
-                                        filters = filters + "~" + condDate.Date.ToString();
+                                        filters = filters + (filters.Contains(" @[" + attrID + "]=") ? "" : " @[" + attrID + "]=") + "~" + condDate.Date.ToString();
                                     }
                                 }
                             }
@@ -341,7 +341,7 @@ namespace GalvaRio.ContentManager.Controls
                                 {
                                     if (DateTime.TryParse(dtEnd.Value.ToString(), out condDate))
                                     {
-                                        filters = filters + "~" + condDate.ToString();
+                                        filters = filters + (filters.Contains(" @[" + attrID + "]=") ? "" : " @[" + attrID + "]=") + "~" + condDate.ToString();
                                     }
                                 }
                             }
@@ -363,7 +363,7 @@ namespace GalvaRio.ContentManager.Controls
                             {
                                 if (double.TryParse(txtEnd.Text.Trim(), out condDouble))
                                 {
-                                    filters = filters + "~" + condDouble.ToString();
+                                    filters = filters + (filters.Contains(" @[" + attrID + "]=") ? "" : " @[" + attrID + "]=") + "~" + condDouble.ToString();
                                 }
                             }
                             break;
@@ -384,7 +384,7 @@ namespace GalvaRio.ContentManager.Controls
                             {
                                 if (int.TryParse(txtEnd.Text.Trim(), out condInt))
                                 {
-                                    filters = filters + "~" + condInt.ToString();
+                                    filters = filters + (filters.Contains(" @[" + attrID + "]=") ? "" : " @[" + attrID + "]=") + "~" + condInt.ToString();
                                 }
                             }
                             break;
