@@ -234,6 +234,26 @@ namespace GalvaRio.ContentManager.Tests
             Assert.Contains("href=\"/Default.aspx?tabid=1&amp;ArcId=0\"", view);
         }
 
+        [Fact]
+        public void ArticlesToLinkAreSearchedByTheFlagsTicked()
+        {
+            int typeId = (int)Site.Run(typeof(InfraTests), nameof(NewTypeInSite), "Flagged" + Ids.Next(1000, 900000));
+            int categoryId = (int)Site.Run(typeof(InfraTests), nameof(NewCategoryInSite), "Flagged" + Ids.Next(1000, 900000), typeId);
+            Site.Run(typeof(InfraTests), nameof(NewArticleInSite), categoryId, typeId, "On top report", "8", "/top");
+            Site.Run(typeof(InfraTests), nameof(NewArticleInSite), categoryId, typeId, "Headline report", "1", "/headline");
+            Site.Run(typeof(InfraTests), nameof(NewArticleInSite), categoryId, typeId, "Plain report", "", "/plain");
+            var admin = new Browser().SignIn("admin", "dnnadmin");
+            admin.Get(NewBanner().Page("Settings"));
+            admin.Submit("cmdSearch", Fields("rbLinkArchiveID", "LinkArchive", "ddlCategory", categoryId.ToString(), "cblProperty$0", "8"));
+            Assert.Contains(">On top report</option>", admin.Html);
+            Assert.DoesNotContain("Headline report", admin.Html);
+            Assert.DoesNotContain("Plain report", admin.Html);
+            admin.Submit("cmdSearch", Fields("rbLinkArchiveID", "LinkArchive", "ddlCategory", categoryId.ToString(), "cblProperty$0", "8", "cblProperty$1", "1"));
+            Assert.Contains(">On top report</option>", admin.Html);
+            Assert.Contains(">Headline report</option>", admin.Html);
+            Assert.DoesNotContain("Plain report", admin.Html);
+        }
+
         static int NewTypeInSite(string name) { InSite.Context(); return NewType(name); }
         static int NewCategoryInSite(string name, int typeId) { InSite.Context(); return NewCategory(name, typeId).CategoryID; }
         static int NewArticleInSite(int categoryId, int typeId, string title, string flag, string permaLink) { InSite.Context(); return NewArticle(categoryId, typeId, title, true, flag, permaLink).ArcId; }
@@ -465,6 +485,8 @@ namespace GalvaRio.ContentManager.Tests
             var made = (int[])Site.Run(typeof(InfraTests), nameof(ContentForSitemap));
             string sitemap = new Browser().Get("/SiteMap.aspx").Text;
             Assert.Contains("tabid=1&amp;mid=0&amp;CategoryId=" + made[0] + "&amp;rssType=3</loc>", sitemap);
+            string changed = Regex.Match(sitemap, "CategoryId=" + made[0] + "&amp;rssType=3</loc>\\s*<lastmod>([^<]*)</lastmod>").Groups[1].Value;
+            Assert.InRange(DateTime.ParseExact(changed, "yyyy-MM-dd", null), DateTime.Today.AddDays(-1), DateTime.Today.AddDays(1));
             Assert.Contains("<loc>http://localhost/Default.aspx?tabid=1&amp;ArcId=" + made[1] + "</loc>", sitemap);
             Assert.DoesNotContain("ArcId=" + made[2] + "<", sitemap);
         }

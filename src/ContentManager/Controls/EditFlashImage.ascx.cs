@@ -252,7 +252,7 @@ namespace GalvaRio.ContentManager.Controls
             foreach (ListItem fu in cblProperty.Items)
             {
                 if (fu.Selected)
-                    property = property + fu.Value + ",";
+                    property = property + "flag like '%" + fu.Value + "%' or ";
             }
             if (property.Length > 0)
             {
