@@ -1056,6 +1056,7 @@ namespace GalvaRio.ContentManager
             SyndicationURL = Null.SetNullString(dr["SyndicationURL"]);
             EmailNotification = Null.SetNullBoolean(dr["EmailNotification"]);
             ChildCategoryCount = Null.SetNullInteger(dr["ChildCategoryCount"]);
+            LastModifiedOnDate = Null.SetNullDateTime(dr["LastModifiedOnDate"]);
             RssURL = Null.NullString;
         }
 

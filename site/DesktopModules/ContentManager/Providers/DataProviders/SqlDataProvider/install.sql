@@ -1719,7 +1719,7 @@ BEGIN
     c.IconFile, c.IconFileLarge, c.SiteMapPriority, c.SharePointSite, c.SharePointSubSite, c.SharePointLibraryPath, c.ServerRelativeUrl, c.SPId,
     l.CategorySEOLink, l.ArchiveSEOLink, l.ArchiveTitle, l.Title, l.Description, l.KeyWords, c.IsDeleted, c.UniqueId, c.DefaultLanguageGuid,
     c.AllowComments, c.AllowAnonymous, c.MustApproveComments, c.MustApproveAnonymous, c.MustApproveTrackbacks, c.AllowTrackbacks, c.AutoTrackback,
-    c.Syndicated, c.SyndicateIndependant, c.SyndicationEmail, c.SyndicationURL, c.EmailNotification, c.DefaultCultureCode,
+    c.Syndicated, c.SyndicateIndependant, c.SyndicationEmail, c.SyndicationURL, c.EmailNotification, c.DefaultCultureCode, c.LastModifiedOnDate,
     (SELECT COUNT(*) FROM FY_CMS_Category ch WHERE ch.ParentId = c.CategoryID) AS ChildCategoryCount
   FROM FY_CMS_Category c
   LEFT JOIN FY_CMS_CategoryLocalized l ON l.CategoryID = c.CategoryID AND l.CultureCode = FY_CMS_CategoryCulture(c.CategoryID, p_CultureCode, p_DefaultCultureCode)
@@ -1735,7 +1735,7 @@ BEGIN
     c.IconFile, c.IconFileLarge, c.SiteMapPriority, c.SharePointSite, c.SharePointSubSite, c.SharePointLibraryPath, c.ServerRelativeUrl, c.SPId,
     l.CategorySEOLink, l.ArchiveSEOLink, l.ArchiveTitle, l.Title, l.Description, l.KeyWords, c.IsDeleted, c.UniqueId, c.DefaultLanguageGuid,
     c.AllowComments, c.AllowAnonymous, c.MustApproveComments, c.MustApproveAnonymous, c.MustApproveTrackbacks, c.AllowTrackbacks, c.AutoTrackback,
-    c.Syndicated, c.SyndicateIndependant, c.SyndicationEmail, c.SyndicationURL, c.EmailNotification, c.DefaultCultureCode,
+    c.Syndicated, c.SyndicateIndependant, c.SyndicationEmail, c.SyndicationURL, c.EmailNotification, c.DefaultCultureCode, c.LastModifiedOnDate,
     (SELECT COUNT(*) FROM FY_CMS_Category ch WHERE ch.ParentId = c.CategoryID) AS ChildCategoryCount
   FROM FY_CMS_Category c
   LEFT JOIN FY_CMS_CategoryLocalized l ON l.CategoryID = c.CategoryID AND l.CultureCode = FY_CMS_CategoryCulture(c.CategoryID, p_CultureCode, NULL)
