@@ -156,14 +156,14 @@ namespace ContentManager.Caching
             ContentManager.Utilities.SettingsHelper.ReadString(ref this.settings, string.Intern(Lookup.StringDecoder.Decode("", 1947603198)), ref this.header);
             ContentManager.Utilities.SettingsHelper.ReadString(ref this.settings, string.Intern(Lookup.StringDecoder.Decode("", 1729958125)), ref this.footer);
             ContentManager.Utilities.SettingsHelper.ReadString(ref this.settings, string.Intern(Lookup.StringDecoder.Decode("", 1669191802)), ref this.summary);
-            ContentManager.Utilities.SettingsHelper.ReadInt(ref this.settings, string.Intern(Lookup.StringDecoder.Decode("", 1109228324)), ref this.itemCount);
-            ContentManager.Utilities.SettingsHelper.ReadString(ref this.settings, string.Intern(Lookup.StringDecoder.Decode("", 1974394620)), ref this.categoryId);
-            ContentManager.Utilities.SettingsHelper.ReadString(ref this.settings, string.Intern(Lookup.StringDecoder.Decode("", 767759051)), ref this.displayMode);
+            ContentManager.Utilities.SettingsHelper.ReadInt(ref this.settings, "tabId", ref this.itemCount);
+            ContentManager.Utilities.SettingsHelper.ReadString(ref this.settings, "filterTags", ref this.categoryId);
+            ContentManager.Utilities.SettingsHelper.ReadString(ref this.settings, "displayTab", ref this.displayMode);
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static TabModuleSettingsCache GetSettings(int portalId, int moduleId, int tabModuleId)
         {
-            string cacheKey = string.Format(string.Intern(Lookup.StringDecoder.Decode("", 974591197)), tabModuleId.ToString());
+            string cacheKey = string.Format("CM_ListSettings_{0}", tabModuleId.ToString());
             TabModuleSettingsCache cached = (TabModuleSettingsCache)DotNetNuke.Common.Utilities.DataCache.GetCache(cacheKey);
             if (cached == null)
             {
@@ -183,10 +183,10 @@ namespace ContentManager.Caching
             controller.UpdateTabModuleSetting(this.tabModuleId, string.Intern(Lookup.StringDecoder.Decode("", 2138905714)), this.header);
             controller.UpdateTabModuleSetting(this.tabModuleId, string.Intern(Lookup.StringDecoder.Decode("", 676159993)), this.footer);
             controller.UpdateTabModuleSetting(this.tabModuleId, string.Intern(Lookup.StringDecoder.Decode("", 1078598720)), this.summary);
-            controller.UpdateTabModuleSetting(this.tabModuleId, string.Intern(Lookup.StringDecoder.Decode("", 473350176)), this.itemCount.ToString());
-            controller.UpdateTabModuleSetting(this.tabModuleId, string.Intern(Lookup.StringDecoder.Decode("", 54118790)), this.categoryId);
-            controller.UpdateTabModuleSetting(this.tabModuleId, string.Intern(Lookup.StringDecoder.Decode("", 371296760)), this.displayMode);
-            string cacheKey = string.Format(string.Intern(Lookup.StringDecoder.Decode("", 1916991195)), this.tabModuleId.ToString());
+            controller.UpdateTabModuleSetting(this.tabModuleId, "tabId", this.itemCount.ToString());
+            controller.UpdateTabModuleSetting(this.tabModuleId, "filterTags", this.categoryId);
+            controller.UpdateTabModuleSetting(this.tabModuleId, "displayTab", this.displayMode);
+            string cacheKey = string.Format("CM_ListSettings_{0}", this.tabModuleId.ToString());
             DotNetNuke.Common.Utilities.DataCache.RemoveCache(cacheKey);
         }
     }
