@@ -1257,7 +1257,7 @@ namespace GalvaRio.ContentManager
                 canView = false;
                 canEdit = false;
                 canAdd = false;
-                canPurge = true;
+                canPurge = false;
                 canMoveUp = false;
                 canMoveDown = false;
                 canHide = false;

@@ -261,6 +261,15 @@ namespace GalvaRio.ContentManager.Tests
             ContentTypeController.DeleteContentType(Type(ids[0]), settings, 1);
             Assert.Null(Type(ids[0]));
             Assert.Null(Type(ids[1]));
+
+            // the bin's own menu offers no purge: purge is a deleted type's
+            TypesPage.Run(page =>
+            {
+                var bin = new RadTreeNode("Recycle bin", "-2");
+                bin.Attributes["isBin"] = "True";
+                page.Call("SetNodeAttributes", bin, null);
+                Assert.Equal("False", bin.Attributes["purge"]);
+            });
         }
 
         [Fact]
@@ -334,6 +343,28 @@ namespace GalvaRio.ContentManager.Tests
             ContentTypeController.UpdateContentType(type, true);
             InSite.Context(1, "user");
             Assert.True(ContentTypePermissionController.CanEditContentType(Type(typeId)));
+        }
+
+        [Fact]
+        public void AdministratorsKeepTheirRightsOnATypeWhosePermissionsNameOnlyOtherRoles()
+        {
+            Site.Run(typeof(ContentTypeTests), nameof(AdministratorsRights));
+        }
+
+        static void AdministratorsRights()
+        {
+            int typeId = NewTypes(Unique("Locked"), Unique("LockedChild"))[0];
+            InSite.Context(1, "admin");
+            ContentTypeInfo type = Type(typeId);
+            type.ContentTypePermissions.Clear();
+            var view = ContentTypePermissionController.GetContentTypePermissions().Cast<PermissionInfo>().First(p => p.PermissionKey == "VIEWTYPE");
+            type.ContentTypePermissions.Add(new ContentTypePermissionInfo(view) { TypeID = typeId, RoleID = RegisteredRole(), AllowAccess = true });
+            ContentTypeController.UpdateContentType(type, true);
+            Assert.True(ContentTypePermissionController.CanEditContentType(Type(typeId)));
+            Assert.True(ContentTypePermissionController.CanDeleteContentType(Type(typeId)));
+            Assert.True(ContentTypePermissionController.CanManageContentType(Type(typeId)));
+            InSite.Context(1, "user");
+            Assert.False(ContentTypePermissionController.CanEditContentType(Type(typeId)));
         }
 
         static int RegisteredRole()

@@ -124,7 +124,7 @@ namespace GalvaRio.ContentManager.Components.Security
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal virtual bool CanViewContentType(ContentTypeInfo objContentType)
         {
-            return PortalSecurity.IsInRole(DEFAULT_DOCKETTYPE_CONTENTTYPE_VIEW_PERMISSIONS) ||
+            return PortalSecurity.IsInRole("Administrators") ||
                 PortalSecurity.IsInRoles(objContentType.ContentTypePermissions.ToString(DEFAULT_DOCKETTYPE_VIEW_PERMISSIONS));
         }
 
@@ -132,7 +132,7 @@ namespace GalvaRio.ContentManager.Components.Security
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal virtual bool CanAddContentType(ContentTypeInfo objContentType)
         {
-            return PortalSecurity.IsInRole(DEFAULT_DOCKETTYPE_ADD_PERMISSIONS) ||
+            return PortalSecurity.IsInRole("Administrators") ||
                 PortalSecurity.IsInRoles(objContentType.ContentTypePermissions.ToString(DEFAULT_DOCKETTYPE_ADD_PERMISSIONS));
         }
 
@@ -140,7 +140,7 @@ namespace GalvaRio.ContentManager.Components.Security
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal virtual bool CanEditContentType(ContentTypeInfo objContentType)
         {
-            return PortalSecurity.IsInRole(DEFAULT_DOCKETTYPE_EDIT_PERMISSIONS) ||
+            return PortalSecurity.IsInRole("Administrators") ||
                 PortalSecurity.IsInRoles(objContentType.ContentTypePermissions.ToString(DEFAULT_DOCKETTYPE_EDIT_PERMISSIONS));
         }
 
@@ -148,7 +148,7 @@ namespace GalvaRio.ContentManager.Components.Security
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal virtual bool CanDeleteContentType(ContentTypeInfo objContentType)
         {
-            return PortalSecurity.IsInRole(DEFAULT_DOCKETTYPE_DELETE_PERMISSIONS) ||
+            return PortalSecurity.IsInRole("Administrators") ||
                 PortalSecurity.IsInRoles(objContentType.ContentTypePermissions.ToString(DEFAULT_DOCKETTYPE_DELETE_PERMISSIONS));
         }
 
@@ -157,7 +157,7 @@ namespace GalvaRio.ContentManager.Components.Security
         internal virtual bool CanViewContentTypeList(ContentTypeInfo objContentType)
         {
 
-            if (PortalSecurity.IsInRole(DEFAULT_DOCKETTYPE_LISTVIEW_PERMISSIONS) ||
+            if (PortalSecurity.IsInRole("Administrators") ||
                 PortalSecurity.IsInRoles(objContentType.ContentTypePermissions.ToString(DEFAULT_DOCKETTYPE_LISTVIEW_PERMISSIONS)) ||
                 PortalSecurity.IsInRoles(objContentType.ContentTypePermissions.ToString(DEFAULT_DOCKETTYPE_VIEW_PERMISSIONS)) ||
                 PortalSecurity.IsInRoles(objContentType.ContentTypePermissions.ToString(DEFAULT_DOCKETTYPE_EDIT_PERMISSIONS)))
@@ -175,7 +175,7 @@ namespace GalvaRio.ContentManager.Components.Security
         internal virtual bool CanManageContentType(ContentTypeInfo objContentType)
         {
 
-            if (PortalSecurity.IsInRole(DEFAULT_DOCKETTYPE_MANAGESETTINGS_PERMISSIONS))
+            if (PortalSecurity.IsInRole("Administrators"))
             {
                 return true;
             }
@@ -198,7 +198,7 @@ namespace GalvaRio.ContentManager.Components.Security
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal virtual bool CanAddContentTypeItem(ContentTypeInfo objContentType)
         {
-            return PortalSecurity.IsInRole(DEFAULT_DOCKETTYPE_CONTENTTYPE_ADD_PERMISSIONS) ||
+            return PortalSecurity.IsInRole("Administrators") ||
                 PortalSecurity.IsInRoles(objContentType.ContentTypePermissions.ToString(DEFAULT_DOCKETTYPE_CONTENTTYPE_ADD_PERMISSIONS));
         }
 
@@ -206,7 +206,7 @@ namespace GalvaRio.ContentManager.Components.Security
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal virtual bool CanEditContentTypeItem(ContentTypeInfo objContentType)
         {
-            return PortalSecurity.IsInRole(DEFAULT_DOCKETTYPE_CONTENTTYPE_EDIT_PERMISSIONS) ||
+            return PortalSecurity.IsInRole("Administrators") ||
                 PortalSecurity.IsInRoles(objContentType.ContentTypePermissions.ToString(DEFAULT_DOCKETTYPE_CONTENTTYPE_EDIT_PERMISSIONS));
         }
 
@@ -214,7 +214,7 @@ namespace GalvaRio.ContentManager.Components.Security
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal virtual bool CanDeleteContentTypeItem(ContentTypeInfo objContentType)
         {
-            return PortalSecurity.IsInRole(DEFAULT_DOCKETTYPE_CONTENTTYPE_DELETE_PERMISSIONS) ||
+            return PortalSecurity.IsInRole("Administrators") ||
                 PortalSecurity.IsInRoles(objContentType.ContentTypePermissions.ToString(DEFAULT_DOCKETTYPE_CONTENTTYPE_DELETE_PERMISSIONS));
         }
 
@@ -222,7 +222,7 @@ namespace GalvaRio.ContentManager.Components.Security
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal virtual bool CanViewContentTypeItem(ContentTypeInfo objContentType)
         {
-            return PortalSecurity.IsInRole(DEFAULT_DOCKETTYPE_CONTENTTYPE_VIEW_PERMISSIONS) ||
+            return PortalSecurity.IsInRole("Administrators") ||
                 PortalSecurity.IsInRoles(objContentType.ContentTypePermissions.ToString(DEFAULT_DOCKETTYPE_CONTENTTYPE_VIEW_PERMISSIONS));
         }
 
@@ -230,7 +230,7 @@ namespace GalvaRio.ContentManager.Components.Security
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal virtual bool CanEditContentTypeList(ContentTypeInfo objContentType)
         {
-            return PortalSecurity.IsInRole(DEFAULT_DOCKETTYPE_EDIT_PERMISSIONS) ||
+            return PortalSecurity.IsInRole("Administrators") ||
                 PortalSecurity.IsInRoles(objContentType.ContentTypePermissions.ToString(DEFAULT_DOCKETTYPE_EDIT_PERMISSIONS));
         }
 
@@ -239,7 +239,7 @@ namespace GalvaRio.ContentManager.Components.Security
         internal virtual bool CanAdministerContentType(ContentTypeInfo objContentType)
         {
 
-            if (PortalSecurity.IsInRole(DEFAULT_DOCKETTYPE_MANAGESETTINGS_PERMISSIONS) ||
+            if (PortalSecurity.IsInRole("Administrators") ||
                 PortalSecurity.IsInRoles(objContentType.ContentTypePermissions.ToString(DEFAULT_DOCKETTYPE_MANAGESETTINGS_PERMISSIONS)) ||
                 PortalSecurity.IsInRoles(objContentType.ContentTypePermissions.ToString(DEFAULT_DOCKETTYPE_CONTENTTYPE_MANAGESETTINGS_PERMISSIONS)) ||
                 PortalSecurity.IsInRoles(objContentType.ContentTypePermissions.ToString(DEFAULT_DOCKETTYPE_DELETE_PERMISSIONS)))
@@ -256,7 +256,7 @@ namespace GalvaRio.ContentManager.Components.Security
         internal virtual bool CanPublishContentType(ContentTypeInfo objContentType)
         {
 
-            if (PortalSecurity.IsInRole(DEFAULT_DOCKETTYPE_MODERATED_PERMISSIONS))
+            if (PortalSecurity.IsInRole("Administrators"))
             {
                 return true;
             }
