@@ -42,7 +42,7 @@ namespace GalvaRio.ContentManager
             _categoryId = Convert.ToInt32(Request.Params["SiteID"]);
 			this.cmdGetSubSite.Click += new EventHandler(this.cmdGetSubSite_Click);
 			this.cmdUpdate.Click += new EventHandler(this.cmdUpdate_Click);
-			this.hlCancel.NavigateUrl = ModuleContext.EditUrl("View", _categoryId.ToString(), "SP");
+			this.hlCancel.NavigateUrl = ModuleContext.EditUrl("catid", _categoryId.ToString(), "Categories");
         }
 
         protected override void OnLoad(EventArgs e)
@@ -179,7 +179,7 @@ namespace GalvaRio.ContentManager
 			}
 			categoryController.UpdateCategory(document, true, true);
 
-			this.Response.Redirect(ModuleContext.EditUrl("View", this._categoryId.ToString(), "UpdatedSP"));
+			this.Response.Redirect(ModuleContext.EditUrl("catid", this._categoryId.ToString(), "Categories"));
 		}
 
         #endregion
