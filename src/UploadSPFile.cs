@@ -35,7 +35,7 @@ namespace GalvaRio.ContentManager
 
         protected override void OnInit(EventArgs e)
         {
-            LocalResourceFile = "~/DesktopModules/GalvaRio_ContentManager/UploadSPFile.ascx.resx";
+            LocalResourceFile = "~/DesktopModules/ContentManager/Controls/App_LocalResources/UploadSPFile.ascx.resx";
 
             base.OnInit(e);
 

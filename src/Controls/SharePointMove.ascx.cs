@@ -35,7 +35,7 @@ namespace GalvaRio.ContentManager.Controls
         #region Web Form Designer generated code
         override protected void OnInit(EventArgs e)
         {
-            this.LocalResourceFile = Lookup.StringDecoder.rGmboZA89FE("", 2140858667);
+            this.LocalResourceFile = "~/DesktopModules/ContentManager/Controls/App_LocalResources/SharePointMove.ascx.resx";
             base.OnInit(e);
             // 取得参数;
 

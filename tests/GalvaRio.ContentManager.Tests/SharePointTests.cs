@@ -87,10 +87,12 @@ namespace GalvaRio.ContentManager.Tests
             int category = (int)Site.Run(typeof(SharePointTests), nameof(NewCategory), "connect me");
             var browser = Admin();
             browser.Get(library.Page("SharepointSites", "SiteID=" + category));
+            Assert.Matches("href=\"[^\"]*ctl=Categories[^\"]*catid=" + category + "\"", browser.Html);
             browser.Submit("cmdGetSubSite", new Dictionary<string, string> { { "txtSPSite", "http://" + Host }, { "txtSPUserName", "corp\\alice" }, { "txtSPPassword", "secret" } });
             Assert.Contains(">" + library.Url + "</option>", browser.Html);
             string webId = XElement.Load(Path.Combine(Store, library.Web, "_web.xml")).Attribute("Id").Value;
             browser.Submit("cmdUpdate", new Dictionary<string, string> { { "ddlSPSubSite", webId + "|" } });
+            Assert.Contains(LicenceTests.NoLicence, browser.Html);
 
             var saved = (string[])Site.Run(typeof(SharePointTests), nameof(CategoryAndCredentials), category);
             Assert.Equal(new[] { "http://" + Host, library.Url, webId, "", "corp\\alice", "secret" }, saved.Take(6).ToArray());
@@ -129,7 +131,7 @@ namespace GalvaRio.ContentManager.Tests
             browser.Get(library.Page("ManageDocument", "ArticleId=" + library.F1));
             browser.Upload("cmdUpload", new Dictionary<string, string> { { "ddlLibrary", library.F1.ToString() } },
                 new Dictionary<string, KeyValuePair<string, byte[]>> { { "fuSelectFile", new KeyValuePair<string, byte[]>("a.txt", Encoding.UTF8.GetBytes("other")) } });
-            Assert.Contains("UploadSPFile_Success", browser.Html);
+            Assert.Contains("A document with this name is already in the folder.", browser.Html);
             Assert.Equal("alpha", File.ReadAllText(library.Path("F1/a.txt")));
         }
 
@@ -175,7 +177,7 @@ namespace GalvaRio.ContentManager.Tests
             browser.Get(page);
             Assert.Contains("value=\"a.txt\"", browser.Html);
             browser.Submit("cmdRename", new Dictionary<string, string> { { "txtFileName", "b.docx" } });
-            Assert.Contains("ListOfficeFilesSPFluxError", browser.Html);
+            Assert.Contains("Another document in this folder already has this name.", browser.Html);
             Assert.True(File.Exists(library.Path("F1/a.txt")));
 
             browser.Get(page);
@@ -221,7 +223,7 @@ namespace GalvaRio.ContentManager.Tests
                 browser.Get(page);
                 browser.Upload("cmdSave", new Dictionary<string, string> { { "txtSPExtension", "csv" }, { "txtSPExtDesc", "Comma separated" } },
                     new Dictionary<string, KeyValuePair<string, byte[]>> { { "fuSelectFile", new KeyValuePair<string, byte[]>("", new byte[0]) } });
-                Assert.Contains("NoFile.Text", browser.Html);
+                Assert.Contains("Choose the icon picture of the new extension.", browser.Html);
                 Assert.DoesNotContain("\"csv\"", File.ReadAllText(map));
 
                 browser.Get(page);
@@ -252,7 +254,7 @@ namespace GalvaRio.ContentManager.Tests
             var browser = Admin();
             browser.Get("/Default.aspx?tabid=1&mid=1&ctl=SharepointSites&SiteID=" + category);
             browser.Submit("cmdGetSubSite", new Dictionary<string, string> { { "txtSPSite", "http://nowhere.local" }, { "txtSPUserName", "alice" }, { "txtSPPassword", "x" } });
-            Assert.Contains("MsgConnectionError", browser.Html);
+            Assert.Contains("The SharePoint site could not be reached with this user name and password.", browser.Html);
         }
 
         [Fact]
@@ -327,7 +329,7 @@ namespace GalvaRio.ContentManager.Tests
             var browser = Admin();
             browser.Get(library.Page("Copy", "i=" + library.F1 + "&ids=" + ItemId(library, "F1/a.txt")));
             browser.Submit("cmdCopy", new Dictionary<string, string> { { "ddlLibrary", "" } });
-            Assert.Contains("InvalidDestination", browser.Html);
+            Assert.Contains("Choose the destination folder.", browser.Html);
             Assert.False(File.Exists(library.Path("F2/a.txt")));
         }
 

@@ -493,11 +493,11 @@ namespace GalvaRio.ContentManager.Controls
             BindCategories();
             BindTypes();
             this.cblProperty.Items.Clear();
-            cblProperty.Items.Add(new System.Web.UI.WebControls.ListItem(DotNetNuke.Services.Localization.Localization.GetString("Option.Itm.ManaulReview", GetSharedResourceFile()), "M"));
-            cblProperty.Items.Add(new System.Web.UI.WebControls.ListItem(DotNetNuke.Services.Localization.Localization.GetString("Option.Itm.Deleted", GetSharedResourceFile()), "D"));
-            cblProperty.Items.Add(new System.Web.UI.WebControls.ListItem(DotNetNuke.Services.Localization.Localization.GetString("Option.Itm.Published", GetSharedResourceFile()), "P"));
-            cblProperty.Items.Add(new System.Web.UI.WebControls.ListItem(DotNetNuke.Services.Localization.Localization.GetString("Option.Itm.Draft", GetSharedResourceFile()), "R"));
-            cblProperty.Items.Add(new System.Web.UI.WebControls.ListItem(DotNetNuke.Services.Localization.Localization.GetString("Option.Itm.Featured", GetSharedResourceFile()), "F"));
+            cblProperty.Items.Add(new System.Web.UI.WebControls.ListItem(DotNetNuke.Services.Localization.Localization.GetString("Option.Itm.ManaulReview", GetResourceFilePath), "M"));
+            cblProperty.Items.Add(new System.Web.UI.WebControls.ListItem(DotNetNuke.Services.Localization.Localization.GetString("Option.Itm.Deleted", GetResourceFilePath), "D"));
+            cblProperty.Items.Add(new System.Web.UI.WebControls.ListItem(DotNetNuke.Services.Localization.Localization.GetString("Option.Itm.Published", GetResourceFilePath), "P"));
+            cblProperty.Items.Add(new System.Web.UI.WebControls.ListItem(DotNetNuke.Services.Localization.Localization.GetString("Option.Itm.Draft", GetResourceFilePath), "R"));
+            cblProperty.Items.Add(new System.Web.UI.WebControls.ListItem(DotNetNuke.Services.Localization.Localization.GetString("Option.Itm.Featured", GetResourceFilePath), "F"));
 
             if (SelectedManaul.Value.Length > 0)
             {
@@ -676,8 +676,8 @@ namespace GalvaRio.ContentManager.Controls
 
                                 DropDownList ddl = new DropDownList();
                                 ddl.ID = attr.FieldDefinitionID.ToString() + "_DDL";
-                                ddl.Items.Add(new System.Web.UI.WebControls.ListItem(DotNetNuke.Services.Localization.Localization.GetString("Option.Itm.Yes", GetSharedResourceFile()), "1"));
-                                ddl.Items.Add(new System.Web.UI.WebControls.ListItem(DotNetNuke.Services.Localization.Localization.GetString("Option.Itm.No", GetSharedResourceFile()), "0"));
+                                ddl.Items.Add(new System.Web.UI.WebControls.ListItem(DotNetNuke.Services.Localization.Localization.GetString("Option.Itm.Yes", GetResourceFilePath), "1"));
+                                ddl.Items.Add(new System.Web.UI.WebControls.ListItem(DotNetNuke.Services.Localization.Localization.GetString("Option.Itm.No", GetResourceFilePath), "0"));
                                 ddl.Style.Add("width", "151px");
                                 ddl.Style.Add("border-width", "1px");
                                 ddl.Style.Add("border-style", "solid");

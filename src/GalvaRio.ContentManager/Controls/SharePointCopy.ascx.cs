@@ -31,7 +31,7 @@ namespace GalvaRio.ContentManager.Controls
         #region Overrides Members
         protected override void OnInit(EventArgs e)
         {
-            LocalResourceFile = "~/DesktopModules/BELMEVEL_ContentManager/Controls/LocalResources.ascx";
+            LocalResourceFile = "~/DesktopModules/ContentManager/Controls/App_LocalResources/SharePointCopy.ascx.resx";
             base.OnInit(e);
 
             catID = Convert.ToInt32(Request.Params["i"]);

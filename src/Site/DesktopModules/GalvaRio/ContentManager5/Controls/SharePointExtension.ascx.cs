@@ -20,7 +20,7 @@ namespace GalvaRio.ContentManager.Controls
             base.OnInit(e);
 
             //Define the file, without it the localization will not work.
-            this.LocalResourceFile = "~/DesktopModules/GalvaRio/ContentManager5/Controls/SharePointExtension.ascx.resx";
+            this.LocalResourceFile = "~/DesktopModules/ContentManager/Controls/App_LocalResources/SharePointExtension.ascx.resx";
 
             Convert.ToInt16(Request.Params["ExtID"]);
 
