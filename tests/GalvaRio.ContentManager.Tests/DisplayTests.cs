@@ -44,6 +44,13 @@ namespace GalvaRio.ContentManager.Tests
         static readonly Lazy<Data> Seeded = new Lazy<Data>(Data.Load);
         static Data D { get { return Seeded.Value; } }
         static object[] _seed;
+        static int[] _settings;
+
+        /// <summary>Each test begins with the module settings its data was made for (other tests change the portal's settings).</summary>
+        public DisplayTests()
+        {
+            Site.Run(typeof(DisplayTests), nameof(Seed));
+        }
 
         static int TabOf(string definition)
         {
@@ -108,7 +115,11 @@ namespace GalvaRio.ContentManager.Tests
         static object[] Seed()
         {
             InSite.Context();
-            if (_seed != null) return _seed;
+            if (_seed != null)
+            {
+                Settings(_settings);
+                return _seed;
+            }
             var d = new Data
             {
                 ArticleTab = TabOf("Content Manager Article"), ListTab = TabOf("Content Manager List"), TagsTab = TabOf("Content Manager Tags"),
@@ -117,19 +128,8 @@ namespace GalvaRio.ContentManager.Tests
             d.SpecialModule = Store.Modules.First(m => m.TabID == d.SpecialTab).TabModuleID;
             int general = NewType("General" + d.Stamp, "ArchiveDetail.ascx"), image = NewType("Image" + d.Stamp, "ImageDetail.ascx"),
                 document = NewType("Document" + d.Stamp, "DocumentDetail.ascx"), video = NewType("Video" + d.Stamp, "VideoDetail.ascx");
-
-            // the module's settings: the media content types, the pages of lists, tags and RSS, a page size of 2
-            foreach (var setting in new[] { Tuple.Create("ImageContentTypeId", image), Tuple.Create("DocumentContentTypeId", document), Tuple.Create("VideoContentTypeId", video) })
-                CategoryAccess.SaveBlogModuleSetting(0, -1, setting.Item1, setting.Item2.ToString());
-            DataCache.RemoveCache("IndivCMSModuleSettings_0");
-            var settings = ModuleSettings.SettingsCache.GetOrCreate(0, -1);
-            settings.SetContainerId(d.ListTab);
-            settings.SetModuleOrder(d.RssTab);
-            settings.SetParentId(d.ArticleTab);
-            settings.SetItemsPerRow(2);
-            settings.SetShowSocial(false);
-            settings.UpdateSettings();
-            DataCache.RemoveCache("IndivCMSModuleSettings_0");
+            _settings = new[] { image, document, video, d.ListTab, d.RssTab, d.ArticleTab };
+            Settings(_settings);
 
             d.News = NewCategory("News" + d.Stamp, general, true, d.ListTab, d.ArticleTab);
             d.Members = NewCategory("Members" + d.Stamp, general, false, d.ListTab, d.ArticleTab);
@@ -166,6 +166,24 @@ namespace GalvaRio.ContentManager.Tests
 
             _seed = typeof(Data).GetFields().Select(f => f.GetValue(d)).ToArray();
             return _seed;
+        }
+
+        /// <summary>The module's settings: the media content types (image, document, video), the pages of lists (and tags), RSS and
+        /// articles, plain (not friendly) links, a page size of 2.</summary>
+        static void Settings(int[] ids)
+        {
+            foreach (var setting in new[] { Tuple.Create("ImageContentTypeId", ids[0]), Tuple.Create("DocumentContentTypeId", ids[1]), Tuple.Create("VideoContentTypeId", ids[2]) })
+                CategoryAccess.SaveBlogModuleSetting(0, -1, setting.Item1, setting.Item2.ToString());
+            DataCache.RemoveCache("IndivCMSModuleSettings_0");
+            var settings = ModuleSettings.SettingsCache.GetOrCreate(0, -1);
+            settings.SetContainerId(ids[3]);
+            settings.SetModuleOrder(ids[4]);
+            settings.SetParentId(ids[5]);
+            settings.SetIsReadOnly(false);
+            settings.SetItemsPerRow(2);
+            settings.SetShowSocial(false);
+            settings.UpdateSettings();
+            DataCache.RemoveCache("IndivCMSModuleSettings_0");
         }
 
         static string Page(int tab, string query = "", Browser browser = null)
@@ -287,8 +305,8 @@ namespace GalvaRio.ContentManager.Tests
             string html = Page(D.TagsTab);
             var link = Regex.Match(html, "<a href=\"([^\"]*)\"[^>]*>alpha" + D.Stamp + "</a>");
             Assert.True(link.Success, html);
-            // a plain link (or a friendly one when the portal's friendly urls are on) to the list page with the tag
-            Assert.Matches("TagId[=/]" + D.TagId + "\\b", link.Groups[1].Value);
+            Assert.Contains("TagId=" + D.TagId, link.Groups[1].Value);
+            Assert.Contains("tabid=" + D.ListTab, link.Groups[1].Value, StringComparison.OrdinalIgnoreCase);
         }
 
         // D3, D1: the tokens of a content type's list fields show their values, formatted by the field's type, in the list and on the article page
