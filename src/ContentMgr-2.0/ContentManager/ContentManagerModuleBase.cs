@@ -156,22 +156,12 @@ namespace GalvaRio.ContentManager
                 DotNetNuke.Web.Client.ClientResourceManagement.ClientResourceManager.RegisterScript(Page, "~/Resources/Shared/Scripts/jquery/jquery.min.js");
         }
 
-        /// <summary>The module's menu actions: one for each edit or admin control of its definition.</summary>
+        private ModuleActionCollection myActions;
+
+        /// <summary>The module's menu actions: the ones the control adds (ViewCategories adds its admin links on init).</summary>
         internal ModuleActionCollection MyActions
         {
-            get
-            {
-                var actions = new ModuleActionCollection();
-                foreach (ModuleControlInfo control in ModuleControlController.GetModuleControlsByModuleDefinitionID(ModuleConfiguration.ModuleDefID).Values)
-                {
-                    if (string.IsNullOrEmpty(control.ControlKey) || string.Equals(control.ControlType, "View", StringComparison.OrdinalIgnoreCase))
-                        continue;
-                    string title = string.IsNullOrEmpty(control.ControlTitle) ? control.ControlKey : control.ControlTitle;
-                    actions.Add(GetNextActionID(), title, "", "", "", EditUrl(control.ControlKey), false,
-                        string.Equals(control.ControlType, "Admin", StringComparison.OrdinalIgnoreCase) ? SecurityAccessLevel.Admin : SecurityAccessLevel.Edit, true, false);
-                }
-                return actions;
-            }
+            get { return myActions ?? (myActions = new ModuleActionCollection()); }
         }
 
         #endregion

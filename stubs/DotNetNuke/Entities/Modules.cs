@@ -77,15 +77,6 @@ namespace DotNetNuke.Entities.Modules
         public bool SupportsPopUps { get; set; }
     }
 
-    public class ModuleControlController
-    {
-        /// <summary>The controls of a module definition, by control key.</summary>
-        public static Dictionary<string, ModuleControlInfo> GetModuleControlsByModuleDefinitionID(int moduleDefId)
-        {
-            lock (Store.Gate) return Store.Controls.Where(c => c.ModuleDefID == moduleDefId).GroupBy(c => c.ControlKey ?? "").ToDictionary(g => g.Key, g => g.First());
-        }
-    }
-
     public class DesktopModuleController
     {
         public DesktopModuleInfo GetDesktopModule(int desktopModuleId)
