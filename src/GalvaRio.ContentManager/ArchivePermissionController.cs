@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Xml.Serialization;
@@ -65,12 +64,6 @@ namespace GalvaRio.ContentManager
             }
         }
 
-        public ArchivePermissionInfo this[int index]
-        {
-            get { return (ArchivePermissionInfo)List[index]; }
-            set { List[index] = value; }
-        }
-
         public int Add(ArchivePermissionInfo value)
         {
             return List.Add(value);
@@ -102,11 +95,6 @@ namespace GalvaRio.ContentManager
                     return false;
             }
             return true;
-        }
-
-        public List<PermissionInfoBase> ToList()
-        {
-            return this.Cast<PermissionInfoBase>().ToList();
         }
 
         public string ToString(string key)

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Xml.Serialization;
@@ -91,12 +90,6 @@ namespace GalvaRio.ContentManager
             }
         }
 
-        public CategoryPermissionInfo this[int index]
-        {
-            get { return (CategoryPermissionInfo)List[index]; }
-            set { List[index] = value; }
-        }
-
         public int Add(CategoryPermissionInfo value)
         {
             return List.Add(value);
@@ -128,11 +121,6 @@ namespace GalvaRio.ContentManager
                     return false;
             }
             return true;
-        }
-
-        public List<PermissionInfoBase> ToList()
-        {
-            return this.Cast<PermissionInfoBase>().ToList();
         }
 
         public string ToString(string key)
