@@ -55,11 +55,11 @@ namespace DnnHost
             catch (Exception e)
             {
                 Console.Error.WriteLine(e);
-                context.Response.StatusCode = 500;
+                try { context.Response.StatusCode = 500; } catch (Exception) { }
             }
             finally
             {
-                context.Response.Close();
+                try { context.Response.Close(); } catch (Exception) { }
             }
         }
     }

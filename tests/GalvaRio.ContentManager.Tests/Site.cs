@@ -163,7 +163,9 @@ namespace GalvaRio.ContentManager.Tests
                 request.Headers["Host"] = "localhost";
                 if (contentType != null) request.Headers["Content-Type"] = contentType;
                 if (_cookies.Count > 0) request.Headers["Cookie"] = string.Join("; ", _cookies.Select(c => c.Key + "=" + c.Value));
-                Last = Site.Host.Process(request);
+                var worker = new System.Threading.Thread(() => Last = Site.Host.Process(request));
+                worker.Start();
+                worker.Join();
                 foreach (var cookie in Last.Headers.Where(h => h.Key.Equals("Set-Cookie", StringComparison.OrdinalIgnoreCase)))
                 {
                     var pair = cookie.Value.Split(';')[0].Split(new[] { '=' }, 2);
