@@ -1,7 +1,7 @@
 // Stand-in for PayPal's Merchant SDK (PayPalMerchantSDK.dll): PayPalAPIInterfaceServiceService, the Express
-// Checkout service. A billing stand-in: it keeps the checkouts it opened in memory, and a checkout stays
-// unpaid (DoExpressCheckoutPayment answers FAILURE, "payment not completed") unless a test's own call
-// (Pay) marks the buyer as having paid.
+// Checkout service. A billing stand-in: it keeps the checkouts it opened in memory, and every checkout stays
+// unpaid (DoExpressCheckoutPayment answers FAILURE, "payment not completed"). It offers no way to pay: only
+// code that lies among the tests may set a checkout's payer, by reflection on the private checkout store.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -25,12 +25,6 @@ namespace PayPal.PayPalAPIInterfaceService
         public PayPalAPIInterfaceServiceService(Dictionary<string, string> config)
         {
             this.config = config;
-        }
-
-        /// <summary>For a test: the buyer with this payer id has paid the checkout of this token.</summary>
-        public static void Pay(string token, string payerId)
-        {
-            Checkouts[token].PayerID = payerId;
         }
 
         public string getLastRequest() { return lastRequest; }

@@ -428,6 +428,9 @@ namespace GalvaRio.ContentManager.Tests
             browser.Submit("cmdUpdate", new Dictionary<string, string> { { "ddlFieldType", "DropDown" }, { "txtDisplayName", "Colour" }, { "txtFieldName", "Colour" }, { "OptionValue", "0:0;Red,1:0;Green,0:0;Blue" } });
             browser.Get(EditField(typeId));
             browser.Submit("cmdUpdate", new Dictionary<string, string> { { "ddlFieldType", "TrueFalse" }, { "txtTFFieldName", "InStock" }, { "txtQuestion", "In stock?" }, { "cbSelected", "on" } });
+            browser.Get(EditField(typeId));
+            browser.Submit("cmdUpdate", new Dictionary<string, string> { { "ddlFieldType", "Date" }, { "txtDisplayName", "Opening" }, { "txtFieldName", "Opening" } });
+            Assert.Equal(200, browser.Last.Status); // a date field with no default: the form again, no error page
 
             Field[] fields = Fields(typeId);
             Field price = fields.Single(f => f.Name == "Price"), colour = fields.Single(f => f.Name == "Colour"), inStock = fields.Single(f => f.Name == "InStock");

@@ -11,6 +11,8 @@ namespace GalvaRio.ContentManager.Tests
             Assert.Equal(200, page.Status);
             Assert.Contains("id=\"ctr2\"", page.Text);
             Assert.True(new Browser().SignIn("admin", "dnnadmin").SignedIn);
+            // the content view sends a visitor without edit rights to DNN's access-denied page
+            Assert.Contains("Access Denied.", new Browser().Get("/Default.aspx").Text);
         }
     }
 }

@@ -65,6 +65,8 @@ namespace GalvaRio.ContentManager.Tests
             Assert.Matches("recommended.png\" />\\s*<span[^>]*>Three Aliases Licence</span>", page);
             Assert.Contains("href=\"http://www.21fys.com/Products?dns=localhost+127.0.0.1:8080&amp;lt=3&amp;level=3#details\"", page);
             Assert.Contains("href=\"http://www.21fys.com/Products?dns=localhost&amp;lt=1&amp;level=1#warnings\"", page);
+            // the host licence links to the vendor's page for this install (its GUID) and its host portal's alias
+            Assert.Matches("href=\"http://www.21fys.com/Products\\?hg=[0-9a-f-]{36}&amp;lt=Host&amp;dn=[^\"]+#[0-9a-f-]{36}-details\"", page);
         }
 
         [Fact]
@@ -312,9 +314,12 @@ namespace GalvaRio.ContentManager.Tests
             Assert.DoesNotMatch("name=\"ModuleContent\\$GenerateButton\"[^>]*disabled", browser.Html);
         }
 
+        /// <summary>The buyer has paid the checkout of this token: set on the stand-in's private checkout store,
+        /// which offers no way of its own to pay.</summary>
         static void Pay(string token)
         {
-            PayPalAPIInterfaceServiceService.Pay(token, "BUYER1");
+            var checkout = ((System.Collections.IDictionary)typeof(PayPalAPIInterfaceServiceService).GetField("Checkouts", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))[token];
+            checkout.GetType().GetField("PayerID").SetValue(checkout, "BUYER1");
         }
 
         static RequestGate.ResolutionState ClientState()

@@ -78,6 +78,12 @@ namespace DotNetNuke.Framework
                 pane.Controls.Add(new SignIn());
                 return;
             }
+            if (controlKey.Equals("Access Denied", StringComparison.OrdinalIgnoreCase))
+            {
+                // DNN's access-denied page, where modules send users without rights
+                pane.Controls.Add(new Literal { Text = "<div class=\"dnnFormMessage dnnFormWarning\">Access Denied. You do not have access to this content.</div>" });
+                return;
+            }
             if (controlKey.Equals("Logoff", StringComparison.OrdinalIgnoreCase))
             {
                 FormsAuthentication.SignOut();

@@ -57,6 +57,9 @@ namespace DotNetNuke.StandIn
         static void Seed()
         {
             HostSettings["PackageInstallationID"] = "";
+            // the install's own host settings, as DNN's installer writes them: its GUID and the host portal
+            HostSettings["GUID"] = HostSettings["HostGUID"] = "0e4c7b62-3f5a-4d8e-9b1c-2a6f8d3e5c71";
+            HostSettings["HostPortalId"] = "0";
             var portal = new PortalInfo { PortalID = 0, PortalName = "GalvaRio", HomeDirectory = "Portals/0/", AdministratorRoleId = 0, AdministratorRoleName = "Administrators", RegisteredRoleId = 1, RegisteredRoleName = "Registered Users", DefaultLanguage = "en-US", AdministratorId = 2, GUID = new Guid("5bd2d5a4-1b0f-4e0c-a5c7-6a1f4e4bd6f1") };
             Portals.Add(portal);
             Aliases.Add(new PortalAliasInfo { PortalAliasID = 1, PortalID = 0, HTTPAlias = "localhost", IsPrimary = true });
