@@ -1406,6 +1406,7 @@ namespace GalvaRio.ContentManager
             if (updatePath)
             {
                 contentType.TypePath = ContentServices.ContentTypeController.BuildTypePath(contentType, contentType.CultureCode);
+                ContentServices.ContentTypeController.UpdateContentType(contentType, false);
             }
             DataProvider.Instance().UpdateContentTypeOrder(contentType.TypeId, contentType.SortOrder, contentType.Level, contentType.ParentId, UserController.GetCurrentUserInfo().UserID);
             Cms.Auditing.AuditLogger.LogContentTypeEvent("Update ContentType Order", contentType, PortalController.GetCurrentPortalSettings(), UserController.GetCurrentUserInfo().UserID);

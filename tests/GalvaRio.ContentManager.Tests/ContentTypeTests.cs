@@ -236,6 +236,46 @@ namespace GalvaRio.ContentManager.Tests
         }
 
         [Fact]
+        public void TypesDroppedAboveOrBelowAnotherTakeTheirPlaceAtOnceAndAfterAReload()
+        {
+            Site.Run(typeof(ContentTypeTests), nameof(DropBeside));
+        }
+
+        static void DropBeside()
+        {
+            int[] ids = new int[4];
+            TypesPage.Run(page =>
+            {
+                ids[0] = CreateType(page, Unique("P"), -1);
+                for (int i = 1; i < 4; i++)
+                    ids[i] = CreateType(page, Unique("ABC"[i - 1].ToString()), ids[0]);
+            });
+            int p = ids[0], a = ids[1], b = ids[2], c = ids[3];
+            string[] other = { Unique("Q"), Unique("D") };
+            int[] qd = NewTypes(other[0], other[1]);
+            int d = qd[1];
+            Func<int[]> children = () => ContentTypeController.GetContentTypeCollection(0, "en-US").GetChildTypes(p).Select(t => t.TypeId).ToArray();
+            // each drop in a request of its own, on the tree as the screen builds it from the types it reads
+            Action<int, int, RadTreeViewDropPosition, int[]> drop = (source, dest, position, expected) => TypesPage.Run(page =>
+            {
+                var tree = page.Find<DnnTreeView>("ctlPages");
+                page.Tree(new[] { p, qd[0] }.Concat(children()).Concat(new[] { d }).Distinct().Select(Type).ToArray());
+                page.Call("CtlContentTypeNodeDrop", tree, new RadTreeNodeDragDropEventArgs
+                    { SourceDragNode = tree.FindNodeByValue(source.ToString()), DestDragNode = tree.FindNodeByValue(dest.ToString()), DropPosition = position });
+                Assert.Equal(expected, tree.FindNodeByValue(p.ToString()).Nodes.Cast<RadTreeNode>().Select(n => int.Parse(n.Value)).ToArray());
+                Assert.Equal(expected, children());
+            });
+            drop(c, a, RadTreeViewDropPosition.Above, new[] { c, a, b });
+            drop(a, b, RadTreeViewDropPosition.Below, new[] { c, b, a });
+            Assert.Equal(new[] { c, b, a }, children());
+
+            // a type dropped beside a type of another parent takes that parent, its level and its path
+            drop(d, a, RadTreeViewDropPosition.Below, new[] { c, b, a, d });
+            ContentTypeInfo moved = Type(d);
+            Assert.Equal(new object[] { p, 1, Type(p).TypePath + "/" + other[1] }, new object[] { moved.ParentId, moved.Level, moved.TypePath });
+        }
+
+        [Fact]
         public void ATypeDroppedOnTheRecycleBinIsDeletedThenRestoredOrPurged()
         {
             Site.Run(typeof(ContentTypeTests), nameof(RecycleBin));
