@@ -166,22 +166,23 @@ namespace GalvaRio.ContentManager
             }
 
             string columnName = oc.ColumnName;
+            bool isLocalizable = ddlFieldType.SelectedValue == ArchiveInfo.TrueFalseType ? cbTFIsLocalizable.Checked : cbIsLocalizable.Checked;
             if (
                 (
                 (oc.FieldType == 0 || oc.FieldType == 2)
                     &&
                 (oc.SystemName != ddlFieldType.SelectedValue)
                     &&
-                (ContentTypeFieldDefController.GetFieldTypeKey(oc.SystemName, cbIsLocalizable.Checked, oc.FieldType) !=
-                ContentTypeFieldDefController.GetFieldTypeKey(ddlFieldType.SelectedValue, cbIsLocalizable.Checked, oc.FieldType))
+                (ContentTypeFieldDefController.GetFieldTypeKey(oc.SystemName, isLocalizable, oc.FieldType) !=
+                ContentTypeFieldDefController.GetFieldTypeKey(ddlFieldType.SelectedValue, isLocalizable, oc.FieldType))
                 )
                     ||
-                (oc.IsLocalizable != cbIsLocalizable.Checked)
+                (oc.IsLocalizable != isLocalizable)
             )
             {
-                String fieldTypeKey = ContentTypeFieldDefController.GetFieldTypeKey(ddlFieldType.SelectedValue, cbIsLocalizable.Checked, oc.FieldType);
+                String fieldTypeKey = ContentTypeFieldDefController.GetFieldTypeKey(ddlFieldType.SelectedValue, isLocalizable, oc.FieldType);
                 int dataTypeSize = ContentTypeFieldDefController.GetDataTypeSize(fieldTypeKey);
-                if (cbIsLocalizable.Checked)
+                if (isLocalizable)
                 {
                     if (oc.FieldType == 0)
                     {

@@ -488,6 +488,21 @@ namespace GalvaRio.ContentManager.Tests
         }
 
         [Fact]
+        public void AYesNoFieldMarkedLocalizableIsKeptInALocalizedColumnThroughItsSaves()
+        {
+            int typeId = NewType();
+            var browser = new Browser().SignIn("admin", "dnnadmin");
+            var values = new Dictionary<string, string> { { "ddlFieldType", "TrueFalse" }, { "txtTFFieldName", "Organic" }, { "txtQuestion", "Organic?" }, { "cbTFIsLocalizable", "on" } };
+            browser.Get(EditField(typeId));
+            browser.Submit("cmdUpdate", values);
+            Field field = Fields(typeId).Single(f => f.Name == "Organic");
+            Assert.Equal("LB1", field.Column);
+            browser.Get(EditField(typeId, "&FieldID=" + field.Id));
+            browser.Submit("cmdUpdate", values);
+            Assert.Equal("LB1", Fields(typeId).Single(f => f.Name == "Organic").Column);
+        }
+
+        [Fact]
         public void VerifyModeRejectsAnInvalidOrRepeatedFieldNameAndABadDefault()
         {
             int typeId = NewType();
