@@ -206,7 +206,7 @@ namespace GalvaRio.ContentManager
                 }
                 if (columnName == "")
                 {
-                    ShowWarningMessage(string.Format(Localization.GetString("NullColumn.Error"), ddlFieldType.SelectedItem.Text, dataTypeSize));
+                    ShowWarningMessage(string.Format(Localization.GetString("NullColumn.Error", LocalResourceFile), ddlFieldType.SelectedItem.Text, dataTypeSize));
                     return;
                 }
             }

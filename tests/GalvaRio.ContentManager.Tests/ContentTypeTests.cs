@@ -217,6 +217,11 @@ namespace GalvaRio.ContentManager.Tests
                 page.Call("CtlContentTypeNodeDrop", tree, new RadTreeNodeDragDropEventArgs { SourceDragNode = source, DestDragNode = dest, DropPosition = RadTreeViewDropPosition.Over });
                 Assert.Same(dest, source.ParentNode);
                 page.Call("CtlContentTypesNodeEdit", tree, new RadTreeNodeEditEventArgs(source, renamed));
+                // an empty name and a name the web server keeps are refused with their messages
+                page.Call("CtlContentTypesNodeEdit", tree, new RadTreeNodeEditEventArgs(source, " "));
+                page.Call("CtlContentTypesNodeEdit", tree, new RadTreeNodeEditEventArgs(source, "con"));
+                Assert.Contains(page.Screen.Controls.OfType<Literal>(), m => m.Text.Contains("RedError\">Enter a name."));
+                Assert.Contains(page.Screen.Controls.OfType<Literal>(), m => m.Text.Contains("RedError\">This name is kept by the web server."));
             });
             ContentTypeInfo moved = Type(bId);
             Assert.Equal(ids[0], moved.ParentId);
@@ -500,6 +505,25 @@ namespace GalvaRio.ContentManager.Tests
             browser.Get(EditField(typeId, "&FieldID=" + field.Id));
             browser.Submit("cmdUpdate", values);
             Assert.Equal("LB1", Fields(typeId).Single(f => f.Name == "Organic").Column);
+        }
+
+        [Fact]
+        public void AFieldForWhichNoColumnIsLeftIsRefusedWithAMessage()
+        {
+            int typeId = NewType();
+            Site.Run(typeof(ContentTypeTests), nameof(EightNumbers), typeId);
+            var browser = new Browser().SignIn("admin", "dnnadmin");
+            browser.Get(EditField(typeId));
+            browser.Submit("cmdUpdate", new Dictionary<string, string> { { "ddlFieldType", "Integer" }, { "txtDisplayName", "N8" }, { "txtFieldName", "N8" } });
+            Assert.Contains("No column is left for another Whole number field: a content type and the types it is based on hold at most 8 of them.", browser.Html);
+            Assert.DoesNotContain(Fields(typeId), f => f.Name == "N8");
+        }
+
+        static void EightNumbers(int typeId)
+        {
+            InSite.Context();
+            for (int i = 0; i < 8; i++)
+                AddField(typeId, 0, "N" + i, ArchiveInfo.IntegerType);
         }
 
         [Fact]
