@@ -217,6 +217,11 @@ namespace GalvaRio.ContentManager.Tests
                 page.Call("CtlContentTypeNodeDrop", tree, new RadTreeNodeDragDropEventArgs { SourceDragNode = source, DestDragNode = dest, DropPosition = RadTreeViewDropPosition.Over });
                 Assert.Same(dest, source.ParentNode);
                 page.Call("CtlContentTypesNodeEdit", tree, new RadTreeNodeEditEventArgs(source, renamed));
+                // an empty name and a name the web server keeps are refused with their messages
+                page.Call("CtlContentTypesNodeEdit", tree, new RadTreeNodeEditEventArgs(source, " "));
+                page.Call("CtlContentTypesNodeEdit", tree, new RadTreeNodeEditEventArgs(source, "con"));
+                Assert.Contains(page.Screen.Controls.OfType<Literal>(), m => m.Text.Contains("RedError\">Enter a name."));
+                Assert.Contains(page.Screen.Controls.OfType<Literal>(), m => m.Text.Contains("RedError\">This name is kept by the web server."));
             });
             ContentTypeInfo moved = Type(bId);
             Assert.Equal(ids[0], moved.ParentId);
@@ -233,6 +238,46 @@ namespace GalvaRio.ContentManager.Tests
             hidden.IsVisible = false;
             ContentTypeController.UpdateContentType(hidden, true);
             Assert.False(Type(bId).IsVisible);
+        }
+
+        [Fact]
+        public void TypesDroppedAboveOrBelowAnotherTakeTheirPlaceAtOnceAndAfterAReload()
+        {
+            Site.Run(typeof(ContentTypeTests), nameof(DropBeside));
+        }
+
+        static void DropBeside()
+        {
+            int[] ids = new int[4];
+            TypesPage.Run(page =>
+            {
+                ids[0] = CreateType(page, Unique("P"), -1);
+                for (int i = 1; i < 4; i++)
+                    ids[i] = CreateType(page, Unique("ABC"[i - 1].ToString()), ids[0]);
+            });
+            int p = ids[0], a = ids[1], b = ids[2], c = ids[3];
+            string[] other = { Unique("Q"), Unique("D") };
+            int[] qd = NewTypes(other[0], other[1]);
+            int d = qd[1];
+            Func<int[]> children = () => ContentTypeController.GetContentTypeCollection(0, "en-US").GetChildTypes(p).Select(t => t.TypeId).ToArray();
+            // each drop in a request of its own, on the tree as the screen builds it from the types it reads
+            Action<int, int, RadTreeViewDropPosition, int[]> drop = (source, dest, position, expected) => TypesPage.Run(page =>
+            {
+                var tree = page.Find<DnnTreeView>("ctlPages");
+                page.Tree(new[] { p, qd[0] }.Concat(children()).Concat(new[] { d }).Distinct().Select(Type).ToArray());
+                page.Call("CtlContentTypeNodeDrop", tree, new RadTreeNodeDragDropEventArgs
+                    { SourceDragNode = tree.FindNodeByValue(source.ToString()), DestDragNode = tree.FindNodeByValue(dest.ToString()), DropPosition = position });
+                Assert.Equal(expected, tree.FindNodeByValue(p.ToString()).Nodes.Cast<RadTreeNode>().Select(n => int.Parse(n.Value)).ToArray());
+                Assert.Equal(expected, children());
+            });
+            drop(c, a, RadTreeViewDropPosition.Above, new[] { c, a, b });
+            drop(a, b, RadTreeViewDropPosition.Below, new[] { c, b, a });
+            Assert.Equal(new[] { c, b, a }, children());
+
+            // a type dropped beside a type of another parent takes that parent, its level and its path
+            drop(d, a, RadTreeViewDropPosition.Below, new[] { c, b, a, d });
+            ContentTypeInfo moved = Type(d);
+            Assert.Equal(new object[] { p, 1, Type(p).TypePath + "/" + other[1] }, new object[] { moved.ParentId, moved.Level, moved.TypePath });
         }
 
         [Fact]
@@ -448,6 +493,40 @@ namespace GalvaRio.ContentManager.Tests
             browser.Submit("cmdUpdate", new Dictionary<string, string> { { "txtDisplayName", "Colour" }, { "txtFieldName", "Colour" },
                 { "OptionValue", options.Replace(",0:" + blueId + ";Blue", "") + ",1:0;Black" }, { "DeletedOption", blueId + "," } });
             Assert.Equal(new[] { "Red", "*Green", "*Black" }, Fields(typeId).Single(f => f.Name == "Colour").Options);
+        }
+
+        [Fact]
+        public void AYesNoFieldMarkedLocalizableIsKeptInALocalizedColumnThroughItsSaves()
+        {
+            int typeId = NewType();
+            var browser = new Browser().SignIn("admin", "dnnadmin");
+            var values = new Dictionary<string, string> { { "ddlFieldType", "TrueFalse" }, { "txtTFFieldName", "Organic" }, { "txtQuestion", "Organic?" }, { "cbTFIsLocalizable", "on" } };
+            browser.Get(EditField(typeId));
+            browser.Submit("cmdUpdate", values);
+            Field field = Fields(typeId).Single(f => f.Name == "Organic");
+            Assert.Equal("LB1", field.Column);
+            browser.Get(EditField(typeId, "&FieldID=" + field.Id));
+            browser.Submit("cmdUpdate", values);
+            Assert.Equal("LB1", Fields(typeId).Single(f => f.Name == "Organic").Column);
+        }
+
+        [Fact]
+        public void AFieldForWhichNoColumnIsLeftIsRefusedWithAMessage()
+        {
+            int typeId = NewType();
+            Site.Run(typeof(ContentTypeTests), nameof(EightNumbers), typeId);
+            var browser = new Browser().SignIn("admin", "dnnadmin");
+            browser.Get(EditField(typeId));
+            browser.Submit("cmdUpdate", new Dictionary<string, string> { { "ddlFieldType", "Integer" }, { "txtDisplayName", "N8" }, { "txtFieldName", "N8" } });
+            Assert.Contains("No column is left for another Whole number field: a content type and the types it is based on hold at most 8 of them.", browser.Html);
+            Assert.DoesNotContain(Fields(typeId), f => f.Name == "N8");
+        }
+
+        static void EightNumbers(int typeId)
+        {
+            InSite.Context();
+            for (int i = 0; i < 8; i++)
+                AddField(typeId, 0, "N" + i, ArchiveInfo.IntegerType);
         }
 
         [Fact]
