@@ -68,6 +68,26 @@ namespace GalvaRio.ContentManager.Tests
         }
 
         [Fact]
+        public void LicenceManagerTabShowsTheInstallsStatusAndEachPortalAliasAndRefusesAMadeUpLicence()
+        {
+            string tab = "/Default.aspx?tabid=" + (int)Site.Run(typeof(LicenceTests), nameof(TabOf), "Licence Manager");
+            WithoutLicenceFiles(() =>
+            {
+                var browser = new Browser().SignIn("admin", "dnnadmin");
+                var page = browser.Get(tab).Text;
+                Assert.Contains(">No licence file is installed. Upload the licence file you received.</span>", page);
+                Assert.Matches("licensed.png\" /> <span[^>]*>http://localhost</span>: <span[^>]*>LicenseFile Error: </span>", page);
+                Assert.Matches("unlicensed.png\" /> <span[^>]*>http://127.0.0.1:8080</span>: <span[^>]*>NotSelected</span>", page);
+
+                Directory.CreateDirectory(LicenceFolder);
+                File.WriteAllText(Path.Combine(LicenceFolder, "ContentManager.xml"), MadeUpLicence);
+                page = browser.Get(tab).Text;
+                Assert.Contains(">http://localhost - License key format is invalid.</span>", page);
+                Assert.Contains(">http://127.0.0.1:8080 - License key format is invalid.</span>", page);
+            });
+        }
+
+        [Fact]
         public void UploadedTxtLicenceIsStoredAsTheLicenceFileAndReadOnTheNextRequest()
         {
             WithoutLicenceFiles(() =>

@@ -12,10 +12,13 @@ using DotNetNuke.Entities.Portals;
 using DotNetNuke.Services.Exceptions;
 using DotNetNuke.Services.Localization;
 
-using App.Configuration.Profiles;
-using GalvaRio.LicenceManager.Licensing.Entities;
+using AliasResolution;
+using App.Sessions;
+using ContentManagerUtilities;
+using GalvaRio.ContentManager.Infomation.Entities;
+using Licensing;
 using Lookup;
-using PortalAliasResolution;
+using PortalAliasing;
 using PortalUrls;
 
 namespace GalvaRio.LicenceManager
@@ -142,21 +145,21 @@ namespace GalvaRio.LicenceManager
 			return string.Intern(StringDecoder.rGmboZA89FE("", id));
 		}
 
-		PortalResolver.AliasStatus ScanServerForPortal(string hostKey, string HTTPAlias, string folder, string moduleName, string mapPath, out string aliasDetails, out string statusDetails, out string fingerprint, out string description, out bool isLegacy)
+		RequestGate.ResolutionState ScanServerForPortal(string hostKey, string HTTPAlias, string folder, string moduleName, string mapPath, out string aliasDetails, out string statusDetails, out string fingerprint, out string description, out bool isLegacy)
 		{
 			HTTPAlias = HTTPAlias.ToLower();
-			while (!HTTPAlias.StartsWith(@"www."))
+			while (!HTTPAlias.StartsWith(@"http://"))
 			{
-				HTTPAlias = @"www." + HTTPAlias;
+				HTTPAlias = @"http://" + HTTPAlias;
 			}
 			System.Uri requiredURI = new System.Uri(HTTPAlias);
 
-			PaymentLinks.PaymentLink validForPage = new PaymentLinks.PaymentLink(hostKey, folder, moduleName, requiredURI, mapPath, "");
-			validForPage.Auy15Pivt8(true);
-			PortalResolver.AliasStatus tempCheck = PortalResolver.GetStatusDetails(validForPage, out aliasDetails, out statusDetails, out fingerprint);
-			ProfileSnapshot snapshot = PortalResolver.LoadPortalRequest(validForPage);
-			isLegacy = snapshot.IsLegacy;
-			description = validForPage.Description();
+			LicenseClient validForPage = new LicenseClient(hostKey, folder, moduleName, requiredURI, mapPath, "");
+			validForPage.SetIsActive(true);
+			RequestGate.ResolutionState tempCheck = RequestGate.ResolveContentState(validForPage, out aliasDetails, out statusDetails, out fingerprint);
+			SessionSnapshot snapshot = RequestGate.LoadHostSession(validForPage);
+			isLegacy = snapshot != null && snapshot.GetIsValid();
+			description = validForPage.GetUserName();
 			return tempCheck;
 		}
 
@@ -200,46 +203,46 @@ namespace GalvaRio.LicenceManager
 			try
 			{
 				HomeLink.NavigateUrl = DotNetNuke.Common.Globals.NavigateURL();
-				HomeLink.Text = FriendlyUrlBuilder.GetLocalizedOrDefault(LocalResourceFile, DecodeString(1641940640), DecodeString(2073699436));
-				EditLink.NavigateUrl = EditUrl(DecodeString(974464675));
-				EditLink.Text = FriendlyUrlBuilder.GetLocalizedOrDefault(LocalResourceFile, DecodeString(1305337432), DecodeString(1047853849));
-				HelpLink.Text = FriendlyUrlBuilder.GetLocalizedOrDefault(LocalResourceFile, DecodeString(380505378), DecodeString(762256565));
-				HelpLink.NavigateUrl = FriendlyUrlBuilder.GetLocalizedOrDefault(LocalResourceFile, DecodeString(27123933), DecodeString(1862110150));
-				HelpLink.Target = DecodeString(613097262);
+				HomeLink.Text = FriendlyUrlBuilder.GetLocalizedOrDefault(LocalResourceFile, "hlReturn.Text", "Return");
+				EditLink.NavigateUrl = EditUrl("Upload");
+				EditLink.Text = FriendlyUrlBuilder.GetLocalizedOrDefault(LocalResourceFile, "hlUpload.Text", "Upload Licence");
+				HelpLink.Text = FriendlyUrlBuilder.GetLocalizedOrDefault(LocalResourceFile, "hlFaqLink.Text", "FAQ");
+				HelpLink.NavigateUrl = FriendlyUrlBuilder.GetLocalizedOrDefault(LocalResourceFile, "hlFaqLink.NavigateUrl", "");
+				HelpLink.Target = "_blank";
 
-				NotAvailableText = StandardDNNTranslationMethod(DecodeString(1197549859), DecodeString(201110392));
-				ActivationText = StandardDNNTranslationMethod(DecodeString(1669716085), DecodeString(1881435086));
-				ExpiryText = StandardDNNTranslationMethod(DecodeString(1282208915), DecodeString(917818600));
-				LicenceTypeText = StandardDNNTranslationMethod(DecodeString(961876867), DecodeString(661747933));
-				string suffixText = StandardDNNTranslationMethod(DecodeString(498418802), DecodeString(1625300198));
+				NotAvailableText = StandardDNNTranslationMethod("NoteLabel0", "-1");
+				ActivationText = StandardDNNTranslationMethod("NoteLabel1", "-1");
+				ExpiryText = StandardDNNTranslationMethod("NoteLabel5", "-1");
+				LicenceTypeText = StandardDNNTranslationMethod("NoteLabel4", "-1");
+				string suffixText = StandardDNNTranslationMethod("NoteLabel7_2", "-1");
 				bool isLegacy = false;
 
 				string ModuleMapPath = Server.MapPath(ModulePath);
 				string ModuleFolderName, ModuleName;
 				GetDNNVersion(out ModuleFolderName, out ModuleName);
-				ModuleFolderName = DecodeString(572139336);
-				ModuleName = DecodeString(1214019777);
-				string hostKey = (string)DotNetNuke.Common.Globals.HostSettings[DecodeString(1134943863)];
-				PaymentLinks.PaymentLink request = new PaymentLinks.PaymentLink(hostKey, ModuleFolderName, ModuleName, Request.Url, ModuleMapPath, "");
+				ModuleFolderName = "ContentManager";
+				ModuleName = "Content Manager";
+				string hostKey = (string)DotNetNuke.Common.Globals.HostSettings["HostGUID"];
+				LicenseClient request = new LicenseClient(hostKey, ModuleFolderName, ModuleName, Request.Url, ModuleMapPath, "");
 
-				if (!File.Exists(request.CheckoutUrl()))
+				if (!File.Exists(request.GetActivationUrl()))
 				{
 					message = StandardDNNTranslationMethod(@"doesNotExists.exception", @"Certificates are missing  -  ");
 				}
 
 				string aliasDetails, statusDetails, fingerprint;
-				PortalResolver.AliasStatus status = PortalResolver.GetStatusDetails(request, out aliasDetails, out statusDetails, out fingerprint);
-				MessageLabel.Text = FriendlyUrlBuilder.GetLocalizedOrDefault(LocalResourceFile, status.ToString() + DecodeString(2111727378), status.ToString());
+				RequestGate.ResolutionState status = RequestGate.ResolveContentState(request, out aliasDetails, out statusDetails, out fingerprint);
+				MessageLabel.Text = FriendlyUrlBuilder.GetLocalizedOrDefault(LocalResourceFile, status.ToString() + "Message", status.ToString());
 
-				if (status == PortalResolver.AliasStatus.Disabled)
+				if (status == RequestGate.ResolutionState.Disabled)
 				{
-					fingerprint = PortalResolver.BuildEncodedFingerprint(request.ItemCode(), fingerprint, HttpContext.Current.Request.Url, request);
-					string html = DecodeString(1491073567) + fingerprint + DecodeString(1156563704);
+					fingerprint = RequestGate.BuildEncodedPayload(request.GetIdentifier(), fingerprint, HttpContext.Current.Request.Url, request);
+					string html = "<p class =\"proceed_panel\">" + fingerprint + "</p>";
 					LicenceHtml.InnerHtml = html;
 				}
 
 				Dictionary<int, List<string>> chosenAliases = new Dictionary<int, List<string>>();
-				ChosenPortalAliasCol chosenPortalAliases = ScT6qOmPN0TMcnXSo9.PortalSettingsManager.JunPYogdTK(false, true, -1).ChosenPortalAliases;
+				ChosenPortalAliasList chosenPortalAliases = AliasResolver.GetSettings(false, true, -1).GetChosenPortalAliases();
 				if (chosenPortalAliases != null)
 				{
 					foreach (ChosenPortalAlias chosen in chosenPortalAliases)
@@ -260,7 +263,7 @@ namespace GalvaRio.LicenceManager
 				ArrayList portals = new PortalController().GetPortals();
 				foreach (PortalInfo portal in portals)
 				{
-					if (ScT6qOmPN0TMcnXSo9.PortalSettingsManager.JunPYogdTK(false, true, portal.PortalID).SettingsOwner != "Shared")
+					if (AliasResolver.GetSettings(false, true, portal.PortalID).SettingsOwner != "Shared")
 					{
 						if (chosenPortalAliases == null)
 						{
@@ -303,22 +306,22 @@ namespace GalvaRio.LicenceManager
 					string aliasDescription = "";
 					try
 					{
-						PortalResolver.AliasStatus aliasStatus = ScanServerForPortal(hostKey, alias.HTTPAlias, ModuleFolderName, ModuleName, ModuleMapPath, out aliasDetails, out statusDetails, out fingerprint, out aliasDescription, out isLegacy);
-						string line = alias.HTTPAlias + DecodeString(836534625);
-						if (aliasStatus == PortalResolver.AliasStatus.Valid)
+						RequestGate.ResolutionState aliasStatus = ScanServerForPortal(hostKey, alias.HTTPAlias, ModuleFolderName, ModuleName, ModuleMapPath, out aliasDetails, out statusDetails, out fingerprint, out aliasDescription, out isLegacy);
+						string line = alias.HTTPAlias + "|";
+						if (aliasStatus == RequestGate.ResolutionState.None)
 						{
 							if (isLegacy)
 							{
-								line = line + aliasDescription + DecodeString(2059519991);
+								line = line + aliasDescription + " licensed|licensed.png";
 							}
 							else
 							{
-								line = line + DecodeString(585175378) + aliasDescription;
+								line = line + "Unlicensed: " + aliasDescription;
 							}
 						}
-						else if (aliasStatus == PortalResolver.AliasStatus.Disabled)
+						else if (aliasStatus == RequestGate.ResolutionState.Disabled)
 						{
-							line = line + DecodeString(325854478) + aliasDescription;
+							line = line + "Disabled: " + aliasDescription;
 						}
 						else
 						{
@@ -339,12 +342,12 @@ namespace GalvaRio.LicenceManager
 								if (!isChosen)
 								{
 									notChosen = true;
-									line += DecodeString(474830505);
+									line += "NotSelected|unlicensed.png";
 								}
 							}
 							if (!notChosen)
 							{
-								line = line + aliasDescription + DecodeString(697965029);
+								line = line + aliasDescription + "|licensed.png";
 							}
 						}
 						lines.Add(line);
@@ -359,11 +362,11 @@ namespace GalvaRio.LicenceManager
 				PortalRepeater.DataSource = portals;
 				PortalRepeater.DataBind();
 				multilicense = false;
-				ProfileSnapshot profile = PortalResolver.LoadPortalRequest(request);
+				SessionSnapshot profile = RequestGate.LoadHostSession(request);
 
-				if (status == PortalResolver.AliasStatus.Valid && !profile.IsStale && profile.IsLegacy)
+				if (status == RequestGate.ResolutionState.None && !profile.GetIsActive() && profile.GetIsValid())
 				{
-					MessageLabel.Text = FriendlyUrlBuilder.GetLocalizedOrDefault(LocalResourceFile, DecodeString(1438053274), DecodeString(2036186894));
+					MessageLabel.Text = FriendlyUrlBuilder.GetLocalizedOrDefault(LocalResourceFile, "NoteLabel3", "-1");
 				}
 
 				if (profile != null)
@@ -372,27 +375,27 @@ namespace GalvaRio.LicenceManager
 					ExpiryRow.Visible = true;
 					VersionRow.Visible = true;
 					ProductRow.Visible = true;
-					ProductNameLabel.Text = profile.Source;
-					VersionLabel.Text = profile.NH9QWusy5i();
-					PortalCountLabel.Text = profile.Category;
-					if (status != PortalResolver.AliasStatus.Invalid)
+					ProductNameLabel.Text = profile.GetAccountName();
+					VersionLabel.Text = profile.GetSourceKey();
+					PortalCountLabel.Text = profile.GetRegion();
+					if (status != RequestGate.ResolutionState.Retry)
 					{
-						PortalCountLabel.Text = PortalCountLabel.Text + DecodeString(176822733);
+						PortalCountLabel.Text = PortalCountLabel.Text + " (Unverified)";
 					}
-					ExpiryNoteLabel.Text = profile.Label;
-					if (status != PortalResolver.AliasStatus.Denied)
+					ExpiryNoteLabel.Text = profile.GetFullPath();
+					if (status != RequestGate.ResolutionState.Success)
 					{
-						ExpiryNoteLabel.Text = ExpiryNoteLabel.Text + DecodeString(1802228145);
+						ExpiryNoteLabel.Text = ExpiryNoteLabel.Text + " (End of support). Please consider upgrading to the latest release";
 					}
 
-					if (!profile.IsLegacy)
+					if (!profile.GetIsValid())
 					{
 						ValidityRow.Visible = false;
 						DaysRow.Visible = false;
 					}
 					else
 					{
-						if (profile.IsStale)
+						if (profile.GetIsActive())
 						{
 							DaysRow.Visible = true;
 							ActivationLabel.Text = NotAvailableText;
@@ -403,24 +406,24 @@ namespace GalvaRio.LicenceManager
 						}
 						ValidityRow.Visible = true;
 						string expirySuffix = "";
-						if (!profile.IsStale)
+						if (!profile.GetIsActive())
 						{
-							TimeSpan remaining = profile.ExpiresAt - DateTime.Now;
+							TimeSpan remaining = profile.GetExpiresAt() - DateTime.Now;
 							int daysLeft = remaining.Days;
 							if (daysLeft == 1)
 							{
-								expirySuffix = DecodeString(777821310) + LicenceTypeText + suffixText;
+								expirySuffix = " (1 " + LicenceTypeText + suffixText;
 							}
 							else
 							{
-								expirySuffix = DecodeString(846422228) + daysLeft.ToString() + DecodeString(682931795) + ExpiryText + DecodeString(2035712553) + suffixText + DecodeString(1100654740);
+								expirySuffix = " (" + daysLeft.ToString() + " " + ExpiryText + " " + suffixText + ")";
 							}
 						}
-						ExpiryDateLabel.Text = profile.ExpiresAt.ToShortDateString() + expirySuffix;
+						ExpiryDateLabel.Text = profile.GetExpiresAt().ToShortDateString() + expirySuffix;
 						multilicense = true;
 					}
 
-					if (profile.IsReadOnly)
+					if (profile.GetIsAnonymous())
 					{
 						RenewalRow.Visible = true;
 						RenewalLabel.Text = NotAvailableText;
@@ -430,13 +433,13 @@ namespace GalvaRio.LicenceManager
 						RenewalRow.Visible = false;
 					}
 
-					if (profile.Owner != "")
+					if (profile.GetDisplayTitle() != "")
 					{
-						StatusLabel.Text = DecodeString(1309340636);
+						StatusLabel.Text = "Registered";
 					}
 					else
 					{
-						StatusLabel.Text = DecodeString(1493173550);
+						StatusLabel.Text = "Unregistered";
 					}
 				}
 
@@ -446,13 +449,13 @@ namespace GalvaRio.LicenceManager
 					string productCode, aliasUrl, aliasName;
 					int aliasCount;
 					FriendlyUrlBuilder.ResolvePortalAliases(aliasDetails, LocalResourceFile, out productCode, out aliasUrl, out aliasName, out aliasCount);
-					string daysFormat = FriendlyUrlBuilder.GetLocalizedOrDefault(LocalResourceFile, DecodeString(1071002996), DecodeString(979712748));
+					string daysFormat = FriendlyUrlBuilder.GetLocalizedOrDefault(LocalResourceFile, "NoteLabel2", "-1");
 					ProductCode = productCode;
-					TitleLabel.Text = FriendlyUrlBuilder.GetLocalizedOrDefault(LocalResourceFile, DecodeString(1108457823), DecodeString(471472516));
-					SubtitleLabel.Text = FriendlyUrlBuilder.GetLocalizedOrDefault(LocalResourceFile, DecodeString(1082090018), DecodeString(503229921));
+					TitleLabel.Text = FriendlyUrlBuilder.GetLocalizedOrDefault(LocalResourceFile, "tabRecommendedVersions.Text", "");
+					SubtitleLabel.Text = FriendlyUrlBuilder.GetLocalizedOrDefault(LocalResourceFile, "tabLicenceDetails", "None");
 					DaysLeftLabel.Text = string.Format(daysFormat, aliasCount);
 					List<string> aliasOptions = new List<string>();
-					string[] optionKeys = FriendlyUrlBuilder.GetLocalizedOrDefault(LocalResourceFile, DecodeString(897075298), DecodeString(510339137)).Split(new char[] { ',' });
+					string[] optionKeys = FriendlyUrlBuilder.GetLocalizedOrDefault(LocalResourceFile, "TMSLicenceTypes", "None").Split(new char[] { ',' });
 					for (int i = 0; i < optionKeys.Length; i++)
 					{
 						aliasOptions.Insert(0, optionKeys[i]);
@@ -489,7 +492,7 @@ namespace GalvaRio.LicenceManager
 				ErrorRow.Visible = false;
 				DaysRow.Visible = false;
 				MessageLabel.Text = ex1.Message;
-				MessageLabel.Style.Add(DecodeString(422244793), DecodeString(2072647406));
+				MessageLabel.Style.Add("visibility", "hidden");
 			}
 		}
 
@@ -500,58 +503,58 @@ namespace GalvaRio.LicenceManager
 				return;
 			}
 
-			Label nameLabel = (Label)e.Item.FindControl(DecodeString(863167922));
-			Label infoLabel = (Label)e.Item.FindControl(DecodeString(166979339));
-			HyperLink infoLink = (HyperLink)e.Item.FindControl(DecodeString(1818763373));
-			HyperLink aliasLink = (HyperLink)e.Item.FindControl(DecodeString(1364269063));
-			HtmlTableRow row = (HtmlTableRow)e.Item.FindControl(DecodeString(710055728));
+			Label nameLabel = (Label)e.Item.FindControl("lblLevel");
+			Label infoLabel = (Label)e.Item.FindControl("lblPortalAliases");
+			HyperLink infoLink = (HyperLink)e.Item.FindControl("hlLicenceDetails");
+			HyperLink aliasLink = (HyperLink)e.Item.FindControl("hlLicenceWarnings");
+			HtmlTableRow row = (HtmlTableRow)e.Item.FindControl("trEditionWarning");
 			string option = (string)e.Item.DataItem;
-			string prefix = DecodeString(492447813) + option;
-			nameLabel.Text = FriendlyUrlBuilder.GetLocalizedOrDefault(LocalResourceFile, prefix + DecodeString(267841760), prefix);
-			infoLabel.Text = FriendlyUrlBuilder.GetLocalizedOrDefault(LocalResourceFile, prefix + DecodeString(1941589615), prefix);
-			infoLink.Text = FriendlyUrlBuilder.GetLocalizedOrDefault(LocalResourceFile, prefix + DecodeString(7437836), DecodeString(1807759438));
-			infoLink.Target = DecodeString(578471291);
-			string baseUrl = FriendlyUrlBuilder.GetLocalizedOrDefault(LocalResourceFile, DecodeString(268734284), DecodeString(1608678793));
+			string prefix = "rptLbl" + option;
+			nameLabel.Text = FriendlyUrlBuilder.GetLocalizedOrDefault(LocalResourceFile, prefix + ".Text", prefix);
+			infoLabel.Text = FriendlyUrlBuilder.GetLocalizedOrDefault(LocalResourceFile, prefix + ".Description", prefix);
+			infoLink.Text = FriendlyUrlBuilder.GetLocalizedOrDefault(LocalResourceFile, prefix + "DetailText", "Details");
+			infoLink.Target = "_blank";
+			string baseUrl = FriendlyUrlBuilder.GetLocalizedOrDefault(LocalResourceFile, "LicenceInfoUrl", "");
 
-			if (option == DecodeString(1988821596))
+			if (option == "None")
 			{
 				string hostAlias, hostPortal;
 				FriendlyUrlBuilder.ReadHostPortalAlias(out hostAlias, out hostPortal);
-				infoLabel.Text = infoLabel.Text + DecodeString(1785438836);
+				infoLabel.Text = infoLabel.Text + "\r\n<br />";
 				string current = infoLabel.Text;
-				infoLabel.Text = current + DecodeString(1301923202) + hostAlias + DecodeString(170474567) + hostPortal + DecodeString(2111095075);
-				aliasLink.NavigateUrl = FriendlyUrlBuilder.ResolveHostAlias(baseUrl) + DecodeString(1707888996);
-				aliasLink.Target = DecodeString(1309568215);
+				infoLabel.Text = current + "\"" + hostAlias + "\": " + hostPortal + "<br />";
+				aliasLink.NavigateUrl = FriendlyUrlBuilder.ResolveHostAlias(baseUrl) + "#warnings";
+				aliasLink.Target = "_blank";
 				infoLink.NavigateUrl = FriendlyUrlBuilder.GetLocalizedOrDefault(LocalResourceFile, LicenceHtml + DecodeString(2141188601), DecodeString(816041457));
 			}
 			else
 			{
 				int limit = 1;
 				int.TryParse(option, out limit);
-				aliasLink.NavigateUrl = FriendlyUrlBuilder.BuildAliasUrlWithLimit(baseUrl, option, limit) + DecodeString(796128583) + limit.ToString() + DecodeString(481412277);
-				aliasLink.Target = DecodeString(1765632450);
+				aliasLink.NavigateUrl = FriendlyUrlBuilder.BuildAliasUrlWithLimit(baseUrl, option, limit) + "&level=" + limit.ToString() + "#warnings";
+				aliasLink.Target = "_blank";
 				infoLink.NavigateUrl = FriendlyUrlBuilder.GetLocalizedOrDefault(LocalResourceFile, LicenceHtml + DecodeString(1983521380), DecodeString(1424405464) + limit.ToString() + DecodeString(1783007104));
 			}
 
 			if (multilicense)
 			{
-				aliasLink.Text = FriendlyUrlBuilder.GetLocalizedOrDefault(LocalResourceFile, prefix + DecodeString(245451169), DecodeString(490507635));
+				aliasLink.Text = FriendlyUrlBuilder.GetLocalizedOrDefault(LocalResourceFile, prefix + "RenewText", "Renew");
 			}
 			else
 			{
-				aliasLink.Text = FriendlyUrlBuilder.GetLocalizedOrDefault(LocalResourceFile, prefix + DecodeString(594588762), DecodeString(297729771));
+				aliasLink.Text = FriendlyUrlBuilder.GetLocalizedOrDefault(LocalResourceFile, prefix + "WarningText", "Warnings");
 			}
 
-			Image marker = (Image)e.Item.FindControl(DecodeString(482268341));
+			Image marker = (Image)e.Item.FindControl("imgRecommended");
 			if (!(nameLabel.Text == ProductCode))
 			{
 				marker.Visible = false;
 				return;
 			}
-			marker.ImageUrl = ResolveUrl(ModulePath + DecodeString(170527687));
+			marker.ImageUrl = ResolveUrl(ModulePath + "images/recommended.png");
 			marker.Visible = true;
-			marker.ToolTip = FriendlyUrlBuilder.GetLocalizedOrDefault(LocalResourceFile, DecodeString(106611084), DecodeString(1674142083));
-			row.Attributes.Add(DecodeString(850463503), DecodeString(492070997));
+			marker.ToolTip = FriendlyUrlBuilder.GetLocalizedOrDefault(LocalResourceFile, "RecommendedTooltip", "Recommended");
+			row.Attributes.Add("class", "recommended");
 		}
 
 		private void BindPortalAliasItem(RepeaterItem item)
@@ -562,9 +565,9 @@ namespace GalvaRio.LicenceManager
 				return;
 			}
 
-			Label aliasLabel = (Label)item.FindControl(DecodeString(1595136846));
-			Label detailLabel = (Label)item.FindControl(DecodeString(1727413076));
-			Image statusImage = (Image)item.FindControl(DecodeString(1970632691));
+			Label aliasLabel = (Label)item.FindControl("lblAlias");
+			Label detailLabel = (Label)item.FindControl("lblAliasStatus");
+			Image statusImage = (Image)item.FindControl("imgAliasStatus");
 			if (aliasLabel == null || StatusLabel == null)
 			{
 				return;
@@ -573,7 +576,7 @@ namespace GalvaRio.LicenceManager
 			string[] parts = line.Split(new char[] { '|' });
 			if (parts.GetUpperBound(0) >= 0)
 			{
-				aliasLabel.Text = DecodeString(245555393) + parts[0];
+				aliasLabel.Text = "http://" + parts[0];
 			}
 			if (parts.GetUpperBound(0) >= 1)
 			{
@@ -581,7 +584,7 @@ namespace GalvaRio.LicenceManager
 			}
 			if (parts.GetUpperBound(0) >= 2)
 			{
-				statusImage.ImageUrl = ModulePath + DecodeString(145618038) + parts[2];
+				statusImage.ImageUrl = ModulePath + "images/" + parts[2];
 			}
 			else
 			{
@@ -589,13 +592,13 @@ namespace GalvaRio.LicenceManager
 			}
 			if (parts.GetUpperBound(0) >= 3)
 			{
-				detailLabel.Text = detailLabel.Text + DecodeString(1196421479) + parts[3];
+				detailLabel.Text = detailLabel.Text + " - " + parts[3];
 			}
 		}
 
 		private void BindPortalItem(RepeaterItem item)
 		{
-			Repeater aliasList = (Repeater)item.FindControl(DecodeString(1528929819));
+			Repeater aliasList = (Repeater)item.FindControl("rptPortalLicenses");
 			PortalInfo portal = (PortalInfo)item.DataItem;
 			if (portal == null || aliasList == null || PortalAliasMap == null)
 			{
@@ -611,10 +614,10 @@ namespace GalvaRio.LicenceManager
 			aliasList.DataSource = aliases;
 			aliasList.DataBind();
 
-			Label portalLabel = (Label)item.FindControl(DecodeString(1877481116));
+			Label portalLabel = (Label)item.FindControl("lblPortalName");
 			if (portalLabel != null)
 			{
-				portalLabel.Text = portal.PortalName + DecodeString(1482410385) + portal.PortalID.ToString() + DecodeString(900768690);
+				portalLabel.Text = portal.PortalName + " (ID: " + portal.PortalID.ToString() + ")";
 			}
 		}
 	}
