@@ -88,6 +88,19 @@ namespace GalvaRio.ContentManager.Tests
         }
 
         [Fact]
+        public void UploadScreenCallsTheAliasWebConfigChoseChosen()
+        {
+            WithoutLicenceFiles(() =>
+            {
+                Directory.CreateDirectory(LicenceFolder);
+                File.WriteAllText(Path.Combine(LicenceFolder, "ContentManager.xml"), MadeUpLicence);
+                var page = new Browser().SignIn("admin", "dnnadmin").Get("/Default.aspx?tabid=1&mid=1&ctl=Upload").Text;
+                Assert.Contains(">Licnece Number: localhost<br />LicenseFile Error: License key format is invalid.<br /></span>", page);
+                Assert.Contains(">Licnece Number: 127.0.0.1:8080<br />Not a chosen portal alias</span>", page);
+            });
+        }
+
+        [Fact]
         public void UploadedTxtLicenceIsStoredAsTheLicenceFileAndReadOnTheNextRequest()
         {
             WithoutLicenceFiles(() =>

@@ -215,6 +215,7 @@ namespace GalvaRio.ContentManager.Infomation.Entities
             excludedPaths = new List<string>();
             PageUrls = new List<string>();
             isMasterProvider = install.UrlMasterIsProvider;
+            CultureListText = install.CultureListText;
             EnsureInstanceId();
             if (attributes["portalId"] != null)
             {
