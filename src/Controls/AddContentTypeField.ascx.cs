@@ -235,7 +235,7 @@ namespace GalvaRio.ContentManager
                 {
                     case ArchiveInfo.DateType:
                         DateTime tm2 = DateTime.Now;
-                        if (!DateTime.TryParse(selDate.Value.ToString(), out tm2))
+                        if (!DateTime.TryParse(Convert.ToString(selDate.Value), out tm2))
                         {
                             return;
                         }
@@ -243,7 +243,7 @@ namespace GalvaRio.ContentManager
                         break;
                     case ArchiveInfo.TimeType:
                         DateTime tm = DateTime.Now;
-                        if (!DateTime.TryParse(selTime.Value.ToString(), out tm))
+                        if (!DateTime.TryParse(Convert.ToString(selTime.Value), out tm))
                         {
                             return;
                         }

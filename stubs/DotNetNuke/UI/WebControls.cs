@@ -1,5 +1,5 @@
 // Stand-in for DotNetNuke.UI.WebControls (DotNetNuke.dll): the date edit controls (a text box posting
-// "yyyy-MM-dd" or "yyyy-MM-dd HH:mm"; Value is the DateTime, or "" when left empty), the dual list box
+// "yyyy-MM-dd" or "yyyy-MM-dd HH:mm"; Value is the DateTime, or null when left empty), the dual list box
 // (available and selected lists with add/remove buttons raising their events with the chosen values) and
 // the paging control (page links by url, or postbacks "<page>" raising PageChanged).
 using System;
@@ -19,7 +19,7 @@ namespace DotNetNuke.UI.WebControls
     {
         protected virtual string Format { get { return "yyyy-MM-dd"; } }
 
-        public object Value { get { return ViewState["Value"] ?? ""; } set { ViewState["Value"] = value; } }
+        public object Value { get { return ViewState["Value"]; } set { ViewState["Value"] = value; } }
 
         public bool LoadPostData(string postDataKey, NameValueCollection postCollection)
         {
