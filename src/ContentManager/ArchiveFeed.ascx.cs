@@ -49,6 +49,8 @@ namespace GalvaRio.ContentManager
         [MethodImpl(MethodImplOptions.NoInlining)]
         void ArchiveFeed_Load(object sender, EventArgs e)
         {
+            if (RssView == RssViews.None && TabId != GetModuleSettings().GetModuleOrder())
+                return;
             Response.Clear();
             Response.ClearContent();
             Response.ContentType = "application/xml";

@@ -375,6 +375,55 @@ namespace GalvaRio.ContentManager.Tests
             Assert.DoesNotContain("Report " + D.Stamp, found);
         }
 
+        /// <summary>The page's first link whose url holds the text, as a path and query.</summary>
+        static string Link(string html, string part)
+        {
+            var link = Regex.Match(html, "href=\"([^\"]*" + Regex.Escape(part) + "[^\"]*)\"");
+            Assert.True(link.Success, html);
+            return new Uri(new Uri("http://localhost"), System.Net.WebUtility.HtmlDecode(link.Groups[1].Value)).PathAndQuery;
+        }
+
+        // C6, C14, D3: the list and article pages the first run makes (each also holding the RSS module) show the category's list and
+        // the article, and the list's feed link gives the category's feed from the RSS page the first run makes
+        [Fact]
+        public void TheFirstRunsListAndArticlePagesShowTheListAndTheArticle()
+        {
+            Site.Run(typeof(InfraTests), "KeepPortal", true);
+            try
+            {
+                var pages = (int[])Site.Run(typeof(DisplayTests), nameof(FirstRun));
+                string list = Page(pages[0], "&CategoryId=" + D.News);
+                Assert.Contains("Long story " + D.Stamp, list);
+                Assert.Contains("<p>Hello readers</p>", Page(pages[1], "&ArcId=" + D.First));
+                string feed = Link(list, "rssMode=POST");
+                Assert.Contains("tabid=" + pages[2] + "&", feed);
+                var rss = new Browser().Get(feed);
+                Assert.StartsWith("application/xml", rss.Header("Content-Type"));
+                Assert.Contains("<title>News" + D.Stamp + "</title>", rss.Text);
+            }
+            finally
+            {
+                Site.Run(typeof(InfraTests), "KeepPortal", false);
+            }
+        }
+
+        /// <summary>The module's upgrade on a portal whose module options name none of its pages yet (a fresh install): returns the
+        /// list, article and RSS pages it makes.</summary>
+        static int[] FirstRun()
+        {
+            InSite.Context();
+            var settings = ModuleSettings.SettingsCache.GetOrCreate(0, -1);
+            foreach (Action<int> unset in new Action<int>[] { settings.SetDisplayOrder, settings.SetParentId, settings.SetContainerId, settings.SetModuleOrder, settings.SetPaneIndex })
+                unset(-1);
+            settings.UpdateSettings();
+            DataCache.RemoveCache("IndivCMSModuleSettings_0");
+            DnnHost.Installer.Upgrade();
+            InSite.Context();
+            DataCache.RemoveCache("IndivCMSModuleSettings_0");
+            settings = ModuleSettings.SettingsCache.GetOrCreate(0, -1);
+            return new[] { settings.GetDisplayOrder(), settings.GetParentId(), settings.GetModuleOrder() };
+        }
+
         [Fact]
         public void WithoutRightsAVisitorSeesTheCategorysPreviewAndAMemberItsArticles()
         {
@@ -539,7 +588,7 @@ namespace GalvaRio.ContentManager.Tests
 
         static string FirstDateFormat(string html)
         {
-            var format = Regex.Match(html, "id=\"ModuleContent_cboDateFormat\">\\s*<option[^>]*value=\"([^\"]+)\"");
+            var format = Regex.Match(html, "id=\"[^\"]*ModuleContent_cboDateFormat\">\\s*<option[^>]*value=\"([^\"]+)\"");
             Assert.True(format.Success, html);
             return System.Net.WebUtility.HtmlDecode(format.Groups[1].Value);
         }

@@ -284,7 +284,7 @@ namespace GalvaRio.ContentManager.Tests
             int tab = (int)Site.Run(typeof(LicenceTests), nameof(TabOf), "Licence Request");
             string company = "Order " + Guid.NewGuid().ToString("N");
             var browser = Order(tab, company);
-            Assert.Matches("name=\"ModuleContent\\$GenerateButton\"[^>]*disabled", browser.Html);
+            Assert.Matches("name=\"[^\"]*ModuleContent\\$GenerateButton\"[^>]*disabled", browser.Html);
             var licence = Licence(company);
             Assert.Equal("Double", licence["Type"]);
             Assert.Equal("AAA-BBB-CCCC-DDD-EEE;FFF-GGG-HHHH-III-JJJ", licence["Modules"]);
@@ -309,7 +309,7 @@ namespace GalvaRio.ContentManager.Tests
             int tab = (int)Site.Run(typeof(LicenceTests), nameof(TabOf), "Licence Request");
             var browser = Order(tab, "");
             Assert.Contains("Please enter your company.", browser.Html);
-            Assert.DoesNotMatch("name=\"ModuleContent\\$GenerateButton\"[^>]*disabled", browser.Html);
+            Assert.DoesNotMatch("name=\"[^\"]*ModuleContent\\$GenerateButton\"[^>]*disabled", browser.Html);
         }
 
         static void Pay(string token)

@@ -30,8 +30,9 @@ namespace DotNetNuke.UI.Skins
         }
     }
 
-    /// <summary>The box the stand-in's page puts around a module: its messages, then the module control.</summary>
-    public class ModuleContainer : Panel
+    /// <summary>The box the stand-in's page puts around a module: its messages, then the module control. A naming
+    /// container, as DNN's module containers are, so that several modules on one page keep their ids apart.</summary>
+    public class ModuleContainer : Panel, INamingContainer
     {
         public ModuleContainer()
         {
