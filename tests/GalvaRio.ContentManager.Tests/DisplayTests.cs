@@ -168,8 +168,8 @@ namespace GalvaRio.ContentManager.Tests
             return _seed;
         }
 
-        /// <summary>The module's settings: the media content types (image, document, video), the pages of lists (and tags), RSS and
-        /// articles, plain (not friendly) links, a page size of 2.</summary>
+        /// <summary>The module's settings: the media content types (image, document, video), the pages of lists (and tags, and
+        /// search), RSS and articles, plain (not friendly) links, a page size of 2.</summary>
         static void Settings(int[] ids)
         {
             foreach (var setting in new[] { Tuple.Create("ImageContentTypeId", ids[0]), Tuple.Create("DocumentContentTypeId", ids[1]), Tuple.Create("VideoContentTypeId", ids[2]) })
@@ -177,6 +177,7 @@ namespace GalvaRio.ContentManager.Tests
             DataCache.RemoveCache("IndivCMSModuleSettings_0");
             var settings = ModuleSettings.SettingsCache.GetOrCreate(0, -1);
             settings.SetContainerId(ids[3]);
+            settings.SetPaneIndex(ids[3]);
             settings.SetModuleOrder(ids[4]);
             settings.SetParentId(ids[5]);
             settings.SetIsReadOnly(false);
@@ -375,12 +376,50 @@ namespace GalvaRio.ContentManager.Tests
             Assert.DoesNotContain("Report " + D.Stamp, found);
         }
 
+        // D3, D5: three articles of a tag are listed two a page, the next link keeps the tag; the list's feed link gives the tag's feed
+        [Fact]
+        public void ATagsArticlesArePagedAndItsFeedLinkGivesTheirFeed()
+        {
+            var three = new[] { "Gallery story " + D.Stamp, "Report " + D.Stamp, "Film " + D.Stamp };
+            int tag = (int)Site.Run(typeof(DisplayTests), nameof(TagThree), "sailing" + D.Stamp, new[] { D.Image, D.Document, D.Video });
+            string first = Page(D.ListTab, "&TagId=" + tag);
+            Assert.Contains("Page 1 of 2", first);
+            string second = new Browser().Get(Link(first, "page=2")).Text;
+            Assert.Equal(2, three.Count(t => first.Contains(t)));
+            Assert.Equal(three.Single(t => !first.Contains(t)), three.Single(t => second.Contains(t)));
+            var feed = new Browser().Get(Link(first, "rssMode=POST"));
+            Assert.StartsWith("application/xml", feed.Header("Content-Type"));
+            var xml = new XmlDocument();
+            xml.LoadXml(feed.Text.Trim());
+            Assert.Equal(three.OrderBy(t => t), xml.SelectNodes("/rss/channel/item/title").Cast<XmlNode>().Select(n => n.InnerText).OrderBy(t => t));
+        }
+
         /// <summary>The page's first link whose url holds the text, as a path and query.</summary>
         static string Link(string html, string part)
         {
             var link = Regex.Match(html, "href=\"([^\"]*" + Regex.Escape(part) + "[^\"]*)\"");
             Assert.True(link.Success, html);
             return new Uri(new Uri("http://localhost"), System.Net.WebUtility.HtmlDecode(link.Groups[1].Value)).PathAndQuery;
+        }
+
+        static int TagThree(string tag, int[] arcIds)
+        {
+            InSite.Context();
+            foreach (int arcId in arcIds)
+                ContentTagHelpers.TagQueries.UpdateArchiveTags(arcId, tag, "en-US");
+            return ContentTagHelpers.TagQueries.ListArchiveTags(arcIds[0], "en-US").Cast<TagInfo>().Single().TagId;
+        }
+
+        // D3: a search's next page keeps the search
+        [Fact]
+        public void ASearchsNextPageKeepsTheSearch()
+        {
+            string first = Page(D.ListTab, "&searchText=" + D.Stamp);
+            string next = Link(first, "page=2");
+            Assert.Contains("searchText=" + D.Stamp, next);
+            string second = new Browser().Get(next).Text;
+            Assert.Contains("Page 2 of", second);
+            Assert.Contains(D.Stamp + "</a></h3>", second);
         }
 
         // C6, C14, D3: the list and article pages the first run makes (each also holding the RSS module) show the category's list and

@@ -133,9 +133,14 @@ namespace GalvaRio.ContentManager.Components.Templates
                     this.ctlPagingControl.QuerystringParams = "CategoryId=" + HttpUtility.UrlEncode(Request.Params["CategoryId"]) + "&page=" + HttpUtility.UrlEncode(Request.Params["page"]);
                     return;
                 }
-                else if (Request.Params["filter_SearchText"] != null)
+                else if (Request.Params["searchText"] != null)
                 {
-                    this.ctlPagingControl.QuerystringParams = "filter_SearchText=" + HttpUtility.UrlEncode(Request.Params["filter_SearchText"]);
+                    this.ctlPagingControl.QuerystringParams = "searchText=" + HttpUtility.UrlEncode(Request.Params["searchText"]);
+                    return;
+                }
+                else if (Request.Params["TagId"] != null)
+                {
+                    this.ctlPagingControl.QuerystringParams = "TagId=" + HttpUtility.UrlEncode(Request.Params["TagId"]);
                     return;
                 }
                 else if (Request.Params["CategoryId"] != null)

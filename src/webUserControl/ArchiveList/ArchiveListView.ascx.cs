@@ -501,7 +501,7 @@ namespace GalvaRio.ContentManager
 
                 if (lnkRecentRss != null)
                 {
-                    lnkRecentRss.NavigateUrl = CategoryAccess.NavigateUrl(base.TabId, "", new string[] { "rssMode=POST", "TagId=" + tagId });
+                    lnkRecentRss.NavigateUrl = CategoryAccess.NavigateUrl(GetModuleSettings().GetModuleOrder(), "", new string[] { "rssMode=POST", "TagId=" + tagId });
                 }
 
                 TagInfo tag = TagQueries.GetTag2(Convert.ToInt32(tagId), language);
@@ -519,6 +519,7 @@ namespace GalvaRio.ContentManager
             this.archiveListTemplate.ID = System.IO.Path.GetFileNameWithoutExtension(templateFilePath);
             this.ModuleConfiguration = this.archiveListTemplate.ModuleConfiguration;
             this.archiveListTemplate.SetFormatOptions(Setting);
+            this.archiveListTemplate.SetTotalRecords(DataProvider.Instance().GetArchivesCountByTag(PortalId, tagId, isUserAdmin, language));
             this.archiveListTemplate.SetPageSize(pageSize);
             this.archiveListTemplate.SetCurrentPage(pageNumber);
             this.archiveListTemplate.TabId = GetModuleSettings().GetContainerId();
