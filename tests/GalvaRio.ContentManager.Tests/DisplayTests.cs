@@ -463,6 +463,14 @@ namespace GalvaRio.ContentManager.Tests
             return new[] { settings.GetDisplayOrder(), settings.GetParentId(), settings.GetModuleOrder() };
         }
 
+        // D1: a manager reads the article page's edit link by its text
+        [Fact]
+        public void AManagerSeesTheArticlesEditLink()
+        {
+            string html = Page(D.ArticleTab, "&ArcId=" + D.First, new Browser().SignIn("admin", "dnnadmin"));
+            Assert.Matches("<a id=\"[^\"]*lnkEditArchive\" href=\"[^\"]*ctl=EditArchive[^\"]*\">Edit</a>", html);
+        }
+
         [Fact]
         public void WithoutRightsAVisitorSeesTheCategorysPreviewAndAMemberItsArticles()
         {
