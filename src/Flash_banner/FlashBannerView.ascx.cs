@@ -56,7 +56,7 @@ namespace GalvaRio.ContentManager
                     }
                     else
                     {
-                        id = -1;
+                        id = flashViewSettings.SelectedCategory;
                     }
                     List<ArchiveInfo> archiveList = (List<ArchiveInfo>)FindArchives(PortalId, id, 1, flashViewSettings.ArchiveCount, "",
                         "flag like '%" + ArchiveInfo.Recommend_Flag + "%'", false, false,

@@ -107,11 +107,10 @@ namespace GalvaRio.ContentManager
         //display list in grid
         private void LoadGridData()
         {
+            imagesGrid.DataSource = flashSettings.ImageList;
+            imagesGrid.DataBind();
             if (ImageList != null && ImageList.Count > 0)
             {
-                imagesGrid.DataSource = flashSettings.ImageList;
-                imagesGrid.DataBind();
-
                 imagesGrid.Items[0].FindControl("btnMoveUp").Visible = false;
                 imagesGrid.Items[ImageList.Count - 1].FindControl("btnMoveDown").Visible = false;
                 

@@ -197,6 +197,11 @@ namespace GalvaRio.ContentManager.Tests
 
             admin.Submit("i0$btnDelete");
             Assert.Equal(new[] { "Autumn deals", "Spring sale" }, Images(banner).Select(i => i.Split('|')[0]));
+            // the grid shows the list as it is after the last image is deleted
+            admin.Submit("i0$btnDelete");
+            admin.Submit("i0$btnDelete");
+            Assert.Empty(Images(banner));
+            Assert.DoesNotContain("Spring sale", admin.Html);
         }
 
         [Fact]
@@ -284,6 +289,23 @@ namespace GalvaRio.ContentManager.Tests
             string view = new Browser().Get(banner.Page() + "&id=" + categoryId).Text;
             Assert.Contains("<A href=\"/picked\"><IMG width=\"600\" height=\"400\" alt=\"Picked one\" src=\"/Portals/0/Banners/spring.png\" /></A>", view);
             Assert.DoesNotContain("Plain one", view);
+        }
+
+        [Fact]
+        public void WithoutAnIdTheSliderShowsTheRecommendedArticlesOfItsSavedCategory()
+        {
+            int typeId = (int)Site.Run(typeof(InfraTests), nameof(NewTypeInSite), "Chosen" + Ids.Next(1000, 900000));
+            int chosen = (int)Site.Run(typeof(InfraTests), nameof(NewCategoryInSite), "Chosen" + Ids.Next(1000, 900000), typeId);
+            int other = (int)Site.Run(typeof(InfraTests), nameof(NewCategoryInSite), "Other" + Ids.Next(1000, 900000), typeId);
+            Site.Run(typeof(InfraTests), nameof(NewArticleInSite), chosen, typeId, "Chosen pick", ArchiveInfo.Recommend_Flag, "/chosen");
+            Site.Run(typeof(InfraTests), nameof(NewArticleInSite), other, typeId, "Other pick", ArchiveInfo.Recommend_Flag, "/other");
+            var banner = NewBanner();
+            var admin = new Browser().SignIn("admin", "dnnadmin");
+            admin.Get(banner.Page("Settings"));
+            admin.Submit("cmdUpdate", Fields("rbLinkArchiveID", "LinkFlag", "ddlFlashCategory", chosen.ToString(), "txtFlashCount", "4"));
+            string view = new Browser().Get(banner.Page()).Text;
+            Assert.Contains("alt=\"Chosen pick\"", view);
+            Assert.DoesNotContain("Other pick", view);
         }
 
         [Fact]
