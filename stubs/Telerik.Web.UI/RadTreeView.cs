@@ -1,7 +1,8 @@
 // Stand-in for Telerik.Web.UI.RadTreeView (Telerik.Web.UI.dll): a tree rendered as nested lists of links.
 // Its nodes are kept in view state; its server events come from postbacks of the tree
 // (__doPostBack(tree.UniqueID, argument)): "click:<value>", "expand:<value>", "menu:<itemValue>:<nodeValue>",
-// "drop:<Over|Above|Below>:<sourceValue>:<destValue>", "edit:<value>:<new text>".
+// "drop:<Over|Above|Below>:<sourceValue>:<destValue>", "edit:<value>:<new text>". A node whose value an earlier node
+// already has (as Telerik tells nodes apart by their place, not their value) is named "<value>#<n>", n counting from 1.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -169,6 +170,8 @@ namespace Telerik.Web.UI
 
         public IList<RadTreeNode> GetAllNodes() { return Nodes.SelectMany(n => n.Flatten()).ToList(); }
         public RadTreeNode FindNodeByValue(string value) { return Nodes.FindNodeByValue(value, true); }
+        string Key(RadTreeNode node) { int n = GetAllNodes().Where(o => o.Value == node.Value).ToList().IndexOf(node); return n > 0 ? node.Value + "#" + n : node.Value; }
+        RadTreeNode FindNodeByKey(string key) { int i = key.LastIndexOf('#'); return i < 0 ? FindNodeByValue(key) : GetAllNodes().Where(o => o.Value == key.Substring(0, i)).ElementAtOrDefault(int.Parse(key.Substring(i + 1))); }
         public IList<RadTreeNode> SelectedNodes { get { return GetAllNodes().Where(n => n.Selected).ToList(); } }
         public RadTreeNode SelectedNode { get { return SelectedNodes.FirstOrDefault(); } }
         public string SelectedValue { get { return SelectedNode == null ? "" : SelectedNode.Value; } }
@@ -194,30 +197,30 @@ namespace Telerik.Web.UI
             switch (parts[0])
             {
                 case "click":
-                    var clicked = FindNodeByValue(parts[1]);
+                    var clicked = FindNodeByKey(parts[1]);
                     if (clicked == null) return;
                     foreach (var node in GetAllNodes()) node.Selected = node == clicked;
                     if (NodeClick != null) NodeClick(this, new RadTreeNodeEventArgs(clicked));
                     break;
                 case "expand":
-                    var expanded = FindNodeByValue(parts[1]);
+                    var expanded = FindNodeByKey(parts[1]);
                     if (expanded == null) return;
                     expanded.Expanded = true;
                     if (NodeExpand != null) NodeExpand(this, new RadTreeNodeEventArgs(expanded));
                     break;
                 case "menu":
-                    var target = FindNodeByValue(parts[2]);
+                    var target = FindNodeByKey(parts[2]);
                     var item = ContextMenus.SelectMany(m => m.Items).FirstOrDefault(i => i.Value == parts[1]);
                     if (target != null && item != null && ContextMenuItemClick != null) ContextMenuItemClick(this, new RadTreeViewContextMenuEventArgs(target, item));
                     break;
                 case "drop":
-                    var source = FindNodeByValue(parts[2]);
-                    var dest = FindNodeByValue(parts[3]);
+                    var source = FindNodeByKey(parts[2]);
+                    var dest = FindNodeByKey(parts[3]);
                     if (source != null && dest != null && NodeDrop != null)
                         NodeDrop(this, new RadTreeNodeDragDropEventArgs { SourceDragNode = source, DestDragNode = dest, DropPosition = (RadTreeViewDropPosition)Enum.Parse(typeof(RadTreeViewDropPosition), parts[1], true), DraggedNodes = new List<RadTreeNode> { source } });
                     break;
                 case "edit":
-                    var edited = FindNodeByValue(parts[1]);
+                    var edited = FindNodeByKey(parts[1]);
                     if (edited == null) return;
                     var args = new RadTreeNodeEditEventArgs(edited, parts.Length > 2 ? string.Join(":", parts.Skip(2)) : "");
                     if (NodeEdit != null) NodeEdit(this, args);
@@ -253,18 +256,18 @@ namespace Telerik.Web.UI
             foreach (var node in nodes)
             {
                 writer.Write("<li class=\"rtLI" + (node.Selected ? " rtSelected" : "") + "\">");
-                if (node.Nodes.Count > 0 && !node.Expanded) writer.Write("<a class=\"rtPlus\" href=\"" + HttpUtility.HtmlAttributeEncode(PostBack("expand:" + node.Value)) + "\">+</a> ");
+                if (node.Nodes.Count > 0 && !node.Expanded) writer.Write("<a class=\"rtPlus\" href=\"" + HttpUtility.HtmlAttributeEncode(PostBack("expand:" + Key(node))) + "\">+</a> ");
                 if (!string.IsNullOrEmpty(node.ImageUrl)) writer.Write("<img class=\"rtImg\" alt=\"\" src=\"" + HttpUtility.HtmlAttributeEncode(ResolveUrl(node.ImageUrl)) + "\" /> ");
-                writer.Write("<a class=\"rtIn\" data-v=\"" + HttpUtility.HtmlAttributeEncode(node.Value) + "\"" + (EnableDragAndDrop && node.AllowDrag ? " draggable=\"true\"" : "") +
-                    (node.PostBack ? " href=\"" + HttpUtility.HtmlAttributeEncode(PostBack("click:" + node.Value)) + "\"" : "") +
-                    (node.AllowEdit ? " ondblclick=\"" + HttpUtility.HtmlAttributeEncode("var t=prompt('',this.innerText);if(t)__doPostBack('" + UniqueID + "','edit:" + HttpUtility.JavaScriptStringEncode(node.Value) + ":'+t);return false;") + "\"" : "") +
+                writer.Write("<a class=\"rtIn\" data-v=\"" + HttpUtility.HtmlAttributeEncode(Key(node)) + "\"" + (EnableDragAndDrop && node.AllowDrag ? " draggable=\"true\"" : "") +
+                    (node.PostBack ? " href=\"" + HttpUtility.HtmlAttributeEncode(PostBack("click:" + Key(node))) + "\"" : "") +
+                    (node.AllowEdit ? " ondblclick=\"" + HttpUtility.HtmlAttributeEncode("var t=prompt('',this.innerText);if(t)__doPostBack('" + UniqueID + "','edit:" + HttpUtility.JavaScriptStringEncode(Key(node)) + ":'+t);return false;") + "\"" : "") +
                     ">" + node.Text + "</a>");
                 if (node.EnableContextMenu && ContextMenus.Count > 0)
                 {
                     // a menu item shows unless the node's attribute named by the item's value is "false"
                     writer.Write(" <span class=\"rtMenu\">");
                     foreach (var item in ContextMenus[0].Items.Where(i => i.Visible && !"false".Equals(node.Attributes[i.Value ?? ""], StringComparison.OrdinalIgnoreCase)))
-                        writer.Write("<a href=\"" + HttpUtility.HtmlAttributeEncode(PostBack("menu:" + item.Value + ":" + node.Value)) + "\">" + (string.IsNullOrEmpty(item.ImageUrl) ? "" : "<img alt=\"\" src=\"" + HttpUtility.HtmlAttributeEncode(ResolveUrl(item.ImageUrl)) + "\" />") + HttpUtility.HtmlEncode(item.Text) + "</a> ");
+                        writer.Write("<a href=\"" + HttpUtility.HtmlAttributeEncode(PostBack("menu:" + item.Value + ":" + Key(node))) + "\">" + (string.IsNullOrEmpty(item.ImageUrl) ? "" : "<img alt=\"\" src=\"" + HttpUtility.HtmlAttributeEncode(ResolveUrl(item.ImageUrl)) + "\" />") + HttpUtility.HtmlEncode(item.Text) + "</a> ");
                     writer.Write("</span>");
                 }
                 RenderNodes(writer, node.Nodes, node.Expanded);
