@@ -167,6 +167,7 @@ namespace GalvaRio.ContentManager
                 withBlock.EnableContextMenu = false;
             }
             nDel.Attributes.Add("CategoryID", "0");
+            nDel.Attributes.Add("deleted", "true");
             SetNodeState(ref nDel, null);
 
             nBin.Nodes.Add(nDel);

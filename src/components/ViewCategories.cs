@@ -235,7 +235,8 @@ namespace GalvaRio.ContentManager
 
             pnlContent.Visible = true;
             int userId = GetEffectiveUserId();
-            SyncLock = FindArchives(PortalId, catID, pageNum, pageSize, GetModuleSettings().GetSortField(), "", true, true, true, userId, "");
+            string filter = catID == -1 ? "isdeleted = 1" : "";
+            SyncLock = FindArchives(PortalId, catID, pageNum, pageSize, GetModuleSettings().GetSortField(), filter, true, true, true, userId, "");
             contentGrid.DataSource = SyncLock;
             contentGrid.DataBind();
 
@@ -262,7 +263,7 @@ namespace GalvaRio.ContentManager
             #endregion
 
             ctlPages.FindNodeByValue(catID.ToString()).Selected = true;
-            ctlPagingControl.TotalRecords = CategoryData.CategoryController.GetArchiveCount(PortalId, catID, "", true, true, true, userId);
+            ctlPagingControl.TotalRecords = CategoryData.CategoryController.GetArchiveCount(PortalId, catID, filter, true, true, true, userId);
             ctlPagingControl.PageSize = pageSize;
             ctlPagingControl.CurrentPage = pageNum;
         }

@@ -380,6 +380,30 @@ namespace GalvaRio.ContentManager.Tests
             Assert.NotNull(Read(nameof(ArticleState), d.Beta));
         }
 
+        [Fact]
+        public void C3_DeletedFilesListsTheRecycledArticlesAndRestoresAndPurgesTheCheckedOnes()
+        {
+            Data d = Seed();
+            var browser = Admin();
+            browser.Get(ContentView);
+            browser.Submit("ctlPages", null, "click:" + d.News);
+            browser.Submit("removeArchiveLink", Checked(browser.Html, d.Alpha, d.Beta));
+
+            // "Recycle bin › Deleted files" (value -1, as the portal root before it)
+            browser.Submit("ctlPages", null, "click:-1#1");
+            Assert.Contains("Alpha " + d.Stamp, browser.Html);
+            Assert.Contains("Beta " + d.Stamp, browser.Html);
+            Assert.DoesNotContain("Gamma " + d.Stamp, browser.Html);
+
+            browser.Submit("restoreArchiveLink", Checked(browser.Html, d.Alpha));
+            Assert.Equal(false, ((object[])Read(nameof(ArticleState), d.Alpha))[1]);
+            Assert.DoesNotContain("Alpha " + d.Stamp, browser.Html);
+
+            browser.Submit("delArchiveLink", Checked(browser.Html, d.Beta));
+            Assert.Null(Read(nameof(ArticleState), d.Beta));
+            Assert.NotNull(Read(nameof(ArticleState), d.Alpha));
+        }
+
         // C4
         [Fact]
         public void C4_TheContentListIsSearchedAndSorted()
