@@ -136,14 +136,16 @@ namespace GalvaRio.ContentManager.Tests
         }
 
         [Fact]
-        public void S3_CreateMakesADocumentFromTheLibrarysTemplate()
+        public void S3_CreateMakesADocumentFromTheLibrarysTemplateInTheChosenFolder()
         {
             var library = Make("s3");
             var browser = Admin();
             browser.Get(library.Page("Pages", "CateId=" + library.F1));
             Assert.Contains(">Report</option>", browser.Html);
+            browser.Submit("ddlLibrary", new Dictionary<string, string> { { "ddlLibrary", library.F2.ToString() } });
             browser.Submit("cmdCreate");
-            Assert.Equal("report template", File.ReadAllText(library.Path("F1/Report.dotx")));
+            Assert.Equal("report template", File.ReadAllText(library.Path("F2/Report.dotx")));
+            Assert.False(File.Exists(library.Path("F1/Report.dotx")));
         }
 
         [Fact]

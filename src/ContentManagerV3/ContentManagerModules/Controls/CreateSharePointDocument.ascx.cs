@@ -78,6 +78,7 @@ namespace GalvaRio.ContentManager.Controls
 
         private void cmdCreate_Click(object o, EventArgs e)
         {
+            _folderParentId = Convert.ToInt32(ddlLibrary.SelectedValue);
             CategoryController cc = new CategoryController();
             var currentCate = cc.GetCategory(this._folderParentId, this.PortalId, false, CultureCode);
 
