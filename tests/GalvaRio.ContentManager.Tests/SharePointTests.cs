@@ -3,9 +3,12 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Web;
 using System.Xml.Linq;
 using CategoryData;
+using ContentServices;
+using DotNetNuke.Common.Utilities;
 using GalvaRio.ContentManager.Components.Business;
 using Xunit;
 
@@ -244,6 +247,72 @@ namespace GalvaRio.ContentManager.Tests
             {
                 File.WriteAllText(map, kept);
                 File.Delete(Path.Combine(folder, "csv-icon.png"));
+            }
+        }
+
+        /// <summary>Gives the web's, library's and folders' categories a content type of their own, the module's SharePoint type, listed
+        /// by the library template (as a site keeps its libraries); returns the SharePoint type setting before and the list page.</summary>
+        static int[] Typed(Library library)
+        {
+            InSite.Context();
+            int kept = ModuleSettings.SettingsCache.GetOrCreate(0, -1).GetSharePointContentTypeId();
+            var type = new ContentTypeInfo
+            {
+                PortalID = 0, CultureCode = "en-US", DefaultCultureCode = "en-US", TypeName = "Library " + library.Web + Guid.NewGuid().ToString("N").Substring(0, 6),
+                TypeDescription = "", IconFile = "", TemplateDirectory = "Default", HeaderTemplate = "", ListTemplate = "List/LibraryList.ascx",
+                UnauthorizedListTemplate = "Unauthorized/UnauthorizedList.ascx", DetailTemplate = "Detail/ArchiveDetail.ascx",
+                UnauthorizedDetailTemplate = "Unauthorized/UnauthorizedDetail.ascx", SpecialListTemplate = "Controls/SpecialList.List.ascx",
+                IsVisible = true, HomepageTabId = -1, ListTabId = -1, DetailTabId = -1, ParentId = -1, Level = 0
+            };
+            type.TypePath = ContentTypeController.BuildTypePath(type, "en-US");
+            ContentTypeController.AddContentType(type);
+            ContentTypeController.UpdateContentType(type, false);
+            var controller = new CategoryController();
+            foreach (int id in new[] { library.WebCat, library.LibCat, library.F1, library.F2 })
+            {
+                var category = controller.GetCategory(id, 0, true, "en-US");
+                category.ContentTypeId = type.TypeId;
+                category.ListTemplate = "List/LibraryList.ascx";
+                controller.UpdateCategory(category, false, false);
+            }
+            SharePointType(type.TypeId);
+            int definition = DotNetNuke.StandIn.Store.Definitions.First(d => d.FriendlyName == "Content Manager List").ModuleDefID;
+            return new[] { kept, DotNetNuke.StandIn.Store.Modules.First(m => m.ModuleDefID == definition).TabID };
+        }
+
+        static void SharePointType(int typeId)
+        {
+            CategoryAccess.SaveBlogModuleSetting(0, -1, "SharePointContentTypeId", typeId.ToString());
+            DataCache.RemoveCache("IndivCMSModuleSettings_0");
+        }
+
+        [Fact]
+        public void D4_TheListPageShowsEveryFileTypeOfALibraryAndAFoldersFilesEachDownloading()
+        {
+            var library = Make("d4");
+            foreach (string made in new[] { "F1/a.txt", "F1/b.docx", "c.pdf" })
+                File.Delete(library.Path(made));
+            File.WriteAllText(library.Path("F2/figures.csv"), "1,2");
+            File.WriteAllText(library.Path("F2/Memo.dotx"), "memo");
+            int[] typed = (int[])Site.Run(typeof(SharePointTests), nameof(Typed), library);
+            try
+            {
+                var visitor = new Browser();
+                string list = visitor.Get("/Default.aspx?tabid=" + typed[1] + "&CategoryId=" + library.LibCat).Text;
+                Assert.Contains("/Images/SharePoint/xlsx.png\" alt=\"\" /> figures.csv", list);
+                Assert.Contains("/Images/SharePoint/docx.png\" alt=\"\" /> Memo.dotx", list);
+
+                string folder = visitor.Get("/Default.aspx?tabid=" + typed[1] + "&CategoryId=" + library.F2).Text;
+                var files = Regex.Matches(folder, "href=\"([^\"]*mode=download[^\"]*)\"").Cast<Match>().Select(link =>
+                {
+                    var file = visitor.Get(System.Net.WebUtility.HtmlDecode(link.Groups[1].Value));
+                    return file.Header("Content-Disposition") + " " + file.Text;
+                });
+                Assert.Equal(new[] { "attachment;filename=figures.csv 1,2", "attachment;filename=Memo.dotx memo" }, files.OrderBy(f => f).ToArray());
+            }
+            finally
+            {
+                Site.Run(typeof(SharePointTests), nameof(SharePointType), typed[0]);
             }
         }
 

@@ -268,7 +268,7 @@ namespace GalvaRio.ContentManager
                     GetSPNameAndPassword(ref SPName, ref SPPassword);
                     string fileName = "";
                     CategoryInfo loccategory = new CategoryController().GetCategory(downloadCategoryId, this.PortalId, false, "");
-                    byte[] fileContent = spController.DownloadDocument(loccategory.SharePointSubSite, loccategory.CategoryName, spDocLibFilePath, out fileName, SPName, SPPassword);
+                    byte[] fileContent = spController.DownloadDocument(loccategory.SharePointSubSite, SharePointController.GetRootCategory(loccategory).CategoryName, spDocLibFilePath, out fileName, SPName, SPPassword);
 
                     Response.ContentType = "application/octet-stream";
                     Response.AddHeader("Content-Disposition", "attachment;filename=" + HttpUtility.UrlEncode(fileName, System.Text.Encoding.UTF8));
@@ -422,7 +422,7 @@ namespace GalvaRio.ContentManager
                 {
                     try
                     {
-                        List<ArchiveInfo> listMyArchive = spController.GetFileCollection(currentCategory.SharePointSubSite, currentCategory.CategoryName, currentCategory.ServerRelativeUrl, currentCategory.ServerRelativeUrl, currentCategory, spName, spPassword, pageNumber, GetModuleSettings().GetItemsPerRow(), ref recordCount);
+                        List<ArchiveInfo> listMyArchive = spController.GetFileCollection(currentCategory.SharePointSubSite, SharePointController.GetRootCategory(currentCategory).CategoryName, SharePointController.GetRootCategory(currentCategory).ServerRelativeUrl, currentCategory.ServerRelativeUrl, currentCategory, spName, spPassword, pageNumber, GetModuleSettings().GetItemsPerRow(), ref recordCount);
                         archiveList = new ArrayList(listMyArchive);
                     }
                     catch (Exception)
