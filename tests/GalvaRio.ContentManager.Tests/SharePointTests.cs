@@ -2,14 +2,21 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Web;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
 using System.Xml.Linq;
 using CategoryData;
 using ContentServices;
 using DotNetNuke.Common.Utilities;
+using DotNetNuke.Entities.Modules;
+using DotNetNuke.Web.UI.WebControls;
 using GalvaRio.ContentManager.Components.Business;
+using Telerik.Web.UI;
 using Xunit;
 
 namespace GalvaRio.ContentManager.Tests
@@ -314,6 +321,78 @@ namespace GalvaRio.ContentManager.Tests
             {
                 Site.Run(typeof(SharePointTests), nameof(SharePointType), typed[0]);
             }
+        }
+
+        [Fact]
+        public void C3_BehindTheGateTheContentGridDownloadsALibraryFile()
+        {
+            var library = Make("c3");
+            int[] typed = (int[])Site.Run(typeof(SharePointTests), nameof(Typed), library);
+            try
+            {
+                Assert.Equal(new[] { "True", "application/octet-stream", "bravo" }, (string[])Site.Run(typeof(SharePointTests), nameof(GridDownload), library));
+            }
+            finally
+            {
+                Site.Run(typeof(SharePointTests), nameof(SharePointType), typed[0]);
+            }
+        }
+
+        /// <summary>A page holding the content view of module 1 (as DNN's page does); Act runs on it once it has loaded.</summary>
+        class ContentViewPage : Page
+        {
+            public ContentManagerModuleBase View;
+            public Action<ContentViewPage> Act;
+
+            protected override void OnLoad(EventArgs e)
+            {
+                base.OnLoad(e);
+                var form = new HtmlForm { ID = "Form" };
+                Controls.Add(form);
+                View = (ContentManagerModuleBase)LoadControl("~/DesktopModules/ContentManager/ViewCategories.ascx");
+                View.ModuleConfiguration = ModuleController.Instance.GetModule(1, 1);
+                View.LocalResourceFile = "~/DesktopModules/ContentManager/App_LocalResources/ViewCategories.ascx";
+                View.ID = "ModuleContent";
+                form.Controls.Add(View);
+            }
+
+            protected override void OnLoadComplete(EventArgs e)
+            {
+                base.OnLoadComplete(e);
+                Act(this);
+            }
+
+            protected override void Render(HtmlTextWriter writer)
+            {
+            }
+
+            public T Find<T>(string id)
+            {
+                return (T)typeof(ViewCategories).GetField(id, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(View);
+            }
+        }
+
+        /// <summary>The content view behind the gate: its tree holds the folder F1 (as once the licence lets SharePoint categories in),
+        /// the folder is clicked, and the download of b.docx's row is pressed; whether the row offers it, and what was sent.</summary>
+        static string[] GridDownload(Library library)
+        {
+            var sent = new MemoryStream();
+            string offered = "";
+            var page = new ContentViewPage();
+            page.Act = p =>
+            {
+                var tree = p.Find<DnnTreeView>("ctlPages");
+                var node = new RadTreeNode("F1", library.F1.ToString());
+                tree.Nodes.Add(node);
+                typeof(ViewCategories).GetMethod("CtlTypesNodeClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(p.View, new object[] { tree, new RadTreeNodeEventArgs(node) });
+                GridDataItem row = p.Find<DnnGrid>("contentGrid").Items.Single(i => ((Label)i.FindControl("lblTitle")).ToolTip == "b.docx");
+                var download = (ImageButton)row.FindControl("lnkEdit");
+                offered = download.Visible.ToString();
+                p.Response.Filter = sent;
+                typeof(ImageButton).GetMethod("OnCommand", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(download, new object[] { new CommandEventArgs(download.CommandName, download.CommandArgument) });
+            };
+            page.ProcessRequest(InSite.Context());
+            return new[] { offered, page.Response.ContentType, Encoding.UTF8.GetString(sent.ToArray()) };
         }
 
         // The rules the jobs rest on.

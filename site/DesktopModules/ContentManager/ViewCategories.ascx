@@ -83,7 +83,7 @@
                     <ItemTemplate>
                         <asp:Label ID="lblTitle" runat="server" />
                         <asp:Label ID="lblCategories" runat="server" CssClass="cmProperty" />
-                        <asp:Label ID="ctlManageSubType" runat="server" Visible="false" Text='<%# Eval("ArcId") %>' />
+                        <asp:Label ID="ctlManageSubType" runat="server" Visible="false" Text='<%# Eval("PermaLink") %>' />
                     </ItemTemplate>
                 </telerik:GridTemplateColumn>
                 <telerik:GridTemplateColumn UniqueName="Category" HeaderText="Category">

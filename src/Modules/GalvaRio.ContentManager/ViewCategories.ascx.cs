@@ -155,7 +155,7 @@ namespace GalvaRio.ContentManager
                 }
 
                 DnnImageButton lnkEdit = (DnnImageButton)e.Item.FindControl("lnkEdit");
-                if (arc.ContentTypeId == GetModuleSettings().GetDocumentContentTypeId())
+                if (arc.ContentTypeId == GetModuleSettings().GetDocumentContentTypeId() || arc.ContentTypeId == GetModuleSettings().GetSharePointContentTypeId())
                 {
                     lnkEdit.Visible = true;
                 }
