@@ -2,11 +2,21 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Web;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
 using System.Xml.Linq;
 using CategoryData;
+using ContentServices;
+using DotNetNuke.Common.Utilities;
+using DotNetNuke.Entities.Modules;
+using DotNetNuke.Web.UI.WebControls;
 using GalvaRio.ContentManager.Components.Business;
+using Telerik.Web.UI;
 using Xunit;
 
 namespace GalvaRio.ContentManager.Tests
@@ -136,14 +146,16 @@ namespace GalvaRio.ContentManager.Tests
         }
 
         [Fact]
-        public void S3_CreateMakesADocumentFromTheLibrarysTemplate()
+        public void S3_CreateMakesADocumentFromTheLibrarysTemplateInTheChosenFolder()
         {
             var library = Make("s3");
             var browser = Admin();
             browser.Get(library.Page("Pages", "CateId=" + library.F1));
             Assert.Contains(">Report</option>", browser.Html);
+            browser.Submit("ddlLibrary", new Dictionary<string, string> { { "ddlLibrary", library.F2.ToString() } });
             browser.Submit("cmdCreate");
-            Assert.Equal("report template", File.ReadAllText(library.Path("F1/Report.dotx")));
+            Assert.Equal("report template", File.ReadAllText(library.Path("F2/Report.dotx")));
+            Assert.False(File.Exists(library.Path("F1/Report.dotx")));
         }
 
         [Fact]
@@ -243,6 +255,144 @@ namespace GalvaRio.ContentManager.Tests
                 File.WriteAllText(map, kept);
                 File.Delete(Path.Combine(folder, "csv-icon.png"));
             }
+        }
+
+        /// <summary>Gives the web's, library's and folders' categories a content type of their own, the module's SharePoint type, listed
+        /// by the library template (as a site keeps its libraries); returns the SharePoint type setting before and the list page.</summary>
+        static int[] Typed(Library library)
+        {
+            InSite.Context();
+            int kept = ModuleSettings.SettingsCache.GetOrCreate(0, -1).GetSharePointContentTypeId();
+            var type = new ContentTypeInfo
+            {
+                PortalID = 0, CultureCode = "en-US", DefaultCultureCode = "en-US", TypeName = "Library " + library.Web + Guid.NewGuid().ToString("N").Substring(0, 6),
+                TypeDescription = "", IconFile = "", TemplateDirectory = "Default", HeaderTemplate = "", ListTemplate = "List/LibraryList.ascx",
+                UnauthorizedListTemplate = "Unauthorized/UnauthorizedList.ascx", DetailTemplate = "Detail/ArchiveDetail.ascx",
+                UnauthorizedDetailTemplate = "Unauthorized/UnauthorizedDetail.ascx", SpecialListTemplate = "Controls/SpecialList.List.ascx",
+                IsVisible = true, HomepageTabId = -1, ListTabId = -1, DetailTabId = -1, ParentId = -1, Level = 0
+            };
+            type.TypePath = ContentTypeController.BuildTypePath(type, "en-US");
+            ContentTypeController.AddContentType(type);
+            ContentTypeController.UpdateContentType(type, false);
+            var controller = new CategoryController();
+            foreach (int id in new[] { library.WebCat, library.LibCat, library.F1, library.F2 })
+            {
+                var category = controller.GetCategory(id, 0, true, "en-US");
+                category.ContentTypeId = type.TypeId;
+                category.ListTemplate = "List/LibraryList.ascx";
+                controller.UpdateCategory(category, false, false);
+            }
+            SharePointType(type.TypeId);
+            int definition = DotNetNuke.StandIn.Store.Definitions.First(d => d.FriendlyName == "Content Manager List").ModuleDefID;
+            return new[] { kept, DotNetNuke.StandIn.Store.Modules.First(m => m.ModuleDefID == definition).TabID };
+        }
+
+        static void SharePointType(int typeId)
+        {
+            CategoryAccess.SaveBlogModuleSetting(0, -1, "SharePointContentTypeId", typeId.ToString());
+            DataCache.RemoveCache("IndivCMSModuleSettings_0");
+        }
+
+        [Fact]
+        public void D4_TheListPageShowsEveryFileTypeOfALibraryAndAFoldersFilesEachDownloading()
+        {
+            var library = Make("d4");
+            foreach (string made in new[] { "F1/a.txt", "F1/b.docx", "c.pdf" })
+                File.Delete(library.Path(made));
+            File.WriteAllText(library.Path("F2/figures.csv"), "1,2");
+            File.WriteAllText(library.Path("F2/Memo.dotx"), "memo");
+            int[] typed = (int[])Site.Run(typeof(SharePointTests), nameof(Typed), library);
+            try
+            {
+                var visitor = new Browser();
+                string list = visitor.Get("/Default.aspx?tabid=" + typed[1] + "&CategoryId=" + library.LibCat).Text;
+                Assert.Contains("/Images/SharePoint/xlsx.png\" alt=\"\" /> figures.csv", list);
+                Assert.Contains("/Images/SharePoint/docx.png\" alt=\"\" /> Memo.dotx", list);
+
+                string folder = visitor.Get("/Default.aspx?tabid=" + typed[1] + "&CategoryId=" + library.F2).Text;
+                var files = Regex.Matches(folder, "href=\"([^\"]*mode=download[^\"]*)\"").Cast<Match>().Select(link =>
+                {
+                    var file = visitor.Get(System.Net.WebUtility.HtmlDecode(link.Groups[1].Value));
+                    return file.Header("Content-Disposition") + " " + file.Text;
+                });
+                Assert.Equal(new[] { "attachment;filename=figures.csv 1,2", "attachment;filename=Memo.dotx memo" }, files.OrderBy(f => f).ToArray());
+            }
+            finally
+            {
+                Site.Run(typeof(SharePointTests), nameof(SharePointType), typed[0]);
+            }
+        }
+
+        [Fact]
+        public void C3_BehindTheGateTheContentGridDownloadsALibraryFile()
+        {
+            var library = Make("c3");
+            int[] typed = (int[])Site.Run(typeof(SharePointTests), nameof(Typed), library);
+            try
+            {
+                Assert.Equal(new[] { "True", "application/octet-stream", "bravo" }, (string[])Site.Run(typeof(SharePointTests), nameof(GridDownload), library));
+            }
+            finally
+            {
+                Site.Run(typeof(SharePointTests), nameof(SharePointType), typed[0]);
+            }
+        }
+
+        /// <summary>A page holding the content view of module 1 (as DNN's page does); Act runs on it once it has loaded.</summary>
+        class ContentViewPage : Page
+        {
+            public ContentManagerModuleBase View;
+            public Action<ContentViewPage> Act;
+
+            protected override void OnLoad(EventArgs e)
+            {
+                base.OnLoad(e);
+                var form = new HtmlForm { ID = "Form" };
+                Controls.Add(form);
+                View = (ContentManagerModuleBase)LoadControl("~/DesktopModules/ContentManager/ViewCategories.ascx");
+                View.ModuleConfiguration = ModuleController.Instance.GetModule(1, 1);
+                View.LocalResourceFile = "~/DesktopModules/ContentManager/App_LocalResources/ViewCategories.ascx";
+                View.ID = "ModuleContent";
+                form.Controls.Add(View);
+            }
+
+            protected override void OnLoadComplete(EventArgs e)
+            {
+                base.OnLoadComplete(e);
+                Act(this);
+            }
+
+            protected override void Render(HtmlTextWriter writer)
+            {
+            }
+
+            public T Find<T>(string id)
+            {
+                return (T)typeof(ViewCategories).GetField(id, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(View);
+            }
+        }
+
+        /// <summary>The content view behind the gate: its tree holds the folder F1 (as once the licence lets SharePoint categories in),
+        /// the folder is clicked, and the download of b.docx's row is pressed; whether the row offers it, and what was sent.</summary>
+        static string[] GridDownload(Library library)
+        {
+            var sent = new MemoryStream();
+            string offered = "";
+            var page = new ContentViewPage();
+            page.Act = p =>
+            {
+                var tree = p.Find<DnnTreeView>("ctlPages");
+                var node = new RadTreeNode("F1", library.F1.ToString());
+                tree.Nodes.Add(node);
+                typeof(ViewCategories).GetMethod("CtlTypesNodeClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(p.View, new object[] { tree, new RadTreeNodeEventArgs(node) });
+                GridDataItem row = p.Find<DnnGrid>("contentGrid").Items.Single(i => ((Label)i.FindControl("lblTitle")).ToolTip == "b.docx");
+                var download = (ImageButton)row.FindControl("lnkEdit");
+                offered = download.Visible.ToString();
+                p.Response.Filter = sent;
+                typeof(ImageButton).GetMethod("OnCommand", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(download, new object[] { new CommandEventArgs(download.CommandName, download.CommandArgument) });
+            };
+            page.ProcessRequest(InSite.Context());
+            return new[] { offered, page.Response.ContentType, Encoding.UTF8.GetString(sent.ToArray()) };
         }
 
         // The rules the jobs rest on.
