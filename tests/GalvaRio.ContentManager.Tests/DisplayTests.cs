@@ -185,6 +185,8 @@ namespace GalvaRio.ContentManager.Tests
             settings.SetShowSocial(false);
             settings.UpdateSettings();
             DataCache.RemoveCache("IndivCMSModuleSettings_0");
+            // the list page keeps the page size it first read with its own settings: another test's visit may have cached it
+            DataCache.RemoveCache("CM_ListSettings_" + Store.Modules.First(m => m.TabID == ids[3]).TabModuleID);
         }
 
         static string Page(int tab, string query = "", Browser browser = null)
