@@ -256,18 +256,19 @@ namespace Telerik.Web.UI
             foreach (var node in nodes)
             {
                 writer.Write("<li class=\"rtLI" + (node.Selected ? " rtSelected" : "") + "\">");
-                if (node.Nodes.Count > 0 && !node.Expanded) writer.Write("<a class=\"rtPlus\" href=\"" + HttpUtility.HtmlAttributeEncode(PostBack("expand:" + Key(node))) + "\">+</a> ");
+                string key = Key(node);
+                if (node.Nodes.Count > 0 && !node.Expanded) writer.Write("<a class=\"rtPlus\" href=\"" + HttpUtility.HtmlAttributeEncode(PostBack("expand:" + key)) + "\">+</a> ");
                 if (!string.IsNullOrEmpty(node.ImageUrl)) writer.Write("<img class=\"rtImg\" alt=\"\" src=\"" + HttpUtility.HtmlAttributeEncode(ResolveUrl(node.ImageUrl)) + "\" /> ");
-                writer.Write("<a class=\"rtIn\" data-v=\"" + HttpUtility.HtmlAttributeEncode(Key(node)) + "\"" + (EnableDragAndDrop && node.AllowDrag ? " draggable=\"true\"" : "") +
-                    (node.PostBack ? " href=\"" + HttpUtility.HtmlAttributeEncode(PostBack("click:" + Key(node))) + "\"" : "") +
-                    (node.AllowEdit ? " ondblclick=\"" + HttpUtility.HtmlAttributeEncode("var t=prompt('',this.innerText);if(t)__doPostBack('" + UniqueID + "','edit:" + HttpUtility.JavaScriptStringEncode(Key(node)) + ":'+t);return false;") + "\"" : "") +
+                writer.Write("<a class=\"rtIn\" data-v=\"" + HttpUtility.HtmlAttributeEncode(key) + "\"" + (EnableDragAndDrop && node.AllowDrag ? " draggable=\"true\"" : "") +
+                    (node.PostBack ? " href=\"" + HttpUtility.HtmlAttributeEncode(PostBack("click:" + key)) + "\"" : "") +
+                    (node.AllowEdit ? " ondblclick=\"" + HttpUtility.HtmlAttributeEncode("var t=prompt('',this.innerText);if(t)__doPostBack('" + UniqueID + "','edit:" + HttpUtility.JavaScriptStringEncode(key) + ":'+t);return false;") + "\"" : "") +
                     ">" + node.Text + "</a>");
                 if (node.EnableContextMenu && ContextMenus.Count > 0)
                 {
                     // a menu item shows unless the node's attribute named by the item's value is "false"
                     writer.Write(" <span class=\"rtMenu\">");
                     foreach (var item in ContextMenus[0].Items.Where(i => i.Visible && !"false".Equals(node.Attributes[i.Value ?? ""], StringComparison.OrdinalIgnoreCase)))
-                        writer.Write("<a href=\"" + HttpUtility.HtmlAttributeEncode(PostBack("menu:" + item.Value + ":" + Key(node))) + "\">" + (string.IsNullOrEmpty(item.ImageUrl) ? "" : "<img alt=\"\" src=\"" + HttpUtility.HtmlAttributeEncode(ResolveUrl(item.ImageUrl)) + "\" />") + HttpUtility.HtmlEncode(item.Text) + "</a> ");
+                        writer.Write("<a href=\"" + HttpUtility.HtmlAttributeEncode(PostBack("menu:" + item.Value + ":" + key)) + "\">" + (string.IsNullOrEmpty(item.ImageUrl) ? "" : "<img alt=\"\" src=\"" + HttpUtility.HtmlAttributeEncode(ResolveUrl(item.ImageUrl)) + "\" />") + HttpUtility.HtmlEncode(item.Text) + "</a> ");
                     writer.Write("</span>");
                 }
                 RenderNodes(writer, node.Nodes, node.Expanded);

@@ -422,7 +422,8 @@ namespace GalvaRio.ContentManager
                 {
                     try
                     {
-                        List<ArchiveInfo> listMyArchive = spController.GetFileCollection(currentCategory.SharePointSubSite, SharePointController.GetRootCategory(currentCategory).CategoryName, SharePointController.GetRootCategory(currentCategory).ServerRelativeUrl, currentCategory.ServerRelativeUrl, currentCategory, spName, spPassword, pageNumber, GetModuleSettings().GetItemsPerRow(), ref recordCount);
+                        CategoryInfo library = SharePointController.GetRootCategory(currentCategory);
+                        List<ArchiveInfo> listMyArchive = spController.GetFileCollection(currentCategory.SharePointSubSite, library.CategoryName, library.ServerRelativeUrl, currentCategory.ServerRelativeUrl, currentCategory, spName, spPassword, pageNumber, GetModuleSettings().GetItemsPerRow(), ref recordCount);
                         archiveList = new ArrayList(listMyArchive);
                     }
                     catch (Exception)
