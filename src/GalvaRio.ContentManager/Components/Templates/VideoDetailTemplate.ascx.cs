@@ -61,7 +61,7 @@ namespace GalvaRio.ContentManager.Components.Templates
         /// <returns></returns>
         private string getXmlFilePath()
         {
-            return "/" + Localization.LocalResourceDirectory + "/" + TemplateType.XML_FILE;
+            return ControlPath + Localization.LocalResourceDirectory + "/";
         }
 
         /// <summary>

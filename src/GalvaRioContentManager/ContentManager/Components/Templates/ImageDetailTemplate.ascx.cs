@@ -32,7 +32,7 @@ namespace GalvaRio.ContentManager.Components.Templates
 
         private string ResourceFilePath
         {
-            get { return String.Format("", "", Localization.LocalResourceDirectory, ""); }
+            get { return String.Format("{0}{1}{2}", ControlPath, Localization.LocalResourceDirectory, "/"); }
         }
 
         internal string GetSharedResourcePath()
