@@ -123,7 +123,7 @@ namespace GalvaRio.ContentManager.Components.Templates
 
                 this.ctlPagingControl.TabID = _intTabId;
 
-                if (Request.Params["page"] != null)
+                if (Request.Params["page"] != null && Request.Params["CategoryId"] != null)
                 {
                     if (Request.Params["searchText"] != null)
                     {
