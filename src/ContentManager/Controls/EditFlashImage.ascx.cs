@@ -424,7 +424,7 @@ namespace GalvaRio.ContentManager.Controls
                 image.Title = txtTitle.Text.Trim();
 
             DateTime sqldate;
-            if (!DateTime.TryParse(startDate.Value.ToString(), out sqldate))
+            if (!DateTime.TryParse(Convert.ToString(startDate.Value), out sqldate))
             {
                 errMsg = Localization.GetString("err_StartDate.Text", this.LocalResourceFile) + Localization.GetString("err_NUll.Text", this.LocalResourceFile);
             }

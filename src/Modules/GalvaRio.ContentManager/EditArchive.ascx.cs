@@ -139,7 +139,7 @@ namespace GalvaRio.ContentManager
                         break;
                     case ContentTypeFieldDefController.BELMEVELConstants.datetimeTextbox:
                         DateTime dt = DateTime.MinValue;
-                        sTemp = ((DateTimeEditControl)ctrl).Value.ToString().Trim();
+                        sTemp = Convert.ToString(((DateTimeEditControl)ctrl).Value).Trim();
                         if (sTemp.Length > 0)
                         {
                             if (!DateTime.TryParse(sTemp, out dt))
@@ -159,7 +159,7 @@ namespace GalvaRio.ContentManager
                         break;
                     case ContentTypeFieldDefController.BELMEVELConstants.dateTextbox:        
                         DateTime dte = DateTime.MinValue;
-                        sTemp = ((DateEditControl)ctrl).Value.ToString().Trim();
+                        sTemp = Convert.ToString(((DateEditControl)ctrl).Value).Trim();
                         if (sTemp.Length > 0)
                         {
                             if (!DateTime.TryParse(sTemp, out dte))

@@ -496,7 +496,7 @@ namespace GalvaRio.ContentManager.Controls
                             case 7:
                                 {
                                     DateTime date = DateTime.MinValue;
-                                    text = ((DotNetNuke.UI.WebControls.DateEditControl)control).Value.ToString().Trim();
+                                    text = Convert.ToString(((DotNetNuke.UI.WebControls.DateEditControl)control).Value).Trim();
                                     if (text.Length > 0)
                                     {
                                         if (DateTime.TryParse(text, out date) && date.Date > DateTime.MinValue.Date)
@@ -513,7 +513,7 @@ namespace GalvaRio.ContentManager.Controls
                             case 8:
                                 {
                                     DateTime dateTime = DateTime.MinValue;
-                                    text = ((DotNetNuke.UI.WebControls.DateTimeEditControl)control).Value.ToString().Trim();
+                                    text = Convert.ToString(((DotNetNuke.UI.WebControls.DateTimeEditControl)control).Value).Trim();
                                     if (text.Length > 0)
                                     {
                                         if (DateTime.TryParse(text, out dateTime) && dateTime > DateTime.MinValue)
