@@ -935,7 +935,7 @@ namespace GalvaRio.ContentManager.Components.Business
 			List<ContentTypeFieldDefInfo> list2 = new List<ContentTypeFieldDefInfo>();
 			foreach (ContentTypeFieldDefInfo current in list)
 			{
-				if (TypePath.IndexOf(current.TypePath) == 0 && current.FieldType == FieldType)
+				if ((TypePath + "/").IndexOf(current.TypePath + "/") == 0 && current.FieldType == FieldType)
 				{
 					list2.Add(current);
 				}
@@ -949,7 +949,7 @@ namespace GalvaRio.ContentManager.Components.Business
 			List<ContentTypeFieldDefInfo> list2 = new List<ContentTypeFieldDefInfo>();
 			foreach (ContentTypeFieldDefInfo current in list)
 			{
-				if (TypePath.IndexOf(current.TypePath) == 0)
+				if ((TypePath + "/").IndexOf(current.TypePath + "/") == 0)
 				{
 					list2.Add(current);
 				}
