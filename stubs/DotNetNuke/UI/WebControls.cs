@@ -15,6 +15,7 @@ using DotNetNuke.Common;
 
 namespace DotNetNuke.UI.WebControls
 {
+    [ValidationProperty("Value")]
     public class DateEditControl : WebControl, IPostBackDataHandler
     {
         protected virtual string Format { get { return "yyyy-MM-dd"; } }
