@@ -473,6 +473,33 @@ namespace GalvaRio.ContentManager.Tests
             Assert.Matches("<a id=\"[^\"]*lnkEditArchive\" href=\"[^\"]*ctl=EditArchive[^\"]*\">Edit</a>", html);
         }
 
+        // D1, D3: on the picture, document and video templates and on a list row, a manager's edit link reads 'Edit' and opens
+        // the editor of that module (behind its gate)
+        [Fact]
+        public void AManagersEditLinkOnEachTemplateAndListRowReadsEditAndOpensTheEditor()
+        {
+            var admin = new Browser().SignIn("admin", "dnnadmin");
+            foreach (string html in new[] { Page(D.ArticleTab, "&ArcId=" + D.Image, admin), Page(D.ArticleTab, "&ArcId=" + D.Document, admin), Page(D.ArticleTab, "&ArcId=" + D.Video, admin), Page(D.ListTab, "&CategoryId=" + D.News, admin) })
+            {
+                Assert.Matches("<a id=\"[^\"]*EditArchive\" href=\"[^\"]*ctl=EditArchive[^\"]*\">Edit</a>", html);
+                string editor = admin.Get(Link(html, "ctl=EditArchive")).Text;
+                Assert.Contains("No licence is installed", editor);
+                Assert.Contains("arcTitle", editor);
+            }
+        }
+
+        // D3: from page 2 of a tag's list and of a search's list, the pager's link to page 1 answers with page 1
+        [Fact]
+        public void FromPageTwoOfATagsAndASearchsListThePagerLeadsBack()
+        {
+            int tag = (int)Site.Run(typeof(DisplayTests), nameof(TagThree), "sailing" + D.Stamp, new[] { D.Image, D.Document, D.Video });
+            foreach (string list in new[] { "&TagId=" + tag, "&searchText=" + D.Stamp })
+            {
+                string second = new Browser().Get(Link(Page(D.ListTab, list), "page=2")).Text;
+                Assert.Contains("Page 1 of", new Browser().Get(Link(second, "page=1")).Text);
+            }
+        }
+
         [Fact]
         public void WithoutRightsAVisitorSeesTheCategorysPreviewAndAMemberItsArticles()
         {
