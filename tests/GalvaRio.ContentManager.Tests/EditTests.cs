@@ -215,6 +215,45 @@ namespace GalvaRio.ContentManager.Tests
             Assert.DoesNotContain("Error:", browser.Html);
         }
 
+        // E1: a picture whose optional Date and Date-and-time fields (with defaults, as the field editor makes them) are emptied is stored
+        [Fact]
+        public void APictureWithItsOptionalDateFieldsLeftEmptyIsStored()
+        {
+            var type = (int[])Site.Run(typeof(EditTests), nameof(PictureType), -1);
+            try
+            {
+                var article = (int[])Site.Run(typeof(EditTests), nameof(MediaArticle), "ImageContentTypeId");
+                var browser = new Browser().SignIn("admin", "dnnadmin");
+                browser.Get(EditorUrl(article));
+                browser.Upload("cmdSave", new Dictionary<string, string> { { "txtTitle", "Quay" }, { type[1].ToString(), "" }, { type[2].ToString(), "" } },
+                    new Dictionary<string, KeyValuePair<string, byte[]>> { { "Picture$Upload", new KeyValuePair<string, byte[]>("Quay.png", Png) } });
+                Assert.True(((string[])Site.Run(typeof(EditTests), nameof(Pictures), article[0])).Length == 1, browser.Html);
+            }
+            finally
+            {
+                Site.Run(typeof(EditTests), nameof(PictureType), type[0]);
+            }
+        }
+
+        /// <summary>Makes the module's picture type the given one, or (-1) a new one with a Date and a Date-and-time picture field;
+        /// returns the one it was and the new fields.</summary>
+        static int[] PictureType(int typeId)
+        {
+            InSite.Context();
+            var type = new[] { ModuleSettings.SettingsCache.GetOrCreate(0, -1).GetImageContentTypeId(), 0, 0 };
+            if (typeId == -1)
+            {
+                var fields = new ContentTypeFieldDefController();
+                typeId = NewType("Pictures" + Ids.Next(100000, 999999));
+                type[1] = fields.AddTypeField(typeId, 2, "Taken", "2026-01-01", "Taken", "en-US", "en-US", "ISDT1", false, false, true, false, false, "", "", "Taken", ArchiveInfo.DateType, "", 0);
+                type[2] = fields.AddTypeField(typeId, 2, "Shown", "2026-01-01 10:00", "Shown", "en-US", "en-US", "ISDT2", false, false, true, false, false, "", "", "Shown", ArchiveInfo.TimeType, "", 0);
+                fields.RemoveTypeFieldCache(0);
+            }
+            CategoryAccess.SaveBlogModuleSetting(0, -1, "ImageContentTypeId", typeId.ToString());
+            DotNetNuke.Common.Utilities.DataCache.RemoveCache("IndivCMSModuleSettings_0");
+            return type;
+        }
+
         [Fact]
         public void DownloadLinksAddedInTheLinkEditorOfADocumentArticleAreStoredAndMoveUp()
         {
@@ -656,6 +695,25 @@ namespace GalvaRio.ContentManager.Tests
             Assert.Equal("A subtitle", article.GetFieldValue("ST2H1"));
             Assert.Equal("12", article.CustomFieldDictionary[pages].FieldValue);
             Assert.Equal("alpha, beta", ContentTagHelpers.TagQueries.JoinArchiveTagNames(article.ArcId, "en-US"));
+        }
+
+        // E1: an optional Date and an optional Date-and-time field left empty hold no value: the article is saved
+        [Fact]
+        public void AnArticleWithItsOptionalDateFieldsLeftEmptyIsSaved()
+        {
+            Site.Run(typeof(EditTests), nameof(EmptyDates));
+        }
+
+        static void EmptyDates()
+        {
+            InSite.Context();
+            string name = "Dates" + Ids.Next(100000, 999999);
+            int typeId = NewType(name);
+            NewField(typeId, 1, "Opening", ArchiveInfo.DateType, "SDT1", false);
+            NewField(typeId, 1, "Meeting", ArchiveInfo.TimeType, "SDT2", false);
+            var category = NewCategory(name, typeId);
+            var page = Edit("CategoryId=" + category.CategoryID, p => { p.PastTheGate(); Save(p, "Article " + name, "<p>Text</p>"); });
+            Assert.True(Stored(category.CategoryID).Count == 1, page.Messages);
         }
     }
 }

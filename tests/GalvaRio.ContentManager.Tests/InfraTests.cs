@@ -217,6 +217,18 @@ namespace GalvaRio.ContentManager.Tests
             Assert.Empty(Images(banner));
         }
 
+        // E1: an image whose start date is left empty is refused with the editor's own message, not an error page
+        [Fact]
+        public void AnImageWithoutStartDateIsRefusedWithItsMessage()
+        {
+            var banner = NewBanner();
+            var admin = new Browser().SignIn("admin", "dnnadmin");
+            admin.Get(banner.Page("Settings"));
+            admin.Submit("cmdAdd", Fields("rbLinkArchiveID", "LinkUrl", "txtLinkUrl", "http://www.example.com/", "txtTitle", "Undated", "Picture$File", "Banners/spring.png", "startDate", ""));
+            Assert.Contains("Start date: enter a date.", admin.Html);
+            Assert.Empty(Images(banner));
+        }
+
         [Fact]
         public void ImagesLinkedToAnArticleAreFoundByCategoryAndKeptWithTheLinkTypeAndCategory()
         {
