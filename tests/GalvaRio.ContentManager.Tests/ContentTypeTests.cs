@@ -619,6 +619,24 @@ namespace GalvaRio.ContentManager.Tests
             Assert.Equal("", controller.GetColumnName(ids[1], 0, 0, "en-US", "SI", false));
         }
 
+        // T6, T7: a root type whose name begins with another's ("News", "Newsletter") is not based on it
+        [Fact]
+        public void TypesWhoseNamesBeginAlikeKeepTheirOwnFieldsAndColumns()
+        {
+            Site.Run(typeof(ContentTypeTests), nameof(NewsAndNewsletter));
+        }
+
+        static void NewsAndNewsletter()
+        {
+            string news = Unique("News");
+            int[] ids = new int[2];
+            TypesPage.Run(page => { ids[0] = CreateType(page, news, -1); ids[1] = CreateType(page, news + "letter", -1); });
+            AddField(ids[0], 0, "Pages", "Integer");
+            var controller = new ContentTypeFieldDefController();
+            Assert.Empty(controller.GetTypeFieldsByTypePath(Type(ids[1]).TypePath, 0, "en-US"));
+            Assert.Equal("SI1", controller.GetColumnName(ids[1], 0, 0, "en-US", "SI", false));
+        }
+
         // ---- item tokens and the nested category template ----
 
         [Fact]
