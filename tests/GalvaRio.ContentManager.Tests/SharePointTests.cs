@@ -109,6 +109,25 @@ namespace GalvaRio.ContentManager.Tests
             Assert.DoesNotContain("secret", saved[6]);
         }
 
+        [Fact]
+        public void S1_PanelRepointsAConnectedCategoryToAnotherSite()
+        {
+            var library = Make("rp");
+            Directory.CreateDirectory(Path.Combine(Store, "..", "other.local", "ow"));
+            int category = (int)Site.Run(typeof(SharePointTests), nameof(NewCategory), "re-point me");
+            var browser = Admin();
+            browser.Get(library.Page("SharepointSites", "SiteID=" + category));
+            browser.Submit("cmdGetSubSite", new Dictionary<string, string> { { "txtSPSite", "http://" + Host }, { "txtSPUserName", "alice" }, { "txtSPPassword", "secret" } });
+            browser.Submit("cmdUpdate", new Dictionary<string, string> { { "ddlSPSubSite", "" } });
+
+            browser.Get(library.Page("SharepointSites", "SiteID=" + category));
+            browser.Submit("cmdGetSubSite", new Dictionary<string, string> { { "txtSPSite", "http://other.local" } });
+            Assert.Contains(">http://other.local/ow</option>", browser.Html);
+            Assert.DoesNotContain(">" + library.Url + "</option>", browser.Html);
+            browser.Submit("cmdUpdate", new Dictionary<string, string> { { "ddlSPSubSite", "" } });
+            Assert.Equal("http://other.local", ((string[])Site.Run(typeof(SharePointTests), nameof(CategoryAndCredentials), category))[0]);
+        }
+
         static int NewCategory(string name)
         {
             InSite.Context();

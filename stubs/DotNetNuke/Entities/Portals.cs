@@ -85,7 +85,8 @@ namespace DotNetNuke.Entities.Portals
         public string DefaultLanguage { get { return Portal.DefaultLanguage; } }
         public string CultureCode { get { return System.Threading.Thread.CurrentThread.CurrentCulture.Name.Length > 0 ? System.Threading.Thread.CurrentThread.CurrentCulture.Name : DefaultLanguage; } }
         public bool ContentLocalizationEnabled { get; set; }
-        public bool EnablePopUps { get; set; }
+        // the portal setting EnablePopUps, on unless the site's admin turns it off (DNN's GetPortalSettingAsBoolean, default true)
+        public bool EnablePopUps { get { var setting = GetSiteSetting(PortalId, "EnablePopUps"); return string.IsNullOrEmpty(setting) || setting.StartsWith("Y", StringComparison.OrdinalIgnoreCase) || setting.Equals("True", StringComparison.OrdinalIgnoreCase); } }
         public Guid GUID { get { return Portal.GUID; } }
         public TabInfo ActiveTab { get; set; }
         public PortalAliasInfo PortalAlias { get; set; }
