@@ -14,5 +14,13 @@ namespace GalvaRio.ContentManager.Tests
             // the content view sends a visitor without edit rights to DNN's access-denied page
             Assert.Contains("Access Denied.", new Browser().Get("/Default.aspx").Text);
         }
+
+        [Fact]
+        public void AControlTheUserMayNotOpenShowsAccessDeniedAndSendsAVisitorToSignIn()
+        {
+            const string categories = "/Default.aspx?tabid=1&mid=1&ctl=Categories";
+            Assert.Contains("Access Denied.", new Browser().SignIn("user", "dnnuser").Get(categories).Text);
+            Assert.Contains("txtPassword", new Browser().Get(categories).Text);
+        }
     }
 }

@@ -107,7 +107,8 @@ namespace DotNetNuke.Framework
                 }
                 if (!CanOpen(definition.ControlType))
                 {
-                    Response.Redirect(Globals.NavigateURL(PortalSettings.HomeTabId, "Login", "returnurl=" + HttpUtility.UrlEncode(Request.RawUrl)), true);
+                    // DNN's AccessDeniedURL: a signed-in user to Access Denied, a visitor to sign in
+                    Response.Redirect(Request.IsAuthenticated ? Globals.NavigateURL(PortalSettings.ActiveTab.TabID, "Access Denied") : Globals.NavigateURL(PortalSettings.HomeTabId, "Login", "returnurl=" + HttpUtility.UrlEncode(Request.RawUrl)), true);
                     return;
                 }
                 Control control;
