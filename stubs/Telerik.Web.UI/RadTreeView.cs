@@ -3,6 +3,7 @@
 // (__doPostBack(tree.UniqueID, argument)): "click:<value>", "expand:<value>", "menu:<itemValue>:<nodeValue>",
 // "drop:<Over|Above|Below>:<sourceValue>:<destValue>", "edit:<value>:<new text>". A node whose value an earlier node
 // already has (as Telerik tells nodes apart by their place, not their value) is named "<value>#<n>", n counting from 1.
+// As with Telerik's client state, a clicked node is selected before the page loads, its NodeClick raised after.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -189,6 +190,10 @@ namespace Telerik.Web.UI
             base.LoadViewState(pair.First);
             Nodes.Clear();
             foreach (var node in (object[])pair.Second) Nodes.Add(RadTreeNode.Load(node));
+            // Telerik's client state: the node clicked is already selected when the page loads
+            string argument = Page.Request.Form["__EVENTTARGET"] == UniqueID ? Page.Request.Form["__EVENTARGUMENT"] ?? "" : "";
+            var clicked = argument.StartsWith("click:") ? FindNodeByKey(argument.Substring(6)) : null;
+            if (clicked != null) foreach (var node in GetAllNodes()) node.Selected = node == clicked;
         }
 
         public void RaisePostBackEvent(string eventArgument)

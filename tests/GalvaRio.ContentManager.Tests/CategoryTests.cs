@@ -804,6 +804,25 @@ namespace GalvaRio.ContentManager.Tests
         }
 
         [Fact]
+        public void BatchEditAfterATreeClickMovesOnlyWhenAnotherCategoryIsChosen()
+        {
+            Data d = Seed();
+            var browser = Admin();
+            browser.Get(ContentView + "&CategoryId=" + d.News);
+            browser.Submit("ctlPages", null, "click:" + d.Film);
+            var values = Checked(browser.Html, d.Gamma);
+            values["batchModule$cblProperty$1"] = "hot";
+            browser.Submit("cmdOperate", values);
+            Assert.Equal(new object[] { "Gamma " + d.Stamp, false, d.Film, "[hot]" }, Read(nameof(ArticleState), d.Gamma));
+
+            browser.Submit("ctlPages", null, "click:" + d.Film);
+            values = Checked(browser.Html, d.Gamma);
+            values["batchModule$ddlCategories"] = d.News.ToString();
+            browser.Submit("cmdOperate", values);
+            Assert.Equal(d.News, ((object[])Read(nameof(ArticleState), d.Gamma))[2]);
+        }
+
+        [Fact]
         public void BatchEditWithNothingCheckedChangesNoArticle()
         {
             Data d = Seed();

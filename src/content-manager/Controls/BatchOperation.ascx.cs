@@ -195,12 +195,14 @@ namespace GalvaRio.ContentManager.Controls
                         }
                     }
                 }
+            }
 
-                //设置
-                if (_id > 0)
-                {
-                    ddlCategories.SelectedValue = GetSelectedCategoryId().ToString();
-                }
+            //设置: the list stands on the category shown until another category is chosen
+            if (IsPostBack == false || ddlCategories.SelectedValue == (string)ViewState["ShownCategoryId"])
+            {
+                ListItem shown = ddlCategories.Items.FindByValue(GetSelectedCategoryId().ToString());
+                ddlCategories.SelectedValue = shown == null ? "" : shown.Value;
+                ViewState["ShownCategoryId"] = ddlCategories.SelectedValue;
             }
         }
 
