@@ -432,8 +432,9 @@ namespace GalvaRio.ContentManager.Tests
             Site.Run(typeof(InfraTests), "KeepPortal", true);
             try
             {
+                int news = D.News; // the data, and the settings it makes, before the first run sets the pages
                 var pages = (int[])Site.Run(typeof(DisplayTests), nameof(FirstRun));
-                string list = Page(pages[0], "&CategoryId=" + D.News);
+                string list = Page(pages[0], "&CategoryId=" + news);
                 Assert.Contains("Long story " + D.Stamp, list);
                 Assert.Contains("<p>Hello readers</p>", Page(pages[1], "&ArcId=" + D.First));
                 string feed = Link(list, "rssMode=POST");
