@@ -187,7 +187,7 @@ namespace GalvaRio.ContentManager.Tests
         static void FieldOptions()
         {
             InSite.Context();
-            int typeId = DataProvider.Instance().AddContentType("Product", "", false, 0, 0, -1, "/Product/", "en-US", "", -1, "", -1, "", "", -1, "", "", "", 0, true, 1);
+            int typeId = DataProvider.Instance().AddContentType("Product", "", false, 0, 0, -1, "/Product/", "en-US", "", "", -1, "", -1, "", "", -1, "", "", "", 0, true, 1);
             int fieldId = DataProvider.Instance().AddTypeField(typeId, 3, "Size", "", "", "en-US", "en-US", "T2H1", false, false, true, true, false, "", "", "Size", "", "", 0);
             int large = FieldOptionController.AddFieldOptionParts(fieldId, typeId, 0, "en-US", "en-US", "Large", "L", false, 2);
             int small = FieldOptionController.AddFieldOptionParts(fieldId, typeId, 0, "en-US", "en-US", "Small", "S", true, 1);

@@ -63,7 +63,7 @@ namespace GalvaRio.ContentManager.Tests
             return permissions.Cast<PermissionInfo>().Single(p => p.PermissionKey == key);
         }
 
-        static int NewType(string name, string detail, int everybody = -3)
+        static int NewType(string name, string detail, int everybody = -3, Action<ContentTypeInfo> shape = null)
         {
             var type = new ContentTypeInfo
             {
@@ -76,9 +76,8 @@ namespace GalvaRio.ContentManager.Tests
             var view = Permission(ContentTypePermissionController.GetContentTypePermissions(), "VIEWTYPE");
             type.ContentTypePermissions.Add(new ContentTypePermissionInfo(view) { RoleID = everybody, RoleName = Store.RoleName(everybody), AllowAccess = true });
             type.ContentTypePermissions.Add(new ContentTypePermissionInfo(view) { RoleID = 1, RoleName = "Registered Users", AllowAccess = true });
-            ContentTypeController.AddContentType(type);
-            ContentTypeController.UpdateContentType(type, false);
-            return type.TypeId;
+            if (shape != null) shape(type);
+            return ContentTypeController.AddContentType(type);
         }
 
         static int NewCategory(string name, int typeId, bool everybody, int listTab, int detailTab, int everybodyRole = -3)
@@ -447,6 +446,34 @@ namespace GalvaRio.ContentManager.Tests
             {
                 Site.Run(typeof(InfraTests), "KeepPortal", false);
             }
+        }
+
+        // C6: the types the first run makes name their templates in folders under Templates/DefaultTypes (News), or none (General
+        // Content: the module's Default ones); a category of each shows its list and its article
+        [Fact]
+        public void TheFirstRunsTypesShowTheirListsAndArticles()
+        {
+            var ids = (int[])Site.Run(typeof(DisplayTests), nameof(FirstRunTypes), D.Stamp, D.ListTab, D.ArticleTab);
+            for (int i = 0; i < ids.Length; i += 2)
+            {
+                Assert.Contains("Typed story " + D.Stamp, Page(D.ListTab, "&CategoryId=" + ids[i]));
+                Assert.Contains("<p>Typed</p>", Page(D.ArticleTab, "&ArcId=" + ids[i + 1]));
+            }
+        }
+
+        /// <summary>A News and a General Content type with their templates as the first run names them, each with a category and an
+        /// article: category and article ids.</summary>
+        static int[] FirstRunTypes(string stamp, int listTab, int articleTab)
+        {
+            InSite.Context();
+            var ids = new List<int>();
+            foreach (var t in new[] { new[] { "News", "SimpleListingRoundCornerBoxes.ascx", "NewsSimpleDetail.ascx" }, new[] { "GeneralContent", "", "" } })
+            {
+                int type = NewType(t[0] + stamp, "", -3, s => { s.TemplateDirectory = "DefaultTypes/" + t[0]; s.ListTemplate = t[1]; s.DetailTemplate = t[2]; s.UnauthorizedListTemplate = "SimpleListing.ascx"; s.UnauthorizedDetailTemplate = "SimpleDetail.ascx"; });
+                ids.Add(NewCategory("Typed" + t[0] + stamp, type, true, listTab, articleTab));
+                ids.Add(NewArticle(ids.Last(), type, "Typed story " + stamp, "<p>Typed</p>", DateTime.Now.AddDays(-1), DateTime.Now.AddDays(30), articleTab));
+            }
+            return ids.ToArray();
         }
 
         /// <summary>The module's upgrade on a portal whose module options name none of its pages yet (a fresh install): returns the

@@ -98,7 +98,7 @@ namespace ContentServices
             string cultureCode = Culture(contentType.PortalID, contentType.CultureCode);
             int userId = UserController.GetCurrentUserInfo().UserID;
             contentType.TypeId = DataProvider.Instance().AddContentType(contentType.TypeName, contentType.IconFile, contentType.IsSystem,
-                contentType.PortalID, contentType.Level, contentType.ParentId, contentType.TypePath, cultureCode, contentType.TypeDescription,
+                contentType.PortalID, contentType.Level, contentType.ParentId, contentType.TypePath, cultureCode, contentType.TemplateDirectory, contentType.TypeDescription,
                 contentType.HomepageTabId, contentType.HeaderTemplate, contentType.ListTabId, contentType.ListTemplate,
                 contentType.UnauthorizedListTemplate, contentType.DetailTabId, contentType.DetailTemplate, contentType.UnauthorizedDetailTemplate,
                 contentType.SpecialListTemplate, contentType.SortOrder, contentType.IsVisible, contentType.CreatedByUser > 0 ? contentType.CreatedByUser : userId);

@@ -471,6 +471,8 @@ namespace GalvaRio.ContentManager
                 }
 
                 templateFilePath = BuildCategoryListTemplate(categoryId);
+                if (templateFilePath.Length == 0)
+                    templateFilePath = (TemplateFolder + "/" + GetModuleSettings().ListTemplateName).Replace("//", "/");
                 this.archiveListTemplate = (ArchiveListTemplate)(LoadControl(templateFilePath));
                 this.archiveListTemplate.SetModuleConfiguration(this.ModuleConfiguration);
                 this.archiveListTemplate.ID = System.IO.Path.GetFileNameWithoutExtension(templateFilePath);

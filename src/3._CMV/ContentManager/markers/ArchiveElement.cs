@@ -263,6 +263,8 @@ namespace GalvaRio.ContentManager
             }
             else
             {
+                if (templatePath.Length == 0)
+                    templatePath = TemplateBasePath + "Default/Detail/ArchiveDetail.ascx";
                 var archiveDetail = (GalvaRio.ContentManager.Components.Templates.ArchiveDetailTemplate)LoadControl(templatePath);
                 archiveDetail.SetModuleConfiguration(this.ModuleConfiguration);
                 archiveDetail.ID = System.IO.Path.GetFileNameWithoutExtension(templatePath);

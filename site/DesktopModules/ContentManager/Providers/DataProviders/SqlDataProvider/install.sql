@@ -1164,15 +1164,15 @@ END //
 
 -- FY_CMS_AddContentType (ExecuteScalar)
 CREATE PROCEDURE FY_CMS_AddContentType(IN p_TypeName LONGTEXT, IN p_IconFile LONGTEXT, IN p_IsSystemGenerated TINYINT(1), IN p_PortalID INT, IN p_Level INT, IN p_ParentId INT,
-    IN p_TypePath LONGTEXT, IN p_CultureCode LONGTEXT, IN p_Description LONGTEXT, IN p_HomepageTabID INT, IN p_HeaderTemplate LONGTEXT, IN p_ListTabId INT,
+    IN p_TypePath LONGTEXT, IN p_CultureCode LONGTEXT, IN p_TemplateDirectory LONGTEXT, IN p_Description LONGTEXT, IN p_HomepageTabID INT, IN p_HeaderTemplate LONGTEXT, IN p_ListTabId INT,
     IN p_ListTemplate LONGTEXT, IN p_UnthorizedListTemplate LONGTEXT, IN p_DetailTabId INT, IN p_DetailTemplate LONGTEXT,
     IN p_UnauthorizedDetailTemplate LONGTEXT, IN p_SpecialListTemplate LONGTEXT, IN p_SortOrder INT, IN p_IsVisible TINYINT(1), IN p_CreatedByUser INT)
 BEGIN
   DECLARE v_Id INT;
-  INSERT INTO FY_CMS_ContentType (PortalID, IconFile, IsSystem, `Level`, ParentId, TypePath, HomepageTabId, HeaderTemplate, ListTabId, ListTemplate,
+  INSERT INTO FY_CMS_ContentType (PortalID, IconFile, IsSystem, `Level`, ParentId, TypePath, TemplateDirectory, HomepageTabId, HeaderTemplate, ListTabId, ListTemplate,
     UnauthorizedListTemplate, DetailTabId, DetailTemplate, UnauthorizedDetailTemplate, SpecialListTemplate, SortOrder, IsVisible,
     DefaultCultureCode, CreatedByUser, CreatedOnDate, ModifiedByUser, ModifiedOnDate)
-  VALUES (p_PortalID, p_IconFile, IFNULL(p_IsSystemGenerated, 0), IFNULL(p_Level, 0), IFNULL(p_ParentId, -1), p_TypePath, p_HomepageTabID, p_HeaderTemplate,
+  VALUES (p_PortalID, p_IconFile, IFNULL(p_IsSystemGenerated, 0), IFNULL(p_Level, 0), IFNULL(p_ParentId, -1), p_TypePath, p_TemplateDirectory, p_HomepageTabID, p_HeaderTemplate,
     p_ListTabId, p_ListTemplate, p_UnthorizedListTemplate, p_DetailTabId, p_DetailTemplate, p_UnauthorizedDetailTemplate, p_SpecialListTemplate,
     IFNULL(p_SortOrder, 0), IFNULL(p_IsVisible, 1), p_CultureCode, p_CreatedByUser, NOW(), p_CreatedByUser, NOW());
   SET v_Id = LAST_INSERT_ID();

@@ -37,7 +37,7 @@ namespace GalvaRio.ContentManager
 		#endregion 		//FlashBannerImage
 
 		#region ContentType
-		public abstract int AddContentType(string TypeName, string IconFile, bool IsSystem, int PortalID, int Level, int ParentId, string TypePath, string CultureCode, string Description, int HomepageTabID, string HeaderTemplate, int ListTabId, string ListTemplate, string UnauthorizedListTemplate, int DetailTabId, string DetailTemplate, string UnauthorizedDetailTemplate, string SpecialListTemplate, int SortOrder, bool IsVisible, int CreatedByUser);
+		public abstract int AddContentType(string TypeName, string IconFile, bool IsSystem, int PortalID, int Level, int ParentId, string TypePath, string CultureCode, string TemplateDirectory, string Description, int HomepageTabID, string HeaderTemplate, int ListTabId, string ListTemplate, string UnauthorizedListTemplate, int DetailTabId, string DetailTemplate, string UnauthorizedDetailTemplate, string SpecialListTemplate, int SortOrder, bool IsVisible, int CreatedByUser);
 		public abstract int AddContentTypeAllCulture(string TypeName, string IconFile, bool IsSystem, int PortalID, int Level, int ParentId, string TypePath, string CultureCode, string Description, int HomepageTabID, string HeaderTemplate, int ListTabId, string ListTemplate, string UnauthorizedListTemplate, int DetailTabId, string DetailTemplate, string UnauthorizedDetailTemplate, int SortOrder, bool IsVisible, string AllCultureCodeString, string DefaultCultureCode, string CurrentCultureCode, int CreatedByUser);
 		public abstract void DeleteContentType(int TypeID);
 		public abstract IDataReader GetContentTypes(int PortalID, string CultureCode);
