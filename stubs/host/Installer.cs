@@ -1,6 +1,7 @@
 // Stand-in for DNN's module installer: creates the configured MariaDB database, runs the module's
 // install.sql into it when its tables are missing, and calls each business controller's
-// IUpgradeable.UpgradeModule with the manifest's version.
+// IUpgradeable.UpgradeModule with the manifest's version, once: not again on a database whose DNN state
+// (the stand-in's store) an earlier start kept, where the module is installed already.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -99,6 +100,7 @@ namespace DnnHost
         public static string Upgrade()
         {
             var log = new StringBuilder();
+            if (DotNetNuke.StandIn.Store.Kept) return log.ToString();
             var portal = DotNetNuke.StandIn.Store.Portals[0];
             System.Web.HttpContext.Current = new System.Web.HttpContext(new System.Web.Hosting.SimpleWorkerRequest("Default.aspx", "", new StringWriter()));
             System.Web.HttpContext.Current.Items["PortalSettings"] = new DotNetNuke.Entities.Portals.PortalSettings(portal.HomeTabId, portal);

@@ -561,6 +561,44 @@ namespace GalvaRio.ContentManager.Tests
             }
         }
 
+        // M10, start: a second start on the same database (the host makes the site's application domain anew) does not run the upgrade
+        // again and finds the pages, modules and settings the first left: the first run's list page lists a category, the banner keeps its width
+        [Fact]
+        public void M10_ASecondStartFindsThePagesAndSettingsOfTheFirst()
+        {
+            var banner = NewBanner();
+            var admin = new Browser().SignIn("admin", "dnnadmin");
+            admin.Get(banner.Page("Settings"));
+            admin.Submit("cmdUpdate", Fields("txtWidth", "641"));
+            // the site by a second path, so that its compiled pages (kept by ASP.NET per path) are not those of the running one
+            string site = Path.Combine(Path.GetTempPath(), "site" + Ids.Next());
+            System.Diagnostics.Process.Start("ln", "-s " + Site.Root + " " + site).WaitForExit();
+            Site.Run(typeof(InfraTests), nameof(KeepPortal), true);
+            try
+            {
+                int listTab = ((int[])Site.Run(typeof(DisplayTests), "FirstRun"))[0], category = (int)Site.Run(typeof(InfraTests), nameof(KeptCategory));
+                var second = AppHost.Create(site);
+                Assert.Equal("", second.Invoke(typeof(Installer).AssemblyQualifiedName, "Upgrade", new object[0]));
+                admin = new Browser(second).SignIn("admin", "dnnadmin");
+                Assert.Contains("Kept story", admin.Get("/Default.aspx?tabid=" + listTab + "&CategoryId=" + category).Text);
+                Assert.Contains("641px", admin.Get(banner.Page()).Text);
+            }
+            finally
+            {
+                Site.Run(typeof(InfraTests), nameof(KeepPortal), false);
+                File.Delete(site);
+            }
+        }
+
+        static int KeptCategory()
+        {
+            InSite.Context();
+            int typeId = NewType("Kept" + Ids.Next(1000, 900000));
+            var category = NewCategory("Kept" + Ids.Next(1000, 900000), typeId);
+            NewArticle(category.CategoryID, typeId, "Kept story");
+            return category.CategoryID;
+        }
+
         static bool ContentManagerPageProvisioned()
         {
             InSite.Context();

@@ -41,6 +41,8 @@ namespace GalvaRio.ContentManager.Tests
     public class Browser
     {
         readonly Dictionary<string, string> _cookies = new Dictionary<string, string>();
+        readonly AppHost _host;
+        public Browser(AppHost host = null) { _host = host; }
         public bool SignedIn { get { return _cookies.ContainsKey(".DOTNETNUKE"); } }
         public HostResponse Last { get; private set; }
         public string Html { get { return Last.Text; } }
@@ -163,7 +165,7 @@ namespace GalvaRio.ContentManager.Tests
                 request.Headers["Host"] = "localhost";
                 if (contentType != null) request.Headers["Content-Type"] = contentType;
                 if (_cookies.Count > 0) request.Headers["Cookie"] = string.Join("; ", _cookies.Select(c => c.Key + "=" + c.Value));
-                var worker = new System.Threading.Thread(() => Last = Site.Host.Process(request));
+                var worker = new System.Threading.Thread(() => Last = (_host ?? Site.Host).Process(request));
                 worker.Start();
                 worker.Join();
                 foreach (var cookie in Last.Headers.Where(h => h.Key.Equals("Set-Cookie", StringComparison.OrdinalIgnoreCase)))

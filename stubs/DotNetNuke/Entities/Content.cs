@@ -113,7 +113,11 @@ namespace DotNetNuke.Entities.Host
     {
         public void UpdateHostSetting(string key, string value)
         {
-            lock (Store.Gate) Store.HostSettings[key] = value;
+            lock (Store.Gate)
+            {
+                Store.HostSettings[key] = value;
+                Store.Save();
+            }
         }
     }
 }

@@ -128,6 +128,7 @@ namespace DotNetNuke.Entities.Modules
                 if (module.DesktopModuleID <= 0 && module.ModuleDefinition != null) module.DesktopModuleID = module.ModuleDefinition.DesktopModuleID;
                 if (module.ModuleOrder < 0) module.ModuleOrder = Store.Modules.Where(m => m.TabID == module.TabID).Select(m => m.ModuleOrder).DefaultIfEmpty(0).Max() + 2;
                 Store.Modules.Add(module);
+                Store.Save();
                 return module.ModuleID;
             }
         }
@@ -156,12 +157,20 @@ namespace DotNetNuke.Entities.Modules
 
         public void UpdateModuleSetting(int moduleId, string name, string value)
         {
-            lock (Store.Gate) GetModuleSettings(moduleId)[name] = value;
+            lock (Store.Gate)
+            {
+                GetModuleSettings(moduleId)[name] = value;
+                Store.Save();
+            }
         }
 
         public void UpdateTabModuleSetting(int tabModuleId, string name, string value)
         {
-            lock (Store.Gate) GetTabModuleSettings(tabModuleId)[name] = value;
+            lock (Store.Gate)
+            {
+                GetTabModuleSettings(tabModuleId)[name] = value;
+                Store.Save();
+            }
         }
     }
 

@@ -109,6 +109,7 @@ namespace DotNetNuke.Entities.Tabs
                 tab.TabOrder = Store.Tabs.Select(t => t.TabOrder).DefaultIfEmpty(0).Max() + 2;
                 foreach (TabPermissionInfo permission in tab.TabPermissions) permission.TabID = tab.TabID;
                 Store.Tabs.Add(tab);
+                Store.Save();
                 return tab.TabID;
             }
         }
@@ -119,6 +120,7 @@ namespace DotNetNuke.Entities.Tabs
             {
                 Store.Tabs.RemoveAll(t => t.TabID == tabId);
                 Store.Modules.RemoveAll(m => m.TabID == tabId);
+                Store.Save();
             }
         }
     }

@@ -1,11 +1,16 @@
 // Stand-in for the DNN host's own database: portals, tabs, modules, desktop modules (read from the
 // module manifests under ~/DesktopModules), users, roles, host/portal/module settings. Kept in memory,
-// seeded with portal 0 on localhost, a host, an administrator, a registered user and anonymous.
+// seeded with portal 0 on localhost, a host, an administrator, a registered user and anonymous. What DNN
+// keeps in its database and the module writes (tabs with their permissions, modules, module and tab-module
+// settings, host and portal settings, profile properties) is also saved, on each change, in DNN_* tables of the site's MariaDB
+// database, and read back at the next start on that database.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Web.Hosting;
 using System.Xml.Linq;
 using DotNetNuke.Entities.Modules;
@@ -13,7 +18,9 @@ using DotNetNuke.Entities.Modules.Definitions;
 using DotNetNuke.Entities.Portals;
 using DotNetNuke.Entities.Tabs;
 using DotNetNuke.Entities.Users;
+using DotNetNuke.Security.Permissions;
 using DotNetNuke.Security.Roles;
+using MySqlConnector;
 
 namespace DotNetNuke.StandIn
 {
@@ -34,12 +41,115 @@ namespace DotNetNuke.StandIn
         public static readonly Dictionary<int, Hashtable> ModuleSettings = new Dictionary<int, Hashtable>();
         public static readonly Dictionary<int, Hashtable> TabModuleSettings = new Dictionary<int, Hashtable>();
         public static readonly Dictionary<string, string> Passwords = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+        public static readonly Dictionary<string, string> Profiles = new Dictionary<string, string>(); // "<userId>/<property>"
         public static string SiteRoot;
+        /// <summary>True when the store was read back from the database (an earlier start on it saved it).</summary>
+        public static bool Kept { get; private set; }
 
         static Store()
         {
             SiteRoot = HostingEnvironment.ApplicationPhysicalPath ?? Environment.GetEnvironmentVariable("DNN_SITE_ROOT") ?? AppDomain.CurrentDomain.BaseDirectory;
             Seed();
+            Load();
+        }
+
+        /// <summary>A setting row: host (Id ""), portal (its id), module, tab module or profile (user id) setting.</summary>
+        public class Setting { public string Kind { get; set; } public string Id { get; set; } public string Name { get; set; } public string Value { get; set; } }
+
+        static readonly Type[] Kinds = { typeof(TabInfo), typeof(TabPermissionInfo), typeof(ModuleInfo), typeof(Setting) };
+
+        static string Table(Type kind) { return "DNN_" + kind.Name; }
+
+        // the plain properties of a kind, one column each
+        static PropertyInfo[] Columns(Type kind)
+        {
+            return kind.GetProperties().Where(p => p.GetSetMethod() != null && p.GetIndexParameters().Length == 0 && (p.PropertyType.IsPrimitive
+                || p.PropertyType.IsEnum || p.PropertyType == typeof(string) || p.PropertyType == typeof(Guid) || p.PropertyType == typeof(DateTime))).ToArray();
+        }
+
+        static MySqlConnection Open()
+        {
+            var connection = new MySqlConnection(Common.Utilities.Config.GetConnectionString());
+            connection.Open();
+            return connection;
+        }
+
+        static void Execute(MySqlConnection connection, string sql, List<object> values = null)
+        {
+            var command = connection.CreateCommand();
+            command.CommandText = sql;
+            for (int i = 0; values != null && i < values.Count; i++) command.Parameters.AddWithValue("@p" + i, values[i]);
+            command.ExecuteNonQuery();
+        }
+
+        /// <summary>Reads the saved tabs, modules and settings back, when an earlier start saved them.</summary>
+        static void Load()
+        {
+            var rows = new Dictionary<Type, List<object>>();
+            using (var connection = Open())
+            {
+                foreach (var kind in Kinds)
+                {
+                    Execute(connection, "CREATE TABLE IF NOT EXISTS " + Table(kind) + " (" + string.Join(", ", Columns(kind).Select(c => "`" + c.Name + "` LONGTEXT NULL")) + ")");
+                    rows[kind] = new List<object>();
+                    var command = connection.CreateCommand();
+                    command.CommandText = "SELECT * FROM " + Table(kind);
+                    using (var reader = command.ExecuteReader())
+                        while (reader.Read())
+                        {
+                            var item = Activator.CreateInstance(kind);
+                            foreach (var column in Columns(kind))
+                                if (!reader.IsDBNull(reader.GetOrdinal(column.Name)))
+                                    column.SetValue(item, TypeDescriptor.GetConverter(column.PropertyType).ConvertFromInvariantString(reader.GetString(reader.GetOrdinal(column.Name))));
+                            rows[kind].Add(item);
+                        }
+                }
+            }
+            if (rows[typeof(TabInfo)].Count == 0) return;
+            Kept = true;
+            Tabs.Clear();
+            Tabs.AddRange(rows[typeof(TabInfo)].Cast<TabInfo>());
+            Modules.Clear();
+            Modules.AddRange(rows[typeof(ModuleInfo)].Cast<ModuleInfo>());
+            foreach (TabPermissionInfo permission in rows[typeof(TabPermissionInfo)]) Tabs.First(t => t.TabID == permission.TabID).TabPermissions.Add(permission);
+            foreach (Setting setting in rows[typeof(Setting)])
+            {
+                if (setting.Kind == "Host") HostSettings[setting.Name] = setting.Value;
+                if (setting.Kind == "Portal") SiteSettings[setting.Name] = setting.Value;
+                if (setting.Kind == "Module") ModuleController.Instance.GetModuleSettings(int.Parse(setting.Id))[setting.Name] = setting.Value;
+                if (setting.Kind == "TabModule") ModuleController.Instance.GetTabModuleSettings(int.Parse(setting.Id))[setting.Name] = setting.Value;
+                if (setting.Kind == "Profile") Profiles[setting.Id + "/" + setting.Name] = setting.Value;
+            }
+        }
+
+        /// <summary>Saves the tabs with their permissions, the modules, the settings and profile properties (DNN writes each change
+        /// to its database).</summary>
+        public static void Save()
+        {
+            lock (Gate)
+            {
+                var settings = new List<Setting>();
+                Action<string, object, IDictionary> add = (kind, id, values) => { foreach (DictionaryEntry entry in values) settings.Add(new Setting { Kind = kind, Id = id.ToString(), Name = entry.Key.ToString(), Value = Convert.ToString(entry.Value) }); };
+                add("Host", "", HostSettings);
+                add("Portal", 0, SiteSettings);
+                foreach (var pair in ModuleSettings) add("Module", pair.Key, pair.Value);
+                foreach (var pair in TabModuleSettings) add("TabModule", pair.Key, pair.Value);
+                settings.AddRange(Profiles.Select(p => new Setting { Kind = "Profile", Id = p.Key.Split('/')[0], Name = p.Key.Substring(p.Key.IndexOf('/') + 1), Value = p.Value }));
+                var rows = new Dictionary<Type, IEnumerable<object>>
+                {
+                    { typeof(TabInfo), Tabs }, { typeof(TabPermissionInfo), Tabs.SelectMany(t => t.TabPermissions.ToList()) }, { typeof(ModuleInfo), Modules },
+                    { typeof(Setting), settings }
+                };
+                using (var connection = Open())
+                    foreach (var kind in Kinds)
+                    {
+                        Execute(connection, "DELETE FROM " + Table(kind));
+                        var columns = Columns(kind);
+                        var values = new List<object>();
+                        var tuples = rows[kind].Select(item => "(" + string.Join(", ", columns.Select(c => { var value = c.GetValue(item); values.Add(value == null ? null : TypeDescriptor.GetConverter(c.PropertyType).ConvertToInvariantString(value)); return "@p" + (values.Count - 1); })) + ")").ToList();
+                        if (tuples.Count > 0) Execute(connection, "INSERT INTO " + Table(kind) + " (" + string.Join(", ", columns.Select(c => "`" + c.Name + "`")) + ") VALUES " + string.Join(", ", tuples), values);
+                    }
+            }
         }
 
         public static int NextId<T>(IEnumerable<T> items, Func<T, int> id)
