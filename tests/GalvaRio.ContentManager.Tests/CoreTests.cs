@@ -209,8 +209,11 @@ namespace GalvaRio.ContentManager.Tests
             settings.SetHeaderText("Images/nopicture.png");
             settings.SetThemeName("Blue");
             settings.SetTemplate("YES");
-            settings.AddMediaContentType(ContentTypeController.ContentTypeInfoToExpando(new ContentTypeInfo { ListTabId = 57 }));
+            // as the first run: the media type is handed over before it is added, and is then the module's video type
+            var film = new ContentTypeInfo { TypeName = "Film", PortalID = portalId, CultureCode = "en-US", ParentId = -1, TypePath = "/Film", IsVisible = true, ListTabId = 57 };
+            settings.AddMediaContentType(ContentTypeController.ContentTypeInfoToExpando(film));
             settings.UpdateSettings();
+            ContentTypeController.AddContentType(film);
 
             var reloaded = ModuleSettings.SettingsCache.GetOrCreate(portalId, -1);
             Assert.NotSame(settings, reloaded);
@@ -218,6 +221,7 @@ namespace GalvaRio.ContentManager.Tests
             Assert.Equal("Blue", reloaded.GetThemeName());
             Assert.Equal("YES", reloaded.GetTemplate());
             Assert.Equal(57, reloaded.MediaListTabId);
+            Assert.Equal(film.TypeId, reloaded.GetVideoContentTypeId());
         }
 
         [Fact]

@@ -37,7 +37,14 @@ namespace ModuleSettings
         /// <summary>The content types the module treats apart (-1 while none is set).</summary>
         public int GetImageContentTypeId() { return ReadSetting("ImageContentTypeId", -1); }
 
-        public int GetVideoContentTypeId() { return ReadSetting("VideoContentTypeId", -1); }
+        public int GetVideoContentTypeId() { return ReadSetting("VideoContentTypeId", MediaContentTypeId()); }
+
+        /// <summary>The media (video) type the first run made, kept by name: AddMediaContentType is given it before it has an id.</summary>
+        private int MediaContentTypeId()
+        {
+            var media = ContentServices.ContentTypeController.GetContentTypeCollection(moduleId, "").Find(t => t.TypeName == ReadSetting("MediaContentType", ""));
+            return media == null ? -1 : media.TypeId;
+        }
 
         public int GetDocumentContentTypeId() { return ReadSetting("DocumentContentTypeId", -1); }
 
@@ -58,7 +65,7 @@ namespace ModuleSettings
         public int NewsListTabId { get { return ReadSetting("NewsListTabId", -1); } }
         public int GeneralContentListTabId { get { return ReadSetting("GeneralContentListTabId", -1); } }
 
-        public void AddMediaContentType(dynamic contentType) { WriteSetting("MediaListTabId", contentType.ListTabId); }
+        public void AddMediaContentType(dynamic contentType) { WriteSetting("MediaListTabId", contentType.ListTabId); WriteSetting("MediaContentType", contentType.TypeName); }
         public void AddEventsContentType(dynamic contentType) { WriteSetting("EventsListTabId", contentType.ListTabId); }
         public void AddFAQsContentType(dynamic contentType) { WriteSetting("FAQsListTabId", contentType.ListTabId); }
         public void AddNewsContentType(dynamic contentType) { WriteSetting("NewsListTabId", contentType.ListTabId); }
