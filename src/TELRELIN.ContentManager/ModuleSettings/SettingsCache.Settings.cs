@@ -37,12 +37,13 @@ namespace ModuleSettings
         /// <summary>The content types the module treats apart (-1 while none is set).</summary>
         public int GetImageContentTypeId() { return ReadSetting("ImageContentTypeId", -1); }
 
-        public int GetVideoContentTypeId() { return ReadSetting("VideoContentTypeId", MediaContentTypeId()); }
+        public int GetVideoContentTypeId() { return settings["VideoContentTypeId"] != null ? ReadSetting("VideoContentTypeId", -1) : MediaContentTypeId(); }
 
         /// <summary>The media (video) type the first run made, kept by name: AddMediaContentType is given it before it has an id.</summary>
         private int MediaContentTypeId()
         {
-            var media = ContentServices.ContentTypeController.GetContentTypeCollection(moduleId, "").Find(t => t.TypeName == ReadSetting("MediaContentType", ""));
+            string name = ReadSetting("MediaContentType", "");
+            var media = ContentServices.ContentTypeController.GetContentTypeCollection(moduleId, "").Find(t => t.TypeName == name);
             return media == null ? -1 : media.TypeId;
         }
 

@@ -90,7 +90,8 @@ namespace DotNetNuke.StandIn
             {
                 foreach (var kind in Kinds)
                 {
-                    Execute(connection, "CREATE TABLE IF NOT EXISTS " + Table(kind) + " (" + string.Join(", ", Columns(kind).Select(c => "`" + c.Name + "` LONGTEXT NULL")) + ")");
+                    var columns = Columns(kind);
+                    Execute(connection, "CREATE TABLE IF NOT EXISTS " + Table(kind) + " (" + string.Join(", ", columns.Select(c => "`" + c.Name + "` LONGTEXT NULL")) + ")");
                     rows[kind] = new List<object>();
                     var command = connection.CreateCommand();
                     command.CommandText = "SELECT * FROM " + Table(kind);
@@ -98,7 +99,7 @@ namespace DotNetNuke.StandIn
                         while (reader.Read())
                         {
                             var item = Activator.CreateInstance(kind);
-                            foreach (var column in Columns(kind))
+                            foreach (var column in columns)
                                 if (!reader.IsDBNull(reader.GetOrdinal(column.Name)))
                                     column.SetValue(item, TypeDescriptor.GetConverter(column.PropertyType).ConvertFromInvariantString(reader.GetString(reader.GetOrdinal(column.Name))));
                             rows[kind].Add(item);
