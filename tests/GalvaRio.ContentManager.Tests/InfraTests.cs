@@ -205,7 +205,7 @@ namespace GalvaRio.ContentManager.Tests
         }
 
         [Fact]
-        public void AnImageWithoutTitleOrPictureIsRefusedWithItsMessage()
+        public void AnImageWithoutTitlePictureOrStartDateIsRefusedWithItsMessage()
         {
             var banner = NewBanner();
             var admin = new Browser().SignIn("admin", "dnnadmin");
@@ -214,16 +214,7 @@ namespace GalvaRio.ContentManager.Tests
             Assert.Contains("Title: the image needs a title.", admin.Html);
             admin.Submit("cmdAdd", Fields("rbLinkArchiveID", "LinkUrl", "txtLinkUrl", "http://www.example.com/", "txtTitle", "No picture", "Picture$File", "", "startDate", "2026-01-01"));
             Assert.Contains("Picture: choose the picture of the image.", admin.Html);
-            Assert.Empty(Images(banner));
-        }
-
-        // E1: an image whose start date is left empty is refused with the editor's own message, not an error page
-        [Fact]
-        public void AnImageWithoutStartDateIsRefusedWithItsMessage()
-        {
-            var banner = NewBanner();
-            var admin = new Browser().SignIn("admin", "dnnadmin");
-            admin.Get(banner.Page("Settings"));
+            // E1: an empty start date gets the editor's own message, not an error page
             admin.Submit("cmdAdd", Fields("rbLinkArchiveID", "LinkUrl", "txtLinkUrl", "http://www.example.com/", "txtTitle", "Undated", "Picture$File", "Banners/spring.png", "startDate", ""));
             Assert.Contains("Start date: enter a date.", admin.Html);
             Assert.Empty(Images(banner));
