@@ -178,25 +178,45 @@ namespace GalvaRio.ContentManager.Tests
         }
 
         [Fact]
-        public void S4_CopyPutsACopyInTheDestinationFolder()
+        public void S4_TheContentViewsCopyPutsACopyOfTheCheckedDocumentsInTheChosenFolder()
         {
             var library = Make("s4");
             var browser = Admin();
-            browser.Get(library.Page("Copy", "i=" + library.F1 + "&ids=" + ItemId(library, "F1/a.txt")));
+            browser.Get(ContentViewAction(library, 0));
             browser.Submit("cmdCopy", new Dictionary<string, string> { { "ddlLibrary", library.F2.ToString() } });
-            Assert.Equal("alpha", File.ReadAllText(library.Path("F2/a.txt")));
-            Assert.True(File.Exists(library.Path("F1/a.txt")));
+            Assert.Equal(new[] { "alpha", "bravo" }, new[] { "F2/a.txt", "F2/b.docx" }.Select(f => File.ReadAllText(library.Path(f))));
+            Assert.True(File.Exists(library.Path("F1/a.txt")) && File.Exists(library.Path("F1/b.docx")));
         }
 
         [Fact]
-        public void S5_MoveTakesTheDocumentOutOfItsFolder()
+        public void S5_TheContentViewsMoveTakesTheCheckedDocumentsToTheChosenFolder()
         {
             var library = Make("s5");
             var browser = Admin();
-            browser.Get(library.Page("Move", "Id=" + library.F1 + "&Src=" + ItemId(library, "F1/b.docx") + "&Dst="));
+            browser.Get(ContentViewAction(library, 1));
             browser.Submit("cmdMove", new Dictionary<string, string> { { "ddlLibrary", library.F2.ToString() } });
-            Assert.Equal("bravo", File.ReadAllText(library.Path("F2/b.docx")));
-            Assert.False(File.Exists(library.Path("F1/b.docx")));
+            Assert.Equal(new[] { "alpha", "bravo" }, new[] { "F2/a.txt", "F2/b.docx" }.Select(f => File.ReadAllText(library.Path(f))));
+            Assert.False(File.Exists(library.Path("F1/a.txt")) || File.Exists(library.Path("F1/b.docx")));
+        }
+
+        /// <summary>The address the content view's Copy (0) or Move (1) link opens on the folder F1 with the rows of a.txt and
+        /// b.docx checked, as scripts/ViewCategoriesScript.js makes it from the page's script block and arcIdDictionary.</summary>
+        static string ContentViewAction(Library library, int action)
+        {
+            int[] typed = (int[])Site.Run(typeof(SharePointTests), nameof(Typed), library);
+            try
+            {
+                var links = (string[])Site.Run(typeof(SharePointTests), nameof(ActionLinks), library);
+                Assert.Contains(action == 0 ? "ctl=Copy" : "ctl=Move", links[action]);
+                Assert.Contains("isPopup=true", links[action]);
+                var ids = links[2].Split(',').Select(row => row.Split(';')).Where(row => row[2].EndsWith("/F1/a.txt") || row[2].EndsWith("/F1/b.docx")).Select(row => row[1]);
+                Assert.Equal(2, ids.Count());
+                return action == 0 ? links[0] + "&ids=" + Uri.EscapeDataString(string.Join(",", ids)) : links[1] + "&Dst=" + Uri.EscapeDataString(string.Join(";", ids)) + "&Src=";
+            }
+            finally
+            {
+                Site.Run(typeof(SharePointTests), nameof(SharePointType), typed[0]);
+            }
         }
 
         [Fact]
@@ -412,6 +432,26 @@ namespace GalvaRio.ContentManager.Tests
             };
             page.ProcessRequest(InSite.Context());
             return new[] { offered, page.Response.ContentType, Encoding.UTF8.GetString(sent.ToArray()) };
+        }
+
+        /// <summary>The content view behind the gate, F1 clicked in its tree: the Copy and Move addresses of its script block, and arcIdDictionary.</summary>
+        static string[] ActionLinks(Library library)
+        {
+            var script = new StringWriter();
+            string rows = "";
+            var page = new ContentViewPage();
+            page.Act = p =>
+            {
+                var tree = p.Find<DnnTreeView>("ctlPages");
+                var node = new RadTreeNode("F1", library.F1.ToString());
+                tree.Nodes.Add(node);
+                typeof(ViewCategories).GetMethod("CtlTypesNodeClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(p.View, new object[] { tree, new RadTreeNodeEventArgs(node) });
+                p.Find<DnnScriptBlock>("RadScriptBlock1").RenderControl(new HtmlTextWriter(script));
+                rows = p.Find<HiddenField>("arcIdDictionary").Value;
+            };
+            page.ProcessRequest(InSite.Context());
+            var links = Regex.Matches(script.ToString(), "cm(Copy|Move)ArchiveUrl = '([^']*)'").Cast<Match>().Select(m => Regex.Unescape(m.Groups[2].Value));
+            return links.Concat(new[] { rows }).ToArray();
         }
 
         // The rules the jobs rest on.

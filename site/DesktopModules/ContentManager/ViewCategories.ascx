@@ -5,7 +5,11 @@
 <%@ Register TagPrefix="cm" TagName="AdvanceSearch" Src="~/DesktopModules/ContentManager/Controls/AdvanceSearch.ascx" %>
 <%@ Register TagPrefix="cm" TagName="SortPanel" Src="~/DesktopModules/ContentManager/Controls/SortPanel.ascx" %>
 <%@ Register TagPrefix="cm" TagName="BatchOperation" Src="~/DesktopModules/ContentManager/Controls/BatchOperation.ascx" %>
-<dnn:DnnScriptBlock ID="RadScriptBlock1" runat="server" />
+<dnn:DnnScriptBlock ID="RadScriptBlock1" runat="server">
+<script type="text/javascript">
+    var cmCopyArchiveUrl = '<%= HttpUtility.JavaScriptStringEncode(CopyArchiveUrl) %>', cmMoveArchiveUrl = '<%= HttpUtility.JavaScriptStringEncode(MoveArchiveUrl) %>', cmArcIdDictionary = '<%= arcIdDictionary.ClientID %>';
+</script>
+</dnn:DnnScriptBlock>
 <div id="adminPanel" runat="server" class="cmAdminLinks">
     <asp:HyperLink ID="btnManageArchives" runat="server" Text="Contents" />
     <asp:HyperLink ID="btnManageCategories" runat="server" Text="Categories" />
