@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
@@ -215,19 +216,26 @@ namespace GalvaRio.ContentManager.Tests
             Assert.DoesNotContain("Error:", browser.Html);
         }
 
-        // E1: a picture whose optional Date and Date-and-time fields (with defaults, as the field editor makes them) are emptied is stored
+        // E1, E2: a picture whose optional Date and Date-and-time fields (with defaults, as the field editor makes them) are emptied is
+        // stored, and so is one whose Date-and-time field is filled: its format validator's pattern matches the text the field shows
         [Fact]
-        public void APictureWithItsOptionalDateFieldsLeftEmptyIsStored()
+        public void APictureWithItsOptionalDateFieldsLeftEmptyOrFilledIsStored()
         {
             var type = (int[])Site.Run(typeof(EditTests), nameof(PictureType), -1);
             try
             {
                 var article = (int[])Site.Run(typeof(EditTests), nameof(MediaArticle), "ImageContentTypeId");
+                // a browser's User-Agent gets the validators' client script
+                string page = new Browser { UserAgent = "Mozilla/5.0 (X11; Linux x86_64) AppleWebKit/537.36 (KHTML, like Gecko) Chrome/120.0 Safari/537.36" }.SignIn("admin", "dnnadmin").Get(EditorUrl(article)).Text;
+                string pattern = Regex.Unescape(Regex.Match(page, "validationexpression = \"(.*)\";").Groups[1].Value);
+                Assert.True(pattern != "" && Regex.IsMatch("2026-03-04 15:30", pattern), pattern);
                 var browser = new Browser().SignIn("admin", "dnnadmin");
                 browser.Get(EditorUrl(article));
-                browser.Upload("cmdSave", new Dictionary<string, string> { { "txtTitle", "Quay" }, { type[1].ToString(), "" }, { type[2].ToString(), "" } },
-                    new Dictionary<string, KeyValuePair<string, byte[]>> { { "Picture$Upload", new KeyValuePair<string, byte[]>("Quay.png", Png) } });
-                Assert.True(((string[])Site.Run(typeof(EditTests), nameof(Pictures), article[0])).Length == 1, browser.Html);
+                foreach (var date in new[] { "", "2026-03-04 15:30" })
+                    browser.Upload("cmdSave", new Dictionary<string, string> { { "txtTitle", "Quay" + date.Length }, { type[1].ToString(), "" }, { type[2].ToString(), date } },
+                        new Dictionary<string, KeyValuePair<string, byte[]>> { { "Picture$Upload", new KeyValuePair<string, byte[]>("Quay" + date.Length + ".png", Png) } });
+                Assert.DoesNotContain("<li>Shown does not have the format", browser.Html);
+                Assert.True(((string[])Site.Run(typeof(EditTests), nameof(Pictures), article[0])).Length == 2, browser.Html);
             }
             finally
             {
@@ -697,23 +705,41 @@ namespace GalvaRio.ContentManager.Tests
             Assert.Equal("alpha, beta", ContentTagHelpers.TagQueries.JoinArchiveTagNames(article.ArcId, "en-US"));
         }
 
-        // E1: an optional Date and an optional Date-and-time field left empty hold no value: the article is saved
+        // E1, E2: an optional Date and an optional Date-and-time field left empty hold no value: the article is saved; so is one whose
+        // Date-and-time field is filled, which its format validator passes, and whose pattern matches the text the field shows
         [Fact]
-        public void AnArticleWithItsOptionalDateFieldsLeftEmptyIsSaved()
+        public void AnArticleWithItsOptionalDateFieldsLeftEmptyOrFilledIsSaved()
         {
-            Site.Run(typeof(EditTests), nameof(EmptyDates));
+            Site.Run(typeof(EditTests), nameof(Dates));
         }
 
-        static void EmptyDates()
+        static void Dates()
         {
             InSite.Context();
             string name = "Dates" + Ids.Next(100000, 999999);
             int typeId = NewType(name);
             NewField(typeId, 1, "Opening", ArchiveInfo.DateType, "SDT1", false);
-            NewField(typeId, 1, "Meeting", ArchiveInfo.TimeType, "SDT2", false);
+            int meeting = NewField(typeId, 1, "Meeting", ArchiveInfo.TimeType, "SDT2", false);
             var category = NewCategory(name, typeId);
             var page = Edit("CategoryId=" + category.CategoryID, p => { p.PastTheGate(); Save(p, "Article " + name, "<p>Text</p>"); });
             Assert.True(Stored(category.CategoryID).Count == 1, page.Messages);
+
+            var checks = new List<bool>();
+            page = Edit("CategoryId=" + category.CategoryID, p =>
+            {
+                p.PastTheGate();
+                var box = (DotNetNuke.UI.WebControls.DateEditControl)p.Editor.FindControl(meeting.ToString());
+                box.Value = new DateTime(2026, 3, 4, 15, 30, 0);
+                var validator = box.Parent.Controls.OfType<RegularExpressionValidator>().Single();
+                validator.Validate();
+                var text = new System.IO.StringWriter();
+                box.RenderControl(new HtmlTextWriter(text));
+                checks.Add(validator.IsValid);
+                checks.Add(Regex.IsMatch(Regex.Match(text.ToString(), "value=\"([^\"]+)\"").Groups[1].Value, validator.ValidationExpression));
+                Save(p, "Meeting " + name, "<p>Text</p>");
+            });
+            Assert.Equal(new[] { true, true }, checks);
+            Assert.Contains("2026", Stored(category.CategoryID).Single(a => a.Title == "Meeting " + name).CustomFieldDictionary[meeting].FieldValue);
         }
     }
 }

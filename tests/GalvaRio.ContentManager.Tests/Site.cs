@@ -43,6 +43,8 @@ namespace GalvaRio.ContentManager.Tests
         readonly Dictionary<string, string> _cookies = new Dictionary<string, string>();
         readonly AppHost _host;
         public Browser(AppHost host = null) { _host = host; }
+        /// <summary>The User-Agent sent; a browser's makes ASP.NET render the validators' client script.</summary>
+        public string UserAgent;
         public bool SignedIn { get { return _cookies.ContainsKey(".DOTNETNUKE"); } }
         public HostResponse Last { get; private set; }
         public string Html { get { return Last.Text; } }
@@ -164,6 +166,7 @@ namespace GalvaRio.ContentManager.Tests
                 var request = new HostRequest { Verb = verb, Path = parts[0], Query = parts.Length > 1 ? parts[1] : "", Body = body ?? new byte[0] };
                 request.Headers["Host"] = "localhost";
                 if (contentType != null) request.Headers["Content-Type"] = contentType;
+                if (UserAgent != null) request.Headers["User-Agent"] = UserAgent;
                 if (_cookies.Count > 0) request.Headers["Cookie"] = string.Join("; ", _cookies.Select(c => c.Key + "=" + c.Value));
                 var worker = new System.Threading.Thread(() => Last = (_host ?? Site.Host).Process(request));
                 worker.Start();

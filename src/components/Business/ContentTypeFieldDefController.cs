@@ -774,6 +774,9 @@ namespace GalvaRio.ContentManager.Components.Business
 			case ArchiveInfo.WebsiteType:
 				result = "^((https?|ftp)://[^\\s]+)?$";
 				break;
+			case ArchiveInfo.TimeType:
+				result = "^(\\d{1,4}[-./]\\d{1,2}[-./]\\d{1,4}(\\s+\\d{1,2}:\\d{2}(:\\d{2})?(\\s*[AaPp][Mm])?)?)?$";
+				break;
 			}
 			return result;
 		}
