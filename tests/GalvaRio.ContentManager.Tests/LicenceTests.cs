@@ -102,13 +102,17 @@ namespace GalvaRio.ContentManager.Tests
             });
         }
 
+        // L2: from the Licence Manager tab's "Upload a licence" link
         [Fact]
         public void UploadedTxtLicenceIsStoredAsTheLicenceFileAndReadOnTheNextRequest()
         {
+            string tab = "/Default.aspx?tabid=" + (int)Site.Run(typeof(LicenceTests), nameof(TabOf), "Licence Manager");
             WithoutLicenceFiles(() =>
             {
                 var browser = new Browser().SignIn("admin", "dnnadmin");
-                browser.Get("/Default.aspx?tabid=1&mid=1&ctl=Upload");
+                string upload = System.Net.WebUtility.HtmlDecode(System.Text.RegularExpressions.Regex.Match(browser.Get(tab).Text, "id=\"[^\"]*EditLink\" href=\"([^\"]*)\"").Groups[1].Value);
+                Assert.Contains("ctl=Upload", upload);
+                browser.Get(upload);
                 var page = browser.Upload("btnUpload", null, new Dictionary<string, KeyValuePair<string, byte[]>>
                     { { "uplLicenseFile", new KeyValuePair<string, byte[]>("licence.txt", Encoding.UTF8.GetBytes(MadeUpLicence)) } }, "text/plain").Text;
                 Assert.Equal(MadeUpLicence, File.ReadAllText(Path.Combine(LicenceFolder, "ContentManager.xml")));
