@@ -706,7 +706,8 @@ namespace GalvaRio.ContentManager.Tests
         }
 
         // E1, E2: an optional Date and an optional Date-and-time field left empty hold no value: the article is saved; so is one whose
-        // Date-and-time field is filled, which its format validator passes, and whose pattern matches the text the field shows
+        // Date-and-time field is filled, which its format validator passes (as the price's and clicks' pass theirs: Save validates
+        // them first in a browser), and whose pattern matches the text the field shows
         [Fact]
         public void AnArticleWithItsOptionalDateFieldsLeftEmptyOrFilledIsSaved()
         {
@@ -731,10 +732,12 @@ namespace GalvaRio.ContentManager.Tests
                 var box = (DotNetNuke.UI.WebControls.DateEditControl)p.Editor.FindControl(meeting.ToString());
                 box.Value = new DateTime(2026, 3, 4, 15, 30, 0);
                 var validator = box.Parent.Controls.OfType<RegularExpressionValidator>().Single();
-                validator.Validate();
+                // the field's format, and the price's and clicks' (numbers the form is filled with)
+                var validators = new[] { validator, p.Find<RegularExpressionValidator>("moneyValidator"), p.Find<RegularExpressionValidator>("clickValidator") };
+                foreach (var v in validators) v.Validate();
                 var text = new System.IO.StringWriter();
                 box.RenderControl(new HtmlTextWriter(text));
-                checks.Add(validator.IsValid);
+                checks.Add(validators.All(v => v.IsValid));
                 checks.Add(Regex.IsMatch(Regex.Match(text.ToString(), "value=\"([^\"]+)\"").Groups[1].Value, validator.ValidationExpression));
                 Save(p, "Meeting " + name, "<p>Text</p>");
             });

@@ -763,6 +763,8 @@ namespace GalvaRio.ContentManager.Components.Business
 			switch (e)
 			{
 			case ArchiveInfo.IntegerType:
+			case "Price":
+			case "Click":
 				result = "^[-+]?[0-9]*$";
 				break;
 			case ArchiveInfo.FloatType:
