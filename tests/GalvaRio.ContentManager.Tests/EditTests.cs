@@ -227,7 +227,7 @@ namespace GalvaRio.ContentManager.Tests
                 var article = (int[])Site.Run(typeof(EditTests), nameof(MediaArticle), "ImageContentTypeId");
                 // a browser's User-Agent gets the validators' client script
                 string page = new Browser { UserAgent = "Mozilla/5.0 (X11; Linux x86_64) AppleWebKit/537.36 (KHTML, like Gecko) Chrome/120.0 Safari/537.36" }.SignIn("admin", "dnnadmin").Get(EditorUrl(article)).Text;
-                string pattern = Regex.Unescape(Regex.Match(page, "validationexpression = \"(.*)\";").Groups[1].Value);
+                string pattern = Regex.Unescape(Regex.Match(page, "validationexpression = \"(.*)\";\\s*\\S+ = \"[^\"]*_" + type[2] + "\";").Groups[1].Value);
                 Assert.True(pattern != "" && Regex.IsMatch("2026-03-04 15:30", pattern), pattern);
                 var browser = new Browser().SignIn("admin", "dnnadmin");
                 browser.Get(EditorUrl(article));
