@@ -409,6 +409,15 @@ namespace GalvaRio.ContentManager.Tests
             {
                 return (T)typeof(ViewCategories).GetField(id, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(View);
             }
+
+            /// <summary>Puts a folder category in the tree (as once the licence lets SharePoint categories in) and clicks it.</summary>
+            public void ClickFolder(string name, int categoryId)
+            {
+                var tree = Find<DnnTreeView>("ctlPages");
+                var node = new RadTreeNode(name, categoryId.ToString());
+                tree.Nodes.Add(node);
+                typeof(ViewCategories).GetMethod("CtlTypesNodeClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(View, new object[] { tree, new RadTreeNodeEventArgs(node) });
+            }
         }
 
         /// <summary>The content view behind the gate: its tree holds the folder F1 (as once the licence lets SharePoint categories in),
@@ -420,10 +429,7 @@ namespace GalvaRio.ContentManager.Tests
             var page = new ContentViewPage();
             page.Act = p =>
             {
-                var tree = p.Find<DnnTreeView>("ctlPages");
-                var node = new RadTreeNode("F1", library.F1.ToString());
-                tree.Nodes.Add(node);
-                typeof(ViewCategories).GetMethod("CtlTypesNodeClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(p.View, new object[] { tree, new RadTreeNodeEventArgs(node) });
+                p.ClickFolder("F1", library.F1);
                 GridDataItem row = p.Find<DnnGrid>("contentGrid").Items.Single(i => ((Label)i.FindControl("lblTitle")).ToolTip == "b.docx");
                 var download = (ImageButton)row.FindControl("lnkEdit");
                 offered = download.Visible.ToString();
@@ -442,10 +448,7 @@ namespace GalvaRio.ContentManager.Tests
             var page = new ContentViewPage();
             page.Act = p =>
             {
-                var tree = p.Find<DnnTreeView>("ctlPages");
-                var node = new RadTreeNode("F1", library.F1.ToString());
-                tree.Nodes.Add(node);
-                typeof(ViewCategories).GetMethod("CtlTypesNodeClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(p.View, new object[] { tree, new RadTreeNodeEventArgs(node) });
+                p.ClickFolder("F1", library.F1);
                 p.Find<DnnScriptBlock>("RadScriptBlock1").RenderControl(new HtmlTextWriter(script));
                 rows = p.Find<HiddenField>("arcIdDictionary").Value;
             };
