@@ -578,8 +578,7 @@ namespace GalvaRio.ContentManager.Tests
         public void ALibrarysDocumentsAreListedAndEachDownloadsFromTheList()
         {
             var library = SharePointTests.Make("dl");
-            int kept = (int)Site.Run(typeof(DisplayTests), nameof(ListedLibrary), library.LibCat, D.Stamp);
-            try
+            SharePointTests.WhileTyped(library, listTab =>
             {
                 string list = Page(D.ListTab, "&CategoryId=" + library.LibCat);
                 Assert.Contains("b.docx", list);
@@ -591,32 +590,7 @@ namespace GalvaRio.ContentManager.Tests
                 Assert.StartsWith("application/octet-stream", file.Header("Content-Type"));
                 Assert.Contains("filename=b.docx", file.Header("Content-Disposition"));
                 Assert.Equal("bravo", file.Text);
-            }
-            finally
-            {
-                Site.Run(typeof(DisplayTests), nameof(SharePointType), kept);
-            }
-        }
-
-        /// <summary>Makes the library's category one of the module's SharePoint content type, listed by the library template; returns the setting before.</summary>
-        static int ListedLibrary(int libraryCategory, string stamp)
-        {
-            InSite.Context();
-            int kept = ModuleSettings.SettingsCache.GetOrCreate(0, -1).GetSharePointContentTypeId();
-            int type = NewType("Library" + stamp, "ArchiveDetail.ascx");
-            var controller = new CategoryController();
-            var category = controller.GetCategory(libraryCategory, 0, true, "en-US");
-            category.ContentTypeId = type;
-            category.ListTemplate = "List/LibraryList.ascx";
-            controller.UpdateCategory(category, false, false);
-            SharePointType(type);
-            return kept;
-        }
-
-        static void SharePointType(int typeId)
-        {
-            CategoryAccess.SaveBlogModuleSetting(0, -1, "SharePointContentTypeId", typeId.ToString());
-            DataCache.RemoveCache("IndivCMSModuleSettings_0");
+            });
         }
 
         // "All Users" (role -1) may view the category and its content type: an anonymous visitor reads and lists its articles

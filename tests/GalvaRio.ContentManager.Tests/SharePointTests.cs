@@ -203,20 +203,13 @@ namespace GalvaRio.ContentManager.Tests
         /// b.docx checked, as scripts/ViewCategoriesScript.js makes it from the page's script block and arcIdDictionary.</summary>
         static string ContentViewAction(Library library, int action)
         {
-            int[] typed = (int[])Site.Run(typeof(SharePointTests), nameof(Typed), library);
-            try
-            {
-                var links = (string[])Site.Run(typeof(SharePointTests), nameof(ActionLinks), library);
-                Assert.Contains(action == 0 ? "ctl=Copy" : "ctl=Move", links[action]);
-                Assert.Contains("isPopup=true", links[action]);
-                var ids = links[2].Split(',').Select(row => row.Split(';')).Where(row => row[2].EndsWith("/F1/a.txt") || row[2].EndsWith("/F1/b.docx")).Select(row => row[1]);
-                Assert.Equal(2, ids.Count());
-                return action == 0 ? links[0] + "&ids=" + Uri.EscapeDataString(string.Join(",", ids)) : links[1] + "&Dst=" + Uri.EscapeDataString(string.Join(";", ids)) + "&Src=";
-            }
-            finally
-            {
-                Site.Run(typeof(SharePointTests), nameof(SharePointType), typed[0]);
-            }
+            string[] links = null;
+            WhileTyped(library, listTab => links = (string[])Site.Run(typeof(SharePointTests), nameof(ActionLinks), library));
+            Assert.Contains(action == 0 ? "ctl=Copy" : "ctl=Move", links[action]);
+            Assert.Contains("isPopup=true", links[action]);
+            var ids = links[2].Split(',').Select(row => row.Split(';')).Where(row => row[2].EndsWith("/F1/a.txt") || row[2].EndsWith("/F1/b.docx")).Select(row => row[1]);
+            Assert.Equal(2, ids.Count());
+            return action == 0 ? links[0] + "&ids=" + Uri.EscapeDataString(string.Join(",", ids)) : links[1] + "&Dst=" + Uri.EscapeDataString(string.Join(";", ids)) + "&Src=";
         }
 
         [Fact]
@@ -326,6 +319,21 @@ namespace GalvaRio.ContentManager.Tests
             return new[] { kept, DotNetNuke.StandIn.Store.Modules.First(m => m.ModuleDefID == definition).TabID };
         }
 
+        /// <summary>Runs act with the library's categories on a SharePoint type of their own (Typed), handing it the list page;
+        /// the module's SharePoint type is set back after.</summary>
+        public static void WhileTyped(Library library, Action<int> act)
+        {
+            int[] typed = (int[])Site.Run(typeof(SharePointTests), nameof(Typed), library);
+            try
+            {
+                act(typed[1]);
+            }
+            finally
+            {
+                Site.Run(typeof(SharePointTests), nameof(SharePointType), typed[0]);
+            }
+        }
+
         static void SharePointType(int typeId)
         {
             CategoryAccess.SaveBlogModuleSetting(0, -1, "SharePointContentTypeId", typeId.ToString());
@@ -340,41 +348,29 @@ namespace GalvaRio.ContentManager.Tests
                 File.Delete(library.Path(made));
             File.WriteAllText(library.Path("F2/figures.csv"), "1,2");
             File.WriteAllText(library.Path("F2/Memo.dotx"), "memo");
-            int[] typed = (int[])Site.Run(typeof(SharePointTests), nameof(Typed), library);
-            try
+            WhileTyped(library, listTab =>
             {
                 var visitor = new Browser();
-                string list = visitor.Get("/Default.aspx?tabid=" + typed[1] + "&CategoryId=" + library.LibCat).Text;
+                string list = visitor.Get("/Default.aspx?tabid=" + listTab + "&CategoryId=" + library.LibCat).Text;
                 Assert.Contains("/Images/SharePoint/xlsx.png\" alt=\"\" /> figures.csv", list);
                 Assert.Contains("/Images/SharePoint/docx.png\" alt=\"\" /> Memo.dotx", list);
 
-                string folder = visitor.Get("/Default.aspx?tabid=" + typed[1] + "&CategoryId=" + library.F2).Text;
+                string folder = visitor.Get("/Default.aspx?tabid=" + listTab + "&CategoryId=" + library.F2).Text;
                 var files = Regex.Matches(folder, "href=\"([^\"]*mode=download[^\"]*)\"").Cast<Match>().Select(link =>
                 {
                     var file = visitor.Get(System.Net.WebUtility.HtmlDecode(link.Groups[1].Value));
                     return file.Header("Content-Disposition") + " " + file.Text;
                 });
                 Assert.Equal(new[] { "attachment;filename=figures.csv 1,2", "attachment;filename=Memo.dotx memo" }, files.OrderBy(f => f).ToArray());
-            }
-            finally
-            {
-                Site.Run(typeof(SharePointTests), nameof(SharePointType), typed[0]);
-            }
+            });
         }
 
         [Fact]
         public void C3_BehindTheGateTheContentGridDownloadsALibraryFile()
         {
             var library = Make("c3");
-            int[] typed = (int[])Site.Run(typeof(SharePointTests), nameof(Typed), library);
-            try
-            {
-                Assert.Equal(new[] { "True", "application/octet-stream", "bravo" }, (string[])Site.Run(typeof(SharePointTests), nameof(GridDownload), library));
-            }
-            finally
-            {
-                Site.Run(typeof(SharePointTests), nameof(SharePointType), typed[0]);
-            }
+            WhileTyped(library, listTab =>
+                Assert.Equal(new[] { "True", "application/octet-stream", "bravo" }, (string[])Site.Run(typeof(SharePointTests), nameof(GridDownload), library)));
         }
 
         /// <summary>A page holding the content view of module 1 (as DNN's page does); Act runs on it once it has loaded.</summary>
@@ -410,13 +406,21 @@ namespace GalvaRio.ContentManager.Tests
                 return (T)typeof(ViewCategories).GetField(id, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(View);
             }
 
-            /// <summary>Puts a folder category in the tree (as once the licence lets SharePoint categories in) and clicks it.</summary>
-            public void ClickFolder(string name, int categoryId)
+            /// <summary>Loads the content view with a folder category put in its tree (as once the licence lets SharePoint categories in)
+            /// and clicked, then runs act on it.</summary>
+            public static ContentViewPage OnFolder(string name, int categoryId, Action<ContentViewPage> act)
             {
-                var tree = Find<DnnTreeView>("ctlPages");
-                var node = new RadTreeNode(name, categoryId.ToString());
-                tree.Nodes.Add(node);
-                typeof(ViewCategories).GetMethod("CtlTypesNodeClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(View, new object[] { tree, new RadTreeNodeEventArgs(node) });
+                var page = new ContentViewPage();
+                page.Act = p =>
+                {
+                    var tree = p.Find<DnnTreeView>("ctlPages");
+                    var node = new RadTreeNode(name, categoryId.ToString());
+                    tree.Nodes.Add(node);
+                    typeof(ViewCategories).GetMethod("CtlTypesNodeClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(p.View, new object[] { tree, new RadTreeNodeEventArgs(node) });
+                    act(p);
+                };
+                page.ProcessRequest(InSite.Context());
+                return page;
             }
         }
 
@@ -426,17 +430,14 @@ namespace GalvaRio.ContentManager.Tests
         {
             var sent = new MemoryStream();
             string offered = "";
-            var page = new ContentViewPage();
-            page.Act = p =>
+            var page = ContentViewPage.OnFolder("F1", library.F1, p =>
             {
-                p.ClickFolder("F1", library.F1);
                 GridDataItem row = p.Find<DnnGrid>("contentGrid").Items.Single(i => ((Label)i.FindControl("lblTitle")).ToolTip == "b.docx");
                 var download = (ImageButton)row.FindControl("lnkEdit");
                 offered = download.Visible.ToString();
                 p.Response.Filter = sent;
                 typeof(ImageButton).GetMethod("OnCommand", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(download, new object[] { new CommandEventArgs(download.CommandName, download.CommandArgument) });
-            };
-            page.ProcessRequest(InSite.Context());
+            });
             return new[] { offered, page.Response.ContentType, Encoding.UTF8.GetString(sent.ToArray()) };
         }
 
@@ -445,14 +446,11 @@ namespace GalvaRio.ContentManager.Tests
         {
             var script = new StringWriter();
             string rows = "";
-            var page = new ContentViewPage();
-            page.Act = p =>
+            ContentViewPage.OnFolder("F1", library.F1, p =>
             {
-                p.ClickFolder("F1", library.F1);
                 p.Find<DnnScriptBlock>("RadScriptBlock1").RenderControl(new HtmlTextWriter(script));
                 rows = p.Find<HiddenField>("arcIdDictionary").Value;
-            };
-            page.ProcessRequest(InSite.Context());
+            });
             var links = Regex.Matches(script.ToString(), "cm(Copy|Move)ArchiveUrl = '([^']*)'").Cast<Match>().Select(m => Regex.Unescape(m.Groups[2].Value));
             return links.Concat(new[] { rows }).ToArray();
         }
