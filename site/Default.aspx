@@ -2,7 +2,7 @@
 <%@ Register TagPrefix="ddr" Namespace="DotNetNuke.Web.DDRMenu" Assembly="DotNetNuke" %>
 <!DOCTYPE html>
 <html>
-<head runat="server"><title>GalvaRio</title></head>
+<head runat="server"><meta http-equiv="Content-Type" content="text/html; charset=UTF-8" /><title>GalvaRio</title></head>
 <body>
 <!-- the skin's menu: the portal's pages, with the content manager's categories put in by its node manipulator -->
 <ddr:SkinObject ID="dnnMenu" runat="server" CssClass="dnnMenu" NodeManipulator="GalvaRio.ContentManager.CategoryMenu, GalvaRio.ContentManager" />

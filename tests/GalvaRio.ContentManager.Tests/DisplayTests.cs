@@ -204,6 +204,8 @@ namespace GalvaRio.ContentManager.Tests
             Assert.Contains("Nice story", html);
             Assert.DoesNotContain("Hidden spam", html);
             Assert.Matches("<title>\\s*First story " + D.Stamp + " \\| GalvaRio\\s*</title>", html);
+            // the page says it is UTF-8, so a browser reads it, and posts its forms, as UTF-8
+            Assert.Contains("charset=UTF-8", html);
             Assert.Equal(before + 1, (int)Site.Run(typeof(DisplayTests), nameof(Clicks), D.First));
         }
 

@@ -204,16 +204,28 @@ namespace GalvaRio.ContentManager.Tests
             browser.Get(EditorUrl(article));
             Assert.Contains("No licence is installed", browser.Html);
             foreach (var title in new[] { "Harbour", "Lighthouse" })
-                browser.Upload("cmdSave", new Dictionary<string, string> { { "txtTitle", title } },
-                    new Dictionary<string, KeyValuePair<string, byte[]>> { { "Picture$Upload", new KeyValuePair<string, byte[]>(title + ".png", Png) } });
+                AddPicture(browser, article, title + ".png", new Dictionary<string, string> { { "txtTitle", title } });
             var pictures = (string[])Site.Run(typeof(EditTests), nameof(Pictures), article[0]);
             Assert.Equal(new[] { "Harbour", "Lighthouse" }, pictures.Select(p => p.Split('|')[0]));
             Assert.EndsWith("Harbour.png", pictures[0].Split('|')[1]);
             Assert.Matches("^/Portals/0/.*Harbour_thumb\\.png$", pictures[0].Split('|')[2]);
             using (var thumbnail = System.Drawing.Image.FromFile(System.IO.Path.Combine(Site.Root, pictures[0].Split('|')[2].TrimStart('/'))))
                 Assert.Equal("120x60", thumbnail.Width + "x" + thumbnail.Height);
+            // the pictures grid is in the editor's update panel, whose answer lists both
+            Assert.Contains(">Harbour</span>", browser.Html);
             Assert.Contains(">Lighthouse</span>", browser.Html);
             Assert.DoesNotContain("Error:", browser.Html);
+        }
+
+        /// <summary>As a browser adds a picture in the article editor: the picker's own button sends the file by a full postback,
+        /// then the editor's Save, inside its update panel, posts the form fields alone.</summary>
+        static void AddPicture(Browser browser, int[] article, string file, Dictionary<string, string> fields)
+        {
+            browser.Get(EditorUrl(article));
+            // the picker's button is one of the script manager's full-postback controls
+            Assert.Matches("_updateControls\\(\\[[^\\]]*\\], \\[[^\\]]*\\], \\[[^\\]]*\\$Picture\\$cmdUpload'", browser.Html);
+            browser.Upload("Picture$cmdUpload", null, new Dictionary<string, KeyValuePair<string, byte[]>> { { "Picture$Upload", new KeyValuePair<string, byte[]>(file, Png) } });
+            browser.Submit("cmdSave", fields, "", "AddImagePanel");
         }
 
         // E1, E2: a picture whose optional Date and Date-and-time fields (with defaults, as the field editor makes them) are emptied is
@@ -230,10 +242,8 @@ namespace GalvaRio.ContentManager.Tests
                 string pattern = Regex.Unescape(Regex.Match(page, "validationexpression = \"(.*)\";\\s*\\S+ = \"[^\"]*_" + type[2] + "\";").Groups[1].Value);
                 Assert.True(pattern != "" && Regex.IsMatch("2026-03-04 15:30", pattern), pattern);
                 var browser = new Browser().SignIn("admin", "dnnadmin");
-                browser.Get(EditorUrl(article));
                 foreach (var date in new[] { "", "2026-03-04 15:30" })
-                    browser.Upload("cmdSave", new Dictionary<string, string> { { "txtTitle", "Quay" + date.Length }, { type[1].ToString(), "" }, { type[2].ToString(), date } },
-                        new Dictionary<string, KeyValuePair<string, byte[]>> { { "Picture$Upload", new KeyValuePair<string, byte[]>("Quay" + date.Length + ".png", Png) } });
+                    AddPicture(browser, article, "Quay" + date.Length + ".png", new Dictionary<string, string> { { "txtTitle", "Quay" + date.Length }, { type[1].ToString(), "" }, { type[2].ToString(), date } });
                 Assert.DoesNotContain("<li>Shown does not have the format", browser.Html);
                 Assert.True(((string[])Site.Run(typeof(EditTests), nameof(Pictures), article[0])).Length == 2, browser.Html);
             }
@@ -268,7 +278,10 @@ namespace GalvaRio.ContentManager.Tests
             var article = (int[])Site.Run(typeof(EditTests), nameof(MediaArticle), "DocumentContentTypeId");
             var browser = new Browser().SignIn("admin", "dnnadmin");
             browser.Get(EditorUrl(article));
-            browser.Submit("cmdSave", new Dictionary<string, string> { { "txtLinkText", "Mirror A" }, { "txtLinkUrl", "http://a.example.com/doc.pdf" } });
+            // saved from inside the link editor's update panel, as a browser does: the links grid, in that panel, lists it at once
+            browser.Submit("cmdSave", new Dictionary<string, string> { { "txtLinkText", "Mirror A" }, { "txtLinkUrl", "http://a.example.com/doc.pdf" } }, "", "AddLinkPanel");
+            Assert.Contains(">Mirror A</span>", browser.Html);
+            browser.Get(EditorUrl(article));
             browser.Submit("cmdSave", new Dictionary<string, string> { { "txtLinkText", "Mirror B" }, { "txtLinkUrl", "http://b.example.com/doc.pdf" } });
             Assert.Equal(new[] { "Mirror A|http://a.example.com/doc.pdf", "Mirror B|http://b.example.com/doc.pdf" }, (string[])Site.Run(typeof(EditTests), nameof(Links), article[0]));
             Assert.DoesNotContain("Error:", browser.Html);

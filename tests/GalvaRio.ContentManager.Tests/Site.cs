@@ -68,13 +68,16 @@ namespace GalvaRio.ContentManager.Tests
         }
 
         /// <summary>Posts the last page's form back: its hidden and filled fields, the given values
-        /// (matched by the end of the field name), and the button or event target.</summary>
-        public HostResponse Submit(string trigger, Dictionary<string, string> values = null, string argument = "")
+        /// (matched by the end of the field name), and the button or event target. With an update panel (its ID),
+        /// posted as a browser does from inside it: the script manager's async postback, answered by the panels' contents.</summary>
+        public HostResponse Submit(string trigger, Dictionary<string, string> values = null, string argument = "", string updatePanel = null)
         {
             string action;
             var fields = Form(trigger, values, argument, out action);
+            if (updatePanel != null)
+                fields["ScriptManager"] = Regex.Match(Html, "'t([^']*\\$" + updatePanel + ")'").Groups[1].Value + "|" + (fields.ContainsKey("__EVENTTARGET") ? fields["__EVENTTARGET"] : trigger);
             var body = string.Join("&", fields.Select(f => WebUtility.UrlEncode(f.Key) + "=" + WebUtility.UrlEncode(f.Value ?? "")));
-            return Send("POST", action, Encoding.UTF8.GetBytes(body), "application/x-www-form-urlencoded");
+            return Send("POST", action, Encoding.UTF8.GetBytes(body), "application/x-www-form-urlencoded", updatePanel != null);
         }
 
         /// <summary>As Submit, sent as multipart/form-data with files for the file inputs (matched by the end
@@ -158,7 +161,7 @@ namespace GalvaRio.ContentManager.Tests
             return m.Success ? WebUtility.HtmlDecode(m.Groups[1].Value) : null;
         }
 
-        HostResponse Send(string verb, string url, byte[] body, string contentType)
+        HostResponse Send(string verb, string url, byte[] body, string contentType, bool async = false)
         {
             for (int hop = 0; hop < 5; hop++)
             {
@@ -167,6 +170,7 @@ namespace GalvaRio.ContentManager.Tests
                 request.Headers["Host"] = "localhost";
                 if (contentType != null) request.Headers["Content-Type"] = contentType;
                 if (UserAgent != null) request.Headers["User-Agent"] = UserAgent;
+                if (async) request.Headers["X-MicrosoftAjax"] = "Delta=true";
                 if (_cookies.Count > 0) request.Headers["Cookie"] = string.Join("; ", _cookies.Select(c => c.Key + "=" + c.Value));
                 var worker = new System.Threading.Thread(() => Last = (_host ?? Site.Host).Process(request));
                 worker.Start();

@@ -90,45 +90,47 @@
         </fieldset>
     </div>
     <div id="divImages">
-        <asp:UpdatePanel ID="AddImagePanel" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
-        <dnn:DnnGrid ID="imagesGrid" runat="server" Visible="false">
-            <MasterTableView DataKeyNames="ImageID">
-                <Columns>
-                    <telerik:GridTemplateColumn UniqueName="Thumbnail" HeaderText="Picture"><ItemTemplate><asp:Image ID="ThumbnailImage" runat="server" /></ItemTemplate></telerik:GridTemplateColumn>
-                    <telerik:GridTemplateColumn UniqueName="Title" HeaderText="Title"><ItemTemplate><asp:Label ID="ImageTitle" runat="server" /></ItemTemplate></telerik:GridTemplateColumn>
-                    <telerik:GridTemplateColumn UniqueName="Caption" HeaderText="Caption"><ItemTemplate><asp:Label ID="ImageCaption" runat="server" /></ItemTemplate></telerik:GridTemplateColumn>
-                    <telerik:GridTemplateColumn UniqueName="Actions">
-                        <ItemTemplate>
-                            <dnn:DnnImageButton ID="btnEdit" runat="server" CommandName="Edit" CommandArgument='<%# Eval("ImageID") %>' IconKey="Edit" AlternateText="Edit" />
-                            <dnn:DnnImageButton ID="btnMoveUp" runat="server" CommandName="MoveUp" CommandArgument='<%# Eval("ImageID") %>' IconKey="Up" AlternateText="Up" />
-                            <dnn:DnnImageButton ID="btnMoveDown" runat="server" CommandName="MoveDown" CommandArgument='<%# Eval("ImageID") %>' IconKey="Dn" AlternateText="Down" />
-                            <dnn:DnnImageButton ID="btnDefaultImage" runat="server" CommandName="DefaultImage" CommandArgument='<%# Eval("ImageID") %>' IconKey="Unchecked" AlternateText="Default" />
-                            <dnn:DnnImageButton ID="btnDelete" runat="server" CommandName="Delete" CommandArgument='<%# Eval("ImageID") %>' IconKey="Delete" AlternateText="Delete" />
-                        </ItemTemplate>
-                    </telerik:GridTemplateColumn>
-                </Columns>
-            </MasterTableView>
-        </dnn:DnnGrid>
+        <asp:UpdatePanel ID="AddImagePanel" runat="server"><ContentTemplate>
+            <dnn:DnnGrid ID="imagesGrid" runat="server" Visible="false">
+                <MasterTableView DataKeyNames="ImageID">
+                    <Columns>
+                        <telerik:GridTemplateColumn UniqueName="Thumbnail" HeaderText="Picture"><ItemTemplate><asp:Image ID="ThumbnailImage" runat="server" /></ItemTemplate></telerik:GridTemplateColumn>
+                        <telerik:GridTemplateColumn UniqueName="Title" HeaderText="Title"><ItemTemplate><asp:Label ID="ImageTitle" runat="server" /></ItemTemplate></telerik:GridTemplateColumn>
+                        <telerik:GridTemplateColumn UniqueName="Caption" HeaderText="Caption"><ItemTemplate><asp:Label ID="ImageCaption" runat="server" /></ItemTemplate></telerik:GridTemplateColumn>
+                        <telerik:GridTemplateColumn UniqueName="Actions">
+                            <ItemTemplate>
+                                <dnn:DnnImageButton ID="btnEdit" runat="server" CommandName="Edit" CommandArgument='<%# Eval("ImageID") %>' IconKey="Edit" AlternateText="Edit" />
+                                <dnn:DnnImageButton ID="btnMoveUp" runat="server" CommandName="MoveUp" CommandArgument='<%# Eval("ImageID") %>' IconKey="Up" AlternateText="Up" />
+                                <dnn:DnnImageButton ID="btnMoveDown" runat="server" CommandName="MoveDown" CommandArgument='<%# Eval("ImageID") %>' IconKey="Dn" AlternateText="Down" />
+                                <dnn:DnnImageButton ID="btnDefaultImage" runat="server" CommandName="DefaultImage" CommandArgument='<%# Eval("ImageID") %>' IconKey="Unchecked" AlternateText="Default" />
+                                <dnn:DnnImageButton ID="btnDelete" runat="server" CommandName="Delete" CommandArgument='<%# Eval("ImageID") %>' IconKey="Delete" AlternateText="Delete" />
+                            </ItemTemplate>
+                        </telerik:GridTemplateColumn>
+                    </Columns>
+                </MasterTableView>
+            </dnn:DnnGrid>
+        </ContentTemplate></asp:UpdatePanel>
     </div>
     <div id="divLinks">
         <asp:UpdatePanel ID="documentPanel" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
-        <asp:UpdatePanel ID="AddLinkPanel" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
-        <dnn:DnnGrid ID="linksGrid" runat="server" Visible="false">
-            <MasterTableView DataKeyNames="LinkID">
-                <Columns>
-                    <telerik:GridTemplateColumn UniqueName="LinkText" HeaderText="Text"><ItemTemplate><asp:Label ID="lbLinkText" runat="server" /></ItemTemplate></telerik:GridTemplateColumn>
-                    <telerik:GridTemplateColumn UniqueName="LinkUrl" HeaderText="Address"><ItemTemplate><asp:Label ID="lbLinkUrl" runat="server" /></ItemTemplate></telerik:GridTemplateColumn>
-                    <telerik:GridTemplateColumn UniqueName="Actions">
-                        <ItemTemplate>
-                            <dnn:DnnImageButton ID="btnEdit" runat="server" CommandName="Edit" CommandArgument='<%# Eval("LinkID") %>' IconKey="Edit" AlternateText="Edit" />
-                            <dnn:DnnImageButton ID="btnMoveUp" runat="server" CommandName="MoveUp" CommandArgument='<%# Eval("LinkID") %>' IconKey="Up" AlternateText="Up" />
-                            <dnn:DnnImageButton ID="btnMoveDown" runat="server" CommandName="MoveDown" CommandArgument='<%# Eval("LinkID") %>' IconKey="Dn" AlternateText="Down" />
-                            <dnn:DnnImageButton ID="ibtnDel" runat="server" CommandName="Del" CommandArgument='<%# Eval("LinkID") %>' IconKey="Delete" AlternateText="Delete" />
-                        </ItemTemplate>
-                    </telerik:GridTemplateColumn>
-                </Columns>
-            </MasterTableView>
-        </dnn:DnnGrid>
+        <asp:UpdatePanel ID="AddLinkPanel" runat="server"><ContentTemplate>
+            <dnn:DnnGrid ID="linksGrid" runat="server" Visible="false">
+                <MasterTableView DataKeyNames="LinkID">
+                    <Columns>
+                        <telerik:GridTemplateColumn UniqueName="LinkText" HeaderText="Text"><ItemTemplate><asp:Label ID="lbLinkText" runat="server" /></ItemTemplate></telerik:GridTemplateColumn>
+                        <telerik:GridTemplateColumn UniqueName="LinkUrl" HeaderText="Address"><ItemTemplate><asp:Label ID="lbLinkUrl" runat="server" /></ItemTemplate></telerik:GridTemplateColumn>
+                        <telerik:GridTemplateColumn UniqueName="Actions">
+                            <ItemTemplate>
+                                <dnn:DnnImageButton ID="btnEdit" runat="server" CommandName="Edit" CommandArgument='<%# Eval("LinkID") %>' IconKey="Edit" AlternateText="Edit" />
+                                <dnn:DnnImageButton ID="btnMoveUp" runat="server" CommandName="MoveUp" CommandArgument='<%# Eval("LinkID") %>' IconKey="Up" AlternateText="Up" />
+                                <dnn:DnnImageButton ID="btnMoveDown" runat="server" CommandName="MoveDown" CommandArgument='<%# Eval("LinkID") %>' IconKey="Dn" AlternateText="Down" />
+                                <dnn:DnnImageButton ID="ibtnDel" runat="server" CommandName="Del" CommandArgument='<%# Eval("LinkID") %>' IconKey="Delete" AlternateText="Delete" />
+                            </ItemTemplate>
+                        </telerik:GridTemplateColumn>
+                    </Columns>
+                </MasterTableView>
+            </dnn:DnnGrid>
+        </ContentTemplate></asp:UpdatePanel>
     </div>
     <div id="divVideo">
         <asp:UpdatePanel ID="AddVideoPanel" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>

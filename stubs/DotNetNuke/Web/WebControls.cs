@@ -1,6 +1,7 @@
 // Stand-in for DotNetNuke.Web.UI.WebControls and DotNetNuke.Web.UI.Utilities (DotNetNuke.Web.dll): DNN's
 // wrappers of the Telerik controls, its image button and check box, and the file picker (a list of the
-// portal's files with an upload box: an uploaded file is saved under the portal's home directory and picked).
+// portal's files with an upload box: an uploaded file is saved under the portal's home directory and picked;
+// its Upload button sends the file by a full postback, also from inside an update panel, as DNN's does).
 using System;
 using System.IO;
 using System.Linq;
@@ -41,6 +42,7 @@ namespace DotNetNuke.Web.UI.WebControls
     {
         DropDownList _files;
         FileUpload _upload;
+        LinkButton _send;
 
         public bool UsePersonalFolder { get; set; }
         public string FileFilter { get; set; } = "";
@@ -79,8 +81,18 @@ namespace DotNetNuke.Web.UI.WebControls
                 foreach (var file in Directory.GetFiles(root, "*", SearchOption.AllDirectories).Select(f => f.Substring(root.Length).Replace('\\', '/').TrimStart('/')).Where(f => f != "files.idx").OrderBy(f => f))
                     if (filters.Length == 0 || filters.Contains(Path.GetExtension(file).TrimStart('.').ToLowerInvariant())) _files.Items.Add(file);
             _upload = new FileUpload { ID = "Upload" };
+            _send = new LinkButton { ID = "cmdUpload", Text = "Upload", CausesValidation = false };
             Controls.Add(_files);
             Controls.Add(_upload);
+            Controls.Add(_send);
+        }
+
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            EnsureChildControls();
+            var scriptManager = ScriptManager.GetCurrent(Page);
+            if (scriptManager != null) scriptManager.RegisterPostBackControl(_send);
         }
 
         protected override void OnPreRender(EventArgs e)
