@@ -227,8 +227,8 @@ namespace GalvaRio.ContentManager
                     this.ddlDefaultSearchPage.SelectedValue = this.GetModuleSettings().GetPaneIndex().ToString();
 
                     string text = "jquery/layer" + this.GetModuleSettings().GetCssClass();
-                    this.PopulateDropdownList(ref this.cblHostFiles, base.ControlPath + "jquery/uploadify", "");
-                    this.PopulateDropdownList(ref this.cblPortalFiles, base.ControlPath + "jquery/confirm", "");
+                    this.PopulateDropdownList(ref this.cblHostFiles, base.Server.MapPath(base.ControlPath + "jquery/uploadify"), "");
+                    this.PopulateDropdownList(ref this.cblPortalFiles, base.Server.MapPath(base.ControlPath + "jquery/confirm"), "");
                     foreach (ListItem listItem in this.cblHostFiles.Items)
                     {
                         if (text.IndexOf("[script]//layer/" + listItem.Value + "[/script]") > -1)
@@ -345,7 +345,7 @@ namespace GalvaRio.ContentManager
                 string[] files = Directory.GetFiles(text);
                 for (int i = 0; i < files.Length; i++)
                 {
-                    files[i] = files[i].Substring(files[i].LastIndexOf("/") + 1);
+                    files[i] = Path.GetFileName(files[i]);
                 }
                 this.ddlSearchTemplate.DataSource = files;
                 this.ddlSearchTemplate.DataBind();
