@@ -28,7 +28,9 @@ namespace GalvaRio.ContentManager
 
         private ArchiveInfo GetVersion(GridCommandEventArgs e)
         {
-            int itemId = Convert.ToInt32(e.CommandArgument);
+            int itemId;
+            if (!int.TryParse(Convert.ToString(e.CommandArgument), out itemId))
+                return null;
             return archiveController.GetArchives(PortalId, GetArchiveIdFromRequest(), GetActiveLanguage()).FirstOrDefault(a => a.ItemId == itemId);
         }
 
