@@ -136,7 +136,7 @@ namespace ContentTagHelpers
 
             foreach (TagInfo tc in tagCounts)
             {
-                double weight = (tc.Cnt - average) / std;
+                double weight = tc.Cnt - average;
 
                 if (!(weight > -2 * std))
                 {

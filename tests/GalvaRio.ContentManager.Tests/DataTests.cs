@@ -561,6 +561,11 @@ namespace GalvaRio.ContentManager.Tests
             var counted = TagQueries.ComputeTagWeights(0, "en-US").Cast<TagInfo>().Single(t => t.Tag == tag);
             Assert.Equal(2, counted.Cnt);
             Assert.Equal(tag, TagQueries.GetTag2(counted.TagId, "en-US").Tag);
+            // weights by the counts' spread: against a mean of 3 and a deviation of 2, a tag on five articles weighs 6 and one on one weighs 2
+            string culture = "w" + Ids.Next(1000, 9999);
+            for (int i = 0; i < 5; i++)
+                TagQueries.UpdateArchiveTags(NewArticle(category.CategoryID, typeId, "Weighed " + i, true).ArcId, i == 0 ? "Rare, Frequent" : "Frequent", culture);
+            Assert.Equal(new[] { 6, 2 }, TagQueries.ComputeTagWeights(0, culture).Cast<TagInfo>().OrderByDescending(t => t.Cnt).Select(t => t.Weight));
             Assert.Equal(new[] { "Tagged one", "Tagged two" }, CategoryController.GetArchivesByTag(0, counted.TagId, false, 1, 10).Select(a => a.Title).OrderBy(t => t));
             // a tag taken off the list leaves the article
             TagQueries.UpdateArchiveTags(one.ArcId, "Common Tag", "en-US");
