@@ -632,7 +632,14 @@ namespace GalvaRio.ContentManager.Tests
         public void SpecialListSettingsAddATabTheSpecialListShows()
         {
             string styles = System.IO.Path.Combine(Site.Root, "DesktopModules", "ContentManager", "TemplateEditor", "additional.css"), kept = System.IO.File.ReadAllText(styles);
-            try { AddSpecialTab(); } finally { System.IO.File.WriteAllText(styles, kept); }
+            try
+            {
+                // the user's part of the styles starts empty: Update fills it
+                System.IO.File.WriteAllText(styles, "/*Start User's CSS*//* End of Users's CSS */");
+                AddSpecialTab();
+                Assert.Contains("/*Start User's CSS*/.cmSpecialList li { color: red; }/* End of Users's CSS */", System.IO.File.ReadAllText(styles));
+            }
+            finally { System.IO.File.WriteAllText(styles, kept); }
         }
 
         void AddSpecialTab()
@@ -649,7 +656,7 @@ namespace GalvaRio.ContentManager.Tests
             browser.Submit("btnAddTab", Fields("txtTabName", "Top", "txtListCount", "3", "ddlFrontOrderField", "publishdate", "ddlFrontOrderMethod", "DESC",
                 "ddlType", D.News.ToString(), "ddlTemplate", "SpecialList.ascx", "cboDateFormat", dateFormat));
             Assert.Contains(">Top</td>", browser.Html);
-            browser.Submit("cmdUpdate");
+            browser.Submit("cmdUpdate", Fields("txtStyleSheet", ".cmSpecialList li { color: red; }"));
 
             Assert.Equal("Top 3 publishdate DESC " + D.News + " " + folder + " SpecialList.ascx 60 " + dateFormat, (string)Site.Run(typeof(DisplayTests), nameof(Tabs), D.SpecialModule));
             string list = Page(D.SpecialTab);

@@ -536,8 +536,9 @@ namespace GalvaRio.ContentManager
 					{
 						sCss = oReader.ReadToEnd();
 						string partCss = CategoryAccess.ExtractBetween(sCss, "/*Start User's CSS*/", "/* End of Users's CSS */");
-						sCss = sCss.Replace(
-							partCss, txtStyleSheet.Text.Trim());
+						sCss = string.IsNullOrEmpty(partCss)
+							? sCss.Replace("/*Start User's CSS*/", "/*Start User's CSS*/" + txtStyleSheet.Text.Trim())
+							: sCss.Replace(partCss, txtStyleSheet.Text.Trim());
 					}
 					using (StreamWriter oNewFile = File.CreateText(customCssFilePath))
 					{
