@@ -125,7 +125,7 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
             Dictionary<string, string> d = new Dictionary<string, string>();
             foreach (ChosenPortalAlias k in this)
             {
-                while (d.ContainsKey(k.HttpAlias) == false)
+                while (k.PortalId == portalId && d.ContainsKey(k.HttpAlias) == false)
                 {
                     d.Add(k.HttpAlias, k.CultureCode);
                     break;
@@ -140,7 +140,7 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
             List<string> l = new List<string>();
             foreach (ChosenPortalAlias k in this)
             {
-                if (l.Contains(k.HttpAlias) == false)
+                if (k.PortalId == portalId && l.Contains(k.HttpAlias) == false)
                     l.Add(k.HttpAlias);
             }
 
