@@ -128,7 +128,7 @@ namespace PortalAliasing
             var portalHttpAliases = new Dictionary<string, string>();
             foreach (ChosenPortalAlias portalHttpAliasInfo in this)
             {
-                if (portalHttpAliases.ContainsKey(portalHttpAliasInfo.HttpAlias))
+                if (portalHttpAliasInfo.PortalId != portalId || portalHttpAliases.ContainsKey(portalHttpAliasInfo.HttpAlias))
                 {
                     continue;
                 }
@@ -142,7 +142,7 @@ namespace PortalAliasing
             var portalHttpAliases = new List<string>();
             foreach (ChosenPortalAlias portalHttpAliasInfo in this)
             {
-                if (!portalHttpAliases.Contains(portalHttpAliasInfo.HttpAlias))
+                if (portalHttpAliasInfo.PortalId == portalId && !portalHttpAliases.Contains(portalHttpAliasInfo.HttpAlias))
                 {
                     portalHttpAliases.Add(portalHttpAliasInfo.HttpAlias);
                 }
