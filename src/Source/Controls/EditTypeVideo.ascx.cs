@@ -66,7 +66,7 @@ namespace GalvaRio.ContentManager.Controls
                 objTypeVideo.HostedOtherServer = false;
                 objTypeVideo.Path = strVideoFilePath.Substring(0, strVideoFilePath.LastIndexOf("/") + 1);
                 objTypeVideo.FileName = strVideoFilePath.Substring(strVideoFilePath.LastIndexOf("/") + 1);
-                objTypeVideo.VideoCover = strVideoCoverPath.Substring(strVideoCoverPath.LastIndexOf("/") + 1);
+                objTypeVideo.VideoCover = strVideoCoverPath;
             }
             else if (videoTypeList.SelectedValue == VideoTypeEmbed)
             {
