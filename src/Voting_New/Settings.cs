@@ -98,7 +98,7 @@ namespace GalvaRio.ContentManager
         private void BindTemplates(string directory)
         {
             string path = Server.MapPath(string.Intern(StringDecoder.rGmboZA89FE("bgpo", 1190588210)) + ControlPath + string.Intern(StringDecoder.rGmboZA89FE("feko", 181004822)) + resourceKey + directory);
-            if (!Directory.Exists(path + Path.DirectorySeparatorChar + "List"))
+            if (!Directory.Exists(path + Path.DirectorySeparatorChar + "Detail"))
                 return;
 
             string[] files = Directory.GetFiles(path + Path.DirectorySeparatorChar + "Detail");
