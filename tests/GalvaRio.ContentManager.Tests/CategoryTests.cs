@@ -819,7 +819,8 @@ namespace GalvaRio.ContentManager.Tests
             values = Checked(browser.Html, d.Gamma);
             values["batchModule$ddlCategories"] = d.News.ToString();
             browser.Submit("cmdOperate", values);
-            Assert.Equal(d.News, ((object[])Read(nameof(ArticleState), d.Gamma))[2]);
+            // no property checked: the move keeps the article's flags
+            Assert.Equal(new object[] { "Gamma " + d.Stamp, false, d.News, "[hot]" }, Read(nameof(ArticleState), d.Gamma));
         }
 
         [Fact]

@@ -121,8 +121,11 @@ namespace GalvaRio.ContentManager.Controls
                                 }
                             }
                         }
+                        if (sbProperty.Length > 0 && objArc.Property != sbProperty.ToString())
+                        {
                             objArc.Property = sbProperty.ToString();
                             bAdd = true;
+                        }
                         if (ddlCategories.SelectedValue != "" && objArc.CategoryId != System.Convert.ToInt32(ddlCategories.SelectedValue))
                         {
                             objArc.CategoryId = System.Convert.ToInt32(ddlCategories.SelectedValue);
