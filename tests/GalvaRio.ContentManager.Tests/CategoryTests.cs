@@ -18,7 +18,7 @@ using Xunit;
 namespace GalvaRio.ContentManager.Tests
 {
     /// <summary>
-    /// The category jobs (C1-C15) through the host on data entered for each test: two top-level categories (a news room with a
+    /// The category jobs through the host on data entered for each test: two top-level categories (a news room with a
     /// child and a film category) of a content type, and articles in them. The category manager (EditCategories) stays behind
     /// the licence gate: its tests show the gate's message through the host and run the manager's code behind the gate.
     /// </summary>
@@ -228,9 +228,8 @@ namespace GalvaRio.ContentManager.Tests
 
         const string ContentView = "/Default.aspx?tabid=1";
 
-        // C1
         [Fact]
-        public void C1_TheContentViewListsTheArticlesOfTheClickedCategory()
+        public void TheContentViewListsTheArticlesOfTheClickedCategory()
         {
             Data d = Seed();
             var browser = Admin();
@@ -255,9 +254,8 @@ namespace GalvaRio.ContentManager.Tests
                 .Select(n => n.Value + ">" + (n.ParentNode == null ? "" : n.ParentNode.Value)).ToArray();
         }
 
-        // C7
         [Fact]
-        public void C7_TheCategoryManagerShowsTheGatesMessageAndBehindTheGateTheCategoryTree()
+        public void TheCategoryManagerShowsTheGatesMessageAndBehindTheGateTheCategoryTree()
         {
             Data d = Seed();
             var browser = Admin();
@@ -281,9 +279,8 @@ namespace GalvaRio.ContentManager.Tests
             });
         }
 
-        // C8
         [Fact]
-        public void C8_BehindTheGateACategorysSettingsAreShownAndSaved()
+        public void BehindTheGateACategorysSettingsAreShownAndSaved()
         {
             Data d = Seed();
             var saved = (object[])Read(nameof(EditAndSave), d.Film, "Film and Cinema " + d.Stamp);
@@ -334,9 +331,8 @@ namespace GalvaRio.ContentManager.Tests
             return arcIds.ToDictionary(id => "contentGrid$" + Row(html, id) + "$chkSelection", id => "on");
         }
 
-        // C2
         [Fact]
-        public void C2_TheContentViewsMenuHidesReordersAndArchivesCategories()
+        public void TheContentViewsMenuHidesReordersAndArchivesCategories()
         {
             Data d = Seed();
             var browser = Admin();
@@ -356,9 +352,8 @@ namespace GalvaRio.ContentManager.Tests
             Assert.Contains("Alpha " + d.Stamp, browser.Html);
         }
 
-        // C3
         [Fact]
-        public void C3_CheckedArticlesAreRecycledRestoredAndPurged()
+        public void CheckedArticlesAreRecycledRestoredAndPurged()
         {
             Data d = Seed();
             var browser = Admin();
@@ -381,7 +376,7 @@ namespace GalvaRio.ContentManager.Tests
         }
 
         [Fact]
-        public void C3_DeletedFilesListsTheRecycledArticlesAndRestoresAndPurgesTheCheckedOnes()
+        public void DeletedFilesListsTheRecycledArticlesAndRestoresAndPurgesTheCheckedOnes()
         {
             Data d = Seed();
             var browser = Admin();
@@ -404,9 +399,8 @@ namespace GalvaRio.ContentManager.Tests
             Assert.NotNull(Read(nameof(ArticleState), d.Alpha));
         }
 
-        // C4
         [Fact]
-        public void C4_TheContentListIsSearchedAndSorted()
+        public void TheContentListIsSearchedAndSorted()
         {
             Data d = Seed();
             var browser = Admin();
@@ -423,7 +417,7 @@ namespace GalvaRio.ContentManager.Tests
         }
 
         [Fact]
-        public void C4_TheContentListIsSearchedAndSortedByTheTypesListFields()
+        public void TheContentListIsSearchedAndSortedByTheTypesListFields()
         {
             var d = (Data)Site.Run(typeof(CategoryTests), nameof(MakeFieldData), "F" + Ids.Next(100000, 999999));
             var browser = Admin();
@@ -448,9 +442,8 @@ namespace GalvaRio.ContentManager.Tests
             Assert.Equal("A", found(3, "", "on", "_DDL=1"));
         }
 
-        // C5
         [Fact]
-        public void C5_BatchEditSetsThePropertiesAndTheCategoryOfTheCheckedArticles()
+        public void BatchEditSetsThePropertiesAndTheCategoryOfTheCheckedArticles()
         {
             Data d = Seed();
             var browser = Admin();
@@ -469,9 +462,8 @@ namespace GalvaRio.ContentManager.Tests
             Assert.DoesNotContain("Alpha " + d.Stamp, browser.Html);
         }
 
-        // C6
         [Fact]
-        public void C6_TheFirstViewOfAPortalMakesTheDefaultContentTypesAndTheModulesPages()
+        public void TheFirstViewOfAPortalMakesTheDefaultContentTypesAndTheModulesPages()
         {
             int portalId = 40 + Ids.Next(0, 1000000);
             var made = (string[])Read(nameof(FirstRun), portalId);
@@ -500,9 +492,8 @@ namespace GalvaRio.ContentManager.Tests
             return Field<DotNetNuke.Web.UI.WebControls.DnnTreeView>(manager, "ctlPages");
         }
 
-        // C9
         [Fact]
-        public void C9_TheManagersMenuShowsTheGatesMessageAndBehindTheGateItsActionsChangeTheTree()
+        public void TheManagersMenuShowsTheGatesMessageAndBehindTheGateItsActionsChangeTheTree()
         {
             Data d = Seed();
             var result = (object[])Read(nameof(ManagerMenu), d);
@@ -545,9 +536,8 @@ namespace GalvaRio.ContentManager.Tests
             });
         }
 
-        // C10
         [Fact]
-        public void C10_NamesAreAddedAsCategoriesUnderTheParentAndAnEmptyListAddsNone()
+        public void NamesAreAddedAsCategoriesUnderTheParentAndAnEmptyListAddsNone()
         {
             Data d = Seed();
             var made = (object[])Read(nameof(BulkCreate), d, "Weather Desk " + d.Stamp + "/>Storm Watch " + d.Stamp);
@@ -577,9 +567,8 @@ namespace GalvaRio.ContentManager.Tests
             });
         }
 
-        // C11
         [Fact]
-        public void C11_CategoriesAreRenamedInPlaceAndMovedByDragging()
+        public void CategoriesAreRenamedInPlaceAndMovedByDragging()
         {
             Data d = Seed();
             var renamed = (string[])Read(nameof(Rename), d.Local, "Metro News " + d.Stamp, "Sports Desk " + d.Stamp);
@@ -623,9 +612,8 @@ namespace GalvaRio.ContentManager.Tests
             });
         }
 
-        // C12
         [Fact]
-        public void C12_MaintenanceRegeneratesTheLinksAndAsksForTheSharePointSite()
+        public void MaintenanceRegeneratesTheLinksAndAsksForTheSharePointSite()
         {
             Data d = Seed();
             var result = (string[])Read(nameof(Maintenance), d);
@@ -649,9 +637,8 @@ namespace GalvaRio.ContentManager.Tests
             });
         }
 
-        // C13
         [Fact]
-        public void C13_TheCategoryListShowsTheVisibleCategoriesAndOpensTheCurrentOne()
+        public void TheCategoryListShowsTheVisibleCategoriesAndOpensTheCurrentOne()
         {
             Data d = Seed();
             Read(nameof(Hide), d.Film);
@@ -683,9 +670,8 @@ namespace GalvaRio.ContentManager.Tests
             return new DotNetNuke.Entities.Tabs.TabController().GetTabByName(name, 0).TabID;
         }
 
-        // C14
         [Fact]
-        public void C14_TheSiteMenuCarriesTheVisibleCategoriesWithTheirChildrenWhereTheyArePlaced()
+        public void TheSiteMenuCarriesTheVisibleCategoriesWithTheirChildrenWhereTheyArePlaced()
         {
             Data d = Seed();
             Admin().Get(ContentView);
@@ -707,9 +693,8 @@ namespace GalvaRio.ContentManager.Tests
             new CategoryController().UpdateCategory(category, false, false);
         }
 
-        // C15
         [Fact]
-        public void C15_PermissionsTickedInTheManagerAreSavedAndChecked()
+        public void PermissionsTickedInTheManagerAreSavedAndChecked()
         {
             Data d = Seed();
             Read(nameof(GrantRegisteredUsersOnly), d.Film);

@@ -19,7 +19,7 @@ using Xunit;
 
 namespace GalvaRio.ContentManager.Tests
 {
-    /// <summary>Content types, their fields and templates (T1-T9). The field editor (with its verify mode) and the
+    /// <summary>Content types, their fields and templates. The field editor (with its verify mode) and the
     /// template manager run through the host. The type screen (ViewContentType) builds its tree only once the licence
     /// gate has passed: through the host it shows the gate's message, and its jobs begin behind the gate, in a page
     /// holding the screen whose handlers are called as the tree's clicks would call them.</summary>
@@ -619,7 +619,7 @@ namespace GalvaRio.ContentManager.Tests
             Assert.Equal("", controller.GetColumnName(ids[1], 0, 0, "en-US", "SI", false));
         }
 
-        // T6, T7: a root type whose name begins with another's ("News", "Newsletter") is not based on it
+        // A root type whose name begins with another's ("News", "Newsletter") is not based on it
         [Fact]
         public void TypesWhoseNamesBeginAlikeKeepTheirOwnFieldsAndColumns()
         {

@@ -16,7 +16,7 @@ using Xunit;
 namespace GalvaRio.ContentManager.Tests
 {
     /// <summary>
-    /// Article display (D1-D10) through the host, on articles entered through the module's controllers: a public category
+    /// Article display through the host, on articles entered through the module's controllers: a public category
     /// of plain articles, a registered-users category, an image, a document and a video category, tags and comments.
     /// </summary>
     public class DisplayTests
@@ -193,7 +193,7 @@ namespace GalvaRio.ContentManager.Tests
             return (browser ?? new Browser()).Get("/Default.aspx?tabid=" + tab + query).Text;
         }
 
-        // D1: an anonymous visitor reads a public article: its template, its comments (approved only), its SEO title; the clicks count
+        // An anonymous visitor reads a public article: its template, its comments (approved only), its SEO title; the clicks count
         [Fact]
         public void AVisitorReadsAnArticleWithItsCommentsAndTheClickIsCounted()
         {
@@ -266,7 +266,7 @@ namespace GalvaRio.ContentManager.Tests
             Assert.Contains("Carl", browser.Html);
         }
 
-        // D2: the document page's counting link adds a download
+        // The document page's counting link adds a download
         [Fact]
         public void ADocumentDownloadIsCounted()
         {
@@ -285,7 +285,7 @@ namespace GalvaRio.ContentManager.Tests
             return TypeDocumentController.GetTypeDocumentByArchiveId(arcId, 0).Clicks;
         }
 
-        // D5: the RSS page writes the category's articles as valid RSS
+        // The RSS page writes the category's articles as valid RSS
         [Fact]
         public void TheFeedListsACategorysPublishedArticlesAsRss()
         {
@@ -302,7 +302,7 @@ namespace GalvaRio.ContentManager.Tests
             Assert.Contains("ArcId=" + D.First, xml.SelectSingleNode("/rss/channel/item[title='First story " + D.Stamp + "']/link").InnerText);
         }
 
-        // D6: the tag cloud links each tag to the tag's list
+        // The tag cloud links each tag to the tag's list
         [Fact]
         public void TheTagCloudLinksEachTagToItsList()
         {
@@ -313,7 +313,7 @@ namespace GalvaRio.ContentManager.Tests
             Assert.Contains("tabid=" + D.ListTab, link.Groups[1].Value, StringComparison.OrdinalIgnoreCase);
         }
 
-        // D3, D1: the tokens of a content type's list fields show their values, formatted by the field's type, in the list and on the article page
+        // The tokens of a content type's list fields show their values, formatted by the field's type, in the list and on the article page
         [Fact]
         public void ListFieldTokensShowTheirValuesInTheListAndOnTheArticlePage()
         {
@@ -351,7 +351,7 @@ namespace GalvaRio.ContentManager.Tests
             return new[] { category, archive.ArcId };
         }
 
-        // D3: a category's list, paged by the module's page size, by tag and by search text; without rights the preview
+        // A category's list, paged by the module's page size, by tag and by search text; without rights the preview
         [Fact]
         public void ACategorysArticlesAreListedPageByPage()
         {
@@ -379,7 +379,7 @@ namespace GalvaRio.ContentManager.Tests
             Assert.DoesNotContain("Report " + D.Stamp, found);
         }
 
-        // D3, D5: three articles of a tag are listed two a page, the next link keeps the tag; the list's feed link gives the tag's feed
+        // Three articles of a tag are listed two a page, the next link keeps the tag; the list's feed link gives the tag's feed
         [Fact]
         public void ATagsArticlesArePagedAndItsFeedLinkGivesTheirFeed()
         {
@@ -413,7 +413,7 @@ namespace GalvaRio.ContentManager.Tests
             return ContentTagHelpers.TagQueries.ListArchiveTags(arcIds[0], "en-US").Cast<TagInfo>().Single().TagId;
         }
 
-        // D3: a search's next page keeps the search
+        // A search's next page keeps the search
         [Fact]
         public void ASearchsNextPageKeepsTheSearch()
         {
@@ -425,7 +425,7 @@ namespace GalvaRio.ContentManager.Tests
             Assert.Contains(D.Stamp + "</a></h3>", second);
         }
 
-        // C6, C14, D3: the list and article pages the first run makes (each also holding the RSS module) show the category's list and
+        // The list and article pages the first run makes (each also holding the RSS module) show the category's list and
         // the article, and the list's feed link gives the category's feed from the RSS page the first run makes
         [Fact]
         public void TheFirstRunsListAndArticlePagesShowTheListAndTheArticle()
@@ -450,7 +450,7 @@ namespace GalvaRio.ContentManager.Tests
             }
         }
 
-        // C6: the types the first run makes name their templates in folders under Templates/DefaultTypes (News), or none (General
+        // The types the first run makes name their templates in folders under Templates/DefaultTypes (News), or none (General
         // Content: the module's Default ones); a category of each shows its list and its article
         [Fact]
         public void TheFirstRunsTypesShowTheirListsAndArticles()
@@ -495,7 +495,7 @@ namespace GalvaRio.ContentManager.Tests
             return new[] { settings.GetDisplayOrder(), settings.GetParentId(), settings.GetModuleOrder() };
         }
 
-        // D1: a manager reads the article page's edit link by its text
+        // A manager reads the article page's edit link by its text
         [Fact]
         public void AManagerSeesTheArticlesEditLink()
         {
@@ -503,7 +503,7 @@ namespace GalvaRio.ContentManager.Tests
             Assert.Matches("<a id=\"[^\"]*lnkEditArchive\" href=\"[^\"]*ctl=EditArchive[^\"]*\">Edit</a>", html);
         }
 
-        // D1, D3: on the picture, document and video templates and on a list row, a manager's edit link reads 'Edit' and opens
+        // On the picture, document and video templates and on a list row, a manager's edit link reads 'Edit' and opens
         // the editor of that module (behind its gate)
         [Fact]
         public void AManagersEditLinkOnEachTemplateAndListRowReadsEditAndOpensTheEditor()
@@ -518,7 +518,7 @@ namespace GalvaRio.ContentManager.Tests
             }
         }
 
-        // D3: from page 2 of a tag's list and of a search's list, the pager's link to page 1 answers with page 1
+        // From page 2 of a tag's list and of a search's list, the pager's link to page 1 answers with page 1
         [Fact]
         public void FromPageTwoOfATagsAndASearchsListThePagerLeadsBack()
         {
@@ -539,7 +539,7 @@ namespace GalvaRio.ContentManager.Tests
             Assert.Contains("Members story " + D.Stamp, Page(D.ListTab, "&CategoryId=" + D.Members, new Browser().SignIn("user", "dnnuser")));
         }
 
-        // D7: the special list shows one tab per stored tab setting, each with its category's articles in its template
+        // The special list shows one tab per stored tab setting, each with its category's articles in its template
         [Fact]
         public void TheSpecialListShowsEachTabWithItsCategorysArticles()
         {
@@ -575,7 +575,7 @@ namespace GalvaRio.ContentManager.Tests
             Assert.Equal(new[] { "First story " + D.Stamp }, xml.SelectNodes("/rss/channel/item/title").Cast<XmlNode>().Select(n => n.InnerText).ToArray());
         }
 
-        // D4: a SharePoint library's documents are listed with their file type's picture, and a document's link downloads it
+        // A SharePoint library's documents are listed with their file type's picture, and a document's link downloads it
         [Fact]
         public void ALibrarysDocumentsAreListedAndEachDownloadsFromTheList()
         {
@@ -627,7 +627,7 @@ namespace GalvaRio.ContentManager.Tests
             };
         }
 
-        // D8 (its screen behind the licence gate): the special list's settings add a tab, saved on Update, whose articles the special list shows
+        // Behind the licence gate, the special list's settings add a tab, saved on Update, whose articles the special list shows
         [Fact]
         public void SpecialListSettingsAddATabTheSpecialListShows()
         {
@@ -695,7 +695,7 @@ namespace GalvaRio.ContentManager.Tests
                 t.TabName, t.ListCount, t.Order, t.CategoryId, t.TemplateDirectory, t.TemplateFileName, t.TimeZone, t.DateFormat)));
         }
 
-        // D9 (its screen behind the licence gate): the list's settings save the list's count, order, window, template, date format and style
+        // Behind the licence gate, the list's settings save the list's count, order, window, template, date format and style
         [Fact]
         public void RelatedListSettingsSaveTheListsFormatAndStyle()
         {
@@ -726,7 +726,7 @@ namespace GalvaRio.ContentManager.Tests
             }
         }
 
-        // D10 (behind the licence gate): the article page's settings save the time zone, culture, date format and template the article page uses
+        // Behind the licence gate, the article page's settings save the time zone, culture, date format and template the article page uses
         [Fact]
         public void ArticleSettingsSaveTheDateFormatTheArticlePageShows()
         {

@@ -17,7 +17,7 @@ using Xunit;
 
 namespace GalvaRio.ContentManager.Tests
 {
-    /// <summary>Article editing (E1-E7): the editor's save path begins behind the licence gate (its screen shows the gate's
+    /// <summary>Article editing: the editor's save path begins behind the licence gate (its screen shows the gate's
     /// message); the sub-editors' postbacks and the advanced search go through the host.</summary>
     public class EditTests
     {
@@ -228,7 +228,7 @@ namespace GalvaRio.ContentManager.Tests
             browser.Submit("cmdSave", fields, "", "AddImagePanel");
         }
 
-        // E1, E2: a picture whose optional Date and Date-and-time fields (with defaults, as the field editor makes them) are emptied is
+        // A picture whose optional Date and Date-and-time fields (with defaults, as the field editor makes them) are emptied is
         // stored, and so is one whose Date-and-time field is filled: its format validator's pattern matches the text the field shows
         [Fact]
         public void APictureWithItsOptionalDateFieldsLeftEmptyOrFilledIsStored()
@@ -718,7 +718,7 @@ namespace GalvaRio.ContentManager.Tests
             Assert.Equal("alpha, beta", ContentTagHelpers.TagQueries.JoinArchiveTagNames(article.ArcId, "en-US"));
         }
 
-        // E1, E2: an optional Date and an optional Date-and-time field left empty hold no value: the article is saved; so is one whose
+        // An optional Date and an optional Date-and-time field left empty hold no value: the article is saved; so is one whose
         // Date-and-time field is filled, which its format validator passes (as the price's and clicks' pass theirs: Save validates
         // them first in a browser), and whose pattern matches the text the field shows
         [Fact]

@@ -17,8 +17,8 @@ using Xunit;
 
 namespace GalvaRio.ContentManager.Tests
 {
-    /// <summary>The banner (M1-M4), the module options (M5), culture syncronizing (M6), the AJAX field check (M7) and DNN's own
-    /// calls into the module: sitemap (M8), search (M9) and the upgrade at start (M10), through the host.</summary>
+    /// <summary>The banner, the module options, culture syncronizing, the AJAX field check and DNN's own
+    /// calls into the module: sitemap, search and the upgrade at start, through the host.</summary>
     public class InfraTests
     {
         static readonly Random Ids = new Random();
@@ -143,7 +143,7 @@ namespace GalvaRio.ContentManager.Tests
         #region M1-M4 banner
 
         [Fact]
-        public void M1_TheSliderIsConfiguredOnItsSettingsPageAndReadBack()
+        public void TheSliderIsConfiguredOnItsSettingsPageAndReadBack()
         {
             var banner = NewBanner();
             var admin = new Browser().SignIn("admin", "dnnadmin");
@@ -171,7 +171,7 @@ namespace GalvaRio.ContentManager.Tests
         }
 
         [Fact]
-        public void M2_BannerImagesAreAddedReorderedEditedAndDeleted()
+        public void BannerImagesAreAddedReorderedEditedAndDeleted()
         {
             var banner = NewBanner();
             var admin = new Browser().SignIn("admin", "dnnadmin");
@@ -214,7 +214,7 @@ namespace GalvaRio.ContentManager.Tests
             Assert.Contains("Title: the image needs a title.", admin.Html);
             admin.Submit("cmdAdd", Fields("rbLinkArchiveID", "LinkUrl", "txtLinkUrl", "http://www.example.com/", "txtTitle", "No picture", "Picture$File", "", "startDate", "2026-01-01"));
             Assert.Contains("Picture: choose the picture of the image.", admin.Html);
-            // E1: an empty start date gets the editor's own message, not an error page
+            // An empty start date gets the editor's own message, not an error page
             admin.Submit("cmdAdd", Fields("rbLinkArchiveID", "LinkUrl", "txtLinkUrl", "http://www.example.com/", "txtTitle", "Undated", "Picture$File", "Banners/spring.png", "startDate", ""));
             Assert.Contains("Start date: enter a date.", admin.Html);
             Assert.Empty(Images(banner));
@@ -267,7 +267,7 @@ namespace GalvaRio.ContentManager.Tests
         static int NewArticleInSite(int categoryId, int typeId, string title, string flag, string permaLink) { InSite.Context(); return NewArticle(categoryId, typeId, title, true, flag, permaLink).ArcId; }
 
         [Fact]
-        public void M3_TheSliderShowsTheImagesInOrderAndCountsClicksOnOutsideLinks()
+        public void TheSliderShowsTheImagesInOrderAndCountsClicksOnOutsideLinks()
         {
             var banner = NewBanner();
             int outside = (int)Site.Run(typeof(InfraTests), nameof(AddImage), banner.TabModule, "Summer", "http://www.example.com/summer", 2);
@@ -312,7 +312,7 @@ namespace GalvaRio.ContentManager.Tests
         }
 
         [Fact]
-        public void M4_AClickIsCountedAndSentOnToTheImagesLink()
+        public void AClickIsCountedAndSentOnToTheImagesLink()
         {
             var banner = NewBanner();
             int imageId = (int)Site.Run(typeof(InfraTests), nameof(AddImage), banner.TabModule, "Summer", "http://www.example.com/summer", 1);
@@ -347,7 +347,7 @@ namespace GalvaRio.ContentManager.Tests
         static readonly string[] OptionFields = { "txtFrontPageSize", "txtBackPageSize", "txtMaxVersion", "cboDateFormat", "ddlWorkflow", "ddlDefaultListPage", "txtFeedCacheTime" };
 
         [Fact]
-        public void M5_ModuleOptionsAreChangedAndReadBack()
+        public void ModuleOptionsAreChangedAndReadBack()
         {
             var admin = new Browser().SignIn("admin", "dnnadmin");
             admin.Get("/Default.aspx?tabid=1&mid=1&ctl=Options");
@@ -436,7 +436,7 @@ namespace GalvaRio.ContentManager.Tests
         #region M6 culture sync
 
         [Fact]
-        public void M6_TypesCategoriesAndArticlesAreSyncronizedToTheOtherEnabledCulture()
+        public void TypesCategoriesAndArticlesAreSyncronizedToTheOtherEnabledCulture()
         {
             // the screen syncs every type, category and article of its module's portal (pausing after each): a module of a portal
             // of its own, holding only this content, with a second language enabled
@@ -480,7 +480,7 @@ namespace GalvaRio.ContentManager.Tests
         #region M7 AJAX field check
 
         [Fact]
-        public void M7_AnEmailFieldIsCheckedByTheAjaxService()
+        public void AnEmailFieldIsCheckedByTheAjaxService()
         {
             var user = new Browser().SignIn("user", "dnnuser");
             Assert.Contains("\"VerifyResult\":\"Right\"", Verify(user, "someone@example.com").Text);
@@ -505,7 +505,7 @@ namespace GalvaRio.ContentManager.Tests
         #region M8-M10 DNN's calls
 
         [Fact]
-        public void M8_TheSitemapListsTheFeedOfEachCategoryAndItsArticles()
+        public void TheSitemapListsTheFeedOfEachCategoryAndItsArticles()
         {
             var made = (int[])Site.Run(typeof(InfraTests), nameof(ContentForSitemap));
             string sitemap = new Browser().Get("/SiteMap.aspx").Text;
@@ -531,7 +531,7 @@ namespace GalvaRio.ContentManager.Tests
         }
 
         [Fact]
-        public void M9_SearchFindsThePublishedArticles()
+        public void SearchFindsThePublishedArticles()
         {
             string word = "Quokka" + Ids.Next(1000, 900000);
             var made = (int[])Site.Run(typeof(InfraTests), nameof(ContentForSearch), word);
@@ -549,7 +549,7 @@ namespace GalvaRio.ContentManager.Tests
         }
 
         [Fact]
-        public void M10_TheUpgradeAtStartProvisionsTheModulesPages()
+        public void TheUpgradeAtStartProvisionsTheModulesPages()
         {
             Site.Run(typeof(InfraTests), nameof(KeepPortal), true);
             try
@@ -564,10 +564,10 @@ namespace GalvaRio.ContentManager.Tests
             }
         }
 
-        // M10, start: a second start on the same database (the host makes the site's application domain anew) does not run the upgrade
+        // A second start on the same database (the host makes the site's application domain anew) does not run the upgrade
         // again and finds the pages, modules and settings the first left: the first run's list page lists a category, the banner keeps its width
         [Fact]
-        public void M10_ASecondStartFindsThePagesAndSettingsOfTheFirst()
+        public void ASecondStartFindsThePagesAndSettingsOfTheFirst()
         {
             var banner = NewBanner();
             var admin = new Browser().SignIn("admin", "dnnadmin");

@@ -102,7 +102,7 @@ namespace GalvaRio.ContentManager.Tests
             });
         }
 
-        // L2: from the Licence Manager tab's "Upload a licence" link
+        // From the Licence Manager tab's "Upload a licence" link
         [Fact]
         public void UploadedTxtLicenceIsStoredAsTheLicenceFileAndReadOnTheNextRequest()
         {

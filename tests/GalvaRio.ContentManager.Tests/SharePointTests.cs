@@ -21,7 +21,7 @@ using Xunit;
 
 namespace GalvaRio.ContentManager.Tests
 {
-    /// <summary>The SharePoint library jobs (S1-S8, and the library parts of C1, C3, D4) through the host, on a
+    /// <summary>The SharePoint library jobs (and the library parts of the content view and of the article display) through the host, on a
     /// SharePoint web kept by the stand-in in site/App_Data/SharePoint (a library "Documents" with folders F1
     /// and F2 and three files), with the categories the module keeps for the web, the library and its folders.</summary>
     public class SharePointTests
@@ -91,7 +91,7 @@ namespace GalvaRio.ContentManager.Tests
         static Browser Admin() { return new Browser().SignIn("admin", "dnnadmin"); }
 
         [Fact]
-        public void S1_PanelConnectsACategoryToASubSiteAndKeepsTheCredentials()
+        public void PanelConnectsACategoryToASubSiteAndKeepsTheCredentials()
         {
             var library = Make("s1");
             int category = (int)Site.Run(typeof(SharePointTests), nameof(NewCategory), "connect me");
@@ -110,7 +110,7 @@ namespace GalvaRio.ContentManager.Tests
         }
 
         [Fact]
-        public void S1_PanelRepointsAConnectedCategoryToAnotherSite()
+        public void PanelRepointsAConnectedCategoryToAnotherSite()
         {
             var library = Make("rp");
             Directory.CreateDirectory(Path.Combine(Store, "..", "other.local", "ow"));
@@ -147,7 +147,7 @@ namespace GalvaRio.ContentManager.Tests
         }
 
         [Fact]
-        public void S2_UploadPutsTheFileIntoTheChosenFolderAndRefusesAnExistingName()
+        public void UploadPutsTheFileIntoTheChosenFolderAndRefusesAnExistingName()
         {
             var library = Make("s2");
             var browser = Admin();
@@ -165,7 +165,7 @@ namespace GalvaRio.ContentManager.Tests
         }
 
         [Fact]
-        public void S3_CreateMakesADocumentFromTheLibrarysTemplateInTheChosenFolder()
+        public void CreateMakesADocumentFromTheLibrarysTemplateInTheChosenFolder()
         {
             var library = Make("s3");
             var browser = Admin();
@@ -178,7 +178,7 @@ namespace GalvaRio.ContentManager.Tests
         }
 
         [Fact]
-        public void S4_TheContentViewsCopyPutsACopyOfTheCheckedDocumentsInTheChosenFolder()
+        public void TheContentViewsCopyPutsACopyOfTheCheckedDocumentsInTheChosenFolder()
         {
             var library = Make("s4");
             var browser = Admin();
@@ -189,7 +189,7 @@ namespace GalvaRio.ContentManager.Tests
         }
 
         [Fact]
-        public void S5_TheContentViewsMoveTakesTheCheckedDocumentsToTheChosenFolder()
+        public void TheContentViewsMoveTakesTheCheckedDocumentsToTheChosenFolder()
         {
             var library = Make("s5");
             var browser = Admin();
@@ -213,7 +213,7 @@ namespace GalvaRio.ContentManager.Tests
         }
 
         [Fact]
-        public void S6_RenameChangesTheFileNameUnlessAnotherDocumentHasIt()
+        public void RenameChangesTheFileNameUnlessAnotherDocumentHasIt()
         {
             var library = Make("s6");
             var browser = Admin();
@@ -231,7 +231,7 @@ namespace GalvaRio.ContentManager.Tests
         }
 
         [Fact]
-        public void S7_RecycleBinRestoresAndDeletesRecycledDocuments()
+        public void RecycleBinRestoresAndDeletesRecycledDocuments()
         {
             var library = Make("s7");
             Site.Run(typeof(SharePointTests), nameof(Recycle), library, ItemId(library, "c.pdf"));
@@ -256,7 +256,7 @@ namespace GalvaRio.ContentManager.Tests
         }
 
         [Fact]
-        public void S8_ExtensionAddsAFileTypeWithItsIconAndNeedsAnIconForANewOne()
+        public void ExtensionAddsAFileTypeWithItsIconAndNeedsAnIconForANewOne()
         {
             string folder = Path.Combine(Site.Root, "DesktopModules", "ContentManager", "Images", "SharePoint");
             string map = Path.Combine(folder, "SPExtensions.xml"), kept = File.ReadAllText(map);
@@ -341,7 +341,7 @@ namespace GalvaRio.ContentManager.Tests
         }
 
         [Fact]
-        public void D4_TheListPageShowsEveryFileTypeOfALibraryAndAFoldersFilesEachDownloading()
+        public void TheListPageShowsEveryFileTypeOfALibraryAndAFoldersFilesEachDownloading()
         {
             var library = Make("d4");
             foreach (string made in new[] { "F1/a.txt", "F1/b.docx", "c.pdf" })
@@ -366,7 +366,7 @@ namespace GalvaRio.ContentManager.Tests
         }
 
         [Fact]
-        public void C3_BehindTheGateTheContentGridDownloadsALibraryFile()
+        public void BehindTheGateTheContentGridDownloadsALibraryFile()
         {
             var library = Make("c3");
             WhileTyped(library, listTab =>
