@@ -692,98 +692,98 @@ namespace GalvaRio.ContentManager
                     break;
                 case "description":
                     propertyNotFound = false;
-                    result = PropertyAccess.FormatString((String)Description, format);
+                    result = PropertyAccess.FormatString(Description, format);
                     break;
                 case "title":
                     propertyNotFound = false;
-                    result = PropertyAccess.FormatString((String)Title, format);
+                    result = PropertyAccess.FormatString(Title, format);
                     break;
                 case "keywords":
                     propertyNotFound = false;
-                    result = PropertyAccess.FormatString((String)KeyWords, format);
+                    result = PropertyAccess.FormatString(KeyWords, format);
                     break;
                 case "arcseolink":
                     propertyNotFound = false;
-                    result = PropertyAccess.FormatString((String)ArchiveSEOLink, format);
+                    result = PropertyAccess.FormatString(ArchiveSEOLink, format);
                     break;
                 case "arctitle":
                     propertyNotFound = false;
-                    result = PropertyAccess.FormatString((String)ArchiveTitle, format);
+                    result = PropertyAccess.FormatString(ArchiveTitle, format);
                     break;
                 case "isdeleted":
                     isPublic = false;
                     propertyNotFound = false;
-                    result = PropertyAccess.Boolean2LocalizedYesNo((Boolean)IsDeleted, formatProvider);
+                    result = PropertyAccess.Boolean2LocalizedYesNo(IsDeleted, formatProvider);
                     break;
                 case "allowcomments":
                     isPublic = false;
                     propertyNotFound = false;
-                    result = PropertyAccess.Boolean2LocalizedYesNo((Boolean)AllowComments, formatProvider);
+                    result = PropertyAccess.Boolean2LocalizedYesNo(AllowComments, formatProvider);
                     break;
                 case "syndicateindependent":
                     isPublic = false;
                     propertyNotFound = false;
-                    result = PropertyAccess.Boolean2LocalizedYesNo((Boolean)SyndicateIndependant, formatProvider);
+                    result = PropertyAccess.Boolean2LocalizedYesNo(SyndicateIndependant, formatProvider);
                     break;
                 case "allowanonymous":
                     isPublic = false;
                     propertyNotFound = false;
-                    result = PropertyAccess.Boolean2LocalizedYesNo((Boolean)AllowAnonymous, formatProvider);
+                    result = PropertyAccess.Boolean2LocalizedYesNo(AllowAnonymous, formatProvider);
                     break;
                 case "mustapprovecomments":
                     isPublic = false;
                     propertyNotFound = false;
-                    result = PropertyAccess.Boolean2LocalizedYesNo((Boolean)MustApproveComments, formatProvider);
+                    result = PropertyAccess.Boolean2LocalizedYesNo(MustApproveComments, formatProvider);
                     break;
                 case "mustapproveanonymous":
                     isPublic = false;
                     propertyNotFound = false;
-                    result = PropertyAccess.Boolean2LocalizedYesNo((Boolean)MustApproveAnonymous, formatProvider);
+                    result = PropertyAccess.Boolean2LocalizedYesNo(MustApproveAnonymous, formatProvider);
                     break;
                 case "mustapprovetrackbacks":
                     isPublic = false;
                     propertyNotFound = false;
-                    result = PropertyAccess.Boolean2LocalizedYesNo((Boolean)MustApproveTrackbacks, formatProvider);
+                    result = PropertyAccess.Boolean2LocalizedYesNo(MustApproveTrackbacks, formatProvider);
                     break;
                 case "allowtrackbacks":
                     isPublic = false;
                     propertyNotFound = false;
-                    result = PropertyAccess.Boolean2LocalizedYesNo((Boolean)AllowTrackbacks, formatProvider);
+                    result = PropertyAccess.Boolean2LocalizedYesNo(AllowTrackbacks, formatProvider);
                     break;
                 case "autotrackback":
                     isPublic = false;
                     propertyNotFound = false;
-                    result = PropertyAccess.Boolean2LocalizedYesNo((Boolean)AutoTrackback, formatProvider);
+                    result = PropertyAccess.Boolean2LocalizedYesNo(AutoTrackback, formatProvider);
                     break;
                 case "syndicated":
                     isPublic = false;
                     propertyNotFound = false;
-                    result = PropertyAccess.Boolean2LocalizedYesNo((Boolean)Syndicated, formatProvider);
+                    result = PropertyAccess.Boolean2LocalizedYesNo(Syndicated, formatProvider);
                     break;
                 case "syndicateindependant":
                     isPublic = false;
                     propertyNotFound = false;
-                    result = PropertyAccess.Boolean2LocalizedYesNo((Boolean)SyndicateIndependant, formatProvider);
+                    result = PropertyAccess.Boolean2LocalizedYesNo(SyndicateIndependant, formatProvider);
                     break;
                 case "syndicationemail":
                     isPublic = false;
                     propertyNotFound = false;
-                    result = PropertyAccess.FormatString((String)SyndicationEmail, format);
+                    result = PropertyAccess.FormatString(SyndicationEmail, format);
                     break;
                 case "syndicationurl":
                     isPublic = false;
                     propertyNotFound = false;
-                    result = PropertyAccess.FormatString((String)SyndicationURL, format);
+                    result = PropertyAccess.FormatString(SyndicationURL, format);
                     break;
                 case "emailnotification":
                     isPublic = false;
                     propertyNotFound = false;
-                    result = PropertyAccess.Boolean2LocalizedYesNo((Boolean)EmailNotification, formatProvider);
+                    result = PropertyAccess.Boolean2LocalizedYesNo(EmailNotification, formatProvider);
                     break;
                 case "rssurl":
                     isPublic = false;
                     propertyNotFound = false;
-                    result = PropertyAccess.FormatString((String)RssURL, format);
+                    result = PropertyAccess.FormatString(RssURL, format);
                     break;
                 case "category_order":
                     isPublic = false;
@@ -804,15 +804,15 @@ namespace GalvaRio.ContentManager
                     break;
                 case "category_name":
                     propertyNotFound = false;
-                    result = PropertyAccess.FormatString((String)CategoryName, format);
+                    result = PropertyAccess.FormatString(CategoryName, format);
                     break;
                 case "category_path":
                     propertyNotFound = false;
-                    result = PropertyAccess.FormatString((String)CategoryPath, format);
+                    result = PropertyAccess.FormatString(CategoryPath, format);
                     break;
                 case "category_seopath":
                     propertyNotFound = false;
-                    result = PropertyAccess.FormatString((String)CategorySEOPath, format);
+                    result = PropertyAccess.FormatString(CategorySEOPath, format);
                     break;
                 case "portal_id":
                     if (OutputFormat == string.Empty)
@@ -824,16 +824,16 @@ namespace GalvaRio.ContentManager
                     break;
                 case "culturecode":
                     propertyNotFound = false;
-                    result = PropertyAccess.FormatString((String)CultureCode, format);
+                    result = PropertyAccess.FormatString(CultureCode, format);
                     break;
                 case "position":
                     propertyNotFound = false;
-                    result = PropertyAccess.FormatString((String)Position, format);
+                    result = PropertyAccess.FormatString(Position, format);
                     break;
                 case "isvisible":
                     isPublic = false;
                     propertyNotFound = false;
-                    result = PropertyAccess.Boolean2LocalizedYesNo((Boolean)IsVisible, formatProvider);
+                    result = PropertyAccess.Boolean2LocalizedYesNo(IsVisible, formatProvider);
                     break;
                 case "module_id":
                     isPublic = false;
@@ -862,7 +862,7 @@ namespace GalvaRio.ContentManager
                     {
                         OutputFormat =  "D";
                     }
-                    result = LastModifiedByUserID.ToString(OutputFormat, (IFormatProvider)formatProvider);
+                    result = LastModifiedByUserID.ToString(OutputFormat, formatProvider);
                     break;
                 case "createdbyuserid":
                     isPublic = false;
@@ -871,7 +871,7 @@ namespace GalvaRio.ContentManager
                     {
                         OutputFormat =  "D";
                     }
-                    result = CreatedByUserID.ToString(OutputFormat, (IFormatProvider)formatProvider);
+                    result = CreatedByUserID.ToString(OutputFormat, formatProvider);
                     break;
                 case "correlate_id":
                     isPublic = false;

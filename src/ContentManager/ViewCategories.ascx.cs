@@ -50,7 +50,7 @@ namespace GalvaRio.ContentManager
             bool bState9 = false;
             bool bState10 = true;
 
-            AttributeCollection attributes = ((WebControl)e).Attributes;
+            AttributeCollection attributes = e.Attributes;
 
             if (attributes[string.Intern("isPortalRoot")] != null && Boolean.Parse(attributes[string.Intern("isPortalRoot")]))
             {

@@ -105,7 +105,7 @@ namespace ContentTagHelpers
             if (list == null)
             {
                 list = CBO.FillCollection(DataProvider.Instance().ListTagsCnt(portalId, archiveType), typeof(TagInfo));
-                DataCache.SetCache(cacheKey, list, TimeSpan.FromMinutes((double)20));
+                DataCache.SetCache(cacheKey, list, TimeSpan.FromMinutes(20));
             }
 
             return list;
@@ -132,7 +132,7 @@ namespace ContentTagHelpers
             {
                 deviation += System.Math.Pow((double)(tc.Cnt - average), 2);
             }
-            double std = System.Math.Sqrt(deviation / (double)tagCount);
+            double std = System.Math.Sqrt(deviation / tagCount);
 
             foreach (TagInfo tc in tagCounts)
             {

@@ -92,7 +92,7 @@ namespace GalvaRio.ContentManager
             }
             catch (Exception e)
             {
-                Exceptions.ProcessModuleLoadException((PortalModuleBase) this, e);
+                Exceptions.ProcessModuleLoadException(this, e);
             }
         }
         private void BindTemplates(string directory)

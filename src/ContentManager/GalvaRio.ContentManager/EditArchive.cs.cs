@@ -146,8 +146,8 @@ namespace GalvaRio.ContentManager
                 {
                     imagesGrid.DataSource = GetTypeImages();
                     imagesGrid.DataBind();
-                    ((GridItem)imagesGrid.Items[0]).FindControl("btnMoveUp").Visible = false;
-                    ((GridItem)imagesGrid.Items[GetTypeImages().Count - 1]).FindControl("btnMoveDown").Visible = false;
+                    imagesGrid.Items[0].FindControl("btnMoveUp").Visible = false;
+                    imagesGrid.Items[GetTypeImages().Count - 1].FindControl("btnMoveDown").Visible = false;
                     break;
                 }
             }
@@ -160,8 +160,8 @@ namespace GalvaRio.ContentManager
             linksGrid.DataSource = list;
             linksGrid.DataBind();
 
-            ((GridItem)linksGrid.Items[0]).FindControl("btnMoveUp").Visible = false;
-            ((GridItem)linksGrid.Items[list.Count - 1]).FindControl("btnMoveDown").Visible = false;
+            linksGrid.Items[0].FindControl("btnMoveUp").Visible = false;
+            linksGrid.Items[list.Count - 1].FindControl("btnMoveDown").Visible = false;
         }
 
         private void OnImageCommand(object sender, GridCommandEventArgs e)

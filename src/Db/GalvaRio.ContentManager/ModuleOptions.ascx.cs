@@ -375,7 +375,7 @@ namespace GalvaRio.ContentManager
             {
                 return;
             }
-            DateTime dateTime = DateTime.UtcNow.AddMinutes((double)int.Parse(this.cboTimeZone.SelectedValue));
+            DateTime dateTime = DateTime.UtcNow.AddMinutes(int.Parse(this.cboTimeZone.SelectedValue));
             System.Globalization.DateTimeFormatInfo dateTimeFormat = new System.Globalization.CultureInfo(this.cboCulture.SelectedItem.Value, false).DateTimeFormat;
             int selectedIndex = this.cboDateFormat.SelectedIndex;
             System.Web.UI.WebControls.DropDownList dateFormatList = this.cboDateFormat;

@@ -319,7 +319,7 @@ namespace ImageManagement
 
             try
             {
-                IFileInfo file = FileManager.Instance.AddFile(filderInfo, imageNameAndExtension, (Stream)os, true);
+                IFileInfo file = FileManager.Instance.AddFile(filderInfo, imageNameAndExtension, os, true);
                 FolderManager.Instance.Synchronize(GetPortalId(), PathUtils.Instance.GetRootFolderMapPath(GetPortalId()), true, true);
                 desUrl = file.RelativePath;
                 imageNameAndExtension = FileManager.Instance.GetUrl(file);

@@ -32,7 +32,7 @@ internal partial class CategoryAccess
 
         for (int i = 0; i < categories.Count; i++)
         {
-            CategoryInfo cat = (CategoryInfo)categories[i];
+            CategoryInfo cat = categories[i];
 
             if (cat.IsDeleted) continue;
 

@@ -115,7 +115,7 @@ namespace GalvaRio.ContentManager
                 //Update Progress Area
                 progress.SecondaryTotal = totalCategories;
                 progress.SecondaryValue = updatedIndex;
-                int percent = System.Convert.ToInt32((float)updatedIndex / (float)totalCategories * 100);
+                int percent = System.Convert.ToInt32(updatedIndex / (float)totalCategories * 100);
                 progress.SecondaryPercent = percent;
                 progress.CurrentOperationText = string.Format(Localization.GetString("ProgressDocProcessed", LocalResourceFile), updatedIndex, totalCategories, info.CategoryName);
                 if (!Response.IsClientConnected)
@@ -186,10 +186,10 @@ namespace GalvaRio.ContentManager
                         archiveCount++;
                         categoryCount++;
 
-                        archivePercentage = (float)categoryCount / (float)archiveTotalCount * 100;
+                        archivePercentage = categoryCount / (float)archiveTotalCount * 100;
                         progress.SecondaryPercent = System.Convert.ToInt32(archivePercentage);
 
-                        categoryPercentage = (float)archiveCount / (float)totalCount * 100;
+                        categoryPercentage = archiveCount / (float)totalCount * 100;
                         progress.PrimaryPercent = System.Convert.ToInt32(categoryPercentage);
 
                         progress.CurrentOperationText = string.Format(Localization.GetString("ProgressArchiveProcessed", LocalResourceFile), archiveCount, archiveTotalCount, archiveInfo.Title);
@@ -272,7 +272,7 @@ namespace GalvaRio.ContentManager
                 //Update Progress Area
                 progress.SecondaryTotal = totalTypes;
                 progress.SecondaryValue = updatedIndex;
-                int percent = System.Convert.ToInt32((float)updatedIndex / (float)totalTypes * 100);
+                int percent = System.Convert.ToInt32(updatedIndex / (float)totalTypes * 100);
                 progress.SecondaryPercent = percent;
                 progress.CurrentOperationText = string.Format(Localization.GetString("ProgressDocProcessed", LocalResourceFile), updatedIndex, totalTypes, info.TypeName);
                 if (!Response.IsClientConnected)

@@ -209,7 +209,7 @@ namespace PortalUrls
             {
                 foreach (string defaultChildAlias in defaultChildAliases.Keys)
                 {
-                    PortalAliasInfo pai = (PortalAliasInfo)defaultChildAliases[defaultChildAlias];
+                    PortalAliasInfo pai = defaultChildAliases[defaultChildAlias];
                     PortalAlias = FormatHttpAlias(pai.HTTPAlias);
                 }
             }

@@ -230,7 +230,7 @@ namespace GalvaRio.ContentManager
 
         void lnkMove_Click(object sender, EventArgs e)
         {
-            int cateId = Convert.ToInt32(((ControlItem)(this.ctlPages.SelectedNode)).Value);
+            int cateId = Convert.ToInt32(ctlPages.SelectedNode.Value);
             CategoryInfo objCate = new CategoryData.CategoryController().GetCategory(cateId, PortalId, false, CultureCode);
             foreach (GridDataItem item in contentGrid.Items)
             {

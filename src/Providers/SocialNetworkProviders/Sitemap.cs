@@ -47,7 +47,7 @@ namespace GalvaRio.ContentManager.Components.Providers
             //Get archives
             foreach (var ci in categoryInfos.OrderByDescending(c => c.SiteMapPriority))
             {
-                var archiveInfos = (List<ArchiveInfo>)CategoryController.GetArchives( portalID,  ci.CategoryID, 1000, "");
+                var archiveInfos = CategoryController.GetArchives(portalID, ci.CategoryID, 1000, "");
 
                 foreach (var ai in archiveInfos)
                 {

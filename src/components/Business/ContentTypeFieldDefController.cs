@@ -597,7 +597,7 @@ namespace GalvaRio.ContentManager.Components.Business
 			RadioButtonList radioButtonList = new RadioButtonList();
 			for (int i = 0; i < e.FieldOptions.Count; i++)
 			{
-				ListItem listItem = new ListItem(((FieldOptionsInfo)e.FieldOptions[i]).OptionText, i.ToString());
+				ListItem listItem = new ListItem(e.FieldOptions[i].OptionText, i.ToString());
 				radioButtonList.Items.Add(listItem);
 			}
 			return radioButtonList;
@@ -618,7 +618,7 @@ namespace GalvaRio.ContentManager.Components.Business
 			DropDownList dropDownList = new DropDownList();
 			for (int i = 0; i < e.FieldOptions.Count; i++)
 			{
-				FieldOptionsInfo fieldOptionsInfo = (FieldOptionsInfo)e.FieldOptions[i];
+				FieldOptionsInfo fieldOptionsInfo = e.FieldOptions[i];
 				ListItem listItem = new ListItem(fieldOptionsInfo.OptionText, i.ToString());
 				dropDownList.Items.Add(listItem);
 			}

@@ -499,7 +499,7 @@ namespace GalvaRio.ContentManager
 
             if (int.TryParse(Request.Params["TagId"], out tagId))
             {
-                List<ArchiveInfo> listTagArchives = (List<ArchiveInfo>)CategoryController.GetArchivesByTag(PortalId, tagId, isUserAdmin, pageNumber, pageSize);
+                List<ArchiveInfo> listTagArchives = CategoryController.GetArchivesByTag(PortalId, tagId, isUserAdmin, pageNumber, pageSize);
                 archiveList = new ArrayList(listTagArchives);
 
                 if (lnkRecentRss != null)

@@ -125,7 +125,7 @@ namespace GalvaRio.ContentManager
 
         public override IDataReader GetTypeDocumentByArchiveId(int ArchiveId, int PortalId)
         {
-            return (IDataReader)SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetDocumentByArchiveId", ArchiveId, PortalId);
+            return SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetDocumentByArchiveId", ArchiveId, PortalId);
         }
 
         public override int AddTypeDocument(int ArcID, int PortalID, string FileName, string Size, string FileType, int Clicks, DateTime UploadTime, DateTime LastDownloadTime)
@@ -145,11 +145,11 @@ namespace GalvaRio.ContentManager
         #region GetDownloadLinks
         public override IDataReader GetDownloadLinksByArchiveId(int ArcID, string CultureCode, int PortalID)
         {
-            return (IDataReader)SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetDownloadLinksByArchiveId", ArcID, CultureCode, PortalID);
+            return SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetDownloadLinksByArchiveId", ArcID, CultureCode, PortalID);
         }
         public override IDataReader GetDownloadLinkByLinkId(int LinkID, string CultureCode, int PortalID)
         {
-            return (IDataReader)SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetDownloadLinkByLinkId", LinkID, CultureCode, PortalID);
+            return SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetDownloadLinkByLinkId", LinkID, CultureCode, PortalID);
         }
 
         public override int AddDownloadLink(int ArcID, int PortalID, string LinkText, string LinkUrl, int OrderIndex, string DefaultCultureCode, string CultureCode)
@@ -176,11 +176,11 @@ namespace GalvaRio.ContentManager
         #region GetImages
         public override IDataReader GetFlashBannerImagesByTabModuleId(int PortalID, int TabModuleId, string CultureCode)
         {
-            return (IDataReader)SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetFlashBannerImagesByTabModuleId", PortalID, TabModuleId, CultureCode);
+            return SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetFlashBannerImagesByTabModuleId", PortalID, TabModuleId, CultureCode);
         }
         public override IDataReader GetFlashBannerImagesByImageId(int PortalID, int ImageId, string CultureCode)
         {
-            return (IDataReader)SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetFlashBannerImagesByImageId", PortalID, ImageId, CultureCode);
+            return SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetFlashBannerImagesByImageId", PortalID, ImageId, CultureCode);
         }
 
         public override int AddFlashBannerImage(int TabModuleId, int PortalID, bool LinkToArchive, int LinkArchiveID, string LinkUrl, int Clicks, int OrderIndex, string DefaultCultureCode, DateTime StartDate, DateTime EndDate, string CultureCode, string ImageFileName, string Title, string Caption)
@@ -242,12 +242,12 @@ namespace GalvaRio.ContentManager
 
         public override IDataReader GetContentTypes(int PortalID, string CultureCode)
         {
-            return (IDataReader)SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetContentTypes", PortalID, CultureCode);
+            return SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetContentTypes", PortalID, CultureCode);
         }
 
         public override IDataReader GetContentType_ByName(string TypeName, int PortalID, string CultureCode)
         {
-            return (IDataReader)SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetContentType_ByName", TypeName, PortalID, CultureCode);
+            return SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetContentType_ByName", TypeName, PortalID, CultureCode);
         }
 
         /// <summary>
@@ -257,7 +257,7 @@ namespace GalvaRio.ContentManager
         /// <param name="TypeID">The type id.</param>
         public override IDataReader GetContentTypeByTypeId(int PortalID, int TypeID, string CultureCode)
         {
-            return (IDataReader)SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetContentTypeByTypeId", PortalID, TypeID, CultureCode);
+            return SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetContentTypeByTypeId", PortalID, TypeID, CultureCode);
         }
         #endregion
 
@@ -283,17 +283,17 @@ namespace GalvaRio.ContentManager
         #region GetArchiveCategoryPermission
         public override IDataReader GetContentTypePermissions()
         {
-            return (IDataReader)SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetContentTypePermissions");
+            return SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetContentTypePermissions");
         }
 
         public override IDataReader GetContentTypePermissionsByPortal(int PortalID)
         {
-            return (IDataReader)SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetContentTypePermissionsByPortal", PortalID);
+            return SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetContentTypePermissionsByPortal", PortalID);
         }
 
         public override IDataReader GetContentTypePermissionsByContentTypeID(int TypeId, int PortalId)
         {
-            return (IDataReader)SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetContentTypePermissionsByContentTypeID", TypeId, PortalId);
+            return SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetContentTypePermissionsByContentTypeID", TypeId, PortalId);
         }
         #endregion
 
@@ -347,7 +347,7 @@ namespace GalvaRio.ContentManager
         #region GetCustomFieldsByArcID
         public override IDataReader GetCustomFieldsByArcID(int ArcID, int PortalId)
         {
-            return (IDataReader)SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetCustomFieldsByArcID", ArcID, PortalId);
+            return SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetCustomFieldsByArcID", ArcID, PortalId);
         }
         #endregion
 
@@ -370,7 +370,7 @@ namespace GalvaRio.ContentManager
         #region GetLocalizedFieldValues
         public override IDataReader GetCustomLocalizedFieldsByArcID(int ArcID, int PortalId, string CultureCode, string DefaultCultureCode)
         {
-            return (IDataReader)SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetCustomLocalizedFieldsByArcID", ArcID, PortalId, CultureCode, DefaultCultureCode);
+            return SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetCustomLocalizedFieldsByArcID", ArcID, PortalId, CultureCode, DefaultCultureCode);
         }
         #endregion
         #region UpdateCustomLocalizedField
@@ -404,12 +404,12 @@ namespace GalvaRio.ContentManager
         #region GetTypeFields(s)
         public override IDataReader GetAllTypeFields(int PortalId, string CultureCode)
         {
-            return (IDataReader)SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetAllTypeFields", PortalId, CultureCode);
+            return SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetAllTypeFields", PortalId, CultureCode);
         }
 
         public override IDataReader GetTypeFieldsByType(int ContentTypeId, int PortalId, string CultureCode)
         {
-            return (IDataReader)SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetTypeFieldsByType", ContentTypeId, PortalId, CultureCode);
+            return SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetTypeFieldsByType", ContentTypeId, PortalId, CultureCode);
         }
         #endregion
         #endregion
@@ -526,7 +526,7 @@ namespace GalvaRio.ContentManager
         {
             try
             {
-                return (IDataReader)SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetArcCategory", PortalId, CategoryId, CultureCode, DefaultCultureCode);
+                return SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetArcCategory", PortalId, CategoryId, CultureCode, DefaultCultureCode);
             }
             catch (Exception)
             {
@@ -536,7 +536,7 @@ namespace GalvaRio.ContentManager
 
         public override IDataReader GetCategorysByPortalID(int PortalId, string CultureCode)
         {
-            return (IDataReader)SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetCategorysByPortalID", PortalId, CultureCode);
+            return SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetCategorysByPortalID", PortalId, CultureCode);
         }
         #endregion
 
@@ -545,22 +545,22 @@ namespace GalvaRio.ContentManager
 
         public override IDataReader GetCategoryPermissionsByPortal(int PortalID)
         {
-            return (IDataReader)SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetCategoryPermissionsByPortal", GetNull((object)PortalID));
+            return SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetCategoryPermissionsByPortal", GetNull((object)PortalID));
         }
 
         public override IDataReader GetCategoryPermissionsByCategoryID(int CategoryID, int PermissionID)
         {
-            return (IDataReader)SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetCategoryPermissionsByCategoryID", CategoryID, PermissionID);
+            return SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetCategoryPermissionsByCategoryID", CategoryID, PermissionID);
         }
 
         public override IDataReader GetPermissionsByCategory()
         {
-            return (IDataReader)SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetPermissionsByCategory");
+            return SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetPermissionsByCategory");
         }
 
         public override IDataReader GetCategoryPaths(int PortalId, string cultureCode)
         {
-            return (IDataReader)SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetCategoryPaths", GetNull((object)PortalId), cultureCode);
+            return SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetCategoryPaths", GetNull((object)PortalId), cultureCode);
         }
         #endregion
 
@@ -600,22 +600,22 @@ namespace GalvaRio.ContentManager
 
         public override IDataReader GetArchivePermissionsByPortal(int PortalID)
         {
-            return (IDataReader)SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetArchivePermissionsByPortal", GetNull((object)PortalID));
+            return SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetArchivePermissionsByPortal", GetNull((object)PortalID));
         }
 
         public override IDataReader GetArchivePermissionsByArchiveID(int ArchiveID, int PermissionID)
         {
-            return (IDataReader)SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetArchivePermissionsByArchiveID", ArchiveID, PermissionID);
+            return SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetArchivePermissionsByArchiveID", ArchiveID, PermissionID);
         }
 
         public override IDataReader GetPermissionsByArchive()
         {
-            return (IDataReader)SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetPermissionsByArchive");
+            return SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetPermissionsByArchive");
         }
 
         public override IDataReader GetArchivePaths(int PortalId, string cultureCode)
         {
-            return (IDataReader)SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetArchivePaths", GetNull((object)PortalId), cultureCode);
+            return SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetArchivePaths", GetNull((object)PortalId), cultureCode);
         }
         #endregion
 
@@ -658,30 +658,30 @@ namespace GalvaRio.ContentManager
         #region GetArchive
         public override IDataReader GetTopArchive(int PortalId, int ArcId, bool IsPublished, string CultureCode)
         {
-            return (IDataReader)SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetTopArchive", PortalId, ArcId, IsPublished, CultureCode);
+            return SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetTopArchive", PortalId, ArcId, IsPublished, CultureCode);
         }
         public override IDataReader GetSMArchivesByCateId(int PortalId, int CategoryId, int PageSize, string CultureCode)
         {
-            return (IDataReader)SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetSMArchivesByCateId", PortalId, CategoryId, PageSize, CultureCode);
+            return SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetSMArchivesByCateId", PortalId, CategoryId, PageSize, CultureCode);
         }
         public override IDataReader GetArchivesByCateId(int PortalId, int CategoryId, int UserId, int CurrentPage, int PageSize, bool ShowIsDeleted, bool ShowTypeDeleted, bool ShowNonPublished, string CultureCode)
         {
-            return (IDataReader)SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetArchivesByCateId", PortalId, CategoryId, UserId, CurrentPage, PageSize, CultureCode, ShowIsDeleted, ShowTypeDeleted, ShowNonPublished);
+            return SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetArchivesByCateId", PortalId, CategoryId, UserId, CurrentPage, PageSize, CultureCode, ShowIsDeleted, ShowTypeDeleted, ShowNonPublished);
         }
         public override IDataReader GetArchivesByCateIdAndSearch(int PortalId, int CategoryId, int UserId, int CurrentPage, int PageSize, string OrderStr, string SearchStr, bool ShowIsDeleted, bool ShowTypeDeleted, bool ShowNonPublished, string CultureCode)
         {
-            return (IDataReader)SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetArchivesByCateIdAndSearch", PortalId, CategoryId, UserId, CurrentPage, PageSize, OrderStr, SearchStr, CultureCode, ShowIsDeleted, ShowTypeDeleted, ShowNonPublished);
+            return SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetArchivesByCateIdAndSearch", PortalId, CategoryId, UserId, CurrentPage, PageSize, OrderStr, SearchStr, CultureCode, ShowIsDeleted, ShowTypeDeleted, ShowNonPublished);
         }
 
 
         public override IDataReader GetArchiveListByArcId(int PortalId, int ArcId, int CurrentPage, int PageSize, string OrderStr, string SearchStr, bool TypeDeleted, bool ShowNonPublished, string CultureCode)
         {
-            return (IDataReader)SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetArchiveListByArcId", PortalId, ArcId, CurrentPage, PageSize, OrderStr, SearchStr, CultureCode, TypeDeleted, ShowNonPublished);
+            return SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetArchiveListByArcId", PortalId, ArcId, CurrentPage, PageSize, OrderStr, SearchStr, CultureCode, TypeDeleted, ShowNonPublished);
         }
 
         public override IDataReader GetDeletedArchives(int PortalId, int UserId, int CurrentPage, int PageSize, string OrderStr, string SearchStr, string CultureCode)
         {
-            return (IDataReader)SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetDeletedArchives", PortalId, UserId, CurrentPage, PageSize, OrderStr, SearchStr, CultureCode);
+            return SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetDeletedArchives", PortalId, UserId, CurrentPage, PageSize, OrderStr, SearchStr, CultureCode);
         }
 
         public override int GetDeletedArchivesCount(int PortalId, int UserId, string SearchStr, string CultureCode)
@@ -691,7 +691,7 @@ namespace GalvaRio.ContentManager
 
         public override IDataReader GetAllArchivesByCategoryId(int PortalId, int CategoryId, bool ShowNonPublished, string CultureCode)
         {
-            return (IDataReader)SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetAllArchivesByCategoryId", PortalId, CategoryId, CultureCode, ShowNonPublished);
+            return SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetAllArchivesByCategoryId", PortalId, CategoryId, CultureCode, ShowNonPublished);
         }
 
         public override int GetArchiveCountByCategoryId(int PortalId, int CategoryId, int UserId, string SearchStr, string CultureCode, bool ShowIsDeleted, bool ShowTypeDeleted, bool ShowNonPublished)
@@ -702,7 +702,7 @@ namespace GalvaRio.ContentManager
 
         public override IDataReader GetAllArchivesByTag(int PortalId, int TagId, int CurrentPage, int PageSize, bool ShowNonPublished, string CultureCode)
         {
-            return (IDataReader)SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetAllArchivesByTag", PortalId, TagId, CurrentPage, PageSize, ShowNonPublished, CultureCode);
+            return SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetAllArchivesByTag", PortalId, TagId, CurrentPage, PageSize, ShowNonPublished, CultureCode);
 
         }
         public override int GetArchivesCountByTag(int PortalId, int TagId, bool ShowNonPublished, string CultureCode)
@@ -712,11 +712,11 @@ namespace GalvaRio.ContentManager
 
         public override IDataReader GetArchivesByArcId(int PortalId, int ArcId, string CultureCode)
         {
-            return (IDataReader)SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetArchivesByArcId", PortalId, ArcId, CultureCode);
+            return SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetArchivesByArcId", PortalId, ArcId, CultureCode);
         }
         public override IDataReader GetArchiveByItemId(int ItemId)
         {
-            return (IDataReader)SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetArchiveByItemId", ItemId);
+            return SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetArchiveByItemId", ItemId);
         }
 
 
@@ -734,7 +734,7 @@ namespace GalvaRio.ContentManager
         #region ArchiveImages
         public override IDataReader GetArchiveImages(int PortalId, int ArcId)
         {
-            return (IDataReader)SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetArchiveImages", PortalId, ArcId);
+            return SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetArchiveImages", PortalId, ArcId);
         }
 
         public override void DeleteArchiveImage(int PortalId, int ImageId)
@@ -840,7 +840,7 @@ namespace GalvaRio.ContentManager
 
         public override IDataReader GetArchiveLog(int ItemID)
         {
-            return (IDataReader)SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetArchiveLog", ItemID);
+            return SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetArchiveLog", ItemID);
         }
 
         public override void AddArchiveLog(int ItemId, int StateId, string Comment, bool Approved, int CreatedByUserID)
@@ -850,7 +850,7 @@ namespace GalvaRio.ContentManager
 
         public override IDataReader GetArchiveUser(int UserId)
         {
-            return (IDataReader)SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetArchiveUser", UserId);
+            return SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetArchiveUser", UserId);
         }
 
         public override void PreDeleteArchiveByArcId(int ArcId)
@@ -862,11 +862,11 @@ namespace GalvaRio.ContentManager
         #region FC_RelatedArchive
         public override IDataReader GetRelatedArchivesByArchiveId(int ArchiveId, bool ShowPublished, string CultureCode)
         {
-            return (IDataReader)SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetRelatedArchivesByArchiveId", ArchiveId, ShowPublished, CultureCode);
+            return SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetRelatedArchivesByArchiveId", ArchiveId, ShowPublished, CultureCode);
         }
         public override IDataReader GetRelatedArchivesViewByArchiveId(int ArchiveId, bool ShowPublished, string CultureCode)
         {
-            return (IDataReader)SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetRelatedArchivesViewByArchiveId", ArchiveId, ShowPublished, CultureCode);
+            return SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetRelatedArchivesViewByArchiveId", ArchiveId, ShowPublished, CultureCode);
         }
         public override void AddRelatedArchive(int ArchiveId, string NewArcList, int RelationshipType)
         {
@@ -883,7 +883,7 @@ namespace GalvaRio.ContentManager
 
         public override IDataReader GetTypeVideoByArchiveId(int ArchiveId, int PortalId)
         {
-            return (IDataReader)SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetTypeVideoByArchiveId", ArchiveId, PortalId);
+            return SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetTypeVideoByArchiveId", ArchiveId, PortalId);
         }
 
         public override int AddTypeVideo(int PortalID, int ArchiveID, string Path, string FileName, string VideoCover, int VideoWidth, int VideoHeight, bool HostedLocally, bool HostedElsewhere, string ExternalUrl, bool HostedOtherServer, string EmbedCode)
@@ -901,12 +901,12 @@ namespace GalvaRio.ContentManager
 
         public override IDataReader GetTypeImagesByArchiveId(int ArchiveId, int PortalId, string CultureCode)
         {
-            return (IDataReader)SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetTypeImagesByArchiveId", ArchiveId, PortalId, CultureCode);
+            return SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetTypeImagesByArchiveId", ArchiveId, PortalId, CultureCode);
         }
 
         public override IDataReader GetTypeImageByImageId(int ImageId, int ArchiveId, int PortalId, string CultureCode)
         {
-            return (IDataReader)SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetTypeImageByImageId", ImageId, ArchiveId, PortalId, CultureCode);
+            return SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetTypeImageByImageId", ImageId, ArchiveId, PortalId, CultureCode);
         }
 
         public override int AddTypeImage(int PortalID, int ArchiveID, string Thumnail, string Filename, bool IsDefaultImage, int OrderIndex, string DefaultCultureCode, string IST2H1, string IST2H2, string IST2H3, string IST2H4, string IST2H5, string IST2H6, string IST5H1, string IST5H2, string IST5H3, string IST5H4, string IST5H5, string IST5H6, string IST2K1, string IST2K2, string IST2K3, string IST2K4, string IST2K5, string IST2K6, int? ISI1, int? ISI2, int? ISI3, int? ISI4, bool? ISB1, bool? ISB2, bool? ISB3, bool? ISB4, DateTime? ISDT1, DateTime? ISDT2, DateTime? ISDT3, DateTime? ISDT4, double? ISFl1, double? ISFl2, double? ISFl3, double? ISFl4, string Title, string Caption, string CultureCode, string ILT2H1, string ILT2H2, string ILT2H3, string ILT2H4, string ILT2H5, string ILT2H6, string ILT5H1, string ILT5H2, string ILT5H3, string ILT5H4, string ILT5H5, string ILT5H6, string ILT2K1, string ILT2K2, string ILT2K3, string ILT2K4, string ILT2K5, string ILT2K6, int? ILI1, int? ILI2, int? ILI3, int? ILI4, bool? ILB1, bool? ILB2, bool? ILB3, bool? ILB4, DateTime? ILDT1, DateTime? ILDT2, DateTime? ILDT3, DateTime? ILDT4, double? ILFl1, double? ILFl2, double? ILFl3, double? ILFl4)
@@ -938,7 +938,7 @@ namespace GalvaRio.ContentManager
         #region FC_ViceCategory
         public override IDataReader GetViceCategoriesByArchiveId(int ArchiveId, string CultureCode)
         {
-            return (IDataReader)SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetViceCategoriesByArchiveId", ArchiveId, CultureCode);
+            return SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetViceCategoriesByArchiveId", ArchiveId, CultureCode);
         }
         public override void AddViceCategory(int ArchiveId, string newCateList)
         {
@@ -997,7 +997,7 @@ namespace GalvaRio.ContentManager
 
         public override IDataReader GetCMSModuleSettings(int PortalID, int TabID)
         {
-            return (IDataReader)SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetCMSModuleSettings", PortalID, TabID);
+            return SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetCMSModuleSettings", PortalID, TabID);
         }
 
         public override void UpdateBlogModuleSetting(int PortalID, int TabID, string Key, string Value)
@@ -1015,22 +1015,22 @@ namespace GalvaRio.ContentManager
 
         public override IDataReader SearchByKeyWordByPortal(int PortalID, string SearchString, int PageSize, int CurrentPage, string CultureCode, bool ShowNonPublished)
         {
-            return (IDataReader)SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "SearchByKeyWordByPortal", PortalID, SearchString, PageSize, CurrentPage, CultureCode, ShowNonPublished);
+            return SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "SearchByKeyWordByPortal", PortalID, SearchString, PageSize, CurrentPage, CultureCode, ShowNonPublished);
         }
 
         public override IDataReader SearchByKeyWordByType(int PortalID, int CategoryID, string SearchString, int PageSize, int CurrentPage, string CultureCode, bool ShowNonPublished)
         {
-            return (IDataReader)SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "SearchByKeyWordByType", PortalID, CategoryID, SearchString, PageSize, CurrentPage, CultureCode, ShowNonPublished);
+            return SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "SearchByKeyWordByType", PortalID, CategoryID, SearchString, PageSize, CurrentPage, CultureCode, ShowNonPublished);
         }
 
         public override IDataReader SearchByPhraseByPortal(int PortalID, string SearchString, int PageSize, int CurrentPage, string CultureCode, bool ShowNonPublished)
         {
-            return (IDataReader)SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "SearchByPhraseByPortal", PortalID, SearchString, PageSize, CurrentPage, CultureCode, ShowNonPublished);
+            return SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "SearchByPhraseByPortal", PortalID, SearchString, PageSize, CurrentPage, CultureCode, ShowNonPublished);
         }
 
         public override IDataReader SearchByPhraseByType(int PortalID, int BlogID, string SearchString, int PageSize, int CurrentPage, string CultureCode, bool ShowNonPublished)
         {
-            return (IDataReader)SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "SearchByPhraseByType", PortalID, BlogID, SearchString, PageSize, CurrentPage, CultureCode, ShowNonPublished);
+            return SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "SearchByPhraseByType", PortalID, BlogID, SearchString, PageSize, CurrentPage, CultureCode, ShowNonPublished);
         }
 
         public override int SearchCountByKeyWordByPortal(int PortalID, string SearchString, string CultureCode, bool ShowNonPublished)
@@ -1089,7 +1089,7 @@ namespace GalvaRio.ContentManager
         #region FC_ArchiveTemplates
         public override IDataReader GetTemplates(int PortalId)
         {
-            return (IDataReader)SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetTemplates", PortalId);
+            return SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "GetTemplates", PortalId);
         }
 
         public override bool AddTemplate(int PortalId, string TemplateModuleName, string TemplateName, string TemplateContent, string TemplateImage)
@@ -1123,7 +1123,7 @@ namespace GalvaRio.ContentManager
 
         public override IDataReader ListArchivesByType(int PortalID, int CategoryID, string CultureCode, DateTime CategoryDate, bool ShowNonPublished = false, int RecentArchivesMax = 10)
         {
-            return (IDataReader)SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "ListArchivesByType", PortalID, CategoryID, CultureCode, CategoryDate, ShowNonPublished, RecentArchivesMax);
+            return SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + "ListArchivesByType", PortalID, CategoryID, CultureCode, CategoryDate, ShowNonPublished, RecentArchivesMax);
         }
 
         public override IDataReader ListArchivesByPortal(int PortalID, DateTime CategoryDate, string CategoryDateCate, bool ShowNonPublic = false, bool ShowNonPublished = false, int RecenArchivesMax = 10)
@@ -1145,7 +1145,7 @@ namespace GalvaRio.ContentManager
                     break;
             }
 
-            return (IDataReader)SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + spName, PortalID, Null.GetNull(CategoryDate, DBNull.Value), ShowNonPublic, ShowNonPublished, RecenArchivesMax);
+            return SqlHelper.ExecuteReader(ConnectionString, GetFullyQualifiedName() + spName, PortalID, Null.GetNull(CategoryDate, DBNull.Value), ShowNonPublic, ShowNonPublished, RecenArchivesMax);
         }
         #endregion
     }

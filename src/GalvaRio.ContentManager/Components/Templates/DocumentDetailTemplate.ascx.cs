@@ -127,7 +127,7 @@ namespace GalvaRio.ContentManager.Components.Templates
                     }
 
                     //clickpath
-                    AddClickPath = DotNetNuke.Common.Globals.NavigateURL(((DotNetNuke.Entities.Tabs.TabInfo)PortalSettings.ActiveTab).TabID, "", 
+                    AddClickPath = DotNetNuke.Common.Globals.NavigateURL(PortalSettings.ActiveTab.TabID, "", 
                                 new String[3] { GUtil.ArchiveId + "=" + Archive.ArcId, "CategoryId=" + Archive.CategoryId, GUtil.ResourceId + "=" + GUtil.TypeDocument });
                     
                     //fill download links

@@ -163,7 +163,7 @@ namespace GalvaRio.ContentManager.Components.Business
             var portalId = ModInfo.PortalID;
             var searchItemCollection = new SearchItemInfoCollection();
 
-            List<ArchiveInfo> AccArchiveList = (List<ArchiveInfo>)CategoryData.CategoryController.GetList(portalId, -1, -1, 1, 10000, false, false, false, PortalController.GetActivePortalLanguage(portalId));
+            List<ArchiveInfo> AccArchiveList = CategoryData.CategoryController.GetList(portalId, -1, -1, 1, 10000, false, false, false, PortalController.GetActivePortalLanguage(portalId));
             foreach (ArchiveInfo objArchive in AccArchiveList)
             {
                 if (objArchive.CultureCode.ToLower() == string.Intern("en-us"))
