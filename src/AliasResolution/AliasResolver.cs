@@ -28,18 +28,18 @@ namespace AliasResolution
         }
 
         // the browser kind of the request
-        internal static AliasKindParser.AliasKind MTuaxAJWsX(HttpRequest request, HttpResponse response, CMSFriendlyUrlSettings settings)
+        internal static AliasKindParser.AliasKind GetBrowserKind(HttpRequest request, HttpResponse response, CMSFriendlyUrlSettings settings)
         {
-            return MTuaxAJWsX(request, settings.MobileBrowsersRegex);
+            return GetBrowserKind(request, settings.MobileBrowsersRegex);
         }
 
         // the same for the licence manager's copy of the settings
-        internal static AliasKindParser.AliasKind MTuaxAJWsX(HttpRequest request, HttpResponse response, GalvaRio.LicenceManager.Licensing.Entities.LICFriendlyUrlSettings settings)
+        internal static AliasKindParser.AliasKind GetBrowserKind(HttpRequest request, HttpResponse response, GalvaRio.LicenceManager.Licensing.Entities.LICFriendlyUrlSettings settings)
         {
-            return MTuaxAJWsX(request, settings.MobileBrowsersRegex);
+            return GetBrowserKind(request, settings.MobileBrowsersRegex);
         }
 
-        static AliasKindParser.AliasKind MTuaxAJWsX(HttpRequest request, string mobileBrowsersRegex)
+        static AliasKindParser.AliasKind GetBrowserKind(HttpRequest request, string mobileBrowsersRegex)
         {
             string userAgent = request.UserAgent ?? "";
             if (!string.IsNullOrEmpty(mobileBrowsersRegex) && Regex.IsMatch(userAgent, mobileBrowsersRegex, RegexOptions.IgnoreCase))

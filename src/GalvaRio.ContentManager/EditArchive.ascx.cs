@@ -220,7 +220,7 @@ namespace GalvaRio.ContentManager
         private CategoryInfo cachedCategory;
         private ArchiveInfo cachedArchive;
         private ContentTypeInfo cachedContentType;
-        private PortalSecurity portalSecurity5 = new PortalSecurity();
+        private PortalSecurity portalSecurity = new PortalSecurity();
 
         private Hashtable fieldControls = new Hashtable();
         private Hashtable fieldDefinitions = new Hashtable();

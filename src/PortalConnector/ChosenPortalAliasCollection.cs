@@ -182,7 +182,7 @@ namespace PortalAliasing
                     {
                         HttpRequest request = HttpContext.Current.Request;
                         HttpResponse response = HttpContext.Current.Response;
-                        rewriteType = AliasResolver.MTuaxAJWsX(request, response, friendlUrlSettings);
+                        rewriteType = AliasResolver.GetBrowserKind(request, response, friendlUrlSettings);
                     }
                 }
             }

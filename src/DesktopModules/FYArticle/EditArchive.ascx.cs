@@ -282,9 +282,9 @@ namespace GalvaRio.ContentManager
         /// <summary>
         /// 绑定详细、无权访问及自定义列表模板以及详细页面
         /// </summary>
-        private void SetCommn(string PassSkiDir)
+        private void SetCommn(string templateDirectory)
         {
-            string templatePath = Server.MapPath("~" + this.ControlPath + "Templates/" + TemplatesFolder + PassSkiDir);
+            string templatePath = Server.MapPath("~" + this.ControlPath + "Templates/" + TemplatesFolder + templateDirectory);
 
             if (System.IO.Directory.Exists(templatePath + "/Detail/"))
             {

@@ -74,8 +74,8 @@ namespace GalvaRio.ContentManager
                 PortalAliasController aliases = new PortalAliasController();
                 IEnumerable<string> languageCodes = from p in aliases.GetPortalAliasByPortalID( PortalSettings.PortalId ).Values.Cast<PortalAliasInfo>( )
                                                     select p.HTTPAlias;
-                Archive.Summary = portalSecurity5.InputFilter(HtmlUtils.AbsoluteToRelativeUrls(txtSummary.Text, languageCodes), PortalSecurity.FilterFlag.NoScripting);
-                FinalContent = portalSecurity5.InputFilter(HtmlUtils.AbsoluteToRelativeUrls(txtContent.Text, languageCodes), PortalSecurity.FilterFlag.NoScripting);
+                Archive.Summary = portalSecurity.InputFilter(HtmlUtils.AbsoluteToRelativeUrls(txtSummary.Text, languageCodes), PortalSecurity.FilterFlag.NoScripting);
+                FinalContent = portalSecurity.InputFilter(HtmlUtils.AbsoluteToRelativeUrls(txtContent.Text, languageCodes), PortalSecurity.FilterFlag.NoScripting);
                 if ( FinalContent.Length > 0 )
                 {
                     ///当内容不为空的时候...
@@ -135,9 +135,9 @@ namespace GalvaRio.ContentManager
                 }
                 Archive.Property = Archive.Property.Trim( new char[] { ',' } );
 
-                Archive.Title = portalSecurity5.InputFilter( arcTitle.Text.Trim(), PortalSecurity.FilterFlag.NoMarkup | PortalSecurity.FilterFlag.NoScripting );
-                Archive.ShortTitle = portalSecurity5.InputFilter( arcShortTitle.Text.Trim(), PortalSecurity.FilterFlag.NoMarkup | PortalSecurity.FilterFlag.NoScripting );
-                Archive.SEOTitle = portalSecurity5.InputFilter( txtSEOTitle.Text.Trim(), PortalSecurity.FilterFlag.NoMarkup | PortalSecurity.FilterFlag.NoScripting );
+                Archive.Title = portalSecurity.InputFilter( arcTitle.Text.Trim(), PortalSecurity.FilterFlag.NoMarkup | PortalSecurity.FilterFlag.NoScripting );
+                Archive.ShortTitle = portalSecurity.InputFilter( arcShortTitle.Text.Trim(), PortalSecurity.FilterFlag.NoMarkup | PortalSecurity.FilterFlag.NoScripting );
+                Archive.SEOTitle = portalSecurity.InputFilter( txtSEOTitle.Text.Trim(), PortalSecurity.FilterFlag.NoMarkup | PortalSecurity.FilterFlag.NoScripting );
                 if ( Archive.Title.Length == 0 )
                 {
                     ErrorMessage = Localization.GetString( "Title", base.LocalResourceFile ) + Localization.GetString( "IsRequired", base.LocalResourceFile );
@@ -201,8 +201,8 @@ namespace GalvaRio.ContentManager
                     Archive.EndDate = InputDate;
                 }
                 Archive.PublishedDate = Archive.StartDate;
-                Archive.Source = portalSecurity5.InputFilter( arcSource.Text.Trim(), PortalSecurity.FilterFlag.NoMarkup | PortalSecurity.FilterFlag.NoScripting );
-                Archive.Author = portalSecurity5.InputFilter( arcAuthor.Text.Trim().Length > 0 ? arcAuthor.Text.Trim() : base.UserInfo.DisplayName, PortalSecurity.FilterFlag.NoMarkup | PortalSecurity.FilterFlag.NoScripting );
+                Archive.Source = portalSecurity.InputFilter( arcSource.Text.Trim(), PortalSecurity.FilterFlag.NoMarkup | PortalSecurity.FilterFlag.NoScripting );
+                Archive.Author = portalSecurity.InputFilter( arcAuthor.Text.Trim().Length > 0 ? arcAuthor.Text.Trim() : base.UserInfo.DisplayName, PortalSecurity.FilterFlag.NoMarkup | PortalSecurity.FilterFlag.NoScripting );
 
                 InputNumber = 0;
                 if ( string.IsNullOrEmpty( arcMoney.Text ) || !int.TryParse( arcMoney.Text.Trim(), out InputNumber ) )
@@ -222,7 +222,7 @@ namespace GalvaRio.ContentManager
                 Archive.CategoryId = Convert.ToInt32( ddlCategories.SelectedValue );
                 Archive.AllowComments = chkAllowComments.Checked;
                 Archive.DisplayCopyright = chkDisplayCopyright.Checked;
-                Archive.Copyright = portalSecurity5.InputFilter( txtCopyright.Text.Trim(), PortalSecurity.FilterFlag.NoMarkup | PortalSecurity.FilterFlag.NoScripting );
+                Archive.Copyright = portalSecurity.InputFilter( txtCopyright.Text.Trim(), PortalSecurity.FilterFlag.NoMarkup | PortalSecurity.FilterFlag.NoScripting );
                 if ( string.IsNullOrEmpty( txtCommentCount.Text.Trim() ) || !int.TryParse( txtCommentCount.Text.Trim(), out InputNumber ) )
                 {
                     ErrorMessage = Localization.GetString( "CommentCount", base.LocalResourceFile ) + Localization.GetString( "IsInvalid", base.LocalResourceFile );

@@ -49,7 +49,7 @@ namespace GalvaRio.ContentManager
                 {
                     case ContentTypeFieldDefController.BELMEVELConstants.starSingleLineTextBox:      //TextBox
                         sTemp = ((TextBox)ctrl).Text.Trim();
-                        sTemp = portalSecurity5.InputFilter(sTemp, PortalSecurity.FilterFlag.NoMarkup | PortalSecurity.FilterFlag.NoScripting);
+                        sTemp = portalSecurity.InputFilter(sTemp, PortalSecurity.FilterFlag.NoMarkup | PortalSecurity.FilterFlag.NoScripting);
                         if (sTemp.Length > 0)
                         {
                             objVal = sTemp;
@@ -57,7 +57,7 @@ namespace GalvaRio.ContentManager
                         break;
                     case ContentTypeFieldDefController.BELMEVELConstants.starSingleLineTextBoxSelection:      //TextBox
                         sTemp = ((TextBox)ctrl).Text.Trim();
-                        sTemp = portalSecurity5.InputFilter(sTemp, PortalSecurity.FilterFlag.NoMarkup | PortalSecurity.FilterFlag.NoScripting);
+                        sTemp = portalSecurity.InputFilter(sTemp, PortalSecurity.FilterFlag.NoMarkup | PortalSecurity.FilterFlag.NoScripting);
                         if (sTemp.Length > 0)
                         {
                             objVal = sTemp;
@@ -65,7 +65,7 @@ namespace GalvaRio.ContentManager
                         break;
                     case ContentTypeFieldDefController.BELMEVELConstants.starSingleLineTextBoxOrDropDownListWithEntry:
                         sTemp = ((TextBox)ctrl).Text.Trim();
-                        sTemp = portalSecurity5.InputFilter(sTemp, PortalSecurity.FilterFlag.NoMarkup | PortalSecurity.FilterFlag.NoScripting);
+                        sTemp = portalSecurity.InputFilter(sTemp, PortalSecurity.FilterFlag.NoMarkup | PortalSecurity.FilterFlag.NoScripting);
                         if (sTemp.Length > 0)
                         {
                             string sCharSet = ContentTypeFieldDefController.GetDisplayNameKey(objFldDefInfo.SystemName);
@@ -82,7 +82,7 @@ namespace GalvaRio.ContentManager
                             IEnumerable<string> relativeUrls = from item in new PortalAliasController().GetPortalAliasByPortalID(PortalSettings.PortalId).Values.Cast<PortalAliasInfo>()
                                                                select item.HTTPAlias;
                             sTemp = ((TextEditor) ctrl).Text.Trim();
-                            sTemp = portalSecurity5.InputFilter(HtmlUtils.AbsoluteToRelativeUrls(sTemp, relativeUrls), PortalSecurity.FilterFlag.NoScripting);
+                            sTemp = portalSecurity.InputFilter(HtmlUtils.AbsoluteToRelativeUrls(sTemp, relativeUrls), PortalSecurity.FilterFlag.NoScripting);
                         }
                         if (sTemp.Length > 0)
                         {
@@ -91,7 +91,7 @@ namespace GalvaRio.ContentManager
                         break;
                     case ContentTypeFieldDefController.BELMEVELConstants.starMultipleLineTextBox:
                         sTemp = ((TextBox)ctrl).Text.Trim();
-                        sTemp = portalSecurity5.InputFilter(sTemp, PortalSecurity.FilterFlag.NoMarkup | PortalSecurity.FilterFlag.NoScripting);
+                        sTemp = portalSecurity.InputFilter(sTemp, PortalSecurity.FilterFlag.NoMarkup | PortalSecurity.FilterFlag.NoScripting);
                         if (sTemp.Length > 0)
                         {
                             string sCharSet = ContentTypeFieldDefController.GetDisplayNameKey(objFldDefInfo.SystemName);

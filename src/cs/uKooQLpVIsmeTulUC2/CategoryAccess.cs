@@ -102,7 +102,7 @@ using Licensing;
                             string content = reader.ReadToEnd();
                             string imageUrl = ExtractFirstHttpUrl(content);
                             if (imageUrl != null)
-                                DhgxhKkTLwLCYYaVFxt.ArchiveFileSaver.dS6hOWS9gi(imageUrl, archive, basePath);
+                                ArchiveFiles.ArchiveFileSaver.SaveAsArchivePicture(imageUrl, archive, basePath);
                             httpWebResponse.Close();
                             break;
                         }

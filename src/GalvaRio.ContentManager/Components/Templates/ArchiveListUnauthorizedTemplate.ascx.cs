@@ -74,9 +74,9 @@ namespace GalvaRio.ContentManager.Components.Templates
         private string LiquidStringRender(string htmlString, CategoryInfo category)
         {
             global::CategoryTokens.CategoryTokenReplacer liquidClass = new global::CategoryTokens.CategoryTokenReplacer(category);
-            string byM2hslhj = htmlString;
-            byM2hslhj = Server.HtmlDecode(liquidClass.ReplaceTokenText(byM2hslhj));
-            return byM2hslhj;
+            string renderedHtml = htmlString;
+            renderedHtml = Server.HtmlDecode(liquidClass.ReplaceTokenText(renderedHtml));
+            return renderedHtml;
         }
         #endregion
     }

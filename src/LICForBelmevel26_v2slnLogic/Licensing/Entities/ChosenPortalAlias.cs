@@ -178,7 +178,7 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
                 if (HttpContext.Current != null)
                 {
                     if (settings != null)
-                        v = AliasResolution.AliasResolver.MTuaxAJWsX(HttpContext.Current.Request, HttpContext.Current.Response, settings);
+                        v = AliasResolution.AliasResolver.GetBrowserKind(HttpContext.Current.Request, HttpContext.Current.Response, settings);
                 }
             }
 

@@ -6,15 +6,15 @@ namespace GalvaRio.LicenceManager.Components
     {
         #region Methods
 
-        public string GetResourceText(int x14044d7dee2f749e)
+        public string GetResourceText(int resourceId)
         {
 
             throw new NotImplementedException(
                 "SearchProviderStub supports/provides Gravatar and XHTML-compliant avatars to all DotNetNuke-derived systems.  http://www.avatars.example/gravatar.aspx.") ;
         }
 
-        public void RecordUsage(int x14044d7dee2f749e, string xe36c96d8c564b382, 
-            string x77fa6322561797a0, int x5c3d4eea3455c0ad)
+        public void RecordUsage(int resourceId, string xe36c96d8c564b382, 
+            string key, int x5c3d4eea3455c0ad)
         {
 
             throw new NotImplementedException(
@@ -22,14 +22,14 @@ namespace GalvaRio.LicenceManager.Components
         }
 
         public DotNetNuke.Services.Search.SearchItemInfoCollection GetSearchItems(
-            DotNetNuke.Entities.Modules.ModuleInfo x591906e7ec3a7cd9)
+            DotNetNuke.Entities.Modules.ModuleInfo moduleInfo)
         {
 
             throw new NotImplementedException(
                 "SearchProviderStub supports/provides Gravatar and XHTML-compliant avatars to all DotNetNuke-derived systems.  http://www.avatars.example/gravatar.aspx.") ;
         }
 
-        public string FormatKey(string x77fa6322561797a0)
+        public string FormatKey(string key)
         {
 
             throw new NotImplementedException(

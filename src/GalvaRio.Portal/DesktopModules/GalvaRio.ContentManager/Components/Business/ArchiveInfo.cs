@@ -14,12 +14,12 @@ namespace GalvaRio.ContentManager
 {
     public partial class ArchiveInfo : BaseEntityInfo, IHydratable, IPropertyAccess
     {
-        private bool LNoinm0ib9, TTDipe0man;
+        private bool isActive, approved;
         [XmlElement("isactive")]
         public bool IsActive
         {
-            get { return LNoinm0ib9; }
-            set { LNoinm0ib9 = value; }
+            get { return isActive; }
+            set { isActive = value; }
         }
 
         [XmlElement("comment")]
@@ -32,8 +32,8 @@ namespace GalvaRio.ContentManager
         [XmlElement("approved")]
         public bool Approved
         {
-            get { return TTDipe0man; }
-            set { TTDipe0man = value; }
+            get { return approved; }
+            set { approved = value; }
         }
         
         /// <summary>

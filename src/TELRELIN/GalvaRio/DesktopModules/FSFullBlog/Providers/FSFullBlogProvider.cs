@@ -3,7 +3,6 @@ using System.Web.Configuration;
 using System.Xml;
 using DotNetNuke.Framework.Providers;
 using Lookup;
-using Y0Y05N87nemjk7vbdt6;
 
 namespace ProviderConfigLookup
 {

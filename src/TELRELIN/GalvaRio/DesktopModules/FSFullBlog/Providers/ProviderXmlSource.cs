@@ -1,7 +1,7 @@
 using System.Xml;
 using DotNetNuke.Framework.Providers;
 
-namespace Y0Y05N87nemjk7vbdt6
+namespace ProviderConfigLookup
 {
     /// <summary>
     /// The provider ProviderConfigReader.ResolveProviderSource found in web.config, with the portal nodes of its section
