@@ -18,13 +18,13 @@ namespace GalvaRio.ContentManager.Infomation.Entities
         {
             get
             {
-                return QueryStringKey;
+                return ignoreRegex;
             }
             set
             {
-                MarkIfTextChanged(value, QueryStringKey, "IgnoreRegex");
+                MarkIfTextChanged(value, ignoreRegex, "IgnoreRegex");
 
-                QueryStringKey = value;
+                ignoreRegex = value;
             }
         }
 
@@ -112,11 +112,11 @@ namespace GalvaRio.ContentManager.Infomation.Entities
         {
             get
             {
-                return HasChanges;
+                return isDirty;
             }
             set
             {
-                HasChanges = value;
+                isDirty = value;
             }
         }
 
@@ -124,7 +124,7 @@ namespace GalvaRio.ContentManager.Infomation.Entities
         {
             get
             {
-                return IsLocked;
+                return isLoading;
             }
         }
 
@@ -142,13 +142,13 @@ namespace GalvaRio.ContentManager.Infomation.Entities
         {
             get
             {
-                return UseHyphens;
+                return log404s;
             }
             set
             {
-                MarkIfFlagChanged(value, UseHyphens, "Log404s");
+                MarkIfFlagChanged(value, log404s, "Log404s");
 
-                UseHyphens = value;
+                log404s = value;
             }
         }
 
@@ -161,13 +161,13 @@ namespace GalvaRio.ContentManager.Infomation.Entities
         {
             get
             {
-                return AllowUppercase;
+                return logCacheMessages;
             }
             set
             {
-                MarkIfFlagChanged(value, AllowUppercase, "LogCacheMessages");
+                MarkIfFlagChanged(value, logCacheMessages, "LogCacheMessages");
 
-                AllowUppercase = value;
+                logCacheMessages = value;
             }
         }
 
@@ -180,13 +180,13 @@ namespace GalvaRio.ContentManager.Infomation.Entities
         {
             get
             {
-                return MaxUrlLength;
+                return max404LogSize;
             }
             set
             {
-                MarkIfNumberChanged(value, MaxUrlLength, "Max404LogSize");
+                MarkIfNumberChanged(value, max404LogSize, "Max404LogSize");
 
-                MaxUrlLength = value;
+                max404LogSize = value;
             }
         }
 
@@ -199,13 +199,13 @@ namespace GalvaRio.ContentManager.Infomation.Entities
         {
             get
             {
-                return defaultPageName;
+                return mobileBrowsersRegex;
             }
             set
             {
-                MarkIfTextChanged(value, defaultPageName, "MobileBrowsersRegex");
+                MarkIfTextChanged(value, mobileBrowsersRegex, "MobileBrowsersRegex");
 
-                defaultPageName = value;
+                mobileBrowsersRegex = value;
             }
         }
 
@@ -218,13 +218,13 @@ namespace GalvaRio.ContentManager.Infomation.Entities
         {
             get
             {
-                return CultureSegment;
+                return noFriendlyUrlRegex;
             }
             set
             {
-                MarkIfTextChanged(value, CultureSegment, "NoFriendlyUrlRegex");
+                MarkIfTextChanged(value, noFriendlyUrlRegex, "NoFriendlyUrlRegex");
 
-                CultureSegment = value;
+                noFriendlyUrlRegex = value;
             }
         }
 
@@ -237,13 +237,13 @@ namespace GalvaRio.ContentManager.Infomation.Entities
         {
             get
             {
-                return BaseUrl;
+                return pageExtension;
             }
             set
             {
-                MarkIfTextChanged(value, BaseUrl, "PageExtension");
+                MarkIfTextChanged(value, pageExtension, "PageExtension");
 
-                BaseUrl = value;
+                pageExtension = value;
             }
         }
 
@@ -304,13 +304,13 @@ namespace GalvaRio.ContentManager.Infomation.Entities
         {
             get
             {
-                return listPageSize;
+                return pageListSize;
             }
             set
             {
-                MarkIfNumberChanged(value, listPageSize, "PageListSize");
+                MarkIfNumberChanged(value, pageListSize, "PageListSize");
 
-                listPageSize = value;
+                pageListSize = value;
             }
         }
 
@@ -359,13 +359,13 @@ namespace GalvaRio.ContentManager.Infomation.Entities
         {
             get
             {
-                return includeAdminTabs;
+                return portalAdminsFullPermissions;
             }
             set
             {
-                MarkIfFlagChanged(value, includeAdminTabs, "PortalAdminsFullPermissions");
+                MarkIfFlagChanged(value, portalAdminsFullPermissions, "PortalAdminsFullPermissions");
 
-                includeAdminTabs = value;
+                portalAdminsFullPermissions = value;
             }
         }
 
@@ -383,13 +383,13 @@ namespace GalvaRio.ContentManager.Infomation.Entities
         {
             get
             {
-                return WordSeparator;
+                return postProcessFriendlyUrls;
             }
             set
             {
-                MarkIfTextChanged(value, WordSeparator, "PostProcessFriendlyUrls");
+                MarkIfTextChanged(value, postProcessFriendlyUrls, "PostProcessFriendlyUrls");
 
-                WordSeparator = value;
+                postProcessFriendlyUrls = value;
             }
         }
 
@@ -402,7 +402,7 @@ namespace GalvaRio.ContentManager.Infomation.Entities
         {
             get
             {
-                return bannedParameters;
+                return processRequestList;
             }
         }
 
@@ -410,18 +410,18 @@ namespace GalvaRio.ContentManager.Infomation.Entities
         {
             get
             {
-                return pageNameSeparator;
+                return processRequests;
             }
             set
             {
-                MarkIfTextChanged(value, pageNameSeparator, "ProcessRequests");
-                pageNameSeparator = value;
-                if (pageNameSeparator == null || pageNameSeparator.Length <= 0)
+                MarkIfTextChanged(value, processRequests, "ProcessRequests");
+                processRequests = value;
+                if (processRequests == null || processRequests.Length <= 0)
                 {
-                    bannedParameters = null;
+                    processRequestList = null;
                     return;
                 }
-                bannedParameters = new List<string>(pageNameSeparator.Split(';'));
+                processRequestList = new List<string>(processRequests.Split(';'));
                 
             }
         }
@@ -430,13 +430,13 @@ namespace GalvaRio.ContentManager.Infomation.Entities
         {
             get
             {
-                return IncludeDomainName;
+                return rebaseClientPath;
             }
             set
             {
-                MarkIfFlagChanged(value, IncludeDomainName, "RebaseClientPath");
+                MarkIfFlagChanged(value, rebaseClientPath, "RebaseClientPath");
 
-                IncludeDomainName = value;
+                rebaseClientPath = value;
             }
         }
 
@@ -449,13 +449,13 @@ namespace GalvaRio.ContentManager.Infomation.Entities
         {
             get
             {
-                return EnableCaching;
+                return redirectDefaultPage;
             }
             set
             {
-                MarkIfFlagChanged(value, EnableCaching, "RedirectDefaultPage");
+                MarkIfFlagChanged(value, redirectDefaultPage, "RedirectDefaultPage");
 
-                EnableCaching = value;
+                redirectDefaultPage = value;
             }
         }
 
@@ -468,13 +468,13 @@ namespace GalvaRio.ContentManager.Infomation.Entities
         {
             get
             {
-                return RewriteRules;
+                return redirectToSubDomain;
             }
             set
             {
-                MarkIfTextChanged(value, RewriteRules, "RedirectToSubDomain");
+                MarkIfTextChanged(value, redirectToSubDomain, "RedirectToSubDomain");
 
-                RewriteRules = value;
+                redirectToSubDomain = value;
             }
         }
 

@@ -25,8 +25,8 @@ namespace GalvaRio.ContentManager.Infomation.Entities
             ConfiguredKeys = new List<string>();
             excludedPaths = new List<string>();
             PageUrls = new List<string>();
-            isMasterProvider = isCurrentProvider && name == UrlMasterFriendlyUrl;
-            IsLocked = true;
+            urlMasterIsProvider = isCurrentProvider && name == UrlMasterFriendlyUrl;
+            isLoading = true;
             foreach (PropertyInfo property in GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
             {
                 string key = char.ToLower(property.Name[0]) + property.Name.Substring(1);
@@ -37,12 +37,12 @@ namespace GalvaRio.ContentManager.Infomation.Entities
             }
             CultureListText = GetQueryValue(ChosenPortalAliasesSetting, attributes, null);
             LoadPortalAliases();
-            IsLocked = false;
+            isLoading = false;
         }
 
         public bool UrlMasterIsProvider
         {
-            get { return isMasterProvider; }
+            get { return urlMasterIsProvider; }
         }
 
         // the settings left at their defaults, and those configured

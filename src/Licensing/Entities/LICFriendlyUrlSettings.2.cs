@@ -13,12 +13,12 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
         {
             get
             {
-                return IsSecureRequired;
+                return ignoreCustomProviders;
             }
             set
             {
-                ShouldUpdateBool(value, IsSecureRequired, "IgnoreCustomProviders");
-                IsSecureRequired = value;
+                ShouldUpdateBool(value, ignoreCustomProviders, "IgnoreCustomProviders");
+                ignoreCustomProviders = value;
             }
         }
 
@@ -31,12 +31,12 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
         {
             get
             {
-                return SignupPathKey;
+                return ignoreRegex;
             }
             set
             {
-                ShouldUpdateString(value, SignupPathKey, "IgnoreRegex");
-                SignupPathKey = value;
+                ShouldUpdateString(value, ignoreRegex, "IgnoreRegex");
+                ignoreRegex = value;
             }
         }
 
@@ -67,12 +67,12 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
         {
             get
             {
-                return AdminPathKey;
+                return illegalChars;
             }
             set
             {
-                ShouldUpdateString(value, AdminPathKey, "IllegalChars");
-                AdminPathKey = value;
+                ShouldUpdateString(value, illegalChars, "IllegalChars");
+                illegalChars = value;
             }
         }
 
@@ -85,12 +85,12 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
         {
             get
             {
-                return IsMultiPortal;
+                return includePageName;
             }
             set
             {
-                ShouldUpdateBool(value, IsMultiPortal, "IncludePageName");
-                IsMultiPortal = value;
+                ShouldUpdateBool(value, includePageName, "IncludePageName");
+                includePageName = value;
             }
         }
 
@@ -103,11 +103,11 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
         {
             get
             {
-                return InstanceName;
+                return internalAliases;
             }
             set
             {
-                InstanceName = value;
+                internalAliases = value;
                 ParseUrlEntries();
             }
         }
@@ -121,11 +121,11 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
         {
             get
             {
-                return IsPortalSpecific;
+                return isDirty;
             }
             set
             {
-                IsPortalSpecific = value;
+                isDirty = value;
             }
         }
 
@@ -133,7 +133,7 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
         {
             get
             {
-                return IsInstalled;
+                return isLoading;
             }
         }
 
@@ -151,12 +151,12 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
         {
             get
             {
-                return IsAlwaysRewrite;
+                return log404s;
             }
             set
             {
-                ShouldUpdateBool(value, IsAlwaysRewrite, "Log404s");
-                IsAlwaysRewrite = value;
+                ShouldUpdateBool(value, log404s, "Log404s");
+                log404s = value;
             }
         }
 
@@ -169,12 +169,12 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
         {
             get
             {
-                return ShouldCheckExtensions;
+                return logCacheMessages;
             }
             set
             {
-                ShouldUpdateBool(value, ShouldCheckExtensions, "LogCacheMessages");
-                ShouldCheckExtensions = value;
+                ShouldUpdateBool(value, logCacheMessages, "LogCacheMessages");
+                logCacheMessages = value;
             }
         }
 
@@ -187,12 +187,12 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
         {
             get
             {
-                return MaxUrlLength;
+                return max404LogSize;
             }
             set
             {
-                ShouldUpdateInt(value, MaxUrlLength, "Max404LogSize");
-                MaxUrlLength = value;
+                ShouldUpdateInt(value, max404LogSize, "Max404LogSize");
+                max404LogSize = value;
             }
         }
 
@@ -205,12 +205,12 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
         {
             get
             {
-                return CharacterMapKey;
+                return mobileBrowsersRegex;
             }
             set
             {
-                ShouldUpdateString(value, CharacterMapKey, "MobileBrowsersRegex");
-                CharacterMapKey = value;
+                ShouldUpdateString(value, mobileBrowsersRegex, "MobileBrowsersRegex");
+                mobileBrowsersRegex = value;
             }
         }
 
@@ -223,12 +223,12 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
         {
             get
             {
-                return FriendlyPrefix;
+                return noFriendlyUrlRegex;
             }
             set
             {
-                ShouldUpdateString(value, FriendlyPrefix, "NoFriendlyUrlRegex");
-                FriendlyPrefix = value;
+                ShouldUpdateString(value, noFriendlyUrlRegex, "NoFriendlyUrlRegex");
+                noFriendlyUrlRegex = value;
             }
         }
 
@@ -241,12 +241,12 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
         {
             get
             {
-                return MasterLocale;
+                return pageExtension;
             }
             set
             {
-                ShouldUpdateString(value, MasterLocale, "PageExtension");
-                MasterLocale = value;
+                ShouldUpdateString(value, pageExtension, "PageExtension");
+                pageExtension = value;
             }
         }
 
@@ -306,12 +306,12 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
         {
             get
             {
-                return PageSize;
+                return pageListSize;
             }
             set
             {
-                ShouldUpdateInt(value, PageSize, "PageListSize");
-                PageSize = value;
+                ShouldUpdateInt(value, pageListSize, "PageListSize");
+                pageListSize = value;
             }
         }
 
@@ -361,12 +361,12 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
         {
             get
             {
-                return IsPageListEnabled;
+                return portalAdminsFullPermissions;
             }
             set
             {
-                ShouldUpdateBool(value, IsPageListEnabled, "PortalAdminsFullPermissions");
-                IsPageListEnabled = value;
+                ShouldUpdateBool(value, portalAdminsFullPermissions, "PortalAdminsFullPermissions");
+                portalAdminsFullPermissions = value;
             }
         }
 
@@ -384,12 +384,12 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
         {
             get
             {
-                return LastRedirectUrl;
+                return postProcessFriendlyUrls;
             }
             set
             {
-                ShouldUpdateString(value, LastRedirectUrl, "PostProcessFriendlyUrls");
-                LastRedirectUrl = value;
+                ShouldUpdateString(value, postProcessFriendlyUrls, "PostProcessFriendlyUrls");
+                postProcessFriendlyUrls = value;
             }
         }
 
@@ -402,7 +402,7 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
         {
             get
             {
-                return PendingKeys;
+                return processRequestList;
             }
         }
 
@@ -410,18 +410,18 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
         {
             get
             {
-                return LastRequestedPath;
+                return processRequests;
             }
             set
             {
-                ShouldUpdateString(value, LastRequestedPath, "ProcessRequests");
-                LastRequestedPath = value;
-                if (LastRequestedPath == null || LastRequestedPath.Length <= 0)
+                ShouldUpdateString(value, processRequests, "ProcessRequests");
+                processRequests = value;
+                if (processRequests == null || processRequests.Length <= 0)
                 {
-                    PendingKeys = null;
+                    processRequestList = null;
                     return;
                 }
-                PendingKeys = new List<string>(LastRequestedPath.Split(';'));
+                processRequestList = new List<string>(processRequests.Split(';'));
             }
         }
 
@@ -429,12 +429,12 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
         {
             get
             {
-                return IsValidated;
+                return rebaseClientPath;
             }
             set
             {
-                ShouldUpdateBool(value, IsValidated, "RebaseClientPath");
-                IsValidated = value;
+                ShouldUpdateBool(value, rebaseClientPath, "RebaseClientPath");
+                rebaseClientPath = value;
             }
         }
 
@@ -447,12 +447,12 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
         {
             get
             {
-                return IsLocalized;
+                return redirectDefaultPage;
             }
             set
             {
-                ShouldUpdateBool(value, IsLocalized, "RedirectDefaultPage");
-                IsLocalized = value;
+                ShouldUpdateBool(value, redirectDefaultPage, "RedirectDefaultPage");
+                redirectDefaultPage = value;
             }
         }
     }

@@ -27,8 +27,8 @@ namespace GalvaRio.LicenceManager.Licensing.Entities {
         private bool ShouldUpdateBool(bool oldValue, bool newValue, string key) {
             bool result = false;
             if (oldValue != newValue) {
-                if (!IsInstalled) {
-                    IsPortalSpecific = true;
+                if (!isLoading) {
+                    isDirty = true;
                     AddUniqueValue(key);
                 }
                 return true;
@@ -39,8 +39,8 @@ namespace GalvaRio.LicenceManager.Licensing.Entities {
         private bool ShouldUpdateInt(int oldValue, int newValue, string key) {
             bool result = false;
             if (oldValue != newValue) {
-                if (!IsInstalled) {
-                    IsPortalSpecific = true;
+                if (!isLoading) {
+                    isDirty = true;
                     AddUniqueValue(key);
                 }
                 return true;
@@ -51,8 +51,8 @@ namespace GalvaRio.LicenceManager.Licensing.Entities {
         private bool ShouldUpdateString(string oldValue, string newValue, string key) {
             bool result = false;
             if (oldValue != newValue) {
-                if (!IsInstalled) {
-                    IsPortalSpecific = true;
+                if (!isLoading) {
+                    isDirty = true;
                     AddUniqueValue(key);
                 }
                 return true;
@@ -63,8 +63,8 @@ namespace GalvaRio.LicenceManager.Licensing.Entities {
         private bool ShouldUpdateTimeSpan(TimeSpan oldValue, TimeSpan newValue, string key) {
             bool result = false;
             if (oldValue != newValue) {
-                if (!IsInstalled) {
-                    IsPortalSpecific = true;
+                if (!isLoading) {
+                    isDirty = true;
                     AddUniqueValue(key);
                 }
                 return true;

@@ -52,34 +52,34 @@ namespace GalvaRio.ContentManager.Infomation.Entities
         private bool AppendSlash;
         private string defaultPage;
         private bool isPageExtensionAllowed;
-        private string QueryStringKey;
+        private string ignoreRegex;
         private bool ignoreUnlicensedPortals;
         private string illegalChars;
         private bool includePageName;
         private Guid InstanceId;
         private string internalAliases;
         private List<UrlRules.UrlRule> urlRules;
-        private bool HasChanges;
-        private bool IsLocked;
+        private bool isDirty;
+        private bool isLoading;
         private List<string> ignoredFolders;
-        private bool UseHyphens;
-        private bool AllowUppercase;
-        private int MaxUrlLength;
-        private string defaultPageName;
-        private string CultureSegment;
-        private string BaseUrl;
+        private bool log404s;
+        private bool logCacheMessages;
+        private int max404LogSize;
+        private string mobileBrowsersRegex;
+        private string noFriendlyUrlRegex;
+        private string pageExtension;
         private string ExtensionList;
-        private int listPageSize;
+        private int pageListSize;
         private string parameterHandling;
-        private bool includeAdminTabs;
+        private bool portalAdminsFullPermissions;
         private int PortalId;
         private List<string> PageUrls;
-        private string WordSeparator;
-        private string pageNameSeparator;
-        private List<string> bannedParameters;
-        private bool IncludeDomainName;
-        private bool EnableCaching;
-        private string RewriteRules;
+        private string postProcessFriendlyUrls;
+        private string processRequests;
+        private List<string> processRequestList;
+        private bool rebaseClientPath;
+        private bool redirectDefaultPage;
+        private string redirectToSubDomain;
         private bool EnableFriendlyUrls;
         private bool AddTrailingSlash;
         private string ExcludedFolders;
@@ -97,7 +97,7 @@ namespace GalvaRio.ContentManager.Infomation.Entities
         private string IgnoredParameters;
         private string HostPattern;
         private string siteRoot;
-        private bool isMasterProvider;
+        private bool urlMasterIsProvider;
         private string SiteRootUrl;
         private bool RemovePageName;
         private string cacheKeyPrefix;
@@ -118,7 +118,7 @@ namespace GalvaRio.ContentManager.Infomation.Entities
             ReplacementCharacter = "";
             UseCanonicalHost = true;
             InvalidCharacterMap = string.Intern(Lookup.StringDecoder.Decode("", 1998099276));
-            QueryStringKey = string.Intern(Lookup.StringDecoder.Decode("", 1722741053));
+            ignoreRegex = string.Intern(Lookup.StringDecoder.Decode("", 1722741053));
             SuffixText = string.Intern(Lookup.StringDecoder.Decode("", 1657715167));
             ValidCharacters = string.Intern(Lookup.StringDecoder.Decode("", 227347467));
             PunctuationReplacement = "";
@@ -128,25 +128,25 @@ namespace GalvaRio.ContentManager.Infomation.Entities
             hostNameSuffix = string.Intern(Lookup.StringDecoder.Decode("", 160049652));
             illegalChars = string.Intern(Lookup.StringDecoder.Decode("", 1879788239));
             isTabParameterIgnored = true;
-            defaultPageName = string.Intern(Lookup.StringDecoder.Decode("", 386491290));
+            mobileBrowsersRegex = string.Intern(Lookup.StringDecoder.Decode("", 386491290));
             defaultSettingValue = string.Intern(Lookup.StringDecoder.Decode("", 1936529594));
             EnableRedirects = true;
             isSetUp = true;
             tabAliasParameter = string.Intern(Lookup.StringDecoder.Decode("", 1341118347));
             siteRoot = string.Intern(Lookup.StringDecoder.Decode("", 1548855934));
-            BaseUrl = string.Intern(Lookup.StringDecoder.Decode("", 357763407));
+            pageExtension = string.Intern(Lookup.StringDecoder.Decode("", 357763407));
             parameterHandling = ParameterHandlingTypes.OrderedParameters.ToString();
             ExtensionList = PageExtensionUsageTypes.AlwaysUse.ToString();
             PortalRoot = "";
             PageExtension2 = "";
             TabPath = string.Intern(Lookup.StringDecoder.Decode("", 1259971104));
             SiteRootUrl = string.Intern(Lookup.StringDecoder.Decode("", 2023071881));
-            CultureSegment = "";
+            noFriendlyUrlRegex = "";
             SlugTemplate = DNNPageForwardTypes.Redirect301.ToString();
-            pageNameSeparator = "";
+            processRequests = "";
             PortalId = -1;
             TabIdLength = -1;
-            MaxUrlLength = 1000;
+            max404LogSize = 1000;
             MaxPathDepth = -1;
             EnsureInstanceId();
             if (provider == null)
@@ -168,7 +168,7 @@ namespace GalvaRio.ContentManager.Infomation.Entities
             ReplacementCharacter = "";
             UseCanonicalHost = true;
             InvalidCharacterMap = string.Intern(Lookup.StringDecoder.Decode("", 1733203997));
-            QueryStringKey = string.Intern(Lookup.StringDecoder.Decode("", 1512005575));
+            ignoreRegex = string.Intern(Lookup.StringDecoder.Decode("", 1512005575));
             SuffixText = string.Intern(Lookup.StringDecoder.Decode("", 1336338567));
             ValidCharacters = string.Intern(Lookup.StringDecoder.Decode("", 597575575));
             PunctuationReplacement = "";
@@ -178,26 +178,26 @@ namespace GalvaRio.ContentManager.Infomation.Entities
             hostNameSuffix = string.Intern(Lookup.StringDecoder.Decode("", 1407862045));
             illegalChars = string.Intern(Lookup.StringDecoder.Decode("", 1020453203));
             isTabParameterIgnored = true;
-            defaultPageName = string.Intern(Lookup.StringDecoder.Decode("", 1517229343));
+            mobileBrowsersRegex = string.Intern(Lookup.StringDecoder.Decode("", 1517229343));
             defaultSettingValue = string.Intern(Lookup.StringDecoder.Decode("", 1301082176));
             DefaultPage = ProviderSettings.SwitchState.Off.ToString();
             EnableRedirects = true;
             isSetUp = true;
             tabAliasParameter = string.Intern(Lookup.StringDecoder.Decode("", 1149968897));
             siteRoot = string.Intern(Lookup.StringDecoder.Decode("", 537149674));
-            BaseUrl = string.Intern(Lookup.StringDecoder.Decode("", 68841664));
+            pageExtension = string.Intern(Lookup.StringDecoder.Decode("", 68841664));
             parameterHandling = ParameterHandlingTypes.OrderedParameters.ToString();
             ExtensionList = PageExtensionUsageTypes.AlwaysUse.ToString();
             PortalRoot = "";
             PageExtension2 = "";
             TabPath = string.Intern(Lookup.StringDecoder.Decode("", 2023462438));
             SiteRootUrl = string.Intern(Lookup.StringDecoder.Decode("", 795438027));
-            CultureSegment = "";
+            noFriendlyUrlRegex = "";
             SlugTemplate = DNNPageForwardTypes.Redirect301.ToString();
-            pageNameSeparator = "";
+            processRequests = "";
             PortalId = -1;
             TabIdLength = -1;
-            MaxUrlLength = 1000;
+            max404LogSize = 1000;
             MaxPathDepth = -1;
             if (install == null)
             {
@@ -209,12 +209,12 @@ namespace GalvaRio.ContentManager.Infomation.Entities
                 throw new ArgumentNullException(string.Intern(Lookup.StringDecoder.Decode("", 1581080684)));
             }
 
-            IsLocked = true;
+            isLoading = true;
             ConfiguredKeys = new List<string>();
             DefaultKeys = new List<string>();
             excludedPaths = new List<string>();
             PageUrls = new List<string>();
-            isMasterProvider = install.UrlMasterIsProvider;
+            urlMasterIsProvider = install.UrlMasterIsProvider;
             CultureListText = install.CultureListText;
             EnsureInstanceId();
             if (attributes["portalId"] != null)
@@ -254,10 +254,10 @@ namespace GalvaRio.ContentManager.Infomation.Entities
 
             if (PortalId > -1)
             {
-                listPageSize = GetSiteIntSetting(PortalId, string.Intern(Lookup.StringDecoder.Decode("", 1844180819)), string.Intern(Lookup.StringDecoder.Decode("", 1336665152)), DefaultPageListSize);
-                includeAdminTabs = GetSiteBoolSetting(PortalId, string.Intern(Lookup.StringDecoder.Decode("", 485528724)), string.Intern(Lookup.StringDecoder.Decode("", 535260159)), true);
+                pageListSize = GetSiteIntSetting(PortalId, string.Intern(Lookup.StringDecoder.Decode("", 1844180819)), string.Intern(Lookup.StringDecoder.Decode("", 1336665152)), DefaultPageListSize);
+                portalAdminsFullPermissions = GetSiteBoolSetting(PortalId, string.Intern(Lookup.StringDecoder.Decode("", 485528724)), string.Intern(Lookup.StringDecoder.Decode("", 535260159)), true);
             }
-            IsLocked = false;
+            isLoading = false;
         }
         #endregion
 

@@ -31,85 +31,85 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
         private const string TabPathPattern = "(.+)(\\&ctl=tab)(.+)|(/Admin/Tabs/)";
         private const string TabUrlMarkers = "&ctl=tab|/ctl/tab|/Admin/Tabs/|/ctl/Signup|cmdAddPage=Add\\+Page";
         private Dictionary<int, String> PortalIdNames;
-        private bool IsInitialized;
+        private bool allowDebugCode;
         private bool IsLoaded;
-        private bool IsDirty2;
-        private bool IsCached;
-        private TimeSpan cacheTimeSpan;
+        private bool autoAsciiConvert;
+        private bool cachePersistRestart;
+        private TimeSpan cacheTime;
         private List<String> ExcludedPaths;
-        private bool IsReady;
+        private bool checkForDupUrls;
         private ChosenPortalAliasCol PortalAliases;
         private Dictionary<string, string> PageRedirects;
         private string ProviderTypeName;
-        private string UrlRewriteType;
-        private string BasePath;
-        private string PageIdKey;
-        private string DefaultPrefix;
-        private string ProcessPathKey;
-        private bool IsRewriteEnabled;
-        private string SuffixText;
-        private bool IsTabRewriteEnabled;
+        private string doNotIncludeInPathRegex;
+        private string doNotRedirect;
+        private string doNotRedirectRegex;
+        private string doNotRedirectSecureRegex;
+        private string doNotRewriteRegex;
+        private bool forceLowerCase;
+        private string forceLowerCaseRegex;
+        private bool forcePortalDefaultLanguage;
         private string ContextTypeName;
-        private bool IsNotFoundHandled;
-        private string ReplacementPrefix;
-        private bool IsSecureRequired;
-        private string SignupPathKey;
+        private bool friendlyAdminHostUrls;
+        private string friendlyUrlProviderType;
+        private bool ignoreCustomProviders;
+        private string ignoreRegex;
         private bool IsAdminTabRedirect;
-        private string AdminPathKey;
-        private bool IsMultiPortal;
+        private string illegalChars;
+        private bool includePageName;
         private Guid InstanceGuid;
-        private string InstanceName;
+        private string internalAliases;
         private List<StateModels.SerializableState> PortalRecords;
-        private bool IsPortalSpecific;
-        private bool IsInstalled;
+        private bool isDirty;
+        private bool isLoading;
         private List<string> ReservedPaths;
-        private bool IsAlwaysRewrite;
-        private bool ShouldCheckExtensions;
-        private int MaxUrlLength;
-        private string CharacterMapKey;
-        private string FriendlyPrefix;
-        private string MasterLocale;
+        private bool log404s;
+        private bool logCacheMessages;
+        private int max404LogSize;
+        private string mobileBrowsersRegex;
+        private string noFriendlyUrlRegex;
+        private string pageExtension;
         private string MasterVersion;
-        private int PageSize;
+        private int pageListSize;
         private string ProviderId;
-        private bool IsPageListEnabled;
+        private bool portalAdminsFullPermissions;
         private int portalId;
         private List<string> ModifiedKeys;
-        private string LastRedirectUrl;
-        private string LastRequestedPath;
-        private List<string> PendingKeys;
-        private bool IsValidated;
-        private bool IsLocalized;
-        private string TabKeyName;
-        private bool IsSettingsLoaded;
-        private bool IsUpdating;
-        private string VirtualRoot;
-        private string DefaultPortalKey;
-        private string ParameterPrefix;
-        private string ExclusionPattern;
+        private string postProcessFriendlyUrls;
+        private string processRequests;
+        private List<string> processRequestList;
+        private bool rebaseClientPath;
+        private bool redirectDefaultPage;
+        private string redirectToSubDomain;
+        private bool redirectUnfriendly;
+        private bool redirectWrongCase;
+        private string regex404;
+        private string regexMatch;
+        private string replaceChars;
+        private string replaceCharWithChar;
         private Dictionary<string, string> CustomRules;
-        private bool IsRulesEnabled;
+        private bool replaceDoubleChars;
         private string ExtensionText;
-        private string ActionPath;
-        private bool ShouldTrimSlash;
-        private int RequestedTabId;
-        private int SelectedTabId;
-        private string AdminRewritePath;
-        private string CultureName;
-        private string LanguageCode;
-        private string DefaultTabPath;
-        private bool IsMasterProvider;
-        private string UserSettingsPath;
+        private string spaceEncodingValue;
+        private bool sslClientRedirect;
+        private int tabId404;
+        private int tabId500;
+        private string triggerDictionaryRebuildRegex;
+        private string url404;
+        private string url500;
+        private string urlFormat;
+        private bool urlMasterIsProvider;
+        private string useBaseFriendlyUrls;
         private bool IsOverridden;
         private string ProviderKey;
-        private string UrlRewriteTypeName;
-        private string ValidateKey;
-        private bool IsPrimary;
-        private bool IsRedirectEnabled;
-        private string IncludePattern;
+        private string usePortalAlias;
+        private string useSiteUrlsRegex;
+        private bool useThreadLocking;
+        private bool useCacheDependency;
+        private string replaceSpaceWith;
         private List<string> IgnoredKeys;
         private List<string> TabKeys;
-        private string RootLanguageKey;
+        private string validExtensionlessUrlsRegex;
 
         #endregion
 
@@ -151,12 +151,12 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
 
             if (attributes != null)
             {
-                IsInstalled = true;
+                isLoading = true;
                 IgnoredKeys = new List<string>();
                 TabKeys = new List<string>();
                 ExcludedPaths = new List<string>();
                 ModifiedKeys = new List<string>();
-                IsMasterProvider = install.UrlMasterIsProvider;
+                urlMasterIsProvider = install.UrlMasterIsProvider;
                 EnsureHostGuid();
 
                 if (attributes["portalId"] != null)
@@ -199,11 +199,11 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
 
                 if (portalId > -1)
                 {
-                    PageSize = GetIntPortalSetting(portalId, "pageListSize", PageListSizeKey, DefaultPageSize);
-                    IsPageListEnabled = GetBoolPortalSetting(portalId, "portalAdminsFullPermissions", PortalAdminsFullPermissionsKey, true);
+                    pageListSize = GetIntPortalSetting(portalId, "pageListSize", PageListSizeKey, DefaultPageSize);
+                    portalAdminsFullPermissions = GetBoolPortalSetting(portalId, "portalAdminsFullPermissions", PortalAdminsFullPermissionsKey, true);
                 }
 
-                IsInstalled = false;
+                isLoading = false;
             }
             else
             {
@@ -218,40 +218,40 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
         private void InitDefaults()
         {
             this.PageRedirects = new Dictionary<string, string>();
-            this.IsSettingsLoaded = true;
-            this.BasePath = "";
-            this.IsReady = true;
-            this.PageIdKey = string.Intern("ifty_um_ad_404");
-            this.SignupPathKey = string.Intern("ifty_um_ad_must");
-            this.ProcessPathKey = string.Intern("ifty_um_ph_urlast");
-            this.ValidateKey = string.Intern("ifty_um_ph_last");
-            this.DefaultPrefix = "";
-            this.SuffixText = "";
-            this.UrlRewriteType = string.Intern("ifty_um_re_maxst");
-            this.AdminRewritePath = string.Intern("ifty_um_re_maxen");
-            this.ParameterPrefix = string.Intern("ifty_um_ch_dgts");
-            this.AdminPathKey = string.Intern("ifty_um_cu_ex");
-            this.IsRulesEnabled = true;
-            this.CharacterMapKey = string.Intern("ifty_um_ch_repmap");
-            this.RootLanguageKey = string.Intern("ifty_um_sttng_inst");
-            this.IsPrimary = true;
+            this.redirectUnfriendly = true;
+            this.doNotRedirect = "";
+            this.checkForDupUrls = true;
+            this.doNotRedirectRegex = string.Intern("ifty_um_ad_404");
+            this.ignoreRegex = string.Intern("ifty_um_ad_must");
+            this.doNotRewriteRegex = string.Intern("ifty_um_ph_urlast");
+            this.useSiteUrlsRegex = string.Intern("ifty_um_ph_last");
+            this.doNotRedirectSecureRegex = "";
+            this.forceLowerCaseRegex = "";
+            this.doNotIncludeInPathRegex = string.Intern("ifty_um_re_maxst");
+            this.triggerDictionaryRebuildRegex = string.Intern("ifty_um_re_maxen");
+            this.replaceChars = string.Intern("ifty_um_ch_dgts");
+            this.illegalChars = string.Intern("ifty_um_cu_ex");
+            this.replaceDoubleChars = true;
+            this.mobileBrowsersRegex = string.Intern("ifty_um_ch_repmap");
+            this.validExtensionlessUrlsRegex = string.Intern("ifty_um_sttng_inst");
+            this.useThreadLocking = true;
             this.IsLoaded = true;
-            this.DefaultPortalKey = string.Intern("ifty_um_cu_np");
-            this.DefaultTabPath = string.Intern("ifty_um_cu_siterp");
-            this.MasterLocale = string.Intern("ifty_um_cu_sitert");
+            this.regexMatch = string.Intern("ifty_um_cu_np");
+            this.urlFormat = string.Intern("ifty_um_cu_siterp");
+            this.pageExtension = string.Intern("ifty_um_cu_sitert");
             this.ProviderId = ParameterHandlingTypes.OrderedParameters.ToString();
             this.MasterVersion = PageExtensionUsageTypes.AlwaysUse.ToString();
             this.ExtensionText = "";
-            this.ExclusionPattern = "";
-            this.ActionPath = string.Intern("ifty_um_se_usel");
-            this.UserSettingsPath = string.Intern("ifty_um_se_uselsw");
-            this.FriendlyPrefix = "";
+            this.replaceCharWithChar = "";
+            this.spaceEncodingValue = string.Intern("ifty_um_se_usel");
+            this.useBaseFriendlyUrls = string.Intern("ifty_um_se_uselsw");
+            this.noFriendlyUrlRegex = "";
             this.ContextTypeName = DNNPageForwardTypes.Redirect301.ToString();
-            this.LastRequestedPath = "";
+            this.processRequests = "";
             this.portalId = -1;
-            this.RequestedTabId = -1;
-            this.MaxUrlLength = 1000;
-            this.SelectedTabId = -1;
+            this.tabId404 = -1;
+            this.max404LogSize = 1000;
+            this.tabId500 = -1;
         }
 
         #endregion

@@ -8,7 +8,7 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
     public partial class LICFriendlyUrlSettings
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal string BuildCultureUrlPattern(string pattern)
+        internal string FormatSettings(string pattern)
         {
             StringBuilder builder = new StringBuilder();
             builder.AppendFormat(
@@ -82,101 +82,101 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
                 switch (settingIndex)
                 {
                     case 0:
-                        AppendBoolValue(IsSettingsLoaded, string.Intern(StringDecoder.rGmboZA89FE("", 714334174)), builder, pattern);
+                        AppendBoolValue(redirectUnfriendly, string.Intern(StringDecoder.rGmboZA89FE("", 714334174)), builder, pattern);
                         break;
                     case 1:
-                        AppendEmptyValue(BasePath, string.Intern(StringDecoder.rGmboZA89FE("", 2121008771)), builder, pattern);
+                        AppendEmptyValue(doNotRedirect, string.Intern(StringDecoder.rGmboZA89FE("", 2121008771)), builder, pattern);
                         break;
                     case 2:
-                        AppendEmptyValue(PageIdKey, string.Intern(StringDecoder.rGmboZA89FE("", 2030276870)), builder, pattern);
+                        AppendEmptyValue(doNotRedirectRegex, string.Intern(StringDecoder.rGmboZA89FE("", 2030276870)), builder, pattern);
                         break;
                     case 3:
-                        AppendEmptyValue(DefaultPrefix, string.Intern(StringDecoder.rGmboZA89FE("", 1709916158)), builder, pattern);
+                        AppendEmptyValue(doNotRedirectSecureRegex, string.Intern(StringDecoder.rGmboZA89FE("", 1709916158)), builder, pattern);
                         break;
                     case 4:
-                        AppendBoolValue(IsInitialized, string.Intern(StringDecoder.rGmboZA89FE("", 932379154)), builder, pattern);
+                        AppendBoolValue(allowDebugCode, string.Intern(StringDecoder.rGmboZA89FE("", 932379154)), builder, pattern);
                         break;
                     case 5:
-                        AppendBoolValue(IsLocalized, string.Intern(StringDecoder.rGmboZA89FE("", 923119895)), builder, pattern);
+                        AppendBoolValue(redirectDefaultPage, string.Intern(StringDecoder.rGmboZA89FE("", 923119895)), builder, pattern);
                         break;
                     case 6:
-                        AppendEmptyValue(MasterLocale, string.Intern(StringDecoder.rGmboZA89FE("", 1609659668)), builder, pattern);
+                        AppendEmptyValue(pageExtension, string.Intern(StringDecoder.rGmboZA89FE("", 1609659668)), builder, pattern);
                         break;
                     case 7:
                         AppendEmptyValue(MasterVersion, string.Intern(StringDecoder.rGmboZA89FE("", 1820140062)), builder, pattern);
                         break;
                     case 8:
                     case 9:
-                        AppendEmptyValue(SignupPathKey, string.Intern(StringDecoder.rGmboZA89FE("", 1802498581)), builder, pattern);
+                        AppendEmptyValue(ignoreRegex, string.Intern(StringDecoder.rGmboZA89FE("", 1802498581)), builder, pattern);
                         break;
                     case 10:
-                        AppendEmptyValue(ProcessPathKey, string.Intern(StringDecoder.rGmboZA89FE("", 101593386)), builder, pattern);
+                        AppendEmptyValue(doNotRewriteRegex, string.Intern(StringDecoder.rGmboZA89FE("", 101593386)), builder, pattern);
                         break;
                     case 11:
-                        AppendEmptyValue(ValidateKey, string.Intern(StringDecoder.rGmboZA89FE("", 845646011)), builder, pattern);
+                        AppendEmptyValue(useSiteUrlsRegex, string.Intern(StringDecoder.rGmboZA89FE("", 845646011)), builder, pattern);
                         break;
                     case 12:
-                        AppendBoolValue(IsRewriteEnabled, string.Intern(StringDecoder.rGmboZA89FE("", 1884530236)), builder, pattern);
+                        AppendBoolValue(forceLowerCase, string.Intern(StringDecoder.rGmboZA89FE("", 1884530236)), builder, pattern);
                         break;
                     case 13:
-                        AppendEmptyValue(SuffixText, string.Intern(StringDecoder.rGmboZA89FE("", 79560098)), builder, pattern);
+                        AppendEmptyValue(forceLowerCaseRegex, string.Intern(StringDecoder.rGmboZA89FE("", 79560098)), builder, pattern);
                         break;
                     case 14:
-                        AppendBoolValue(IsUpdating, string.Intern(StringDecoder.rGmboZA89FE("", 1411045022)), builder, pattern);
+                        AppendBoolValue(redirectWrongCase, string.Intern(StringDecoder.rGmboZA89FE("", 1411045022)), builder, pattern);
                         break;
                     case 15:
-                        AppendBoolValue(IsValidated, string.Intern(StringDecoder.rGmboZA89FE("", 763932980)), builder, pattern);
+                        AppendBoolValue(rebaseClientPath, string.Intern(StringDecoder.rGmboZA89FE("", 763932980)), builder, pattern);
                         break;
                     case 16:
-                        AppendBoolValue(ShouldTrimSlash, string.Intern(StringDecoder.rGmboZA89FE("", 1003133385)), builder, pattern);
+                        AppendBoolValue(sslClientRedirect, string.Intern(StringDecoder.rGmboZA89FE("", 1003133385)), builder, pattern);
                         break;
                     case 17:
-                        AppendBoolValue(ShouldCheckExtensions, string.Intern(StringDecoder.rGmboZA89FE("", 435602482)), builder, pattern);
+                        AppendBoolValue(logCacheMessages, string.Intern(StringDecoder.rGmboZA89FE("", 435602482)), builder, pattern);
                         break;
                     case 18:
-                        AppendBoolValue(IsCached, string.Intern(StringDecoder.rGmboZA89FE("", 618721967)), builder, pattern);
+                        AppendBoolValue(cachePersistRestart, string.Intern(StringDecoder.rGmboZA89FE("", 618721967)), builder, pattern);
                         break;
                     case 19:
-                        AppendBoolValue(IsRedirectEnabled, string.Intern(StringDecoder.rGmboZA89FE("", 736325304)), builder, pattern);
+                        AppendBoolValue(useCacheDependency, string.Intern(StringDecoder.rGmboZA89FE("", 736325304)), builder, pattern);
                         break;
                     case 20:
-                        AppendBoolValue(IsPrimary, string.Intern(StringDecoder.rGmboZA89FE("", 571919969)), builder, pattern);
+                        AppendBoolValue(useThreadLocking, string.Intern(StringDecoder.rGmboZA89FE("", 571919969)), builder, pattern);
                         break;
                     case 21:
-                        AppendEmptyValue(IncludePattern, string.Intern(StringDecoder.rGmboZA89FE("", 2092107505)), builder, pattern);
+                        AppendEmptyValue(replaceSpaceWith, string.Intern(StringDecoder.rGmboZA89FE("", 2092107505)), builder, pattern);
                         break;
                     case 22:
-                        AppendEmptyValue(ExclusionPattern, string.Intern(StringDecoder.rGmboZA89FE("", 2022491567)), builder, pattern);
+                        AppendEmptyValue(replaceCharWithChar, string.Intern(StringDecoder.rGmboZA89FE("", 2022491567)), builder, pattern);
                         break;
                     case 23:
-                        AppendEmptyValue(ActionPath, string.Intern(StringDecoder.rGmboZA89FE("", 1688506819)), builder, pattern);
+                        AppendEmptyValue(spaceEncodingValue, string.Intern(StringDecoder.rGmboZA89FE("", 1688506819)), builder, pattern);
                         break;
                     case 24:
-                        AppendEmptyValue(AdminRewritePath, string.Intern(StringDecoder.rGmboZA89FE("", 685137243)), builder, pattern);
+                        AppendEmptyValue(triggerDictionaryRebuildRegex, string.Intern(StringDecoder.rGmboZA89FE("", 685137243)), builder, pattern);
                         break;
                     case 25:
-                        AppendBoolValue(IsReady, string.Intern(StringDecoder.rGmboZA89FE("", 50870231)), builder, pattern);
+                        AppendBoolValue(checkForDupUrls, string.Intern(StringDecoder.rGmboZA89FE("", 50870231)), builder, pattern);
                         break;
                     case 26:
-                        AppendEmptyValue(VirtualRoot, string.Intern(StringDecoder.rGmboZA89FE("", 1319496612)), builder, pattern);
+                        AppendEmptyValue(regex404, string.Intern(StringDecoder.rGmboZA89FE("", 1319496612)), builder, pattern);
                         break;
                     case 27:
-                        AppendIntValue(RequestedTabId, string.Intern(StringDecoder.rGmboZA89FE("", 1526223457)), builder, pattern);
+                        AppendIntValue(tabId404, string.Intern(StringDecoder.rGmboZA89FE("", 1526223457)), builder, pattern);
                         break;
                     case 28:
-                        AppendEmptyValue(CultureName, string.Intern(StringDecoder.rGmboZA89FE("", 2107524681)), builder, pattern);
+                        AppendEmptyValue(url404, string.Intern(StringDecoder.rGmboZA89FE("", 2107524681)), builder, pattern);
                         break;
                     case 29:
-                        AppendBoolValue(IsAlwaysRewrite, string.Intern(StringDecoder.rGmboZA89FE("", 1621503690)), builder, pattern);
+                        AppendBoolValue(log404s, string.Intern(StringDecoder.rGmboZA89FE("", 1621503690)), builder, pattern);
                         break;
                     case 30:
-                        AppendIntValue(MaxUrlLength, string.Intern(StringDecoder.rGmboZA89FE("", 395498920)), builder, pattern);
+                        AppendIntValue(max404LogSize, string.Intern(StringDecoder.rGmboZA89FE("", 395498920)), builder, pattern);
                         break;
                     case 31:
-                        AppendIntValue(SelectedTabId, string.Intern(StringDecoder.rGmboZA89FE("", 896901175)), builder, pattern);
+                        AppendIntValue(tabId500, string.Intern(StringDecoder.rGmboZA89FE("", 896901175)), builder, pattern);
                         break;
                     case 32:
-                        AppendEmptyValue(LanguageCode, string.Intern(StringDecoder.rGmboZA89FE("", 1705195107)), builder, pattern);
+                        AppendEmptyValue(url500, string.Intern(StringDecoder.rGmboZA89FE("", 1705195107)), builder, pattern);
                         break;
                     case 33:
                         AppendEmptyValue(ContextTypeName, string.Intern(StringDecoder.rGmboZA89FE("", 702787458)), builder, pattern);
@@ -188,13 +188,13 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
                         AppendEmptyValue(ProviderTypeName, string.Intern(StringDecoder.rGmboZA89FE("", 498766223)), builder, pattern);
                         break;
                     case 36:
-                        AppendEmptyValue(TabKeyName, string.Intern(StringDecoder.rGmboZA89FE("", 865762665)), builder, pattern);
+                        AppendEmptyValue(redirectToSubDomain, string.Intern(StringDecoder.rGmboZA89FE("", 865762665)), builder, pattern);
                         break;
                     case 37:
-                        AppendEmptyValue(UserSettingsPath, string.Intern(StringDecoder.rGmboZA89FE("", 483248251)), builder, pattern);
+                        AppendEmptyValue(useBaseFriendlyUrls, string.Intern(StringDecoder.rGmboZA89FE("", 483248251)), builder, pattern);
                         break;
                     case 38:
-                        AppendEmptyValue(FriendlyPrefix, string.Intern(StringDecoder.rGmboZA89FE("", 1839630124)), builder, pattern);
+                        AppendEmptyValue(noFriendlyUrlRegex, string.Intern(StringDecoder.rGmboZA89FE("", 1839630124)), builder, pattern);
                         break;
                     case 39:
                         {
@@ -219,27 +219,27 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
                                     }
                                 }
                             }
-                            AppendPair(UrlRewriteTypeName, aliasList, string.Intern(StringDecoder.rGmboZA89FE("", 980813808)), builder, pattern);
+                            AppendPair(usePortalAlias, aliasList, string.Intern(StringDecoder.rGmboZA89FE("", 980813808)), builder, pattern);
                         }
                         break;
                     case 40:
                     case 41:
-                        AppendEmptyValue(UrlRewriteType, string.Intern(StringDecoder.rGmboZA89FE("", 1359375374)), builder, pattern);
+                        AppendEmptyValue(doNotIncludeInPathRegex, string.Intern(StringDecoder.rGmboZA89FE("", 1359375374)), builder, pattern);
                         break;
                     case 42:
-                        AppendEmptyValue(LastRedirectUrl, string.Intern(StringDecoder.rGmboZA89FE("", 411960341)), builder, pattern);
+                        AppendEmptyValue(postProcessFriendlyUrls, string.Intern(StringDecoder.rGmboZA89FE("", 411960341)), builder, pattern);
                         break;
                     case 43:
-                        AppendBoolValue(IsDirty2, string.Intern(StringDecoder.rGmboZA89FE("", 1172041506)), builder, pattern);
+                        AppendBoolValue(autoAsciiConvert, string.Intern(StringDecoder.rGmboZA89FE("", 1172041506)), builder, pattern);
                         break;
                     case 44:
-                        AppendBoolValue(IsTabRewriteEnabled, string.Intern(StringDecoder.rGmboZA89FE("", 1543989755)), builder, pattern);
+                        AppendBoolValue(forcePortalDefaultLanguage, string.Intern(StringDecoder.rGmboZA89FE("", 1543989755)), builder, pattern);
                         break;
                     case 45:
-                        AppendBoolValue(IsNotFoundHandled, string.Intern(StringDecoder.rGmboZA89FE("", 1230070538)), builder, pattern);
+                        AppendBoolValue(friendlyAdminHostUrls, string.Intern(StringDecoder.rGmboZA89FE("", 1230070538)), builder, pattern);
                         break;
                     case 46:
-                        AppendEmptyValue(cacheTimeSpan.ToString(), string.Intern(StringDecoder.rGmboZA89FE("", 562315429)), builder, pattern);
+                        AppendEmptyValue(cacheTime.ToString(), string.Intern(StringDecoder.rGmboZA89FE("", 562315429)), builder, pattern);
                         break;
                 }
             }

@@ -19,9 +19,9 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
         private void LoadPortalAliases()
         {
             PortalAliases = new ChosenPortalAliasCol(this);
-            if (UrlRewriteTypeName != null && UrlRewriteTypeName.Contains(string.Intern(StringDecoder.Decode("clnl", 760200582))))
+            if (usePortalAlias != null && usePortalAlias.Contains(string.Intern(StringDecoder.Decode("clnl", 760200582))))
             {
-                string[] strArray2 = UrlRewriteTypeName.Split(new char[] { ';' });
+                string[] strArray2 = usePortalAlias.Split(new char[] { ';' });
                 for (int index = 0; index < strArray2.Length; index++)
                 {
                     string[] strArray = strArray2[index].Split(new char[] { ',' });
@@ -82,12 +82,12 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
         }
         private void ParseUrlEntries()
         {
-            if (InstanceName != null)
+            if (internalAliases != null)
             {
-                if (InstanceName != "")
+                if (internalAliases != "")
                 {
                     PortalRecords = new List<SerializableState>();
-                    string[] strArray = InstanceName.Split(new char[] { ';' });
+                    string[] strArray = internalAliases.Split(new char[] { ';' });
                     for (int i = 0; i < strArray.Length; i++)
                     {
                         string input = strArray[i];
@@ -108,11 +108,11 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
         private void ParseMappings()
         {
             CustomRules = new Dictionary<string, string>();
-            if (ExclusionPattern != null)
+            if (replaceCharWithChar != null)
             {
-                if (ExclusionPattern != "")
+                if (replaceCharWithChar != "")
                 {
-                    string[] strArray = ExclusionPattern.Split(new char[] { ';' });
+                    string[] strArray = replaceCharWithChar.Split(new char[] { ';' });
                     for (int i = 0; i < strArray.Length; i++)
                     {
                         string input = strArray[i];
@@ -153,7 +153,7 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
         /// <param name="value"></param>
         internal void SetCurrentUrl(string value)
         {
-            ReplacementPrefix = value;
+            friendlyUrlProviderType = value;
         }
         #endregion
     }

@@ -10,11 +10,11 @@ namespace GalvaRio.ContentManager.Infomation.Entities
     public partial class CMSFriendlyUrlSettings
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal string SetMemberInfoSource(string dataFileName)
+        internal string FormatSettings(string format)
         {
             int tableInInt = default(int);
             StringBuilder builder = new StringBuilder();
-            builder.AppendFormat(dataFileName, ResourceText(1749163422), InstanceId);
+            builder.AppendFormat(format, ResourceText(1749163422), InstanceId);
             foreach (string _columnList in ConfiguredKeys)
             {
                 if (_columnList == null)
@@ -81,193 +81,193 @@ namespace GalvaRio.ContentManager.Infomation.Entities
                 {
                     case 0:
                         {
-                            AppendFlagFormat(EnableFriendlyUrls, ResourceText(1023148545), builder, dataFileName);
+                            AppendFlagFormat(EnableFriendlyUrls, ResourceText(1023148545), builder, format);
                             break;
                         }
                     case 1:
                         {
-                            AppendTextFormat(ReplacementCharacter, ResourceText(290255238), builder, dataFileName);
+                            AppendTextFormat(ReplacementCharacter, ResourceText(290255238), builder, format);
                             break;
                         }
                     case 2:
                         {
-                            AppendTextFormat(InvalidCharacterMap, ResourceText(1584173776), builder, dataFileName);
+                            AppendTextFormat(InvalidCharacterMap, ResourceText(1584173776), builder, format);
                             break;
                         }
                     case 3:
                         {
-                            AppendTextFormat(PunctuationReplacement, ResourceText(1294179215), builder, dataFileName);
+                            AppendTextFormat(PunctuationReplacement, ResourceText(1294179215), builder, format);
                             break;
                         }
                     case 4:
                         {
-                            AppendFlagFormat(StripTrailingSlash, ResourceText(1629588931), builder, dataFileName);
+                            AppendFlagFormat(StripTrailingSlash, ResourceText(1629588931), builder, format);
                             break;
                         }
                     case 5:
                         {
-                            AppendFlagFormat(EnableCaching, ResourceText(1904644626), builder, dataFileName);
+                            AppendFlagFormat(redirectDefaultPage, ResourceText(1904644626), builder, format);
                             break;
                         }
                     case 6:
                         {
-                            AppendTextFormat(BaseUrl, ResourceText(972354542), builder, dataFileName);
+                            AppendTextFormat(pageExtension, ResourceText(972354542), builder, format);
                             break;
                         }
                     case 7:
                         {
-                            AppendTextFormat(ExtensionList, ResourceText(1091508695), builder, dataFileName);
+                            AppendTextFormat(ExtensionList, ResourceText(1091508695), builder, format);
                             break;
                         }
                     case 8:
                     case 9:
                         {
-                            AppendTextFormat(QueryStringKey, ResourceText(258973785), builder, dataFileName);
+                            AppendTextFormat(ignoreRegex, ResourceText(258973785), builder, format);
                             break;
                         }
                     case 10:
                         {
-                            AppendTextFormat(SuffixText, ResourceText(1986907696), builder, dataFileName);
+                            AppendTextFormat(SuffixText, ResourceText(1986907696), builder, format);
                             break;
                         }
                     case 11:
                         {
-                            AppendTextFormat(ValidCharacters, ResourceText(1566227529), builder, dataFileName);
+                            AppendTextFormat(ValidCharacters, ResourceText(1566227529), builder, format);
                             break;
                         }
                     case 12:
                         {
-                            AppendFlagFormat(RemoveDiacritics, ResourceText(364326809), builder, dataFileName);
+                            AppendFlagFormat(RemoveDiacritics, ResourceText(364326809), builder, format);
                             break;
                         }
                     case 13:
                         {
-                            AppendTextFormat(ForbiddenWords, ResourceText(1115150203), builder, dataFileName);
+                            AppendTextFormat(ForbiddenWords, ResourceText(1115150203), builder, format);
                             break;
                         }
                     case 14:
                         {
-                            AppendFlagFormat(AddTrailingSlash, ResourceText(738954608), builder, dataFileName);
+                            AppendFlagFormat(AddTrailingSlash, ResourceText(738954608), builder, format);
                             break;
                         }
                     case 15:
                         {
-                            AppendFlagFormat(IncludeDomainName, ResourceText(442503780), builder, dataFileName);
+                            AppendFlagFormat(rebaseClientPath, ResourceText(442503780), builder, format);
                             break;
                         }
                     case 16:
                         {
-                            AppendFlagFormat(UseTabId, ResourceText(1302396812), builder, dataFileName);
+                            AppendFlagFormat(UseTabId, ResourceText(1302396812), builder, format);
                             break;
                         }
                     case 17:
                         {
-                            AppendFlagFormat(AllowUppercase, ResourceText(156121168), builder, dataFileName);
+                            AppendFlagFormat(logCacheMessages, ResourceText(156121168), builder, format);
                             break;
                         }
                     case 18:
                         {
-                            AppendFlagFormat(ReplaceSpaces, ResourceText(1010484558), builder, dataFileName);
+                            AppendFlagFormat(ReplaceSpaces, ResourceText(1010484558), builder, format);
                             break;
                         }
                     case 19:
                         {
-                            AppendFlagFormat(RemovePageName, ResourceText(1488134650), builder, dataFileName);
+                            AppendFlagFormat(RemovePageName, ResourceText(1488134650), builder, format);
                             break;
                         }
                     case 20:
                         {
-                            AppendFlagFormat(EnableRedirects, ResourceText(1884164318), builder, dataFileName);
+                            AppendFlagFormat(EnableRedirects, ResourceText(1884164318), builder, format);
                             break;
                         }
                     case 21:
                         {
-                            AppendTextFormat(PortalRoot, ResourceText(739666822), builder, dataFileName);
+                            AppendTextFormat(PortalRoot, ResourceText(739666822), builder, format);
                             break;
                         }
                     case 22:
                         {
-                            AppendTextFormat(PageExtension2, ResourceText(837649956), builder, dataFileName);
+                            AppendTextFormat(PageExtension2, ResourceText(837649956), builder, format);
                             break;
                         }
                     case 23:
                         {
-                            AppendTextFormat(TabPath, ResourceText(783216317), builder, dataFileName);
+                            AppendTextFormat(TabPath, ResourceText(783216317), builder, format);
                             break;
                         }
                     case 24:
                         {
-                            AppendTextFormat(NotFoundPage, ResourceText(2021926124), builder, dataFileName);
+                            AppendTextFormat(NotFoundPage, ResourceText(2021926124), builder, format);
                             break;
                         }
                     case 25:
                         {
-                            AppendFlagFormat(UseCanonicalHost, ResourceText(1007696706), builder, dataFileName);
+                            AppendFlagFormat(UseCanonicalHost, ResourceText(1007696706), builder, format);
                             break;
                         }
                     case 26:
                         {
-                            AppendTextFormat(ExcludedFolders, ResourceText(1056752989), builder, dataFileName);
+                            AppendTextFormat(ExcludedFolders, ResourceText(1056752989), builder, format);
                             break;
                         }
                     case 27:
                         {
-                            AppendIntFormat(TabIdLength, ResourceText(1791348611), builder, dataFileName);
+                            AppendIntFormat(TabIdLength, ResourceText(1791348611), builder, format);
                             break;
                         }
                     case 28:
                         {
-                            AppendTextFormat(IgnoredParameters, ResourceText(594023052), builder, dataFileName);
+                            AppendTextFormat(IgnoredParameters, ResourceText(594023052), builder, format);
                             break;
                         }
                     case 29:
                         {
-                            AppendFlagFormat(UseHyphens, ResourceText(266451416), builder, dataFileName);
+                            AppendFlagFormat(log404s, ResourceText(266451416), builder, format);
                             break;
                         }
                     case 30:
                         {
-                            AppendIntFormat(MaxUrlLength, ResourceText(1334395671), builder, dataFileName);
+                            AppendIntFormat(max404LogSize, ResourceText(1334395671), builder, format);
                             break;
                         }
                     case 31:
                         {
-                            AppendIntFormat(MaxPathDepth, ResourceText(516503995), builder, dataFileName);
+                            AppendIntFormat(MaxPathDepth, ResourceText(516503995), builder, format);
                             break;
                         }
                     case 32:
                         {
-                            AppendTextFormat(HostPattern, ResourceText(1492577440), builder, dataFileName);
+                            AppendTextFormat(HostPattern, ResourceText(1492577440), builder, format);
                             break;
                         }
                     case 33:
                         {
-                            AppendTextFormat(SlugTemplate, ResourceText(960381137), builder, dataFileName);
+                            AppendTextFormat(SlugTemplate, ResourceText(960381137), builder, format);
                             break;
                         }
                     case 34:
                         {
-                            AppendTextFormat(parameterHandling, ResourceText(1619146557), builder, dataFileName);
+                            AppendTextFormat(parameterHandling, ResourceText(1619146557), builder, format);
                             break;
                         }
                     case 35:
                         {
-                            AppendTextFormat(DefaultPage, ResourceText(1298601449), builder, dataFileName);
+                            AppendTextFormat(DefaultPage, ResourceText(1298601449), builder, format);
                             break;
                         }
                     case 36:
                         {
-                            AppendTextFormat(RewriteRules, ResourceText(1637450648), builder, dataFileName);
+                            AppendTextFormat(redirectToSubDomain, ResourceText(1637450648), builder, format);
                             break;
                         }
                     case 37:
                         {
-                            AppendTextFormat(SiteRootUrl, ResourceText(1794548305), builder, dataFileName);
+                            AppendTextFormat(SiteRootUrl, ResourceText(1794548305), builder, format);
                             break;
                         }
                     case 38:
                         {
-                            AppendTextFormat(CultureSegment, ResourceText(1437294594), builder, dataFileName);
+                            AppendTextFormat(noFriendlyUrlRegex, ResourceText(1437294594), builder, format);
                             break;
                         }
                     case 39:
@@ -284,38 +284,38 @@ namespace GalvaRio.ContentManager.Infomation.Entities
                                     }
                                 }
                             }
-                            AppendRawFormat(CultureListText, build, ResourceText(1432629038), builder, dataFileName);
+                            AppendRawFormat(CultureListText, build, ResourceText(1432629038), builder, format);
                             break;
                         }
                     case 40:
                     case 41:
                         {
-                            AppendTextFormat(IgnoredPaths, ResourceText(316485825), builder, dataFileName);
+                            AppendTextFormat(IgnoredPaths, ResourceText(316485825), builder, format);
                             break;
                         }
                     case 42:
                         {
-                            AppendTextFormat(WordSeparator, ResourceText(1266617074), builder, dataFileName);
+                            AppendTextFormat(postProcessFriendlyUrls, ResourceText(1266617074), builder, format);
                             break;
                         }
                     case 43:
                         {
-                            AppendFlagFormat(AddExtensionToUrls, ResourceText(1077835886), builder, dataFileName);
+                            AppendFlagFormat(AddExtensionToUrls, ResourceText(1077835886), builder, format);
                             break;
                         }
                     case 44:
                         {
-                            AppendFlagFormat(RedirectOnMismatch, ResourceText(149763546), builder, dataFileName);
+                            AppendFlagFormat(RedirectOnMismatch, ResourceText(149763546), builder, format);
                             break;
                         }
                     case 45:
                         {
-                            AppendFlagFormat(AppendSlash, ResourceText(504361005), builder, dataFileName);
+                            AppendFlagFormat(AppendSlash, ResourceText(504361005), builder, format);
                             break;
                         }
                     case 46:
                         {
-                            AppendTextFormat(CacheDuration.ToString(), ResourceText(1690539913), builder, dataFileName);
+                            AppendTextFormat(CacheDuration.ToString(), ResourceText(1690539913), builder, format);
                             break;
                         }
                 }

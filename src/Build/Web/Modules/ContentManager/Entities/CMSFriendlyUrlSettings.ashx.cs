@@ -55,9 +55,9 @@ namespace GalvaRio.ContentManager.Infomation.Entities
 			var setting = false;
 			if(b1 != b2)
 			{
-				if(!IsLocked)
+				if(!isLoading)
 				{
-					HasChanges = true;
+					isDirty = true;
 					AddUniqueItem(propName);
 				}
 				return true;
@@ -71,9 +71,9 @@ namespace GalvaRio.ContentManager.Infomation.Entities
 			var setting = false;
 			if(a != b)
 			{
-				if(!IsLocked)
+				if(!isLoading)
 				{
-					HasChanges = true;
+					isDirty = true;
 					AddUniqueItem(propName);
 				}
 				return true;
@@ -87,9 +87,9 @@ namespace GalvaRio.ContentManager.Infomation.Entities
 			var setting = false;
 			if(setting1 != setting2)
 			{
-				if(!IsLocked)
+				if(!isLoading)
 				{
-					HasChanges = true;
+					isDirty = true;
 					AddUniqueItem(propName);
 				}
 				return true;
@@ -103,9 +103,9 @@ namespace GalvaRio.ContentManager.Infomation.Entities
 			var setting = false;
 			if(t1 != t2)
 			{
-				if(!IsLocked)
+				if(!isLoading)
 				{
-					HasChanges = true;
+					isDirty = true;
 					AddUniqueItem(propName);
 				}
 				return true;

@@ -27,10 +27,10 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
 
         public bool AllowDebugCode
         {
-		    get{ return IsInitialized;}
+		    get{ return allowDebugCode;}
 		    set{ 
-                ShouldUpdateBool(value, IsInitialized, "allowdebugcode");
-                IsInitialized = value;
+                ShouldUpdateBool(value, allowDebugCode, "allowdebugcode");
+                allowDebugCode = value;
                 }
         }
 
@@ -51,10 +51,10 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
 
         public bool AutoAsciiConvert
         {
-		    get{ return IsDirty2;}
+		    get{ return autoAsciiConvert;}
 		    set{ 
-                ShouldUpdateBool(value, IsDirty2, "autoasciiconvert");
-                IsDirty2 = value;
+                ShouldUpdateBool(value, autoAsciiConvert, "autoasciiconvert");
+                autoAsciiConvert = value;
                 }
         }
 
@@ -65,10 +65,10 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
 
         public bool CachePersistRestart
         {
-		    get{ return IsCached;}
+		    get{ return cachePersistRestart;}
 		    set{ 
-                ShouldUpdateBool(value, IsCached, "cachepersistrestart");
-                IsCached = value;
+                ShouldUpdateBool(value, cachePersistRestart, "cachepersistrestart");
+                cachePersistRestart = value;
                 }
         }
 
@@ -79,10 +79,10 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
 
         public System.TimeSpan CacheTime
         {
-		    get{ return cacheTimeSpan;}
+		    get{ return cacheTime;}
 		    set{ 
-                ShouldUpdateTimeSpan(value, cacheTimeSpan, "cachetime");
-                cacheTimeSpan = value;
+                ShouldUpdateTimeSpan(value, cacheTime, "cachetime");
+                cacheTime = value;
                 }
         }
 
@@ -103,10 +103,10 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
 
         public bool CheckForDupUrls
         {
-		    get{ return IsReady;}
+		    get{ return checkForDupUrls;}
 		    set{ 
-                ShouldUpdateBool(value, IsReady, "checkfordupurls");
-                IsReady = value;
+                ShouldUpdateBool(value, checkForDupUrls, "checkfordupurls");
+                checkForDupUrls = value;
                 }
         }
 
@@ -162,10 +162,10 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
 
         public string DoNotIncludeInPathRegex
         {
-		    get{ return UrlRewriteType;}
+		    get{ return doNotIncludeInPathRegex;}
 		    set{ 
-                ShouldUpdateString(value, UrlRewriteType, "donotincludeinpathregex");
-                UrlRewriteType = value;
+                ShouldUpdateString(value, doNotIncludeInPathRegex, "donotincludeinpathregex");
+                doNotIncludeInPathRegex = value;
                 }
         }
 
@@ -176,10 +176,10 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
 
         public string DoNotRedirect
         {
-		    get{ return BasePath;}
+		    get{ return doNotRedirect;}
 		    set{ 
-                ShouldUpdateString(value, BasePath, "donotredirect");
-                BasePath = value;
+                ShouldUpdateString(value, doNotRedirect, "donotredirect");
+                doNotRedirect = value;
                 }
         }
 
@@ -195,8 +195,8 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
             {
                 string[] al = value.ToArray();
                 string s = string.Join(";", al);
-                ShouldUpdateString(s, BasePath, "donotredirect");
-                BasePath = s;
+                ShouldUpdateString(s, doNotRedirect, "donotredirect");
+                doNotRedirect = s;
             }
         }
 
@@ -207,10 +207,10 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
 
         public string DoNotRedirectRegex
         {
-		    get{ return PageIdKey;}
+		    get{ return doNotRedirectRegex;}
 		    set{ 
-                ShouldUpdateString(value, PageIdKey, "donotredirectregex");
-                PageIdKey = value;
+                ShouldUpdateString(value, doNotRedirectRegex, "donotredirectregex");
+                doNotRedirectRegex = value;
                 }
         }
 
@@ -221,10 +221,10 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
 
         public string DoNotRedirectSecureRegex
         {
-		    get{ return DefaultPrefix;}
+		    get{ return doNotRedirectSecureRegex;}
 		    set{ 
-                ShouldUpdateString(value, DefaultPrefix, "donotredirectsecureregex");
-                DefaultPrefix = value;
+                ShouldUpdateString(value, doNotRedirectSecureRegex, "donotredirectsecureregex");
+                doNotRedirectSecureRegex = value;
                 }
         }
 
@@ -240,10 +240,10 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
 
         public string DoNotRewriteRegex 
         {
-		    get{ return ProcessPathKey;}
+		    get{ return doNotRewriteRegex;}
 		    set{ 
-                ShouldUpdateString(value, ProcessPathKey, "donotrewriteregex");
-                ProcessPathKey = value;
+                ShouldUpdateString(value, doNotRewriteRegex, "donotrewriteregex");
+                doNotRewriteRegex = value;
                 }
         }
 
@@ -254,19 +254,19 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
 
         public bool ForceLowerCase
         {
-		    get{ return IsRewriteEnabled;}
+		    get{ return forceLowerCase;}
 		    set{ 
-                ShouldUpdateBool(value, IsRewriteEnabled, "forcelowercase");
-                IsRewriteEnabled = value;
+                ShouldUpdateBool(value, forceLowerCase, "forcelowercase");
+                forceLowerCase = value;
                 }
         }
 
         public string ForceLowerCaseRegex
         {
-		    get{ return SuffixText;}
+		    get{ return forceLowerCaseRegex;}
 		    set{ 
-                ShouldUpdateString(value, SuffixText, "forcelowercaseregex");
-                SuffixText = value;
+                ShouldUpdateString(value, forceLowerCaseRegex, "forcelowercaseregex");
+                forceLowerCaseRegex = value;
                 }
         }
 
@@ -282,10 +282,10 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
 
         public bool ForcePortalDefaultLanguage
         {
-		    get{ return IsTabRewriteEnabled;}
+		    get{ return forcePortalDefaultLanguage;}
 		    set{ 
-                ShouldUpdateBool(value, IsTabRewriteEnabled, "forceportaldefaultlanguage");
-                IsTabRewriteEnabled = value;
+                ShouldUpdateBool(value, forcePortalDefaultLanguage, "forceportaldefaultlanguage");
+                forcePortalDefaultLanguage = value;
                 }
         }
 
@@ -338,10 +338,10 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
 
         public bool FriendlyAdminHostUrls
         {
-		    get{ return IsNotFoundHandled;}
+		    get{ return friendlyAdminHostUrls;}
 		    set{ 
-                ShouldUpdateBool(value, IsNotFoundHandled, "friendlyadminhosturls");
-                IsNotFoundHandled = value;
+                ShouldUpdateBool(value, friendlyAdminHostUrls, "friendlyadminhosturls");
+                friendlyAdminHostUrls = value;
                 }
         }
 
@@ -352,7 +352,7 @@ namespace GalvaRio.LicenceManager.Licensing.Entities
 
         public string FriendlyUrlProviderType
         {
-		    get{ return ReplacementPrefix;}
+		    get{ return friendlyUrlProviderType;}
         }
     }
 }

@@ -10,76 +10,76 @@ namespace GalvaRio.LicenceManager.Licensing.Entities {
         private void ParseSettings(string sectionName, string prefix, bool isMaster, NameValueCollection settings) {
             string value;
 
-            IsInstalled = true;
-            ReplacementPrefix = prefix;
+            isLoading = true;
+            friendlyUrlProviderType = prefix;
             TabKeys = new List<string>();
             IgnoredKeys = new List<string>();
             ExcludedPaths = new List<string>();
             ModifiedKeys = new List<string>();
-            IsMasterProvider = isMaster;
-            PageSize = GetIntSetting("pageListSize", PageListSizeKey, DefaultPageSize);
-            IsPageListEnabled = GetBoolSetting("portalAdminsFullPermissions", PortalAdminsFullPermissionsKey, true);
+            urlMasterIsProvider = isMaster;
+            pageListSize = GetIntSetting("pageListSize", PageListSizeKey, DefaultPageSize);
+            portalAdminsFullPermissions = GetBoolSetting("portalAdminsFullPermissions", PortalAdminsFullPermissionsKey, true);
 
             if (settings != null) {
-                IsMultiPortal = ReadBoolSetting("includePageName", settings, true);
-                DefaultPortalKey = GetStringFromCollection("regexMatch", settings, DefaultPortalKey);
-                DefaultTabPath = GetStringFromCollection("urlFormat", settings, DefaultTabPath);
-                IsSettingsLoaded = ReadBoolSetting("redirectUnfriendly", settings, false);
-                BasePath = GetStringFromCollection("doNotRedirect", settings, "");
-                PageIdKey = GetStringFromCollection("doNotRedirectRegex", settings, PageIdKey);
-                DefaultPrefix = GetStringFromCollection("doNotRedirectSecureRegex", settings, DefaultPrefix);
-                IsLocalized = ReadBoolSetting("redirectDefaultPage", settings, false);
-                MasterLocale = GetStringFromCollection("pageExtension", settings, MasterLocale);
+                includePageName = ReadBoolSetting("includePageName", settings, true);
+                regexMatch = GetStringFromCollection("regexMatch", settings, regexMatch);
+                urlFormat = GetStringFromCollection("urlFormat", settings, urlFormat);
+                redirectUnfriendly = ReadBoolSetting("redirectUnfriendly", settings, false);
+                doNotRedirect = GetStringFromCollection("doNotRedirect", settings, "");
+                doNotRedirectRegex = GetStringFromCollection("doNotRedirectRegex", settings, doNotRedirectRegex);
+                doNotRedirectSecureRegex = GetStringFromCollection("doNotRedirectSecureRegex", settings, doNotRedirectSecureRegex);
+                redirectDefaultPage = ReadBoolSetting("redirectDefaultPage", settings, false);
+                pageExtension = GetStringFromCollection("pageExtension", settings, pageExtension);
 
                 value = GetStringFromCollection("ignoreRegex", settings, "");
                 if (value == "")
-                    SignupPathKey = ReadStringSetting("", "ignoreRegex", settings, SignupPathKey);
+                    ignoreRegex = ReadStringSetting("", "ignoreRegex", settings, ignoreRegex);
                 else
-                    SignupPathKey = value;
+                    ignoreRegex = value;
 
-                ProcessPathKey = GetStringFromCollection("doNotRewriteRegex", settings, ProcessPathKey);
-                ValidateKey = GetStringFromCollection("useSiteUrlsRegex", settings, ValidateKey);
-                IsRewriteEnabled = ReadBoolSetting("forceLowerCase", settings, false);
-                SuffixText = GetStringFromCollection("forceLowerCaseRegex", settings, SuffixText);
-                IsUpdating = ReadBoolSetting("redirectWrongCase", settings, false);
-                IsValidated = ReadBoolSetting("rebaseClientPath", settings, false);
-                ShouldTrimSlash = ReadBoolSetting("sslClientRedirect", settings, true);
-                ShouldCheckExtensions = ReadBoolSetting("logCacheMessages", settings, false);
-                IsCached = ReadBoolSetting("cachePersistRestart", settings, false);
-                IsRedirectEnabled = ReadBoolSetting("useCacheDependency", settings, true);
-                IsPrimary = ReadBoolSetting("useThreadLocking", settings, true);
-                IncludePattern = GetStringFromCollection("replaceSpaceWith", settings, "");
-                ExclusionPattern = GetStringFromCollection("replaceCharWithChar", settings, "");
+                doNotRewriteRegex = GetStringFromCollection("doNotRewriteRegex", settings, doNotRewriteRegex);
+                useSiteUrlsRegex = GetStringFromCollection("useSiteUrlsRegex", settings, useSiteUrlsRegex);
+                forceLowerCase = ReadBoolSetting("forceLowerCase", settings, false);
+                forceLowerCaseRegex = GetStringFromCollection("forceLowerCaseRegex", settings, forceLowerCaseRegex);
+                redirectWrongCase = ReadBoolSetting("redirectWrongCase", settings, false);
+                rebaseClientPath = ReadBoolSetting("rebaseClientPath", settings, false);
+                sslClientRedirect = ReadBoolSetting("sslClientRedirect", settings, true);
+                logCacheMessages = ReadBoolSetting("logCacheMessages", settings, false);
+                cachePersistRestart = ReadBoolSetting("cachePersistRestart", settings, false);
+                useCacheDependency = ReadBoolSetting("useCacheDependency", settings, true);
+                useThreadLocking = ReadBoolSetting("useThreadLocking", settings, true);
+                replaceSpaceWith = GetStringFromCollection("replaceSpaceWith", settings, "");
+                replaceCharWithChar = GetStringFromCollection("replaceCharWithChar", settings, "");
                 ParseMappings();
-                ActionPath = GetStringFromCollection("spaceEncodingValue", settings, ActionPath);
-                AdminRewritePath = GetStringFromCollection("triggerDictionaryRebuildRegex", settings, "");
-                CharacterMapKey = GetStringFromCollection("mobileBrowsersRegex", settings, CharacterMapKey);
-                RootLanguageKey = GetStringFromCollection("validExtensionlessUrlsRegex", settings, RootLanguageKey);
-                ParameterPrefix = GetStringFromCollection("replaceChars", settings, ParameterPrefix);
-                AdminPathKey = GetStringFromCollection("illegalChars", settings, AdminPathKey);
-                IsRulesEnabled = ReadBoolSetting("replaceDoubleChars", settings, true);
-                IsReady = ReadBoolSetting("checkForDupUrls", settings, IsReady);
+                spaceEncodingValue = GetStringFromCollection("spaceEncodingValue", settings, spaceEncodingValue);
+                triggerDictionaryRebuildRegex = GetStringFromCollection("triggerDictionaryRebuildRegex", settings, "");
+                mobileBrowsersRegex = GetStringFromCollection("mobileBrowsersRegex", settings, mobileBrowsersRegex);
+                validExtensionlessUrlsRegex = GetStringFromCollection("validExtensionlessUrlsRegex", settings, validExtensionlessUrlsRegex);
+                replaceChars = GetStringFromCollection("replaceChars", settings, replaceChars);
+                illegalChars = GetStringFromCollection("illegalChars", settings, illegalChars);
+                replaceDoubleChars = ReadBoolSetting("replaceDoubleChars", settings, true);
+                checkForDupUrls = ReadBoolSetting("checkForDupUrls", settings, checkForDupUrls);
 
-                if (AdminRewritePath.StartsWith("")) {
-                    AdminRewritePath = "";
+                if (triggerDictionaryRebuildRegex.StartsWith("")) {
+                    triggerDictionaryRebuildRegex = "";
                     if (IgnoredKeys.Contains("triggerDictionaryRebuildRegex"))
                         IgnoredKeys.Remove("triggerDictionaryRebuildRegex");
                     IgnoredKeys.Add("triggerDictionaryRebuildRegex");
                 }
 
                 portalId = GetIntFromCollection("portalId", settings, -1);
-                VirtualRoot = GetStringFromCollection("regex404", settings, null);
-                int.TryParse(GetStringFromCollection("tabId404", settings, ""), out RequestedTabId);
-                CultureName = GetStringFromCollection("url404", settings, null);
-                IsAlwaysRewrite = ReadBoolSetting("log404s", settings, false);
-                MaxUrlLength = GetIntFromCollection("max404LogSize", settings, 1000);
-                int.TryParse(GetStringFromCollection("tabId500", settings, ""), out SelectedTabId);
-                if (SelectedTabId == -1)
-                    SelectedTabId = RequestedTabId;
+                regex404 = GetStringFromCollection("regex404", settings, null);
+                int.TryParse(GetStringFromCollection("tabId404", settings, ""), out tabId404);
+                url404 = GetStringFromCollection("url404", settings, null);
+                log404s = ReadBoolSetting("log404s", settings, false);
+                max404LogSize = GetIntFromCollection("max404LogSize", settings, 1000);
+                int.TryParse(GetStringFromCollection("tabId500", settings, ""), out tabId500);
+                if (tabId500 == -1)
+                    tabId500 = tabId404;
 
-                LanguageCode = GetStringFromCollection("url500", settings, null);
-                if (LanguageCode == null)
-                    LanguageCode = CultureName;
+                url500 = GetStringFromCollection("url500", settings, null);
+                if (url500 == null)
+                    url500 = url404;
 
                 MasterVersion = GetStringFromCollection("pageExtensionUsage", settings, PageExtensionUsageTypes.AlwaysUse.ToString());
                 ContextTypeName = GetStringFromCollection("providerType", settings, DNNPageForwardTypes.Redirect301.ToString());
@@ -88,43 +88,43 @@ namespace GalvaRio.LicenceManager.Licensing.Entities {
 
                 value = GetStringFromCollection("redirectToSubDomain", settings, null);
                 if (value != null) {
-                    TabKeyName = value;
-                    if (TabKeyName.EndsWith(""))
-                        TabKeyName = TabKeyName.Substring(0, TabKeyName.Length - 2);
+                    redirectToSubDomain = value;
+                    if (redirectToSubDomain.EndsWith(""))
+                        redirectToSubDomain = redirectToSubDomain.Substring(0, redirectToSubDomain.Length - 2);
                 }
 
-                UserSettingsPath = GetStringFromCollection("useBaseFriendlyUrls", settings, UserSettingsPath);
-                if (!UserSettingsPath.EndsWith(""))
-                    UserSettingsPath += "";
+                useBaseFriendlyUrls = GetStringFromCollection("useBaseFriendlyUrls", settings, useBaseFriendlyUrls);
+                if (!useBaseFriendlyUrls.EndsWith(""))
+                    useBaseFriendlyUrls += "";
 
-                FriendlyPrefix = GetStringFromCollection("noFriendlyUrlRegex", settings, "");
-                IsInitialized = ReadBoolSetting("allowDebugCode", settings, false);
+                noFriendlyUrlRegex = GetStringFromCollection("noFriendlyUrlRegex", settings, "");
+                allowDebugCode = ReadBoolSetting("allowDebugCode", settings, false);
                 IsLoaded = ReadBoolSetting("skipSlugRewrite", settings, true);
-                UrlRewriteTypeName = GetStringFromCollection("usePortalAlias", settings, null);
+                usePortalAlias = GetStringFromCollection("usePortalAlias", settings, null);
                 ProviderKey = GetStringFromCollection("providerKey", settings, null);
                 LoadPortalAliases();
-                InstanceName = GetStringFromCollection("internalAliases", settings, null);
+                internalAliases = GetStringFromCollection("internalAliases", settings, null);
                 ParseUrlEntries();
 
                 value = GetStringFromCollection("doNotIncludeInPathRegex", settings, null);
                 if (value != null)
-                    UrlRewriteType = value;
+                    doNotIncludeInPathRegex = value;
                 else
-                    UrlRewriteType = ReadStringSetting("", "doNotIncludeInPathRegex", settings, "");
+                    doNotIncludeInPathRegex = ReadStringSetting("", "doNotIncludeInPathRegex", settings, "");
 
                 if (settings["processRequests"] != null)
                     ProcessRequests = settings["processRequests"].ToLower();
 
-                LastRedirectUrl = GetStringFromCollection("postProcessFriendlyUrls", settings, null);
-                IsDirty2 = ReadBoolSetting("autoAsciiConvert", settings, false);
-                IsTabRewriteEnabled = ReadBoolSetting("forcePortalDefaultLanguage", settings, false);
-                IsNotFoundHandled = ReadBoolSetting("friendlyAdminHostUrls", settings, false);
-                IsSecureRequired = ReadBoolSetting("ignoreCustomProviders", settings, false);
+                postProcessFriendlyUrls = GetStringFromCollection("postProcessFriendlyUrls", settings, null);
+                autoAsciiConvert = ReadBoolSetting("autoAsciiConvert", settings, false);
+                forcePortalDefaultLanguage = ReadBoolSetting("forcePortalDefaultLanguage", settings, false);
+                friendlyAdminHostUrls = ReadBoolSetting("friendlyAdminHostUrls", settings, false);
+                ignoreCustomProviders = ReadBoolSetting("ignoreCustomProviders", settings, false);
 
                 value = GetStringFromCollection("cacheTime", settings, "");
                 int minutes = 0;
                 if (int.TryParse(value, out minutes))
-                    cacheTimeSpan = new TimeSpan(0, minutes, 0);
+                    cacheTime = new TimeSpan(0, minutes, 0);
 
                 PortalIdNames = new Dictionary<int, string>();
                 PortalIdNames.Add(-1, "");
@@ -148,8 +148,8 @@ namespace GalvaRio.LicenceManager.Licensing.Entities {
                 }
             }
 
-            IsPortalSpecific = false;
-            IsInstalled = false;
+            isDirty = false;
+            isLoading = false;
         }
     }
 }
