@@ -12,7 +12,7 @@ namespace ArchiveLogs
             return CBO.FillCollection(DataProvider.Instance().GetArchiveLog(id), typeof(ArchiveLogInfo));
         }
 
-        public void AddArchiveLog2(ArchiveLogInfo archiveLog)
+        public void AddArchiveLog(ArchiveLogInfo archiveLog)
         {
             DataProvider.Instance().AddArchiveLog(archiveLog.GetItemId(), archiveLog.GetVersionNumber(), archiveLog.GetDescription(), archiveLog.GetIsArchived(), DotNetNuke.Entities.Users.UserController.GetCurrentUserInfo().UserID);
         }

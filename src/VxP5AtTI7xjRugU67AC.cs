@@ -24,7 +24,7 @@ namespace CustomFields {
         /// Updates the custom field.
         /// </summary>
         /// <param name="CFI">The CFI.</param>
-        internal static bool UpdateCustomField2(CustomFieldInfo CFI) {
+        internal static bool UpdateCustomField(CustomFieldInfo CFI) {
             return DataProvider.Instance().UpdateCustomField(
                 CFI.ArchiveID,
                 CFI.FieldDefinitionID,

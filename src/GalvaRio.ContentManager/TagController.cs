@@ -8,14 +8,14 @@ namespace ContentTagHelpers
 {
     internal class TagQueries
     {
-        public static TagInfo GetTag2(int portalId, string tag)
+        public static TagInfo GetTag(int tagId, string cultureCode)
         {
-            return (TagInfo)CBO.FillObject(DataProvider.Instance().GetTag(portalId, tag), typeof(TagInfo));
+            return (TagInfo)CBO.FillObject(DataProvider.Instance().GetTag(tagId, cultureCode), typeof(TagInfo));
         }
 
-        public static string JoinArchiveTagNames(int portalId, string archiveType)
+        public static string JoinArchiveTagNames(int archiveId, string cultureCode)
         {
-            var tags = CBO.FillCollection(DataProvider.Instance().ListTagsByArchive(portalId, archiveType), typeof(TagInfo));
+            var tags = CBO.FillCollection(DataProvider.Instance().ListTagsByArchive(archiveId, cultureCode), typeof(TagInfo));
 
             var retVal = "";
             foreach (TagInfo Tag in tags)
@@ -30,14 +30,14 @@ namespace ContentTagHelpers
             return retVal;
         }
 
-        public static ArrayList ListArchiveTags(int portalId, string archiveType)
+        public static ArrayList ListArchiveTags(int archiveId, string cultureCode)
         {
-            return CBO.FillCollection(DataProvider.Instance().ListTagsByArchive(portalId, archiveType), typeof(TagInfo));
+            return CBO.FillCollection(DataProvider.Instance().ListTagsByArchive(archiveId, cultureCode), typeof(TagInfo));
         }
 
-        public static void UpdateArchiveTags(int portalId, string tags, string archiveType)
+        public static void UpdateArchiveTags(int archiveId, string tags, string cultureCode)
         {
-            var lTagList = CBO.FillCollection(DataProvider.Instance().ListTagsByArchive(portalId, archiveType), typeof(TagInfo));
+            var lTagList = CBO.FillCollection(DataProvider.Instance().ListTagsByArchive(archiveId, cultureCode), typeof(TagInfo));
             tags = tags.Trim();
             var tagArray = tags.Split(',');
 
@@ -63,7 +63,7 @@ namespace ContentTagHelpers
                         }
                         if (!isExist)
                         {
-                            AddArchiveTag(portalId, tag, archiveType);
+                            AddArchiveTag(archiveId, tag, cultureCode);
                         }
                     }
                 }
@@ -82,38 +82,38 @@ namespace ContentTagHelpers
                 }
                 if (!exist)
                 {
-                    DataProvider.Instance().DeleteArcTag(portalId, tagInfo.Tag);
+                    DataProvider.Instance().DeleteArcTag(archiveId, tagInfo.Tag);
                 }
             }
         }
 
-        public static void AddArchiveTag(int portalId, string tag, string archiveType)
+        public static void AddArchiveTag(int archiveId, string tag, string cultureCode)
         {
-            InsertArchiveTagRecord(portalId, tag, CategoryAccess.NormalizeUrlText(tag), archiveType);
+            InsertArchiveTagRecord(archiveId, tag, CategoryAccess.NormalizeUrlText(tag), cultureCode);
         }
 
-        public static void InsertArchiveTagRecord(int portalId, string tag, string cleanTag, string archiveType)
+        public static void InsertArchiveTagRecord(int archiveId, string tag, string cleanTag, string cultureCode)
         {
-            DataProvider.Instance().AddArcTag(portalId, tag, cleanTag, archiveType);
+            DataProvider.Instance().AddArcTag(archiveId, tag, cleanTag, cultureCode);
         }
 
-        public static ArrayList GetCachedTagCounts(int portalId, string archiveType)
+        public static ArrayList GetCachedTagCounts(int portalId, string cultureCode)
         {
-            var cacheKey = string.Format(Cms.Caching.CacheManager.TagsCacheKey, portalId, archiveType);
+            var cacheKey = string.Format(Cms.Caching.CacheManager.TagsCacheKey, portalId, cultureCode);
             var list = (ArrayList)DataCache.GetCache(cacheKey);
 
             if (list == null)
             {
-                list = CBO.FillCollection(DataProvider.Instance().ListTagsCnt(portalId, archiveType), typeof(TagInfo));
+                list = CBO.FillCollection(DataProvider.Instance().ListTagsCnt(portalId, cultureCode), typeof(TagInfo));
                 DataCache.SetCache(cacheKey, list, TimeSpan.FromMinutes(20));
             }
 
             return list;
         }
 
-        public static ArrayList ComputeTagWeights(int portalId, string archiveType)
+        public static ArrayList ComputeTagWeights(int portalId, string cultureCode)
         {
-            ArrayList tagCounts = CBO.FillCollection(DataProvider.Instance().ListTagsAlpha(portalId, archiveType), typeof(TagInfo));
+            ArrayList tagCounts = CBO.FillCollection(DataProvider.Instance().ListTagsAlpha(portalId, cultureCode), typeof(TagInfo));
             int tagCount = tagCounts.Count;
             int totalCount = 0;
             foreach (TagInfo tc in tagCounts)

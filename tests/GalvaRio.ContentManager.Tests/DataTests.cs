@@ -220,7 +220,7 @@ namespace GalvaRio.ContentManager.Tests
             InSite.Context();
             int arcId = Ids.Next(1000, 900000);
             var video = new TypeVideoInfo { PortalID = 0, ArchiveID = arcId, Path = "Videos/", FileName = "clip.mp4", VideoWidth = 640, VideoHeight = 360, HostedLocally = true };
-            Assert.True(TypeVideoController.AddTypeVideo2(video) > 0);
+            Assert.True(TypeVideoController.AddTypeVideo(video) > 0);
             video = TypeVideoController.GetTypeVideo(0, arcId);
             Assert.Equal("clip.mp4", video.FileName);
             Assert.True(video.HostedLocally);
@@ -536,7 +536,7 @@ namespace GalvaRio.ContentManager.Tests
             Assert.Equal(2, searcher.SearchByKeywordInPortal(0, word + " nothing", 10, 1, "en-US", false).Count);
             Assert.Equal(2, searcher.CountByKeywordInPortal(0, word + " nothing", "en-US", false));
             Assert.Equal(0, searcher.CountByPhraseInPortal(0, word + " nothing", "en-US", false));
-            Assert.Equal(new[] { "Red " + word + " apple" }, searcher.SearchByPhraseByType2(0, category.CategoryID, "red " + word, 10, 1, "en-US", false).Cast<ArchiveInfo>().Select(a => a.Title));
+            Assert.Equal(new[] { "Red " + word + " apple" }, searcher.SearchByPhraseByType(0, category.CategoryID, "red " + word, 10, 1, "en-US", false).Cast<ArchiveInfo>().Select(a => a.Title));
             Assert.Equal(2, searcher.CountByPhraseByType(0, category.CategoryID, "Red " + word, "en-US", true));
         }
 
@@ -560,7 +560,7 @@ namespace GalvaRio.ContentManager.Tests
             Assert.Equal(tag + ", Common Tag", string.Join(", ", TagQueries.JoinArchiveTagNames(one.ArcId, "en-US").Split(new[] { ", " }, StringSplitOptions.None).OrderByDescending(t => t == tag)));
             var counted = TagQueries.ComputeTagWeights(0, "en-US").Cast<TagInfo>().Single(t => t.Tag == tag);
             Assert.Equal(2, counted.Cnt);
-            Assert.Equal(tag, TagQueries.GetTag2(counted.TagId, "en-US").Tag);
+            Assert.Equal(tag, TagQueries.GetTag(counted.TagId, "en-US").Tag);
             // weights by the counts' spread: against a mean of 3 and a deviation of 2, a tag on five articles weighs 6 and one on one weighs 2
             string culture = "w" + Ids.Next(1000, 9999);
             for (int i = 0; i < 5; i++)
@@ -704,8 +704,8 @@ namespace GalvaRio.ContentManager.Tests
             entry.SetItemId(article.ItemId);
             entry.SetVersionNumber(article.StateID);
             entry.SetDescription("sent for approval");
-            logs.AddArchiveLog2(entry);
-            logs.AddArchiveLog2(entry);
+            logs.AddArchiveLog(entry);
+            logs.AddArchiveLog(entry);
             Assert.Equal(2, logs.GetArchiveLogs(article.ItemId).Count);
             Assert.Empty(logs.GetArchiveLogs(article.ItemId + 100000));
 
@@ -721,8 +721,8 @@ namespace GalvaRio.ContentManager.Tests
                 user.SetPermission(userId);
                 return user;
             };
-            users.AddArchiveUser2(waiting(article.ItemId));
-            users.AddArchiveUser2(waiting(article.ItemId + 100000));
+            users.AddArchiveUser(waiting(article.ItemId));
+            users.AddArchiveUser(waiting(article.ItemId + 100000));
             Assert.Equal(2, users.GetArchiveUsers(userId).Count);
             users.DeleteArchiveUser();
             Assert.Single(users.GetArchiveUsers(userId));

@@ -155,7 +155,7 @@ namespace GalvaRio.ContentManager.Tests
             TypeImageService.AddTypeImage(new TypeImageInfo { PortalID = 0, ArchiveID = d.Image, FileName = "Images/hill.jpg", Thumnail = "/Portals/0/Images/hill_t.jpg", OrderIndex = 2, Title = "Hill", Caption = "A green hill", CultureCode = "en-US", DefaultCultureCode = "en-US" });
             TypeDocumentController.AddTypeDocument(d.Document, 0, "Documents/report.pdf", "12 KB", "pdf", 0, now, DateTime.MinValue);
             TypeDocumentController.AddDownloadLink(new DownloadLinkInfo { ArcID = d.Document, PortalID = 0, LinkText = "Mirror one", LinkUrl = "http://mirror.example.com/report.pdf", OrderIndex = 1, CultureCode = "en-US", DefaultCultureCode = "en-US" });
-            TypeVideoController.AddTypeVideo2(new TypeVideoInfo { PortalID = 0, ArchiveID = d.Video, Path = "", FileName = "", VideoCover = "", ExternalUrl = "http://video.example.com/film", EmbedCode = "", VideoWidth = 640, VideoHeight = 360, HostedOtherServer = true });
+            TypeVideoController.AddTypeVideo(new TypeVideoInfo { PortalID = 0, ArchiveID = d.Video, Path = "", FileName = "", VideoCover = "", ExternalUrl = "http://video.example.com/film", EmbedCode = "", VideoWidth = 640, VideoHeight = 360, HostedOtherServer = true });
 
             ContentTagHelpers.TagQueries.UpdateArchiveTags(d.First, "alpha" + d.Stamp + ", beta" + d.Stamp, "en-US");
             ContentTagHelpers.TagQueries.UpdateArchiveTags(d.Second, "alpha" + d.Stamp, "en-US");

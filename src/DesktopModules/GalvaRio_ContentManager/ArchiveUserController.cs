@@ -11,7 +11,7 @@ namespace ArchiveUsers
         {
             return CBO.FillCollection(DataProvider.Instance().GetArchiveUser(uid), typeof(ArchiveUserInfo));
         }
-        public void AddArchiveUser2(ArchiveUserInfo archiveinfo)
+        public void AddArchiveUser(ArchiveUserInfo archiveinfo)
         {
             DataProvider.Instance().AddArchiveUser(archiveinfo.GetUserId(), archiveinfo.GetArchiveId(), archiveinfo.GetAccessLevel(), archiveinfo.GetPermission());
         }

@@ -34,7 +34,7 @@ namespace GalvaRio.ContentManager.Search
 			return CBO.FillCollection(DataProvider.Instance().SearchByPhraseByPortal(moduleid, keyWords, currentPage, pageSize, seperator, useWildcards), typeof(ArchiveInfo));
 		}
 
-		public ArrayList SearchByPhraseByType2(int PortalID, int moduleID, string keyWords, int currentPage, int pageSize, string seperator, bool useWildCards)
+		public ArrayList SearchByPhraseByType(int PortalID, int moduleID, string keyWords, int currentPage, int pageSize, string seperator, bool useWildCards)
 		{
 			return CBO.FillCollection(DataProvider.Instance().SearchByPhraseByType(PortalID, moduleID, keyWords, currentPage, pageSize, seperator, useWildCards), typeof(ArchiveInfo));
 		}

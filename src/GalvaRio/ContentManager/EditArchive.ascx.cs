@@ -282,7 +282,7 @@ namespace GalvaRio.ContentManager
                         stateLog.SetItemId( Archive.ItemId );
                         stateLog.SetVersionNumber( Archive.StateID );
                         stateLog.SetIsArchived( Archive.IsPublished );
-                        historyRepository.AddArchiveLog2( stateLog );
+                        historyRepository.AddArchiveLog( stateLog );
                         break;
                 }
                 if ( GetModuleSettings().GetIsReadOnly() )
@@ -299,7 +299,7 @@ namespace GalvaRio.ContentManager
                     VideoInfo.ArchiveID = Archive.ArcId;
                     if ( TypeVideoController.GetTypeVideo( PortalId, Archive.ArcId ) == null )
                     {
-                        TypeVideoController.AddTypeVideo2( VideoInfo );
+                        TypeVideoController.AddTypeVideo( VideoInfo );
                     }
                     else
                     {
@@ -326,7 +326,7 @@ namespace GalvaRio.ContentManager
                     info3.ArchiveID = Archive.ArcId;
                     if ( !info3.IsLocalized )
                     {
-                        CustomFieldController.UpdateCustomField2(info3);
+                        CustomFieldController.UpdateCustomField(info3);
                         continue;
                     }
                     CustomFieldController.UpdateCustomLocalizedField( info3, Archive.DefaultCultureCode );

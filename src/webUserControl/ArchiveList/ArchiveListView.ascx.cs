@@ -328,7 +328,7 @@ namespace GalvaRio.ContentManager
                 {
                     if (category != null)
                     {
-                        archiveList = searcher.SearchByPhraseByType2(base.PortalId, category.CategoryID, searchText, pageSize, pageNumber, language, isUserAdmin);
+                        archiveList = searcher.SearchByPhraseByType(base.PortalId, category.CategoryID, searchText, pageSize, pageNumber, language, isUserAdmin);
                         searchCount = searcher.CountByPhraseByType(base.PortalId, category.CategoryID, searchText, language, isUserAdmin);
                     }
                     else
@@ -507,7 +507,7 @@ namespace GalvaRio.ContentManager
                     lnkRecentRss.NavigateUrl = CategoryAccess.NavigateUrl(GetModuleSettings().GetModuleOrder(), "", new string[] { "rssMode=POST", "TagId=" + tagId });
                 }
 
-                TagInfo tag = TagQueries.GetTag2(Convert.ToInt32(tagId), language);
+                TagInfo tag = TagQueries.GetTag(Convert.ToInt32(tagId), language);
                 if (tag != null && GetModuleSettings().GetShowHeader())
                 {
                     BasePage.Title = (tag.Tag + " in " + base.PortalSettings.PortalName);

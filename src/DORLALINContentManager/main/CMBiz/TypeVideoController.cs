@@ -17,7 +17,7 @@ namespace GalvaRio.ContentManager.Components.Business
 			return typeVideoInfo;
 		}
 		
-		internal static int AddTypeVideo2(TypeVideoInfo typeVideoInfo)
+		internal static int AddTypeVideo(TypeVideoInfo typeVideoInfo)
 		{
 			int result;
 			result = DataProvider.Instance().AddTypeVideo(typeVideoInfo.PortalID, typeVideoInfo.ArchiveID, typeVideoInfo.Path, typeVideoInfo.FileName, typeVideoInfo.VideoCover, typeVideoInfo.VideoWidth, typeVideoInfo.VideoHeight, typeVideoInfo.HostedLocally, typeVideoInfo.HostedElsewhere, typeVideoInfo.ExternalUrl, typeVideoInfo.HostedOtherServer, typeVideoInfo.EmbedCode);
