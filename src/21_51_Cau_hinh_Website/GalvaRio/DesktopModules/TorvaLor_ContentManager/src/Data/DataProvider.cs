@@ -306,7 +306,7 @@ namespace GalvaRio.ContentManager
 		#region Tag
 		public abstract IDataReader GetTag(int TagID, string CultureCode);
 		public abstract IDataReader ListTagsByArchive(int ArcID, string CultureCode);
-		public abstract void AddArcTag(int ArcID, string Tag, string CultureCode, string Slug);
+		public abstract void AddArcTag(int ArcID, string Tag, string Slug, string CultureCode);
 		public abstract void DeleteArcTag(int ArcID, string Tag);
 		public abstract IDataReader ListTagsAlpha(int PortalID, string CultureCode);
 		public abstract IDataReader ListTagsCnt(int PortalID, string CultureCode);
