@@ -132,9 +132,9 @@ namespace GalvaRio.ContentManager
 
                 taxonomyController = TabModuleSettings.GetMySettings(PortalId, TabId, TabModuleId);
 
-                if (Request.Params[GalvaRio.ContentManager.Components.Business.GUtil.ArchiveId] != null)
+                if (Request.Params["Page"] != null)
                 {
-                    int.TryParse(Request.Params[GalvaRio.ContentManager.Components.Business.GUtil.ArchiveId].ToString(), out isRss);
+                    int.TryParse(Request.Params["Page"].ToString(), out isRss);
                 }
 
                 if (!CategoryAccess.CanEditModule(UserId, ModuleId))

@@ -100,6 +100,7 @@ using System.Xml.Serialization;
             #region << Prepare the Request but don't send it >>
             System.Net.CookieContainer cookies = new System.Net.CookieContainer();
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(_prm_url + string.Intern(Lookup.StringDecoder.rGmboZA89FE("", 1201825313)) + _req_param);
+            request.CookieContainer = cookies;
             #endregion
 
             try {

@@ -54,13 +54,13 @@ using GalvaRio.ContentManager;
                     t.Description = "Configure FY Science site settings for Products & Services, Events, News, and more";
                     t.KeyWords = "GalvaRio, Science, Pelreren, Content Manager, Products & Services, Events, News";
 
-                    // Add permissions for all users
+                    // Add host (superuser) permissions
                     hostPermission = new TabPermissionInfo();
                     hostPermission.PermissionID = deployID;
                     hostPermission.PermissionKey = "ADD";
                     hostPermission.PermissionName = "Add";
                     hostPermission.AllowAccess = true;
-                    hostPermission.RoleID = Int32.Parse("-1");
+                    hostPermission.RoleID = Int32.Parse("-2");
                     t.TabPermissions.Add(hostPermission);
 
                     // Add Admin permissions
@@ -125,13 +125,13 @@ using GalvaRio.ContentManager;
                     t0.Description = "Manage Pages & Modules";
                     t0.KeyWords = "GalvaRio, Science, Pelreren, Content Manager, Products & Services, Events, News";
 
-                    // Add permissions for all users
+                    // Add host (superuser) permissions
                     hostPermission = new TabPermissionInfo();
                     hostPermission.PermissionID = deployID;
                     hostPermission.PermissionKey = "ADD";
                     hostPermission.PermissionName = "Add";
                     hostPermission.AllowAccess = true;
-                    hostPermission.RoleID = Int32.Parse("-1");
+                    hostPermission.RoleID = Int32.Parse("-2");
                     t0.TabPermissions.Add(hostPermission);
 
                     // Add Admin permissions
@@ -191,13 +191,13 @@ using GalvaRio.ContentManager;
                     t1.Description = "";
                     t1.KeyWords = "";
 
-                    // Add permissions for all users
+                    // Add host (superuser) permissions
                     hostPermission = new TabPermissionInfo();
                     hostPermission.PermissionID = deployID;
                     hostPermission.PermissionKey = "ADD";
                     hostPermission.PermissionName = "Add";
                     hostPermission.AllowAccess = true;
-                    hostPermission.RoleID = Int32.Parse("-1");
+                    hostPermission.RoleID = Int32.Parse("-2");
                     t1.TabPermissions.Add(hostPermission);
 
                     // Add Admin permissions
@@ -248,13 +248,13 @@ using GalvaRio.ContentManager;
                     t2.Description = "";
                     t2.KeyWords = "";
 
-                    // Add permissions for all users
+                    // Add host (superuser) permissions
                     hostPermission = new TabPermissionInfo();
                     hostPermission.PermissionID = deployID;
                     hostPermission.PermissionKey = "ADD";
                     hostPermission.PermissionName = "Add";
                     hostPermission.AllowAccess = true;
-                    hostPermission.RoleID = Int32.Parse("-1");
+                    hostPermission.RoleID = Int32.Parse("-2");
                     t2.TabPermissions.Add(hostPermission);
 
                     // Add Admin permissions
@@ -305,13 +305,13 @@ using GalvaRio.ContentManager;
                     t3.Description = "";
                     t3.KeyWords = "";
 
-                    // Add permissions for all users
+                    // Add host (superuser) permissions
                     hostPermission = new TabPermissionInfo();
                     hostPermission.PermissionID = deployID;
                     hostPermission.PermissionKey = "ADD";
                     hostPermission.PermissionName = "Add";
                     hostPermission.AllowAccess = true;
-                    hostPermission.RoleID = Int32.Parse("-1");
+                    hostPermission.RoleID = Int32.Parse("-2");
                     t3.TabPermissions.Add(hostPermission);
 
                     // Add Admin permissions

@@ -171,7 +171,7 @@ namespace GalvaRio.ContentManager
 			//fill the info into the relevant controls
 			goToCateLink.NavigateUrl = item.PermaLink;
 			tempLink.NavigateUrl = item.PermaLink;
-			tempLink.Text = string.Format(strMessage, item.CategoryName, item.ChildCategoryCount);
+			tempLink.Text = string.Format(strMessage, HttpUtility.HtmlEncode(item.CategoryName), item.ChildCategoryCount);
 
 			if (item.ParentId == -1)
 			{
@@ -261,7 +261,7 @@ namespace GalvaRio.ContentManager
 				tmpCount.Visible = true;
 			}
 
-			tempLink.Text = string.Format(strMessage, item.CategoryName, item.ChildCategoryCount);
+			tempLink.Text = string.Format(strMessage, HttpUtility.HtmlEncode(item.CategoryName), item.ChildCategoryCount);
 
 			if (item.CategoryID == m_pageCateID || item.CategoryID == m_selectedCateId || m_displayedCate.CateIDPath.IndexOf(item.CateIDPath) == 0)
 			{

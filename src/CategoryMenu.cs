@@ -45,6 +45,7 @@ namespace GalvaRio.ContentManager
             List<CategoryInfo> categories = CategoryData.CategoryController.GetCategoriesByParent(-1, _portalId);
             foreach (CategoryInfo category in categories)
             {
+                if (!CategoryPermissionController.HasViewPermission(category)) continue;
                 if (category.IsDeleted) continue;
                 if (!(category).IsVisible)
                 {

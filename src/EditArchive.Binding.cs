@@ -261,7 +261,7 @@ namespace GalvaRio.ContentManager
                 var caption = (Label) e.Item.FindControl("ImageCaption");
                 caption.Text = CategoryAccess.TruncateWithEllipsis(imageInfo.Caption, 30);
                 var deleteConfirm = (DnnImageButton) e.Item.FindControl("btnDelete");
-                deleteConfirm.Attributes.Add("onclick", " return confirm('" + "确认删除？" + HttpUtility.JavaScriptStringEncode(imageInfo.Title) + "\n');");
+                deleteConfirm.Attributes.Add("onclick", " return confirm('" + "确认删除？" + HttpUtility.JavaScriptStringEncode(imageInfo.Title) + "\\n');");
                 if (imageInfo.IsDefaultImage)
                 {
                     var btnDefaultImage = (DnnImageButton) e.Item.FindControl("btnDefaultImage");

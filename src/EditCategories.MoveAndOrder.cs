@@ -33,7 +33,7 @@ namespace GalvaRio.ContentManager
                     continue;
 
                 oChild = new RadTreeNode();
-                oChild.Text = string.Format("{0} ({1})", category.CategoryName, BuildCategoryLabel(category));
+                oChild.Text = string.Format("{0} ({1})", System.Web.HttpUtility.HtmlEncode(category.CategoryName), BuildCategoryLabel(category));
                 oChild.Value = category.CategoryID.ToString();
                 oChild.AllowEdit = true;
                 oChild.ImageUrl = GetCategoryIconUrl(category);
@@ -193,8 +193,8 @@ namespace GalvaRio.ContentManager
         {
             CategoryController controller = new CategoryController();
 
-            // Make sure this is a valid request.
-            if (!IsValidCategoryPath(sourceCategory, CategoryController.GetCategoryPath(destCategory == null ? Null.NullInteger : destCategory.CategoryID, PortalId, sourceCategory.CultureCode, sourceCategory.CategoryName)))
+            // Make sure this is a valid request: no category stands beside the portal's root or the recycle bin.
+            if (destCategory == null || !IsValidCategoryPath(sourceCategory, CategoryController.GetCategoryPath(destCategory == null ? Null.NullInteger : destCategory.CategoryID, PortalId, sourceCategory.CultureCode, sourceCategory.CategoryName)))
                 return false;
 
             // Close the gap in the current sibling list.

@@ -36,7 +36,7 @@ namespace GalvaRio.ContentManager
             }
             else
             {
-                e.Node.Text = objCategory.CategoryName;
+                e.Node.Text = System.Web.HttpUtility.HtmlEncode(objCategory.CategoryName);
                 e.Text = objCategory.CategoryName;
             }
 

@@ -282,7 +282,9 @@ namespace GalvaRio.ContentManager
                 objContentTypePermission.RoleID = PortalSettings.Current.AdministratorRoleId;
                 oContentType.ContentTypePermissions.Add(objContentTypePermission);
 
-                // All Users
+                // All Users: view only
+                if (objPermission.PermissionKey != "VIEWTYPE" && objPermission.PermissionKey != "VIEWTYPEITEM")
+                    continue;
                 objContentTypePermission = new ContentTypePermissionInfo();
                 objContentTypePermission.PermissionID = objPermission.PermissionID;
                 objContentTypePermission.PermissionKey = objPermission.PermissionKey;

@@ -99,6 +99,11 @@ namespace GalvaRio.ContentManager
             if (e.CommandName == Constants.gsRestoreByList)
             {
 
+                if (!CategoryAccess.CanAddArchive(UserId, oAI, PortalId))
+                {
+                    ShowErrorMessage("You do not have permission to restore '" + oAI.Title + "'.");
+                    return;
+                }
 
                 oAI.IsDeleted = false;
                 oAC.UpdateArchive(oAI, archiveController.GetMaxVersions(PortalId), false);
@@ -138,6 +143,12 @@ namespace GalvaRio.ContentManager
             }
             else if (e.CommandName == Constants.gsDeleteByList)
             {
+                if (!CategoryAccess.CanManageCategory2(UserId, oCI, PortalId))
+                {
+                    ShowErrorMessage("You do not have permission to delete '" + (oAI == null ? e.CommandArgument : oAI.Title) + "'.");
+                    return;
+                }
+
                 if (oCI.ContentTypeId == GetModuleSettings().GetSharePointContentTypeId())
                 {
 
@@ -162,12 +173,6 @@ namespace GalvaRio.ContentManager
                     );
 
                     LoadArchiveView(Convert.ToInt32(ctlPages.SelectedValue), false, currentPage, GetModuleSettings().GetPageSize(), ContentTemplateName, RequestedViewState, RequestedLabel, RequestedReturnUrl);
-                    return;
-                }
-
-                if (!CategoryAccess.CanManageCategory2(UserId, oCI, PortalId))
-                {
-                    ShowErrorMessage("You do not have permission to delete '" + oAI.Title + "'.");
                     return;
                 }
 

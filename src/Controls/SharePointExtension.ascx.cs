@@ -32,7 +32,7 @@ namespace GalvaRio.ContentManager.Controls
         private void cmdSave_Click(object sender, EventArgs e)
         {
             String wFileName = this.fuSelectFile.PostedFile.FileName;
-            wFileName = wFileName.Substring(wFileName.LastIndexOf("\\") + 1);
+            wFileName = System.IO.Path.GetFileName(wFileName.Substring(wFileName.LastIndexOf("\\") + 1));
 
             if (this.txtSPExtension.Text.Trim().Length == 0)
             {
@@ -99,6 +99,10 @@ namespace GalvaRio.ContentManager.Controls
 
             SPDoc.Save(SPBigImage + "SPExtensions.xml");
             String wReturnCommand = HttpUtility.UrlDecode(Request.Params["ReturnURL"]);
+            if (wReturnCommand == null || !wReturnCommand.StartsWith("/") || wReturnCommand.StartsWith("//") || wReturnCommand.StartsWith("/\\"))
+            {
+                wReturnCommand = hlCancel.NavigateUrl;
+            }
             Response.Redirect(wReturnCommand);
         }
         /// <summary>

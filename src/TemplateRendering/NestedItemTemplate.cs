@@ -83,8 +83,8 @@ namespace TemplateRendering
                 literal.Text = literal.Text.Replace(ChildrenToken, "");
             }
 
-            literal.Text = literal.Text.Replace(TitleToken, string.Format(ValueFormat, DataBinder.Eval(container.DataItem, "CategoryName"), DataBinder.Eval(container.DataItem, "ChildCategoryCount")));
-            literal.Text = literal.Text.Replace(ValueToken, DataBinder.Eval(container.DataItem, "PermaLink").ToString());
+            literal.Text = literal.Text.Replace(TitleToken, string.Format(ValueFormat, System.Web.HttpUtility.HtmlEncode(DataBinder.Eval(container.DataItem, "CategoryName")), DataBinder.Eval(container.DataItem, "ChildCategoryCount")));
+            literal.Text = literal.Text.Replace(ValueToken, System.Web.HttpUtility.HtmlAttributeEncode(DataBinder.Eval(container.DataItem, "PermaLink").ToString()));
 
             string linkUrl = "";
             if (Convert.ToInt32(DataBinder.Eval(container.DataItem, "ChildCategoryCount")) <= 0)

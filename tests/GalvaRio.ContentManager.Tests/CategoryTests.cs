@@ -470,6 +470,10 @@ namespace GalvaRio.ContentManager.Tests
             Assert.Equal(new[] { "Events", "FAQs", "Film", "General Content", "News" }, made.Take(5).ToArray());
             Assert.Equal(new[] { "Content Manager", "Site Management", "Tags", "RSS", "Search" }, made.Skip(5).Take(5).Select(t => t.Split('#')[0]).ToArray());
             Assert.Contains("Content Manager List", made.Skip(10));
+            // anybody may view the default types, only administrators change them; the modules' pages let nobody but the host add pages
+            Assert.Contains("All Users", made[made.Length - 3]);
+            Assert.DoesNotContain("All Users", made[made.Length - 2]);
+            Assert.DoesNotContain("All Users", made[made.Length - 1]);
             Assert.Equal(made, (string[])Read(nameof(FirstRun), portalId));
         }
 
@@ -483,7 +487,8 @@ namespace GalvaRio.ContentManager.Tests
                 var listModules = new ModuleController().GetTabModules(pages[0]).Values.Select(m => m.ModuleDefinition.FriendlyName);
                 return ContentTypeController.GetContentTypeCollection(portalId, "").Select(t => t.TypeName).OrderBy(n => n)
                     .Concat(pages.Select(id => tabs.GetTab(id, portalId, false)).Select(t => t == null ? "" : t.TabName + "#" + t.TabID))
-                    .Concat(listModules).ToArray();
+                    .Concat(listModules).Concat(new[] { "VIEWTYPE", "EDITTYPE" }.Select(key => string.Join("", ContentTypeController.GetContentTypeCollection(portalId, "").Select(t => t.ContentTypePermissions.ToString(key)))))
+                    .Concat(new[] { string.Join("", pages.Select(id => tabs.GetTab(id, portalId, false).TabPermissions.ToString("ADD"))) }).ToArray();
             }, portalId);
         }
 
@@ -544,6 +549,7 @@ namespace GalvaRio.ContentManager.Tests
             Assert.Equal(d.News, made[0]);
             Assert.Equal(made[2], made[1]);
             Assert.Equal(d.Type, made[3]);
+            Assert.Equal("FileID=7", made[5]);
 
             var none = (object[])Read(nameof(BulkCreate), d, "  ");
             Assert.Contains("Enter a name", (string)none[4]);
@@ -553,6 +559,9 @@ namespace GalvaRio.ContentManager.Tests
         {
             return (object[])ModulePage.Run("EditCategories.ascx", manager =>
             {
+                CategoryInfo news = Category(d.News);
+                news.IconFile = "FileID=7";
+                new CategoryController().UpdateCategory(news, false, false);
                 Call(manager, "LoadCategoryTree");
                 Call(manager, "LoadBaseTypes");
                 var create = Field<LinkButton>(manager, "btnBulkCreate");
@@ -563,7 +572,7 @@ namespace GalvaRio.ContentManager.Tests
                 CategoryInfo weather = CategoryController.GetCategories(0, "en-US").FirstOrDefault(c => c.CategoryName == "Weather Desk " + d.Stamp);
                 CategoryInfo storm = CategoryController.GetCategories(0, "en-US").FirstOrDefault(c => c.CategoryName == "Storm Watch " + d.Stamp);
                 return new object[] { weather == null ? 0 : weather.ParentId, storm == null ? 0 : storm.ParentId, weather == null ? -1 : weather.CategoryID,
-                    weather == null ? 0 : weather.ContentTypeId, Messages(manager) };
+                    weather == null ? 0 : weather.ContentTypeId, Messages(manager), weather == null ? "" : weather.IconFileRaw };
             });
         }
 
@@ -571,11 +580,12 @@ namespace GalvaRio.ContentManager.Tests
         public void CategoriesAreRenamedInPlaceAndMovedByDragging()
         {
             Data d = Seed();
-            var renamed = (string[])Read(nameof(Rename), d.Local, "Metro News " + d.Stamp, "Sports Desk " + d.Stamp);
-            Assert.Equal("Metro News " + d.Stamp, renamed[0]);
-            Assert.Equal("/News Room " + d.Stamp + "/Metro News " + d.Stamp, renamed[1]);
-            Assert.Equal("Metro News " + d.Stamp, renamed[2]);
+            var renamed = (string[])Read(nameof(Rename), d.Local, "Metro & News " + d.Stamp, "Sports Desk " + d.Stamp);
+            Assert.Equal("Metro & News " + d.Stamp, renamed[0]);
+            Assert.Equal("/News Room " + d.Stamp + "/Metro & News " + d.Stamp, renamed[1]);
+            Assert.Equal("Metro & News " + d.Stamp, renamed[2]);
             Assert.Contains("already exists", renamed[3]);
+            Assert.StartsWith("Metro &amp; News " + d.Stamp + " (", renamed[4]);
 
             var browser = Admin();
             browser.Get(ContentView);
@@ -583,7 +593,9 @@ namespace GalvaRio.ContentManager.Tests
             Assert.Equal(d.Film, ((object[])Read(nameof(CategoryState), d.Sport))[3]);
             Assert.Equal("/Film Reviews " + d.Stamp + "/Sports Desk " + d.Stamp, ((object[])Read(nameof(CategoryState), d.Sport))[6]);
 
-            Assert.Equal(d.News, Read(nameof(DropInManager), d.Sport, d.News));
+            Assert.Equal(d.News, Read(nameof(DropInManager), d.Sport, d.News, "Over"));
+            // nothing stands beside the portal's root: a drop above it leaves the category where it was
+            Assert.Equal(d.News, Read(nameof(DropInManager), d.Sport, -1, "Above"));
         }
 
         static string[] Rename(int categoryId, string name, string takenName)
@@ -594,11 +606,12 @@ namespace GalvaRio.ContentManager.Tests
                 Call(manager, "CtlCategoriesNodeEdit", Tree(manager), new RadTreeNodeEditEventArgs(Tree(manager).FindNodeByValue(categoryId.ToString()), name));
                 CategoryInfo renamed = Category(categoryId);
                 Call(manager, "CtlCategoriesNodeEdit", Tree(manager), new RadTreeNodeEditEventArgs(Tree(manager).FindNodeByValue(categoryId.ToString()), takenName));
-                return new[] { renamed.CategoryName, renamed.CategoryPath, Category(categoryId).CategoryName, Messages(manager) };
+                Call(manager, "LoadCategoryTree");
+                return new[] { renamed.CategoryName, renamed.CategoryPath, Category(categoryId).CategoryName, Messages(manager), Tree(manager).FindNodeByValue(categoryId.ToString()).Text };
             });
         }
 
-        static int DropInManager(int categoryId, int targetId)
+        static int DropInManager(int categoryId, int targetId, string position)
         {
             return (int)ModulePage.Run("EditCategories.ascx", manager =>
             {
@@ -606,7 +619,7 @@ namespace GalvaRio.ContentManager.Tests
                 var tree = Tree(manager);
                 Call(manager, "CtlCategoriesNodeDrop", tree, new RadTreeNodeDragDropEventArgs
                 {
-                    SourceDragNode = tree.FindNodeByValue(categoryId.ToString()), DestDragNode = tree.FindNodeByValue(targetId.ToString()), DropPosition = RadTreeViewDropPosition.Over
+                    SourceDragNode = tree.FindNodeByValue(categoryId.ToString()), DestDragNode = tree.FindNodeByValue(targetId.ToString()), DropPosition = (RadTreeViewDropPosition)Enum.Parse(typeof(RadTreeViewDropPosition), position)
                 });
                 return Category(categoryId).ParentId;
             });
@@ -858,13 +871,17 @@ namespace GalvaRio.ContentManager.Tests
         }
 
         [Fact]
-        public void TheSiteMenuShowsAChildCategoryOnlyToThoseWhoMayViewIt()
+        public void TheSiteMenuShowsACategoryOnlyToThoseWhoMayViewIt()
         {
             Data d = Seed();
             Admin().Get(ContentView);
             Read(nameof(GrantRegisteredUsersOnly), d.Local);
-            Assert.DoesNotContain("Local News " + d.Stamp, new Browser().Get("/Default.aspx?tabid=1").Text);
-            Assert.Contains("Local News " + d.Stamp, new Browser().SignIn("user", "dnnuser").Get("/Default.aspx?tabid=1").Text);
+            Read(nameof(GrantRegisteredUsersOnly), d.Film);
+            string anonymous = new Browser().Get("/Default.aspx?tabid=1").Text, user = new Browser().SignIn("user", "dnnuser").Get("/Default.aspx?tabid=1").Text;
+            Assert.DoesNotContain("Local News " + d.Stamp, anonymous);
+            Assert.DoesNotContain("Film Reviews " + d.Stamp, anonymous);
+            Assert.Contains("Local News " + d.Stamp, user);
+            Assert.Contains("Film Reviews " + d.Stamp, user);
         }
     }
 }

@@ -687,7 +687,7 @@ namespace GalvaRio.ContentManager.Tests
         {
             int typeId = NewTypes(Unique("Menu"), Unique("MenuChild"))[0];
             CategoryInfo top = Category(Unique("Top"), null, false, typeId);
-            CategoryInfo open = Category("Open", top, false, typeId), leaf = Category("Leaf", top, false, typeId);
+            CategoryInfo open = Category("Open", top, false, typeId), leaf = Category("Leaf", top, false, typeId), fish = Category("Fish & Chips", top, false, typeId);
             CategoryInfo inner = Category("Inner", open, true, typeId), deep = Category("Deep", inner, false, typeId);
             try
             {
@@ -699,6 +699,7 @@ namespace GalvaRio.ContentManager.Tests
                 list.DataBind();
                 Assert.Contains("<img src=\"http://x/images/minus.gif\" alt=\"\" /> <a href=\"http://x/Open\" class=\"cmCategoryLink\">Open (1)</a>", template.Output);
                 Assert.Contains("<img src=\"http://x/images/bbox.gif\" alt=\"\" /> <a href=\"http://x/Leaf\" class=\"cmCategoryLink\">Leaf (0)</a>", template.Output);
+                Assert.Contains("<a href=\"http://x/Fish &amp; Chips\" class=\"cmCategoryLink\">Fish &amp; Chips (0)</a>", template.Output);
                 // the open category's children are nested below it, a child deeper than the threshold closed, with its feed
                 Assert.Matches("Open \\(1\\)</a><div class=\"cmChildren\"><img src=\"http://x/images/plus.gif\"[^<]*<a href=\"http://x/Inner\"[^>]*>Inner \\(1\\)</a> <a href=\"[^\"]*rssCate" + inner.CategoryID, template.Output);
                 Assert.DoesNotContain("Deep", template.Output);
@@ -706,7 +707,7 @@ namespace GalvaRio.ContentManager.Tests
             }
             finally
             {
-                foreach (CategoryInfo category in new[] { deep, inner, leaf, open, top })
+                foreach (CategoryInfo category in new[] { deep, inner, fish, leaf, open, top })
                     new CategoryData.CategoryController().DeleteCategory(category.CategoryID, 0);
             }
         }

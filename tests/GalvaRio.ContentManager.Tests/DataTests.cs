@@ -567,6 +567,9 @@ namespace GalvaRio.ContentManager.Tests
                 TagQueries.UpdateArchiveTags(NewArticle(category.CategoryID, typeId, "Weighed " + i, true).ArcId, i == 0 ? "Rare, Frequent" : "Frequent", culture);
             Assert.Equal(new[] { 6, 2 }, TagQueries.ComputeTagWeights(0, culture).Cast<TagInfo>().OrderByDescending(t => t.Cnt).Select(t => t.Weight));
             Assert.Equal(new[] { "Tagged one", "Tagged two" }, CategoryController.GetArchivesByTag(0, counted.TagId, false, 1, 10).Select(a => a.Title).OrderBy(t => t));
+            // a tag's slug loses its markup, whatever its case
+            TagQueries.UpdateArchiveTags(two.ArcId, tag + ", <FONT color=red>Sale " + tag, "en-US");
+            Assert.Equal("Sale " + tag, TagQueries.ListArchiveTags(two.ArcId, "en-US").Cast<TagInfo>().Single(t => t.Tag.EndsWith("Sale " + tag)).Slug);
             // a tag taken off the list leaves the article
             TagQueries.UpdateArchiveTags(one.ArcId, "Common Tag", "en-US");
             Assert.Equal(new[] { "Common Tag" }, TagQueries.ListArchiveTags(one.ArcId, "en-US").Cast<TagInfo>().Select(t => t.Tag));

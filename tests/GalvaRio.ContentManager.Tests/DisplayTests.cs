@@ -101,7 +101,7 @@ namespace GalvaRio.ContentManager.Tests
             var archive = new ArchiveInfo
             {
                 PortalID = 0, CategoryId = categoryId, ContentTypeId = typeId, CultureCode = "en-US", DefaultCultureCode = "en-US", Title = title,
-                ShortTitle = title, SEOTitle = title + " | [PortalName]", Keywords = title, Description = "About " + title, Summary = "", Author = "Ann",
+                ShortTitle = title, SEOTitle = title + " | [PortalName] [Page]", Keywords = title, Description = "About " + title, Summary = "", Author = "Ann",
                 ArcContent = content, IsPublished = true, Version = 1, PubDate = start, StartDate = start, EndDate = end, AllowComments = true,
                 Litpic = "", PermaLink = "", Copyright = "", Flag = "", Property = "", DetailTemplate = "", UnauthorizedDetailTemplate = "", SpecialListTemplate = ""
             };
@@ -203,7 +203,7 @@ namespace GalvaRio.ContentManager.Tests
             Assert.Contains("<p>Hello readers</p>", html);
             Assert.Contains("Nice story", html);
             Assert.DoesNotContain("Hidden spam", html);
-            Assert.Matches("<title>\\s*First story " + D.Stamp + " \\| GalvaRio\\s*</title>", html);
+            Assert.Matches("<title>\\s*First story " + D.Stamp + " \\| GalvaRio 1\\s*</title>", html);
             // the page says it is UTF-8, so a browser reads it, and posts its forms, as UTF-8
             Assert.Contains("charset=UTF-8", html);
             Assert.Equal(before + 1, (int)Site.Run(typeof(DisplayTests), nameof(Clicks), D.First));

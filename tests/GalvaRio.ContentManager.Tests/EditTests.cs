@@ -215,6 +215,8 @@ namespace GalvaRio.ContentManager.Tests
             Assert.Contains(">Harbour</span>", browser.Html);
             Assert.Contains(">Lighthouse</span>", browser.Html);
             Assert.DoesNotContain("Error:", browser.Html);
+            // a row's Delete asks to confirm in a script string that holds no line break
+            Assert.Contains("Lighthouse\\n", browser.Html);
         }
 
         /// <summary>As a browser adds a picture in the article editor: the picker's own button sends the file by a full postback,

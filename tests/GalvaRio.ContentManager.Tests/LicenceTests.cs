@@ -402,6 +402,8 @@ namespace GalvaRio.ContentManager.Tests
             Assert.False(install.GetChosenPortalAliases().Contains(0, "127.0.0.1:8080"));
             Assert.Equal("none", install.SettingsOwner);
             Assert.Equal("0", AliasResolver.GetSettings(false, true, 0).SettingsOwner);
+            install.ParameterHandlingValue = Infomation.Entities.ParameterHandlingTypes.FirstParameterLast;
+            Assert.Equal(Infomation.Entities.ParameterHandlingTypes.FirstParameterLast, install.ParameterHandlingValue);
         }
 
         [Fact]

@@ -408,7 +408,7 @@ namespace GalvaRio.ContentManager.Tests
 
             /// <summary>Loads the content view with a folder category put in its tree (as once the licence lets SharePoint categories in)
             /// and clicked, then runs act on it.</summary>
-            public static ContentViewPage OnFolder(string name, int categoryId, Action<ContentViewPage> act)
+            public static ContentViewPage OnFolder(string name, int categoryId, Action<ContentViewPage> act, string user = "admin")
             {
                 var page = new ContentViewPage();
                 page.Act = p =>
@@ -419,7 +419,7 @@ namespace GalvaRio.ContentManager.Tests
                     typeof(ViewCategories).GetMethod("CtlTypesNodeClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(p.View, new object[] { tree, new RadTreeNodeEventArgs(node) });
                     act(p);
                 };
-                page.ProcessRequest(InSite.Context());
+                page.ProcessRequest(InSite.Context(user: user));
                 return page;
             }
         }
@@ -439,6 +439,38 @@ namespace GalvaRio.ContentManager.Tests
                 typeof(ImageButton).GetMethod("OnCommand", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(download, new object[] { new CommandEventArgs(download.CommandName, download.CommandArgument) });
             });
             return new[] { offered, page.Response.ContentType, Encoding.UTF8.GetString(sent.ToArray()) };
+        }
+
+        [Fact]
+        public void BehindTheGateTheContentGridRecyclesAndRestoresNothingForAUserWithoutTheRights()
+        {
+            var library = Make("g5");
+            WhileTyped(library, listTab => Assert.True((bool)Site.Run(typeof(SharePointTests), nameof(GridAsUser), library)));
+            Assert.True(File.Exists(library.Path("F1/b.docx")));
+        }
+
+        /// <summary>The content view behind the gate for "user" (no rights on the library), F1 clicked: the rows' Delete of b.docx and
+        /// Restore of a recycled article of F1; whether the article is still recycled.</summary>
+        static bool GridAsUser(Library library)
+        {
+            InSite.Context();
+            var articles = new ContentRendering.ArchiveController();
+            var archive = new ArchiveInfo
+            {
+                PortalID = 0, CategoryId = library.F1, ContentTypeId = new CategoryController().GetCategory(library.F1, 0, true, "en-US").ContentTypeId, Title = "Recycled",
+                ShortTitle = "Recycled", ArcContent = "", IsPublished = true, CultureCode = "en-US", DefaultCultureCode = "en-US", StartDate = new DateTime(2020, 1, 1),
+                EndDate = new DateTime(9999, 12, 31), PubDate = DateTime.Now, PublishedDate = DateTime.Now, Property = ""
+            };
+            articles.UpdateArchive(archive, 5, false);
+            articles.RecycleArchive(articles.GetArchive(0, archive.ArcId, true, "en-US", true));
+            int item = FindItem(library, "F1/b.docx");
+            ContentViewPage.OnFolder("F1", library.F1, p =>
+            {
+                p.Find<DnnTreeView>("ctlPages").FindNodeByValue(library.F1.ToString()).Selected = true;
+                foreach (var command in new[] { new CommandEventArgs("DeleteByList", item), new CommandEventArgs("RestoreByList", archive.ArcId) })
+                    typeof(ViewCategories).GetMethod("HandleGridCommand", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(p.View, new object[] { p, new GridCommandEventArgs(null, null, command) });
+            }, "user");
+            return articles.GetArchive(0, archive.ArcId, true, "en-US", true).IsDeleted;
         }
 
         /// <summary>The content view behind the gate, F1 clicked in its tree: the Copy and Move addresses of its script block, and arcIdDictionary.</summary>

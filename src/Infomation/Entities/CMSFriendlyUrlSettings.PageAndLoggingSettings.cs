@@ -338,9 +338,9 @@ namespace GalvaRio.ContentManager.Infomation.Entities
                 ParameterHandlingTypes ParameterHandlingType = ParameterHandlingTypes.OrderedParameters;
                 switch (parameterHandling.ToLower())
                 {
-                    case "first parameter last":
+                    case "firstparameterlast":
                         return ParameterHandlingTypes.FirstParameterLast;
-                    case "ordered parameters":
+                    case "orderedparameters":
                         return ParameterHandlingTypes.OrderedParameters;
                 }
 
