@@ -433,7 +433,7 @@ namespace GalvaRio.ContentManager
             _fileName = Server.MapPath("~" + this.ControlPath + "Templates/" + TEMPLATE_CLASS_DIRECTORRY + ddlTemplateDirectory.SelectedValue + ddlTemplateSubDirectory.SelectedValue + "/" + txtTemplateName.Text.Trim());
             try
             {
-                if (IsInTemplateFolder(_fileName))
+                if (IsInTemplateFolder(_fileName) && Path.GetExtension(_fileName).Equals(".html", StringComparison.OrdinalIgnoreCase))
                 {
                     using (StreamWriter sw = File.CreateText(_fileName))
                     {

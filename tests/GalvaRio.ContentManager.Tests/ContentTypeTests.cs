@@ -748,6 +748,9 @@ namespace GalvaRio.ContentManager.Tests
                 // a new name leading out of the template folder writes nothing
                 browser.Submit("cmdAddTemplate", new Dictionary<string, string> { { "txtTemplateName", "../../../Escaped.html" } });
                 Assert.False(File.Exists(Path.Combine(Site.Root, "DesktopModules", "ContentManager", "Templates", "Escaped.html")));
+                // a template is an HTML page: a name of another kind writes nothing
+                browser.Submit("cmdAddTemplate", new Dictionary<string, string> { { "txtTemplateName", "Copy.aspx" } });
+                Assert.False(File.Exists(Path.Combine(folder, "Copy.aspx")));
 
                 browser.Submit("ddlTemplate", new Dictionary<string, string> { { "ddlTemplate", "Copy.html" } });
                 browser.Submit("cmdDeleteTemplate", new Dictionary<string, string> { { "txtTemplateName", "" } });
