@@ -194,7 +194,7 @@ namespace GalvaRio.ContentManager
             CategoryController controller = new CategoryController();
 
             // Make sure this is a valid request: no category stands beside the portal's root or the recycle bin.
-            if (destCategory == null || !IsValidCategoryPath(sourceCategory, CategoryController.GetCategoryPath(destCategory == null ? Null.NullInteger : destCategory.CategoryID, PortalId, sourceCategory.CultureCode, sourceCategory.CategoryName)))
+            if (destCategory == null || !IsValidCategoryPath(sourceCategory, CategoryController.GetCategoryPath(destCategory.CategoryID, PortalId, sourceCategory.CultureCode, sourceCategory.CategoryName)))
                 return false;
 
             // Close the gap in the current sibling list.
