@@ -96,7 +96,7 @@ using Licensing;
                             Stream responseStream = httpWebResponse.GetResponseStream();
                             string text = httpWebResponse.ContentEncoding.Trim();
                             if (string.IsNullOrEmpty(text))
-                                text = "";
+                                text = "utf-8";
                             Encoding encoding = Encoding.GetEncoding(text);
                             StreamReader reader = new StreamReader(responseStream, encoding);
                             string content = reader.ReadToEnd();

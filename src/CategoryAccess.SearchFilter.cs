@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 using System.Web;
 
@@ -151,7 +152,7 @@ internal partial class CategoryAccess
                 case 7:
                     Params["Property"] = TempExpr[1];
 
-                    var Values = TempExpr[1].Split(new[] { ',', '|' }, StringSplitOptions.RemoveEmptyEntries);
+                    var Values = TempExpr[1].Split(new[] { ',', '|' }, StringSplitOptions.RemoveEmptyEntries).Where(v => "MDPRF".IndexOf(v) != -1).ToArray();
                     if (Values.Length > 0)
                     {
                         var Pairs = new StringBuilder(" AND (");

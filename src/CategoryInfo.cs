@@ -1003,6 +1003,7 @@ namespace GalvaRio.ContentManager
             CategoryID = Null.SetNullInteger(dr["CategoryID"]);
             CategoryOrder = Null.SetNullInteger(dr["CategoryOrder"]);
             PortalID = Null.SetNullInteger(dr["PortalID"]);
+            _settingsCache = ModuleSettings.SettingsCache.GetOrCreate(PortalID, Null.NullInteger);
             ContentTypeId = Null.SetNullInteger(dr["ContentTypeId"]);
             ListTabId = Null.SetNullInteger(dr["ListTabId"]);
             ListTemplate = Null.SetNullString(dr["ListTemplate"]);

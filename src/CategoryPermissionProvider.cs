@@ -129,7 +129,7 @@ namespace GalvaRio.ContentManager
             {
                 return true;
             }
-            if (PortalSecurity.IsInRoles(category.CategoryPermissions.ToString(ADD_CATEGORYITEM_PERMISSION)) && PortalSecurity.IsInRoles(category.CategoryPermissions.ToString("EDITCATEGORYITEM")) && PortalSecurity.IsInRoles(category.CategoryPermissions.ToString(EDIT_CATEGORYITEM_PERMISSION)))
+            if (PortalSecurity.IsInRoles(category.CategoryPermissions.ToString(ADD_CATEGORYITEM_PERMISSION)) || PortalSecurity.IsInRoles(category.CategoryPermissions.ToString("EDITCATEGORYITEM")) || PortalSecurity.IsInRoles(category.CategoryPermissions.ToString(EDIT_CATEGORYITEM_PERMISSION)))
             {
                 return true;
             }

@@ -267,10 +267,6 @@ namespace GalvaRio.ContentManager
                             {
                                 Archive.StateID = LastStateID;
                             }
-                            else
-                            {
-                                Archive.StateID = FirstStateID;
-                            }
                         }
                         else if ( Archive.StateID != FirstStateID )
                         {

@@ -213,7 +213,7 @@ namespace GalvaRio.ContentManager
 
             if(Request.Params["tabid"] != null && Request.Params["catid"] == null)
             {
-                if(int.Parse(Request.Params["level"]) != 0)
+                if(Convert.ToInt32(Request.Params["level"]) != 0)
                 {
                     RssView = RssViews.BlogEntries;
                 }

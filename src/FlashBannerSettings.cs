@@ -277,7 +277,7 @@ namespace GalvaRio.ContentManager
 
                 DotNetNuke.Web.UI.WebControls.DnnImageButton btndel =
                         (DotNetNuke.Web.UI.WebControls.DnnImageButton)e.Item.FindControl("btnDelete");
-                btndel.Attributes.Add("OnClientClick", "return confirm('" + HttpUtility.JavaScriptStringEncode(faiTitle + "?") + "')");
+                btndel.Attributes.Add("onclick", "return confirm('" + HttpUtility.JavaScriptStringEncode(faiTitle + "?") + "')");
 
             }
         }

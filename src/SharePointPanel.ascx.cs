@@ -48,7 +48,7 @@ namespace GalvaRio.ContentManager
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
-            if (!IsPostBack || !PortalSettings.EnablePopUps)
+            if (!IsPostBack)
             {
                             CategoryInfo objDocument = new CategoryData.CategoryController().GetCategory(_categoryId, base.PortalId, true, "");
                             string username = "";

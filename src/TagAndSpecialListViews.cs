@@ -253,7 +253,7 @@ namespace GalvaRio.ContentManager
 						else if (Request.Params["aid"] != null && int.TryParse(Request.Params["aid"], out archive_id))
 						{
 							ArchiveInfo archive = new ContentRendering.ArchiveController().GetArchive(PortalId, archive_id, PortalSecurity.IsInRole(PortalSettings.AdministratorRoleId.ToString()), CultureCode, false);
-							category_id = archive.CategoryId;
+							category_id = archive != null ? archive.CategoryId : -1;
 						}
 						else
 						{

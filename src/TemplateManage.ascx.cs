@@ -447,7 +447,7 @@ namespace GalvaRio.ContentManager
                 Exceptions.ProcessModuleLoadException(this, exc);
             }
             TemplateBind(ddlTemplateDirectory.SelectedValue + ddlTemplateSubDirectory.SelectedValue);
-            ddlTemplate.SelectedValue = txtTemplateName.Text.Trim();
+            ddlTemplate.SelectedIndex = ddlTemplate.Items.IndexOf(ddlTemplate.Items.FindByValue(txtTemplateName.Text.Trim()));
         }
         public void LoadSettings()
         {

@@ -31,7 +31,7 @@ namespace GalvaRio.ContentManager
             bool IsCheck = true;
             if (!String.IsNullOrEmpty(input.Trim()))
             {
-                if (Regex.IsMatch(input, @"^[a-zA-Z0-9-]*$", RegexOptions.IgnoreCase))
+                if (!Regex.IsMatch(input, @"^[a-zA-Z0-9-]*$", RegexOptions.IgnoreCase))
                 {
                     ShowWarningMessage(String.Format(Localization.GetString("InvalidInput", this.LocalResourceFile), input));
                     IsCheck = false;

@@ -1070,6 +1070,10 @@ namespace GalvaRio.ContentManager
                 }
                 else
                 {
+                    if (contentType.ParentId.ToString() != rootTypeId)
+                    {
+                        continue;
+                    }
                     RadTreeNode typeNode = new RadTreeNode();
                     typeNode.Text = string.Format("{0} {1}", contentType.TypeName, GetPermissionIcon(contentType));
                     typeNode.Value = contentType.TypeId.ToString();

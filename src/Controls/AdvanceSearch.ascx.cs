@@ -492,12 +492,15 @@ namespace GalvaRio.ContentManager.Controls
             base.OnLoad(e);
             BindCategories();
             BindTypes();
-            this.cblProperty.Items.Clear();
-            cblProperty.Items.Add(new System.Web.UI.WebControls.ListItem(DotNetNuke.Services.Localization.Localization.GetString("Option.Itm.ManaulReview", GetResourceFilePath), "M"));
-            cblProperty.Items.Add(new System.Web.UI.WebControls.ListItem(DotNetNuke.Services.Localization.Localization.GetString("Option.Itm.Deleted", GetResourceFilePath), "D"));
-            cblProperty.Items.Add(new System.Web.UI.WebControls.ListItem(DotNetNuke.Services.Localization.Localization.GetString("Option.Itm.Published", GetResourceFilePath), "P"));
-            cblProperty.Items.Add(new System.Web.UI.WebControls.ListItem(DotNetNuke.Services.Localization.Localization.GetString("Option.Itm.Draft", GetResourceFilePath), "R"));
-            cblProperty.Items.Add(new System.Web.UI.WebControls.ListItem(DotNetNuke.Services.Localization.Localization.GetString("Option.Itm.Featured", GetResourceFilePath), "F"));
+            if (!IsPostBack)
+            {
+                this.cblProperty.Items.Clear();
+                cblProperty.Items.Add(new System.Web.UI.WebControls.ListItem(DotNetNuke.Services.Localization.Localization.GetString("Option.Itm.ManaulReview", GetResourceFilePath), "M"));
+                cblProperty.Items.Add(new System.Web.UI.WebControls.ListItem(DotNetNuke.Services.Localization.Localization.GetString("Option.Itm.Deleted", GetResourceFilePath), "D"));
+                cblProperty.Items.Add(new System.Web.UI.WebControls.ListItem(DotNetNuke.Services.Localization.Localization.GetString("Option.Itm.Published", GetResourceFilePath), "P"));
+                cblProperty.Items.Add(new System.Web.UI.WebControls.ListItem(DotNetNuke.Services.Localization.Localization.GetString("Option.Itm.Draft", GetResourceFilePath), "R"));
+                cblProperty.Items.Add(new System.Web.UI.WebControls.ListItem(DotNetNuke.Services.Localization.Localization.GetString("Option.Itm.Featured", GetResourceFilePath), "F"));
+            }
 
             if (SelectedManaul.Value.Length > 0)
             {

@@ -340,7 +340,9 @@ namespace GalvaRio.ContentManager.Controls
             {
                 case AvailableLinkType.LinkFlag:
                     settings.SelectedCategory = Convert.ToInt32(ddlFlashCategory.SelectedValue);
-                    settings.ArchiveCount = Convert.ToInt32(txtFlashCount.Text);
+                    int flashCount;
+                    if (Int32.TryParse(txtFlashCount.Text.Trim(), out flashCount))
+                        settings.ArchiveCount = flashCount;
                     break;
                 case AvailableLinkType.LinkArchive:
                     settings.SelectedCategory = Convert.ToInt32(ddlCategory.SelectedValue);

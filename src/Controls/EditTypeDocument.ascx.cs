@@ -103,7 +103,9 @@ namespace GalvaRio.ContentManager.Controls
                 newDoc.DocumentID = -1;
             }
 
-            newDoc.Clicks = Convert.ToInt32(txtClicks.Text.Trim());
+            int clicks;
+            int.TryParse(txtClicks.Text.Trim(), out clicks);
+            newDoc.Clicks = clicks;
 
             return newDoc;
         }

@@ -323,6 +323,8 @@ namespace GalvaRio.ContentManager.Controls
             if (Picture.FilePath == null || Picture.FilePath.Length == 0)
             {
                 errorMessage = Localization.GetString("lblPicture", LocalResourceFile) + Localization.GetString("noValue", LocalResourceFile);
+                // the editor saves inside its update panel: its validation summary is where the user reads why
+                Page.Validators.Add(new CustomValidator { IsValid = false, ValidationGroup = "SaveImage", ErrorMessage = errorMessage });
                 return;
             }
 
@@ -357,6 +359,7 @@ namespace GalvaRio.ContentManager.Controls
             image.Caption = txtCaption.Text;
             if (!ValidateFields(image, out errorMessage))
             {
+                Page.Validators.Add(new CustomValidator { IsValid = false, ValidationGroup = "SaveImage", ErrorMessage = errorMessage });
                 return;
             }
 

@@ -49,7 +49,7 @@ namespace GalvaRio.ContentManager.Controls
             hlCancel.NavigateUrl = Globals.NavigateURL(
                 base.TabId,
                 string.Empty,
-                new string[] { string.Format("ho=md", intArcID)});
+                new string[] { string.Format("CategoryId={0}", intArcID)});
         }
 
         void cmdMove_Click(object sender, EventArgs e)
@@ -92,7 +92,7 @@ namespace GalvaRio.ContentManager.Controls
                 Globals.NavigateURL(
                     base.TabId,
                     string.Empty,
-                    new string[] { string.Format("ho=md", intArcID)}
+                    new string[] { string.Format("CategoryId={0}", intArcID)}
                 )
             );
         }

@@ -157,7 +157,7 @@ namespace GalvaRio.ContentManager.Controls
                             );
                 foreach (ContentTypeFieldDefInfo c in columnlist)
                 {
-                    if (c.IsSortable == true)
+                    if (c.IsSortable == true && ddlSortOne.Items.FindByValue(c.ColumnName) == null)
                     {
                         ddlSortOne.Items.Add(new ListItem(CategoryAccess.TruncateWithEllipsis(c.DisplayName, 20), c.ColumnName));
                         ddlSortTwo.Items.Add(new ListItem(CategoryAccess.TruncateWithEllipsis(c.DisplayName, 20), c.ColumnName));

@@ -414,6 +414,11 @@ namespace GalvaRio.ContentManager.Tests
             browser.Submit("cmdSearch", new Dictionary<string, string> { { "searchModule$ddlCategories", d.News.ToString() }, { "txtKeyword", "Beta " + d.Stamp } });
             Assert.Contains("Beta " + d.Stamp, browser.Html);
             Assert.DoesNotContain("Alpha " + d.Stamp, browser.Html);
+
+            // a ticked property box stays ticked and filters: neither article is featured
+            browser.Submit("cmdSearch", new Dictionary<string, string> { { "searchModule$ddlCategories", d.News.ToString() }, { "txtKeyword", d.Stamp }, { "searchModule$cblProperty$4", "F" } });
+            Assert.Matches("<input[^>]*cblProperty_4\"[^>]*checked", browser.Html);
+            Assert.DoesNotContain("Alpha " + d.Stamp, browser.Html);
         }
 
         [Fact]
@@ -424,6 +429,8 @@ namespace GalvaRio.ContentManager.Tests
             browser.Get(ContentView + "&CategoryId=" + d.News);
             browser.Submit("cmdSort", new Dictionary<string, string> { { "ddlSortOne", "SI1" }, { "ddlMethodOne", "asc" } });
             Assert.True(browser.Html.IndexOf("Beta " + d.Stamp) < browser.Html.IndexOf("Alpha " + d.Stamp));
+            // after the postback each of the three sort lists offers the field once
+            Assert.Equal(3, Regex.Matches(browser.Html, "<option[^>]*value=\"SI1\"").Count);
 
             Func<int, string, string, string, string> found = (field, value, end, endValue) =>
             {

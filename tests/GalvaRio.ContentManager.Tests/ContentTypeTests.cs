@@ -663,6 +663,8 @@ namespace GalvaRio.ContentManager.Tests
             Assert.False(notFound);
             Assert.NotEqual(DotNetNuke.Services.Tokens.PropertyAccess.ContentLocked, video.GetProperty("hostedelsewhere", "", culture, null, DotNetNuke.Services.Tokens.Scope.DefaultSettings, ref notFound));
             Assert.Equal(DotNetNuke.Services.Tokens.PropertyAccess.ContentLocked, video.GetProperty("hostedlocally", "", culture, null, DotNetNuke.Services.Tokens.Scope.NoSettings, ref notFound));
+            image.IsDefaultImage = true;
+            Assert.Equal(yes, image.GetProperty("isdefaultimage", "", culture, null, DotNetNuke.Services.Tokens.Scope.DefaultSettings, ref notFound));
         }
 
         [Fact]

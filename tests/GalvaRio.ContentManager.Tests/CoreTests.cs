@@ -107,12 +107,16 @@ namespace GalvaRio.ContentManager.Tests
             category.CategoryPath = CategoryController.GetCategoryPath(-1, 0, "en-US", category.CategoryName);
             var view = CategoryPermissionController.GetCategoryPermissions().Cast<PermissionInfo>().Single(p => p.PermissionKey == "VIEWCATEGORY");
             category.CategoryPermissions.Add(new CategoryPermissionInfo(view) { RoleID = 1, RoleName = "Registered Users", AllowAccess = true });
+            var addItem = CategoryPermissionController.GetCategoryPermissions().Cast<PermissionInfo>().Single(p => p.PermissionKey == "ADDCATEGORYITEM");
+            category.CategoryPermissions.Add(new CategoryPermissionInfo(addItem) { RoleID = 1, RoleName = "Registered Users", AllowAccess = true });
             int id = new CategoryController().CreateCategory(category);
 
             InSite.Context(1, "user");
             CategoryInfo stored = new CategoryController().GetCategory(id, 0, true, "en-US");
             Assert.True(CategoryPermissionController.HasViewPermission(stored));
             Assert.False(CategoryPermissionController.HasEditPermission(stored));
+            // the add-item right alone lets a user add articles
+            Assert.True(CategoryPermissionController.HasAddArchivePermission(stored));
             InSite.Context(1, null);
             Assert.False(CategoryPermissionController.HasViewPermission(new CategoryController().GetCategory(id, 0, true, "en-US")));
         }

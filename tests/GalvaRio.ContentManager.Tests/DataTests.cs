@@ -515,6 +515,8 @@ namespace GalvaRio.ContentManager.Tests
             filter = CategoryAccess.BuildFilterClause(ref parameters, 0, typeId, " @[Property]=F| @[Click]=8");
             Assert.Equal(new[] { "Gamma lion" }, module.FindArchives(0, category.CategoryID, 1, 10, CategoryAccess.NormalizeCategoryPaths("views_count=asc&title=asc"), filter, false, false, true, -1, "en-US").Cast<ArchiveInfo>().Select(a => a.Title));
             Assert.Equal(3, CategoryController.GetArchiveCount(0, category.CategoryID, "", false, false, true, -1));
+            // a property that is no flag is left out of the filter
+            Assert.Equal(2, CategoryController.GetArchiveCount(0, category.CategoryID, CategoryAccess.BuildFilterClause(ref parameters, 0, typeId, " @[Property]=F,X"), false, false, true, -1));
         }
 
         [Fact]

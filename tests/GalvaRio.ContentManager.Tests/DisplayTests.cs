@@ -228,6 +228,26 @@ namespace GalvaRio.ContentManager.Tests
             string video = Page(D.ArticleTab, "&ArcId=" + D.Video);
             Assert.Contains("SRC=\"http://video.example.com/film\"", video);
             Assert.DoesNotContain("[PLAYER]", video);
+            // a video kept on the site plays in the player of its file's kind
+            Site.Run(typeof(DisplayTests), nameof(VideoHostedHere), D.Video, true);
+            try
+            {
+                Assert.Contains("/Portals/0/App_FlowPlayermp4/flowplayer-mp4.swf", Page(D.ArticleTab, "&ArcId=" + D.Video));
+            }
+            finally
+            {
+                Site.Run(typeof(DisplayTests), nameof(VideoHostedHere), D.Video, false);
+            }
+        }
+
+        static void VideoHostedHere(int arcId, bool here)
+        {
+            InSite.Context();
+            var video = TypeVideoController.GetTypeVideo(0, arcId);
+            video.HostedLocally = here;
+            video.HostedOtherServer = !here;
+            video.FileName = here ? "Videos/film.mp4" : "";
+            TypeVideoController.UpdateTypeVideo(video);
         }
 
         [Fact]
@@ -544,12 +564,14 @@ namespace GalvaRio.ContentManager.Tests
         public void TheSpecialListShowsEachTabWithItsCategorysArticles()
         {
             Site.Run(typeof(DisplayTests), nameof(SpecialTabs), D.SpecialModule, D.News, D.Gallery);
-            string html = Page(D.SpecialTab);
-            Assert.Contains("<a href='#'>Latest</a><a href='#'>Pictures</a>", html);
+            string html = Page(D.SpecialTab, "&cid=" + D.News);
+            Assert.Contains("<a href='#'>Latest</a><a href='#'>Pictures</a><a href='#'>Asked</a>", html);
             Assert.Contains("Long story " + D.Stamp, html);
             Assert.Contains("Gallery story " + D.Stamp, html);
             Assert.Contains("hiddentabContent", html);
             Assert.DoesNotContain("Report " + D.Stamp, html);
+            // the asked tab's article may be gone: the list still shows
+            Assert.Contains("Long story " + D.Stamp, Page(D.SpecialTab, "&aid=" + int.MaxValue));
         }
 
         static void SpecialTabs(int tabModuleId, int news, int gallery)
@@ -559,7 +581,9 @@ namespace GalvaRio.ContentManager.Tests
             cache.SerializedTabs = string.Join("|", new[]
             {
                 new Components.Settings.TabSettingsInfo { TabName = "Latest", OrderIndex = 1, CategoryId = news.ToString(), ListCount = 5, TemplateDirectory = "Default", TemplateFileName = "SpecialList.ascx" }.ToJsonString(),
-                new Components.Settings.TabSettingsInfo { TabName = "Pictures", OrderIndex = 2, CategoryId = gallery.ToString(), ListCount = 5, TemplateDirectory = "Default", TemplateFileName = "SpecialList.ascx" }.ToJsonString()
+                new Components.Settings.TabSettingsInfo { TabName = "Pictures", OrderIndex = 2, CategoryId = gallery.ToString(), ListCount = 5, TemplateDirectory = "Default", TemplateFileName = "SpecialList.ascx" }.ToJsonString(),
+                // the category the request asks for
+                new Components.Settings.TabSettingsInfo { TabName = "Asked", OrderIndex = 3, CategoryId = "-2", ListCount = 5, TemplateDirectory = "Default", TemplateFileName = "SpecialList.ascx" }.ToJsonString()
             });
             cache.UpdateSettings();
         }

@@ -217,6 +217,10 @@ namespace GalvaRio.ContentManager.Tests
             Assert.DoesNotContain("Error:", browser.Html);
             // a row's Delete asks to confirm in a script string that holds no line break
             Assert.Contains("Lighthouse\\n", browser.Html);
+            // saved with no picture, it says why
+            browser.Get(EditorUrl(article));
+            browser.Submit("cmdSave", new Dictionary<string, string> { { "txtTitle", "Nameless" } }, "", "AddImagePanel");
+            Assert.Contains("Picture has no value.", browser.Html);
         }
 
         /// <summary>As a browser adds a picture in the article editor: the picker's own button sends the file by a full postback,
@@ -332,6 +336,7 @@ namespace GalvaRio.ContentManager.Tests
                 var editor = p.Find<GalvaRio.ContentManager.Controls.EditTypeDocument>("editTypeDocumentControl");
                 Field<DotNetNuke.Web.UI.WebControls.DnnFilePicker>(editor, "documentPicker").FilePath = file.RelativePath;
                 Field<TextBox>(editor, "txtLastDownloadTime").Text = "2026-05-04 10:00";
+                Field<TextBox>(editor, "txtClicks").Text = "";
                 p.Call("OnSaveClick", p, EventArgs.Empty);
             });
             InSite.Context();
@@ -552,6 +557,19 @@ namespace GalvaRio.ContentManager.Tests
                 Assert.Equal(3, rolledBack.Version);
                 Assert.Equal(2, rolledBack.StateID);
                 Assert.Equal("<p>First draft</p>", System.Web.HttpUtility.HtmlDecode(rolledBack.ArcContent));
+
+                // published, then saved with Publish ticked again: it stays published
+                for (int i = 0; i < 2; i++)
+                    Edit("ArcId=" + arcId + "&CategoryId=" + category.CategoryID, p =>
+                    {
+                        p.PastTheGate();
+                        p.Find<CheckBox>("chkPublish").Checked = true;
+                        Save(p, name, "<p>First draft</p>");
+                    });
+                InSite.Context();
+                var republished = new ArchiveController().GetArchive(0, arcId, true, "en-US", true);
+                Assert.Equal(3, republished.StateID);
+                Assert.True(republished.IsPublished);
             });
         }
 

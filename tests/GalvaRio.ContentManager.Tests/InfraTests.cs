@@ -156,6 +156,11 @@ namespace GalvaRio.ContentManager.Tests
             Assert.Equal("240", Value(admin.Html, "txtHeight"));
             Assert.Equal("fadeIn", Value(admin.Html, "ddlSwitchStyle"));
             Assert.Equal("LinkUrl", Value(admin.Html, "rbLinkArchiveID"));
+            // flagged articles with no count given: the count it had
+            admin.Submit("cmdUpdate", Fields("rbLinkArchiveID", "LinkFlag", "txtFlashCount", ""));
+            admin.Get(banner.Page("Settings"));
+            Assert.Equal("LinkFlag", Value(admin.Html, "rbLinkArchiveID"));
+            Assert.Equal("4", Value(admin.Html, "txtFlashCount"));
         }
 
         [Fact]
@@ -182,6 +187,8 @@ namespace GalvaRio.ContentManager.Tests
             Assert.Equal(new[] { "Spring sale|http://www.example.com/Spring|1|0|2026-03-01|2026-05-31", "Summer sale|http://www.example.com/Summer|2|0|2026-06-01|2026-08-31",
                 "Autumn sale|http://www.example.com/Autumn|3|0|2026-09-01|2026-11-30" }, Images(banner));
             Assert.Contains("Autumn sale", admin.Html);
+            // a row's Delete asks to confirm first
+            Assert.Matches("onclick=\"return confirm\\([^\"]*Spring sale\\?", admin.Html);
 
             admin.Submit("i0$btnMoveDown");
             Assert.Equal(new[] { "Summer sale", "Spring sale", "Autumn sale" }, Images(banner).Select(i => i.Split('|')[0]));

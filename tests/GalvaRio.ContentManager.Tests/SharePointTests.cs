@@ -121,11 +121,25 @@ namespace GalvaRio.ContentManager.Tests
             browser.Submit("cmdUpdate", new Dictionary<string, string> { { "ddlSPSubSite", "" } });
 
             browser.Get(library.Page("SharepointSites", "SiteID=" + category));
-            browser.Submit("cmdGetSubSite", new Dictionary<string, string> { { "txtSPSite", "http://other.local" } });
+            // a site with pop-ups off posts the panel back to the page itself, and the entered site is the one asked
+            Site.Run(typeof(SharePointTests), nameof(PopUps), "N");
+            try
+            {
+                browser.Submit("cmdGetSubSite", new Dictionary<string, string> { { "txtSPSite", "http://other.local" } });
+            }
+            finally
+            {
+                Site.Run(typeof(SharePointTests), nameof(PopUps), "Y");
+            }
             Assert.Contains(">http://other.local/ow</option>", browser.Html);
             Assert.DoesNotContain(">" + library.Url + "</option>", browser.Html);
             browser.Submit("cmdUpdate", new Dictionary<string, string> { { "ddlSPSubSite", "" } });
             Assert.Equal("http://other.local", ((string[])Site.Run(typeof(SharePointTests), nameof(CategoryAndCredentials), category))[0]);
+        }
+
+        static void PopUps(string setting)
+        {
+            lock (DotNetNuke.StandIn.Store.Gate) DotNetNuke.StandIn.Store.SiteSettings["EnablePopUps"] = setting;
         }
 
         static int NewCategory(string name)
@@ -195,6 +209,8 @@ namespace GalvaRio.ContentManager.Tests
             var browser = Admin();
             browser.Get(ContentViewAction(library, 1));
             browser.Submit("cmdMove", new Dictionary<string, string> { { "ddlLibrary", library.F2.ToString() } });
+            // and the content view opens on the folder the documents came from
+            Assert.Matches("rtLI rtSelected\"><img[^>]*> <a class=\"rtIn\" data-v=\"" + library.F1 + "\"", browser.Html);
             Assert.Equal(new[] { "alpha", "bravo" }, new[] { "F2/a.txt", "F2/b.docx" }.Select(f => File.ReadAllText(library.Path(f))));
             Assert.False(File.Exists(library.Path("F1/a.txt")) || File.Exists(library.Path("F1/b.docx")));
         }

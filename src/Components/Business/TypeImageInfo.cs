@@ -1347,6 +1347,9 @@ namespace GalvaRio.ContentManager.Components.Business
 					case "culturecode":
 						propertyNotFound = false;
 						return CultureCode.ToString();
+					case "isdefaultimage":
+						propertyNotFound = false;
+						return PropertyAccess.Boolean2LocalizedYesNo(IsDefaultImage, formatProvider);
 				}
 
 				return GetListFieldValue(lowerPropertyName.Substring(lowerPropertyName.IndexOf("_") + 1), format, formatProvider, ref propertyNotFound);

@@ -19,7 +19,7 @@ namespace GalvaRio.ContentManager.Components.Templates
         private const string VideoHeight = "{VideoHeight}";
         private const string VideoCover = "{VideoCover}";
         private const string VideoFileName = "{VideoFileName}";
-        private const string VideoFileExtension = "VideoFileExtension";
+        private const string VideoFileExtension = "{VideoFileExtension}";
 
         #endregion
 

@@ -223,7 +223,7 @@ namespace ContentManager.Utilities
 			newModule.Initialize(portalSettings.PortalId);
 
 			newModule.PortalID = portalSettings.PortalId;
-			newModule.TabID = portalSettings.ActiveTab.TabID;
+			newModule.TabID = tabId;
 			newModule.ModuleOrder = order;
 
 			if (!String.IsNullOrEmpty(titleOfModule))

@@ -39,7 +39,7 @@ namespace GalvaRio.ContentManager.Infomation.Entities
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void AppendTextFormat(string setting1, string name, StringBuilder xmlSettings, string formatString)
 		{
-			var setting = string.Intern("None");
+			var setting = setting1 ?? string.Intern("None");
 			xmlSettings.AppendFormat(formatString, name, setting);
 		}
 

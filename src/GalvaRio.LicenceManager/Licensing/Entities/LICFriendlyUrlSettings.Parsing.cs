@@ -73,8 +73,7 @@ namespace GalvaRio.LicenceManager.Licensing.Entities {
                 url404 = GetStringFromCollection("url404", settings, null);
                 log404s = ReadBoolSetting("log404s", settings, false);
                 max404LogSize = GetIntFromCollection("max404LogSize", settings, 1000);
-                int.TryParse(GetStringFromCollection("tabId500", settings, ""), out tabId500);
-                if (tabId500 == -1)
+                if (!int.TryParse(GetStringFromCollection("tabId500", settings, ""), out tabId500) || tabId500 == -1)
                     tabId500 = tabId404;
 
                 url500 = GetStringFromCollection("url500", settings, null);
