@@ -152,6 +152,7 @@ internal partial class CategoryAccess
                 case 7:
                     Params["Property"] = TempExpr[1];
 
+                    // Only allowed values are taken
                     var Values = TempExpr[1].Split(new[] { ',', '|' }, StringSplitOptions.RemoveEmptyEntries).Where(v => "MDPRF".IndexOf(v) != -1).ToArray();
                     if (Values.Length > 0)
                     {
@@ -159,12 +160,6 @@ internal partial class CategoryAccess
 
                         for (var i = 0; i < Values.Length; i++)
                         {
-                            // Only allowed values are taken
-                            if ("MDPRF".IndexOf(Values[i]) == -1)
-                            {
-                                continue;
-                            }
-
                             if (i != Values.Length - 1)
                             {
                                 Pairs.Append("Property LIKE '%" + Values[i] + "%' OR ");
