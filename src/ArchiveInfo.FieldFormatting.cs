@@ -24,7 +24,7 @@ namespace GalvaRio.ContentManager
                 case "ST":
                 case "LS":
                     propertyNotFound = false;
-                    displayString = PropertyAccess.FormatString(fieldValue.ToString(), format);
+                    displayString = PropertyAccess.FormatString(Convert.ToString(fieldValue), format);
                     break;
                 case "SI":
                 case "LI":

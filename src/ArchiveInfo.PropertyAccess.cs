@@ -214,7 +214,7 @@ namespace GalvaRio.ContentManager
                     break;
                 case "permalink":
                     propertyNotFound = false;
-                    if (PermaLink.StartsWith("http://"))
+                    if (PermaLink.StartsWith("http://") || PermaLink.StartsWith("https://"))
                     {
                         result = PermaLink;
                     }

@@ -98,7 +98,7 @@ internal partial class CategoryAccess
             if (!LookupTables.LookupTable04.TryGetValue(TempExpr[0], out Operator))
             {
                 // Field values are collected for the field search
-                theList.Add(TempExpr[0], TempExpr[1]);
+                theList[TempExpr[0]] = TempExpr[1];
                 continue;
             }
 

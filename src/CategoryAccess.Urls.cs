@@ -140,7 +140,7 @@ internal partial class CategoryAccess
                         {
                             continue;
                         }
-                        sRetVal = sRetVal.Replace(sOldPath, string.Intern(Lookup.StringDecoder.rGmboZA89FE("키", 1788455464)) + HttpContext.Current.Request.Url.Host + sOldPath);
+                        sRetVal = sRetVal.Replace(objMatch.Value, objMatch.Value.Replace(sOldPath, string.Intern(Lookup.StringDecoder.rGmboZA89FE("키", 1788455464)) + HttpContext.Current.Request.Url.Host + sOldPath));
                     }
                 }
             }catch(Exception ex) {

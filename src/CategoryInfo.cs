@@ -681,7 +681,7 @@ namespace GalvaRio.ContentManager
                 case "fullurl":
                     propertyNotFound = false;
                     
-                    if (PermaLink.StartsWith("http://"))
+                    if (PermaLink.StartsWith("http://") || PermaLink.StartsWith("https://"))
                     {
                         result = PermaLink;
                     }

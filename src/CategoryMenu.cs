@@ -19,12 +19,14 @@ namespace GalvaRio.ContentManager
 {
     public class CategoryMenu : ContentManagerModuleBase, DotNetNuke.Web.DDRMenu.INodeManipulator
     {
-        static int _portalId = PortalController.GetCurrentPortalSettings().PortalId;
-        ModuleSettings.SettingsCache langAttrib = ModuleSettings.SettingsCache.GetOrCreate(_portalId, Null.NullInteger);
+        int _portalId;
+        ModuleSettings.SettingsCache langAttrib;
 
         public List<MenuNode> ManipulateNodes(List<MenuNode> nodes,
             PortalSettings portalSettings)
         {
+            _portalId = portalSettings.PortalId;
+            langAttrib = ModuleSettings.SettingsCache.GetOrCreate(_portalId, Null.NullInteger);
             DotNetNuke.Entities.Tabs.TabController tc = new DotNetNuke.Entities.Tabs.TabController();
             DotNetNuke.Entities.Tabs.TabInfo selectedTab = tc.GetTab(Convert.ToInt32(langAttrib.GetDisplayOrder()), _portalId, false);
 

@@ -182,7 +182,7 @@ namespace GalvaRio.ContentManager
             {
                 return true;
             }
-            if (PortalSecurity.IsInRoles(category.CategoryPermissions.ToString(EDIT_CATEGORY_PERMISSION)) && PortalSecurity.IsInRoles(category.CategoryPermissions.ToString("EDITCATEGORY")) && PortalSecurity.IsInRoles(category.CategoryPermissions.ToString("EDITCATEGORYITEM")))
+            if (PortalSecurity.IsInRoles(category.CategoryPermissions.ToString(EDIT_CATEGORY_PERMISSION)) || PortalSecurity.IsInRoles(category.CategoryPermissions.ToString("EDITCATEGORY")) || PortalSecurity.IsInRoles(category.CategoryPermissions.ToString("EDITCATEGORYITEM")))
             {
                 return true;
             }

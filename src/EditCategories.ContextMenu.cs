@@ -210,6 +210,7 @@ namespace GalvaRio.ContentManager
             {
                 if (CategoryAccess.CanApproveCategory(UserId, objCategory, PortalId))
                 {
+                    objCategory.Syndicated = true;
                     objCategoryController.UpdateCategory(objCategory, true, true);
                     SelectCategoryNode(objCategory.CategoryID);
                     ShowSuccessMessage(String.Format(Localization.GetString("CategorySyndicated", this.LocalResourceFile), objCategory.CategoryName));

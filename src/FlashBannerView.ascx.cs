@@ -37,76 +37,73 @@ namespace GalvaRio.ContentManager
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (!IsPostBack)
+            flashViewSettings = FlashViewSettings.GetFlashViewSettings(PortalId, TabId, TabModuleId, CultureCode);
+
+            ImageWidth = this.flashViewSettings.Width;
+            ImageHeight = this.flashViewSettings.Height;
+            SwitchStyle = this.flashViewSettings.SwitchStyle;
+
+            Literal content = new Literal();
+
+            if (flashViewSettings.LinkType == AvailableLinkType.LinkFlag)
             {
-                flashViewSettings = FlashViewSettings.GetFlashViewSettings(PortalId, TabId, TabModuleId, CultureCode);
-
-                ImageWidth = this.flashViewSettings.Width;
-                ImageHeight = this.flashViewSettings.Height;
-                SwitchStyle = this.flashViewSettings.SwitchStyle;
-
-                Literal content = new Literal();
-
-                if (flashViewSettings.LinkType == AvailableLinkType.LinkFlag)
+                int id;
+                if (Request.Params["id"] != null)
                 {
-                    int id;
-                    if (Request.Params["id"] != null)
+                    int.TryParse(Request.Params["id"],out id);
+                }
+                else
+                {
+                    id = flashViewSettings.SelectedCategory;
+                }
+                List<ArchiveInfo> archiveList = (List<ArchiveInfo>)FindArchives(PortalId, id, 1, flashViewSettings.ArchiveCount, "",
+                    "flag like '%" + ArchiveInfo.Recommend_Flag + "%'", false, false,
+                    PortalSecurity.IsInRole(PortalSettings.AdministratorRoleId.ToString()), -1, "");
+                if (archiveList.Count > 0)
+                {
+                    ShowNav = "true";
+                    foreach (ArchiveInfo archive in archiveList)
                     {
-                        int.TryParse(Request.Params["id"],out id);
-                    }
-                    else
-                    {
-                        id = flashViewSettings.SelectedCategory;
-                    }
-                    List<ArchiveInfo> archiveList = (List<ArchiveInfo>)FindArchives(PortalId, id, 1, flashViewSettings.ArchiveCount, "",
-                        "flag like '%" + ArchiveInfo.Recommend_Flag + "%'", false, false,
-                        PortalSecurity.IsInRole(PortalSettings.AdministratorRoleId.ToString()), -1, "");
-                    if (archiveList.Count > 0)
-                    {
-                        ShowNav = "true";
-                        foreach (ArchiveInfo archive in archiveList)
-                        {
-                            content.Text += "<DIV class=\"slide\" data-href=\"" + HttpUtility.HtmlAttributeEncode(archive.ShortTitle) + "\"><A href=\"" + HttpUtility.HtmlAttributeEncode(archive.PermaLink) + "\"><IMG width=\"" +
-                                            ImageWidth + "\" height=\"" + ImageHeight + "\" alt=\"" + HttpUtility.HtmlAttributeEncode(archive.ShortTitle) + "\" src=\"" + HttpUtility.HtmlAttributeEncode(PortalSettings.HomeDirectory +
-                                            archive.Litpic) + "\" /></A></DIV>\r\n";
-                        }
+                        content.Text += "<DIV class=\"slide\" data-href=\"" + HttpUtility.HtmlAttributeEncode(archive.ShortTitle) + "\"><A href=\"" + HttpUtility.HtmlAttributeEncode(archive.PermaLink) + "\"><IMG width=\"" +
+                                        ImageWidth + "\" height=\"" + ImageHeight + "\" alt=\"" + HttpUtility.HtmlAttributeEncode(archive.ShortTitle) + "\" src=\"" + HttpUtility.HtmlAttributeEncode(PortalSettings.HomeDirectory +
+                                        archive.Litpic) + "\" /></A></DIV>\r\n";
                     }
                 }
-                else if (flashViewSettings.LinkType == AvailableLinkType.LinkArchive || flashViewSettings.LinkType == default(AvailableLinkType))
-                {
-                    if (flashViewSettings.ImageList.Count > 0)
-                    {
-                        ShowNav = "true";
-                        foreach (FlashImageInfo flashImage in flashViewSettings.ImageList.OrderBy(image => image.OrderIndex))
-                        {
-                            string pic = flashImage.LinkUrl;
-                            string[] url ;
-                            Uri uri;
-                            if (flashViewSettings.LinkType == AvailableLinkType.LinkArchive)
-                            {
-                                pic = flashImage.PermaLink; 
-                            }
-                            uri = new Uri(Request.Url, pic);
-                            if (uri.Host != PortalSettings.PortalAlias.HTTPAlias)
-                            {
-                                url = new string[7];
-                                url[0] = ControlPath;
-                                url[1] = "BannerClickStatics.aspx?p=";
-                                url[2] = flashImage.PortalID.ToString();
-                                url[3] = "&m=";
-                                url[4] = flashImage.TabModuleID.ToString();
-                                url[5] = "&k=";
-                                url[6] = flashImage.ImageID.ToString();
-                                pic = string.Concat(url);
-                            }
-                            content.Text += "<DIV class=\"slide\" data-href=\"" + HttpUtility.HtmlAttributeEncode(flashImage.Title) + "\"><A href=\"" + HttpUtility.HtmlAttributeEncode(pic) + "\"><IMG width=\"" +
-                                            ImageWidth + "\" height=\"" + ImageHeight + "\" alt=\"" + HttpUtility.HtmlAttributeEncode(flashImage.Title) + "\" src=\"" + HttpUtility.HtmlAttributeEncode(PortalSettings.HomeDirectory +
-                                            flashImage.ImageFileName) + "\" /></A></DIV>\r\n";
-                        }
-                    }
-                }
-                this.ContentPane.Controls.Add(content);
             }
+            else if (flashViewSettings.LinkType == AvailableLinkType.LinkArchive || flashViewSettings.LinkType == default(AvailableLinkType))
+            {
+                if (flashViewSettings.ImageList.Count > 0)
+                {
+                    ShowNav = "true";
+                    foreach (FlashImageInfo flashImage in flashViewSettings.ImageList.OrderBy(image => image.OrderIndex))
+                    {
+                        string pic = flashImage.LinkUrl;
+                        string[] url ;
+                        Uri uri;
+                        if (flashViewSettings.LinkType == AvailableLinkType.LinkArchive)
+                        {
+                            pic = flashImage.PermaLink; 
+                        }
+                        uri = new Uri(Request.Url, pic);
+                        if (uri.Host != PortalSettings.PortalAlias.HTTPAlias)
+                        {
+                            url = new string[7];
+                            url[0] = ControlPath;
+                            url[1] = "BannerClickStatics.aspx?p=";
+                            url[2] = flashImage.PortalID.ToString();
+                            url[3] = "&m=";
+                            url[4] = flashImage.TabModuleID.ToString();
+                            url[5] = "&k=";
+                            url[6] = flashImage.ImageID.ToString();
+                            pic = string.Concat(url);
+                        }
+                        content.Text += "<DIV class=\"slide\" data-href=\"" + HttpUtility.HtmlAttributeEncode(flashImage.Title) + "\"><A href=\"" + HttpUtility.HtmlAttributeEncode(pic) + "\"><IMG width=\"" +
+                                        ImageWidth + "\" height=\"" + ImageHeight + "\" alt=\"" + HttpUtility.HtmlAttributeEncode(flashImage.Title) + "\" src=\"" + HttpUtility.HtmlAttributeEncode(PortalSettings.HomeDirectory +
+                                        flashImage.ImageFileName) + "\" /></A></DIV>\r\n";
+                    }
+                }
+            }
+            this.ContentPane.Controls.Add(content);
         }
     }
 }

@@ -421,7 +421,7 @@ namespace GalvaRio.ContentManager
             string _fileName = Server.MapPath("~" + this.ControlPath + "Templates/" + TEMPLATE_CLASS_DIRECTORRY + ddlTemplateDirectory.SelectedValue + ddlTemplateSubDirectory.SelectedValue + "/" + ddlTemplate.SelectedValue);
             string _archiveString, _templateString;
             _archiveString = "";
-            _templateString = "";
+            _templateString = "<!--ARCHIVE_TOKEN--><!--ARCHIVE_TOKEN_END-->";
             if (IsInTemplateFolder(_fileName) && File.Exists(_fileName))
             {
                 using (StreamReader sr = File.OpenText(_fileName))

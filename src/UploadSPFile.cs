@@ -92,7 +92,7 @@ namespace GalvaRio.ContentManager
                 List<CategoryInfo> _List = CategoryController.GetCategories(PortalId, "");
                 CategoryInfo _rootCategoryInfo = _List.Where(item => item.SharePointSubSite.Length > 0).Where(item => item.SharePointSubSite.EndsWith(item.ServerRelativeUrl) && item.SharePointSubSite == _currentInfo.SharePointSubSite).FirstOrDefault();
 
-                ArrayList _arrayList = CategoryAccess.GetCategoryListItems(PortalId, UserId, _rootCategoryInfo.CateIDPath, true);
+                ArrayList _arrayList = CategoryAccess.GetCategoryListItems(PortalId, UserId, _rootCategoryInfo == null ? "" : _rootCategoryInfo.CateIDPath, true);
 
                 ddlLibrary.DataTextField = "Text";
                 ddlLibrary.DataValueField = "Value";

@@ -1462,11 +1462,14 @@ namespace GalvaRio.ContentManager
             int index = IndexOfType(contentType, siblings);
             ShiftSortOrders(siblings, index + 1, count - 1, -2);
 
+            List<ContentTypeInfo> descendants = ContentServices.ContentTypeController.GetContentTypeCollection(contentType.PortalID, contentType.CultureCode).GetDescendantTypes(contentType.TypeId);
+            int oldLevel = contentType.Level;
             contentType.SortOrder = -1;
             contentType.ParentId = parentType == null ? Null.NullInteger : parentType.TypeId;
             contentType.Level = parentType == null ? 0 : parentType.Level + 1;
             ContentServices.ContentTypeController.UpdateContentType(contentType, true);
             SaveTypeOrder(contentType, true);
+            ShiftLevels(descendants, contentType.Level - oldLevel);
             ShowSuccessMessage(string.Format(Localization.GetString("TypeMoved", LocalResourceFile), contentType.TypeName));
             return true;
         }

@@ -514,7 +514,7 @@ namespace GalvaRio.ContentManager.Controls
                 }
             }
 
-            intFirstTypeIDRelated = Convert.ToInt32(this.ddlContentType.SelectedValue);
+            intFirstTypeIDRelated = Convert.ToInt32(Request.Form[this.ddlContentType.UniqueID] ?? this.ddlContentType.SelectedValue);
             this.ddlContentType.SelectedValue = intOrigType.ToString();
             this.cmdSearch.ValidationGroup = strGroupName;
             this.revClick.ValidationGroup = this.strGroupName;

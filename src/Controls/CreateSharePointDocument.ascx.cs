@@ -78,6 +78,10 @@ namespace GalvaRio.ContentManager.Controls
 
         private void cmdCreate_Click(object o, EventArgs e)
         {
+            if (ddlTemplates.SelectedItem == null)
+            {
+                return;
+            }
             _folderParentId = Convert.ToInt32(ddlLibrary.SelectedValue);
             CategoryController cc = new CategoryController();
             var currentCate = cc.GetCategory(this._folderParentId, this.PortalId, false, CultureCode);
@@ -108,7 +112,7 @@ namespace GalvaRio.ContentManager.Controls
                 SharePointSite = currentCate.SharePointSite;
                 ServerRelativeUrl = currentCate.ServerRelativeUrl;
 
-                var userGroups = CategoryAccess.GetCategoryListItems(this.PortalId, this.UserId, mappedCate.CateIDPath, true);
+                var userGroups = CategoryAccess.GetCategoryListItems(this.PortalId, this.UserId, mappedCate == null ? "" : mappedCate.CateIDPath, true);
 
                 ddlLibrary.DataTextField = "Text";
                 ddlLibrary.DataValueField = "Value";

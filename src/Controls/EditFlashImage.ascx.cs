@@ -396,7 +396,7 @@ namespace GalvaRio.ContentManager.Controls
                     image.LinkUrl = txtLinkUrl.Text.Trim();
                     break;
                 case AvailableLinkType.LinkArchive:
-                    image.LinkArchiveID = Convert.ToInt32(hidArcId.Value);
+                    image.LinkArchiveID = (hidArcId.Value.Length > 0) ? Convert.ToInt32(hidArcId.Value) : -1;
                     image.LinkUrl = CategoryAccess.GetArchiveUrl(PortalId, image.LinkArchiveID, TabId, null);
                     break;
             }

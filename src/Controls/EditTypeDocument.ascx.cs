@@ -63,7 +63,7 @@ namespace GalvaRio.ContentManager.Controls
             //Check whether the uploaded document exists
             if (!string.IsNullOrEmpty(documentPicker.FilePath))
             {
-                newDoc.FileName = documentPicker.FilePath.Replace("/Portals/0", "");
+                newDoc.FileName = documentPicker.FilePath.Replace(PortalSettings.HomeDirectory.TrimEnd('/'), "");
                 oFile = FileManager.Instance.GetFile(PortalId, newDoc.FileName);
                 if (oFile != null)
                 {
@@ -139,8 +139,11 @@ namespace GalvaRio.ContentManager.Controls
             {
                 documentPicker.FilePath = value.FileName;
             }
-            txtSize.Text = value.Size.Substring(0, value.Size.Length - 2);
-            ddlSizeUnit.SelectedValue = value.Size.Substring(value.Size.Length - 2);
+            if (value.Size != null && value.Size.Length > 2)
+            {
+                txtSize.Text = value.Size.Substring(0, value.Size.Length - 2);
+                ddlSizeUnit.SelectedValue = value.Size.Substring(value.Size.Length - 2);
+            }
 
             ddlDocumentType.SelectedValue = value.FileType;
             txtClicks.Text = value.Clicks.ToString();

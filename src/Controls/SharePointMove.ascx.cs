@@ -123,7 +123,7 @@ namespace GalvaRio.ContentManager.Controls
                 ServerRelativeUrl = currentCate.ServerRelativeUrl;
 
                 // 对象列表;
-                ArrayList arr = CategoryAccess.GetCategoryListItems(base.PortalId, base.UserId, rootCategory.CateIDPath, true);
+                ArrayList arr = CategoryAccess.GetCategoryListItems(base.PortalId, base.UserId, rootCategory == null ? "" : rootCategory.CateIDPath, true);
 
                 // 绑定;
                 ddlLibrary.DataTextField = "Text";

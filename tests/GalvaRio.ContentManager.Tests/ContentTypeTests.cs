@@ -207,7 +207,8 @@ namespace GalvaRio.ContentManager.Tests
         {
             string a = Unique("A"), b = Unique("B");
             int[] ids = NewTypes(a, Unique("A1"));
-            int bId = NewTypes(b, Unique("B1"))[0];
+            int[] bIds = NewTypes(b, Unique("B1"));
+            int bId = bIds[0];
             string renamed = Unique("Renamed");
             TypesPage.Run(page =>
             {
@@ -228,6 +229,9 @@ namespace GalvaRio.ContentManager.Tests
             Assert.Equal(1, moved.Level);
             Assert.Equal(renamed, moved.TypeName);
             Assert.StartsWith("/" + a + "/", moved.TypePath);
+            // and the type below it moves down a level with it
+            Assert.Equal(2, Type(bIds[1]).Level);
+            Assert.StartsWith("/" + a + "/", Type(bIds[1]).TypePath);
 
             // up, down and hide from the tree's menu, behind its gate: what the menu's commands run
             List<ContentTypeInfo> siblings = ContentTypeController.GetContentTypeCollection(0, "en-US").GetChildTypes(ids[0]);
@@ -759,6 +763,9 @@ namespace GalvaRio.ContentManager.Tests
                 Assert.False(File.Exists(Path.Combine(folder, "Copy.html")));
                 Assert.True(File.Exists(Path.Combine(folder, "Plain.html")));
                 Assert.DoesNotContain("value=\"Copy.html\"", browser.Html);
+                // with no template chosen, a new one holds the archive template entered
+                browser.Submit("cmdAddTemplate", new Dictionary<string, string> { { "txtTemplateName", "New.html" }, { "txtArchiveTemplate$TextBox", "<p>new</p>" } });
+                Assert.Contains("<!--ARCHIVE_TOKEN--><p>new</p><!--ARCHIVE_TOKEN_END-->", File.ReadAllText(Path.Combine(folder, "New.html")));
             }
             finally
             {

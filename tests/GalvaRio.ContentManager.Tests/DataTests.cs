@@ -517,6 +517,8 @@ namespace GalvaRio.ContentManager.Tests
             Assert.Equal(3, CategoryController.GetArchiveCount(0, category.CategoryID, "", false, false, true, -1));
             // a property that is no flag is left out of the filter
             Assert.Equal(2, CategoryController.GetArchiveCount(0, category.CategoryID, CategoryAccess.BuildFilterClause(ref parameters, 0, typeId, " @[Property]=F,X"), false, false, true, -1));
+            // a field asked twice (a link's query string) is no error
+            Assert.Equal(3, CategoryController.GetArchiveCount(0, category.CategoryID, CategoryAccess.BuildFilterClause(ref parameters, 0, typeId, " @[9]=a @[9]=b"), false, false, true, -1));
         }
 
         [Fact]

@@ -338,8 +338,12 @@ namespace GalvaRio.ContentManager.Tests
         public void ListFieldTokensShowTheirValuesInTheListAndOnTheArticlePage()
         {
             var ids = (int[])Site.Run(typeof(DisplayTests), nameof(FieldStory), D.ListTab, D.ArticleTab, D.Stamp);
-            const string shown = "<span class=\"cmFields\">First edition | 120 | 12.5 | 2025-03-01 | Yes</span>";
-            Assert.Contains(shown, Page(D.ListTab, "&CategoryId=" + ids[0]));
+            // a token of a text field the type does not have shows nothing
+            const string shown = "<span class=\"cmFields\">First edition | 120 | 12.5 | 2025-03-01 | Yes | </span>";
+            string list = Page(D.ListTab, "&CategoryId=" + ids[0]);
+            Assert.Contains(shown, list);
+            // an article whose link is a secure address is linked to as it is
+            Assert.Contains("href=\"https://news.example.com/field-story\"", list);
             Assert.Contains(shown, Page(D.ArticleTab, "&ArcId=" + ids[1]));
         }
 
@@ -348,7 +352,7 @@ namespace GalvaRio.ContentManager.Tests
         static int[] FieldStory(int listTab, int articleTab, string stamp)
         {
             InSite.Context();
-            const string tokens = "<span class=\"cmFields\">[archive:st2h1] | [archive:si1] | [archive:sfl1] | [archive:sdt1|yyyy-MM-dd] | [archive:sb1]</span>";
+            const string tokens = "<span class=\"cmFields\">[archive:st2h1] | [archive:si1] | [archive:sfl1] | [archive:sdt1|yyyy-MM-dd] | [archive:sb1] | [archive:stx]</span>";
             string folder = System.Web.Hosting.HostingEnvironment.MapPath("~/Portals/0/FieldTemplates/");
             System.IO.Directory.CreateDirectory(folder);
             foreach (var template in new[] { "List/ArchiveList.ascx", "Detail/ArchiveDetail.ascx" })
@@ -367,6 +371,7 @@ namespace GalvaRio.ContentManager.Tests
                 new ContentTypeFieldDefController().AddTypeField(type.TypeId, 0, defs[i][0], "", defs[i][0], "en-US", "en-US", defs[i][2], false, false, true, true, false, "", "", defs[i][0], defs[i][1], "", 0);
                 archive.SetPropertyValue(defs[i][2], values[i]);
             }
+            archive.PermaLink = "https://news.example.com/field-story";
             new ArchiveController().UpdateArchive(archive, 5, false);
             return new[] { category, archive.ArcId };
         }

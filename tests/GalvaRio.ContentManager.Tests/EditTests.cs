@@ -345,6 +345,15 @@ namespace GalvaRio.ContentManager.Tests
             Assert.Equal("txt", doc.FileType);
             Assert.Equal("2KB", doc.Size);
             Assert.Equal(new DateTime(2026, 5, 4, 10, 0, 0), doc.LastDownloadTime);
+
+            // a document saved with no size typed and no file found opens again with its size box empty
+            var bare = MediaArticle("DocumentContentTypeId");
+            Edit("ArcId=" + bare[0] + "&CategoryId=" + bare[1], p => { p.PastTheGate(); p.Call("OnSaveClick", p, EventArgs.Empty); });
+            Edit("ArcId=" + bare[0] + "&CategoryId=" + bare[1], p =>
+            {
+                p.PastTheGate();
+                Assert.Equal("", Field<TextBox>(p.Find<GalvaRio.ContentManager.Controls.EditTypeDocument>("editTypeDocumentControl"), "txtSize").Text);
+            });
         }
 
         static int NewArticle(CategoryInfo category, string title)

@@ -247,6 +247,10 @@ namespace GalvaRio.ContentManager.Tests
             var view = new Browser().Get(banner.Page()).Text;
             Assert.Contains("alt=\"Harvest\"", view);
             Assert.Contains("href=\"/Default.aspx?tabid=1&amp;ArcId=0\"", view);
+            // an article link added with no article chosen is kept as linking to none
+            admin.Get(banner.Page("Settings"));
+            admin.Submit("cmdAdd", Fields("rbLinkArchiveID", "LinkArchive", "hidArcId", "", "txtTitle", "Unlinked", "Picture$File", "Banners/spring.png", "startDate", "2026-09-01"));
+            Assert.Contains("Unlinked|", string.Join(",", Images(banner)));
         }
 
         [Fact]
@@ -286,6 +290,11 @@ namespace GalvaRio.ContentManager.Tests
             Assert.Equal("/Default.aspx?tabid=1", WebUtility.HtmlDecode(slides[0].Groups[2].Value));
             Assert.Equal("/DesktopModules/ContentManager/BannerClickStatics.aspx?p=0&m=" + banner.TabModule + "&k=" + outside, WebUtility.HtmlDecode(slides[1].Groups[2].Value));
             Assert.Equal("/Portals/0/Banners/summer.png", slides[1].Groups[3].Value);
+            // a postback of the page keeps the slides
+            var visitor = new Browser();
+            visitor.Get(banner.Page());
+            visitor.Submit("");
+            Assert.Contains("alt=\"Summer\" src=\"/Portals/0/Banners/summer.png\"", visitor.Html);
         }
 
         [Fact]

@@ -189,6 +189,19 @@ namespace GalvaRio.ContentManager.Tests
             browser.Submit("cmdCreate");
             Assert.Equal("report template", File.ReadAllText(library.Path("F2/Report.dotx")));
             Assert.False(File.Exists(library.Path("F1/Report.dotx")));
+
+            // with the web's category pointed at another site, the folder's page still opens, offering every category
+            Site.Run(typeof(SharePointTests), nameof(Repoint), library.WebCat);
+            browser.Get(library.Page("Pages", "CateId=" + library.F1));
+            Assert.Contains(">Report</option>", browser.Html);
+        }
+
+        static void Repoint(int categoryId)
+        {
+            InSite.Context();
+            var category = new CategoryController().GetCategory(categoryId, 0, true, "");
+            category.SharePointSubSite = "http://other.local/ow";
+            new CategoryController().UpdateCategory(category, false, false);
         }
 
         [Fact]
@@ -546,6 +559,10 @@ namespace GalvaRio.ContentManager.Tests
             var library = Make("c1");
             Assert.Equal(new[] { "3: a.txt@F1, b.docx@F1, c.pdf@Documents", "2: b.docx@F1", "0: " },
                 (string[])Site.Run(typeof(SharePointTests), nameof(Listing), library));
+            // a file in a folder that has no category is listed under the category asked
+            Directory.CreateDirectory(library.Path("F3"));
+            File.WriteAllText(library.Path("F3/d.txt"), "delta");
+            Assert.Equal("4: a.txt@F1, b.docx@F1, c.pdf@Documents, d.txt@Documents", ((string[])Site.Run(typeof(SharePointTests), nameof(Listing), library))[0]);
         }
 
         static string[] Listing(Library library)

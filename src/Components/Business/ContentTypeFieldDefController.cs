@@ -816,7 +816,7 @@ namespace GalvaRio.ContentManager.Components.Business
 			int num3 = Convert.ToInt32(strValue.Substring(0, num));
 			int month = Convert.ToInt32(strValue.Substring(num + 1, num2 - num - 1));
 			int num4 = Convert.ToInt32(strValue.Substring(num2 + 1, length - num2 - 4));
-			bool isLongMonth = month < 8 ? month % 2 == 1 : (month > 8 && month % 2 == 0);
+			bool isLongMonth = month < 8 ? month % 2 == 1 : (month >= 8 && month % 2 == 0);
 			if (isLongMonth)
 			{
 				return num4 < 32;

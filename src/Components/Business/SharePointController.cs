@@ -106,7 +106,7 @@ namespace GalvaRio.ContentManager.Components.Business
 					{
 						catList = CategoryController.GetCategories(Category.PortalID, "");
 					}
-					catInfo = catList.Where(item => item.ServerRelativeUrl == li.FieldValues["FileDirRef"].ToString()).FirstOrDefault();
+					catInfo = catList.Where(item => item.ServerRelativeUrl == li.FieldValues["FileDirRef"].ToString()).FirstOrDefault() ?? Category;
 					ar.CategoryId = catInfo.CategoryID;
 
 					ar.CategoryName = catInfo.CategoryName;
@@ -180,7 +180,7 @@ namespace GalvaRio.ContentManager.Components.Business
 					{
 						catList = CategoryController.GetCategories(Category.PortalID, "");
 					}
-					catInfo = catList.Where(item => item.ServerRelativeUrl == li.FieldValues["FileDirRef"].ToString()).FirstOrDefault();
+					catInfo = catList.Where(item => item.ServerRelativeUrl == li.FieldValues["FileDirRef"].ToString()).FirstOrDefault() ?? Category;
 					ar.CategoryId = catInfo.CategoryID;
 					ar.CategoryName = catInfo.CategoryName;
 				}

@@ -1372,7 +1372,7 @@ namespace GalvaRio.ContentManager.Components.Business
 				case "ist":
 				case "ilt":
 					propertyNotFound = false;
-					return PropertyAccess.FormatString(fieldValue.ToString(), format);
+					return PropertyAccess.FormatString(Convert.ToString(fieldValue), format);
 				case "isi":
 				case "ili":
 					propertyNotFound = false;
