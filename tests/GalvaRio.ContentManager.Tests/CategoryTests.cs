@@ -447,6 +447,10 @@ namespace GalvaRio.ContentManager.Tests
             Assert.Equal("B", found(2, "_start", "2025-08-01", "_end=2025-12-31"));
             Assert.Equal("B", found(3, "", "on", "_DDL=0"));
             Assert.Equal("A", found(3, "", "on", "_DDL=1"));
+
+            // the content type picked in the search panel is the one it then holds
+            browser.Submit("ddlContentType", new Dictionary<string, string> { { "searchModule$ddlContentType", "-1" } });
+            Assert.Matches(new Regex("ddlContentType\"[^>]*>((?!</select>).)*<option selected=\"selected\" value=\"-1\"", RegexOptions.Singleline), browser.Html);
         }
 
         [Fact]
