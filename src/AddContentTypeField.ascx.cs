@@ -235,19 +235,19 @@ namespace GalvaRio.ContentManager
                 {
                     case ArchiveInfo.DateType:
                         DateTime tm2 = DateTime.Now;
-                        if (!DateTime.TryParse(Convert.ToString(selDate.Value), out tm2))
+                        if (selDate.Value != null && !DateTime.TryParse(Convert.ToString(selDate.Value), out tm2))
                         {
                             return;
                         }
-                        oc.DefaultValue = tm2.Date.ToString();
+                        oc.DefaultValue = selDate.Value == null ? "" : tm2.Date.ToString();
                         break;
                     case ArchiveInfo.TimeType:
                         DateTime tm = DateTime.Now;
-                        if (!DateTime.TryParse(Convert.ToString(selTime.Value), out tm))
+                        if (selTime.Value != null && !DateTime.TryParse(Convert.ToString(selTime.Value), out tm))
                         {
                             return;
                         }
-                        oc.DefaultValue = tm.ToString();
+                        oc.DefaultValue = selTime.Value == null ? "" : tm.ToString();
                         break;
                     default:
                         oc.DefaultValue = _pSecurity.InputFilter(txtDefaultValue.Text.Trim(), PortalSecurity.FilterFlag.NoMarkup | PortalSecurity.FilterFlag.NoScripting);

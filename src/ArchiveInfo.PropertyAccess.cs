@@ -162,7 +162,7 @@ namespace GalvaRio.ContentManager
                     propertyNotFound = false;
                     if (Litpic.Length > 0)
                     {
-                        if (Litpic.StartsWith("http://"))
+                        if (Litpic.StartsWith("http://") || Litpic.StartsWith("https://"))
                         {
                             result = Litpic;
                         }

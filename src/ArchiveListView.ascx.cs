@@ -384,6 +384,10 @@ namespace GalvaRio.ContentManager
                     return;
                 }
                 CategoryInfo currentCategory = new CategoryController().GetCategory(Convert.ToInt32(categoryId), this.PortalId, true, language);
+                if (currentCategory == null)
+                {
+                    return;
+                }
                 bool hasAccess = false;
                 string spName = "";
                 string spPassword = "";
@@ -445,7 +449,8 @@ namespace GalvaRio.ContentManager
                         foreach (ArchiveInfo ai in archiveList)
                         {
                             XmlNode xnTmp = xnListNode.SelectSingleNode("ImageNode[@AID='" + ai.PermaLink.Substring(ai.PermaLink.LastIndexOf('.') + 1) + "']");
-                            ai.Litpic = "http://" + Request.Url.Host + "/" + xnTmp.Attributes["ImagePath"].Value;
+                            if (xnTmp != null)
+                                ai.Litpic = "http://" + Request.Url.Host + "/" + xnTmp.Attributes["ImagePath"].Value;
                         }
                     }
                 }
@@ -624,7 +629,7 @@ namespace GalvaRio.ContentManager
             }
             else
             {
-                templateArea.Visible = (articleDescription.Length > 0 & articleContent.Length > 0);
+                templateArea.Visible = (!string.IsNullOrEmpty(articleDescription) & articleContent.Length > 0);
                 litTempContent.Text = articleTempContent;
             }
 

@@ -91,7 +91,7 @@ internal partial class CategoryAccess
         switch (strPath.ToLower())
         {
             case "en-us":
-                fieldValue = HzToPy.Convert(originalString).ToLower();
+                fieldValue = HzToPy.Convert(fieldValue).ToLower();
                 break;
         }
         return fieldValue;
@@ -160,7 +160,7 @@ internal partial class CategoryAccess
             {
                 continue;
             }
-            if (!flag && cate.ContentTypeId == settings.GetMaxDepth())
+            if (!flag && cate.Level == settings.GetMaxDepth())
             {
                 continue;
             }

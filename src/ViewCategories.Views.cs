@@ -151,7 +151,7 @@ namespace GalvaRio.ContentManager
                 string spPassword = "";
                 GetSPNameAndPassword(ref spUserName, ref spPassword);
                 List<CategoryInfo> categories = LoadLocalizedCategories();
-                CategoryInfo libraryCategory = categories.Where(context.MatchesLibraryPath).FirstOrDefault();
+                CategoryInfo libraryCategory = categories.Where(context.MatchesLibraryPath).FirstOrDefault() ?? category;
                 SyncLock = sharePointController.GetFileCollection(category.SharePointSubSite, libraryCategory.CategoryName, libraryCategory.ServerRelativeUrl, category.ServerRelativeUrl, category, spUserName, spPassword, pageNum, GetModuleSettings().GetPageSize(), ref fileCount);
                 ctlPages.FindNodeByValue(catID.ToString()).Selected = true;
                 ctlPages.FindNodeByValue(catID.ToString()).ExpandParentNodes();

@@ -1476,7 +1476,7 @@ namespace GalvaRio.ContentManager
 
         private bool MoveBeside(ContentTypeInfo contentType, ContentTypeInfo targetType, MoveOptions.DropPlacement placement)
         {
-            if (!IsNameAvailable(contentType, ContentServices.ContentTypeController.BuildTypePath(targetType == null ? Null.NullInteger : targetType.TypeId, PortalId, contentType.CultureCode, contentType.TypeName)))
+            if (targetType == null || !IsNameAvailable(contentType, ContentServices.ContentTypeController.BuildTypePath(targetType.TypeId, PortalId, contentType.CultureCode, contentType.TypeName)))
             {
                 return false;
             }

@@ -243,7 +243,16 @@ namespace ImageManagement
 
                 if (!blnContentChanged && !string.IsNullOrEmpty(bizImgUrl))
                 {
-                    byte[] imageData = DownloadImage(bizImgUrl);
+                    byte[] imageData;
+                    try
+                    {
+                        imageData = DownloadImage(bizImgUrl);
+                    }
+                    catch (WebException)
+                    {
+                        m = m.NextMatch();
+                        continue;
+                    }
                     if (imageData.Length > 0)
                     {
                         MemoryStream ms = new MemoryStream(imageData);
@@ -419,7 +428,7 @@ namespace ImageManagement
         /// <returns></returns>
         private bool isNeedReplaceImageURL(string imageURL, ref string imageName)
         {
-            if (imageURL.StartsWith("http://") || imageURL.StartsWith("fileticket="))
+            if (imageURL.StartsWith("http://") || imageURL.StartsWith("https://") || imageURL.StartsWith("fileticket="))
             {
                 bool isOK;
                 try

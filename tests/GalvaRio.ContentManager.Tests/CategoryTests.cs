@@ -561,6 +561,7 @@ namespace GalvaRio.ContentManager.Tests
             Assert.Equal(made[2], made[1]);
             Assert.Equal(d.Type, made[3]);
             Assert.Equal("FileID=7", made[5]);
+            Assert.Equal("[title]-" + d.Stamp, made[6]); // and the parent's link pattern for articles
 
             var none = (object[])Read(nameof(BulkCreate), d, "  ");
             Assert.Contains("Enter a name", (string)none[4]);
@@ -572,6 +573,7 @@ namespace GalvaRio.ContentManager.Tests
             {
                 CategoryInfo news = Category(d.News);
                 news.IconFile = "FileID=7";
+                news.ArchiveSEOLink = "[title]-" + d.Stamp;
                 new CategoryController().UpdateCategory(news, false, false);
                 Call(manager, "LoadCategoryTree");
                 Call(manager, "LoadBaseTypes");
@@ -583,7 +585,7 @@ namespace GalvaRio.ContentManager.Tests
                 CategoryInfo weather = CategoryController.GetCategories(0, "en-US").FirstOrDefault(c => c.CategoryName == "Weather Desk " + d.Stamp);
                 CategoryInfo storm = CategoryController.GetCategories(0, "en-US").FirstOrDefault(c => c.CategoryName == "Storm Watch " + d.Stamp);
                 return new object[] { weather == null ? 0 : weather.ParentId, storm == null ? 0 : storm.ParentId, weather == null ? -1 : weather.CategoryID,
-                    weather == null ? 0 : weather.ContentTypeId, Messages(manager), weather == null ? "" : weather.IconFileRaw };
+                    weather == null ? 0 : weather.ContentTypeId, Messages(manager), weather == null ? "" : weather.IconFileRaw, weather == null ? "" : weather.ArchiveSEOLink };
             });
         }
 

@@ -282,6 +282,9 @@ namespace GalvaRio.ContentManager.Tests
             drop(d, a, RadTreeViewDropPosition.Below, new[] { c, b, a, d });
             ContentTypeInfo moved = Type(d);
             Assert.Equal(new object[] { p, 1, Type(p).TypePath + "/" + other[1] }, new object[] { moved.ParentId, moved.Level, moved.TypePath });
+
+            // nothing stands beside the portal's root: a drop above it leaves the type where it was
+            drop(a, -1, RadTreeViewDropPosition.Above, new[] { c, b, a, d });
         }
 
         [Fact]
@@ -479,9 +482,10 @@ namespace GalvaRio.ContentManager.Tests
             browser.Submit("cmdUpdate", new Dictionary<string, string> { { "ddlFieldType", "TrueFalse" }, { "txtTFFieldName", "InStock" }, { "txtQuestion", "In stock?" }, { "cbSelected", "on" } });
             browser.Get(EditField(typeId));
             browser.Submit("cmdUpdate", new Dictionary<string, string> { { "ddlFieldType", "Date" }, { "txtDisplayName", "Opening" }, { "txtFieldName", "Opening" } });
-            Assert.Equal(200, browser.Last.Status); // a date field with no default: the form again, no error page
+            Assert.Equal(200, browser.Last.Status);
 
             Field[] fields = Fields(typeId);
+            Assert.Equal("", fields.Single(f => f.Name == "Opening").Default); // a date field is saved with no default
             Field price = fields.Single(f => f.Name == "Price"), colour = fields.Single(f => f.Name == "Colour"), inStock = fields.Single(f => f.Name == "InStock");
             Assert.Equal(new object[] { 0, "Integer", "SI1", "5", true }, new object[] { price.FieldType, price.SystemName, price.Column, price.Default, price.IsNumber });
             Assert.Equal("[[Content-Item-Token/" + typeId + "/Price]/Token-Value/]", price.Token);

@@ -338,8 +338,8 @@ namespace GalvaRio.ContentManager.Tests
         public void ListFieldTokensShowTheirValuesInTheListAndOnTheArticlePage()
         {
             var ids = (int[])Site.Run(typeof(DisplayTests), nameof(FieldStory), D.ListTab, D.ArticleTab, D.Stamp);
-            // a token of a text field the type does not have shows nothing
-            const string shown = "<span class=\"cmFields\">First edition | 120 | 12.5 | 2025-03-01 | Yes | </span>";
+            // a token of a text field the type does not have shows nothing; a picture at a secure address is shown from there
+            const string shown = "<span class=\"cmFields\">First edition | 120 | 12.5 | 2025-03-01 | Yes |  | https://img.example.com/field.png</span>";
             string list = Page(D.ListTab, "&CategoryId=" + ids[0]);
             Assert.Contains(shown, list);
             // an article whose link is a secure address is linked to as it is
@@ -352,7 +352,7 @@ namespace GalvaRio.ContentManager.Tests
         static int[] FieldStory(int listTab, int articleTab, string stamp)
         {
             InSite.Context();
-            const string tokens = "<span class=\"cmFields\">[archive:st2h1] | [archive:si1] | [archive:sfl1] | [archive:sdt1|yyyy-MM-dd] | [archive:sb1] | [archive:stx]</span>";
+            const string tokens = "<span class=\"cmFields\">[archive:st2h1] | [archive:si1] | [archive:sfl1] | [archive:sdt1|yyyy-MM-dd] | [archive:sb1] | [archive:stx] | [archive:litpic]</span>";
             string folder = System.Web.Hosting.HostingEnvironment.MapPath("~/Portals/0/FieldTemplates/");
             System.IO.Directory.CreateDirectory(folder);
             foreach (var template in new[] { "List/ArchiveList.ascx", "Detail/ArchiveDetail.ascx" })
@@ -372,6 +372,7 @@ namespace GalvaRio.ContentManager.Tests
                 archive.SetPropertyValue(defs[i][2], values[i]);
             }
             archive.PermaLink = "https://news.example.com/field-story";
+            archive.Litpic = "https://img.example.com/field.png";
             new ArchiveController().UpdateArchive(archive, 5, false);
             return new[] { category, archive.ArcId };
         }
@@ -390,6 +391,8 @@ namespace GalvaRio.ContentManager.Tests
             string second = new Browser().Get(System.Net.WebUtility.HtmlDecode(next.Groups[1].Value)).Text;
             Assert.Contains("First story " + D.Stamp, second);
             Assert.DoesNotContain("Long story " + D.Stamp, second);
+            // a category that is not there lists nothing, and is no error
+            Assert.Equal(200, new Browser().Get("/Default.aspx?tabid=" + D.ListTab + "&CategoryId=987654321").Status);
         }
 
         [Fact]
@@ -609,6 +612,7 @@ namespace GalvaRio.ContentManager.Tests
         public void ALibrarysDocumentsAreListedAndEachDownloadsFromTheList()
         {
             var library = SharePointTests.Make("dl");
+            System.IO.File.WriteAllText(library.Path("F1/d.zip"), "delta");
             SharePointTests.WhileTyped(library, listTab =>
             {
                 string list = Page(D.ListTab, "&CategoryId=" + library.LibCat);
@@ -621,6 +625,8 @@ namespace GalvaRio.ContentManager.Tests
                 Assert.StartsWith("application/octet-stream", file.Header("Content-Type"));
                 Assert.Contains("filename=b.docx", file.Header("Content-Disposition"));
                 Assert.Equal("bravo", file.Text);
+                // a file of a type with no picture of its own is listed too
+                Assert.Contains("d.zip", Page(D.ListTab, "&CategoryId=" + library.LibCat + "&page=2"));
             });
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -72,7 +73,7 @@ namespace GalvaRio.ContentManager.Tests
                 return typeof(EditArchive).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Editor, arguments);
             }
 
-            /// <summary>What the editor's first load does once the gate has passed: the workflow's mode, the lists, the article or the new form.</summary>
+            /// <summary>What the editor's first load does once the gate has passed: the workflow's mode, the lists, the article or the new form, its fields.</summary>
             public void PastTheGate()
             {
                 var states = new WorkflowStateController().GetWorkflowStates((int)Call("GetOrCreateInstanceId"));
@@ -91,6 +92,9 @@ namespace GalvaRio.ContentManager.Tests
                     Call("ResetEditForm", states[0]);
                     Find<DropDownList>("ddlCategories").SelectedValue = Editor.CategoryObj.CategoryID.ToString();
                 }
+                var fields = (Hashtable)typeof(EditArchive).GetField("fieldDefinitions", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Editor);
+                foreach (DictionaryEntry field in (Hashtable)typeof(EditArchive).GetField("fieldControls", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Editor))
+                    ContentTypeFieldDefController.BindArchiveFieldControl((Control)field.Value, (ContentTypeFieldDefInfo)fields[field.Key], Editor.Archive, Editor.PortalSettings);
                 Find<RadioButtonList>("searchTarget").Items.Add(new ListItem("One way", ""));
                 Find<RadioButtonList>("searchTarget").Items.Add(new ListItem("Both ways", "0"));
             }
@@ -645,8 +649,13 @@ namespace GalvaRio.ContentManager.Tests
                     {
                         var context = web.GetContext();
                         served++;
-                        context.Response.ContentType = "image/png";
-                        context.Response.OutputStream.Write(Photo, 0, Photo.Length);
+                        if (context.Request.Url.AbsolutePath.EndsWith("gone.png"))
+                            context.Response.StatusCode = 404;
+                        else
+                        {
+                            context.Response.ContentType = "image/png";
+                            context.Response.OutputStream.Write(Photo, 0, Photo.Length);
+                        }
                         context.Response.Close();
                     }
                     catch (Exception) { return; }
@@ -656,19 +665,20 @@ namespace GalvaRio.ContentManager.Tests
             {
                 string name = "Pics" + Ids.Next(100000, 999999);
                 var category = NewCategory(name, NewType(name));
-                string url = "http://127.0.0.1:" + port + "/photos/sea.png";
+                string url = "http://127.0.0.1:" + port + "/photos/sea.png", gone = "http://127.0.0.1:" + port + "/photos/gone.png";
                 Edit("CategoryId=" + category.CategoryID, p =>
                 {
                     p.PastTheGate();
                     p.Find<TextBox>("arcTitle").Text = name;
-                    p.Find<DotNetNuke.UI.UserControls.TextEditor>("txtContent").Text = "<p><img src=\"" + url + "\" /></p>";
+                    p.Find<DotNetNuke.UI.UserControls.TextEditor>("txtContent").Text = "<p><img src=\"" + gone + "\" /><img src=\"" + url + "\" /></p>";
                     p.Find<CheckBox>("chkDownloadImage").Checked = true;
                     p.Call("OnSaveClick", p, EventArgs.Empty);
                 });
                 var article = Stored(category.CategoryID).Single();
                 string content = System.Web.HttpUtility.HtmlDecode(article.ArcContent);
-                Assert.Equal(1, served);
+                Assert.Equal(2, served);
                 Assert.DoesNotContain(url, content);
+                Assert.Contains(gone, content); // a picture the other site no longer has is left as it is
                 string copy = System.Text.RegularExpressions.Regex.Match(content, "src=\"(/Portals/0/[^\"]+\\.png)\"").Groups[1].Value;
                 Assert.True(System.IO.File.Exists(System.Web.Hosting.HostingEnvironment.MapPath(copy)), content);
                 Assert.Equal(Photo.Length, new System.IO.FileInfo(System.Web.Hosting.HostingEnvironment.MapPath(copy)).Length);

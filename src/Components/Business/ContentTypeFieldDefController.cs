@@ -211,7 +211,7 @@ namespace GalvaRio.ContentManager.Components.Business
 				{
 					((DateEditControl)e).Value = dateTime.Date;
 				}
-				else if (o.DefaultValue != null)
+				else if (!string.IsNullOrEmpty(o.DefaultValue))
 				{
 					((DateEditControl)e).Value = Convert.ToDateTime(o.DefaultValue).Date;
 				}
@@ -224,7 +224,7 @@ namespace GalvaRio.ContentManager.Components.Business
 				{
 					((DateTimeEditControl)e).Value = dateTime;
 				}
-				else if (o.DefaultValue != null)
+				else if (!string.IsNullOrEmpty(o.DefaultValue))
 				{
 					((DateTimeEditControl)e).Value = Convert.ToDateTime(o.DefaultValue);
 				}
@@ -424,7 +424,7 @@ namespace GalvaRio.ContentManager.Components.Business
 				{
 					((DateEditControl)e).Value = dateTime.Date;
 				}
-				else if (o.DefaultValue != null)
+				else if (!string.IsNullOrEmpty(o.DefaultValue))
 				{
 					((DateEditControl)e).Value = Convert.ToDateTime(o.DefaultValue).Date;
 				}
@@ -437,7 +437,7 @@ namespace GalvaRio.ContentManager.Components.Business
 				{
 					((DateTimeEditControl)e).Value = dateTime;
 				}
-				else if (o.DefaultValue != null)
+				else if (!string.IsNullOrEmpty(o.DefaultValue))
 				{
 					((DateTimeEditControl)e).Value = Convert.ToDateTime(o.DefaultValue);
 				}
